@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using NormeLin.App_Data;
+
+namespace NormeLin
+{
+    public partial class Contact : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Level = 1;
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace NormeLin
+{
+    public partial class GridTest
+    {
+        protected global::Telerik.Web.UI.RadGrid RadGrid1;
+    }
+}

@@ -1,0 +1,20 @@
+namespace NormeLin
+{
+    using System;
+    using NormeLin.App_Data;
+    using SharedControls;
+
+    public partial class ShowManagePunchlist : BasePage        
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            this.Level = 1;
+            base.RequireLogin();
+
+            if (!Page.IsPostBack)
+            {
+                this.ManagePunchList1.Initialize();
+            } // if !Page.IsPostBack
+        }
+    }
+}

@@ -1,0 +1,45 @@
+namespace SharedControls
+{
+    public partial class ManageFrequency
+    {
+        protected global::Telerik.Web.UI.RadCodeBlock RadCodeBlock1;
+
+        protected global::Telerik.Web.UI.RadNotification ntfFrequency;
+
+        protected global::System.Web.UI.WebControls.LinkButton btnAddUpdateFrequency;
+
+        protected global::Telerik.Web.UI.RadGrid dgFrequency;
+
+        protected global::System.Web.UI.WebControls.Panel PanelEdit1;
+
+        protected global::System.Web.UI.WebControls.Label Label2;
+
+        protected global::System.Web.UI.WebControls.Label Label3;
+
+        protected global::System.Web.UI.WebControls.TextBox txtBUName;
+
+        protected global::System.Web.UI.WebControls.Label Label4;
+
+        protected global::System.Web.UI.WebControls.TextBox txtBUPeriod;
+
+        protected global::System.Web.UI.WebControls.LinkButton btnSaveChanges;
+
+        protected global::System.Web.UI.WebControls.LinkButton btnDeleteFrequency;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden SelectedIndex;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden EditIndex;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden FromWhere;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden DeleteIndex;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden Selected_ID;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdGridSelected;
+
+        protected global::System.Web.UI.WebControls.Button ButtonAction;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdButtonAction;
+    }
+}

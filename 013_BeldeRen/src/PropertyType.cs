@@ -1,0 +1,14 @@
+using System.Data.SqlClient;
+using BeldeRen.BaseClasses;
+using BeldeRen.Utils;
+
+namespace BeldeRen {
+	/// <summary>
+	/// Adds nothing to BrimeTra beyond passing the ID and name.
+	/// </summary>
+	public class PropertyType : BrimeTra {
+        public PropertyType(int ID, string Name) : 
+            base(ID, Name) {
+        }
+    }
+}

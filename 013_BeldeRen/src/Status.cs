@@ -1,0 +1,33 @@
+using System;
+using System.Data.SqlClient;
+using System.Web;
+using BeldeRen;
+using BeldeRen.BaseClasses;
+using BeldeRen.Utils;
+
+namespace BeldeRen
+{
+    public class Status : BrimeTra
+    {
+        private BusinessUnits m_BusinessUnits;
+
+        public Status(int ID, string name, int iUserContextID)
+            : base(ID, name, iUserContextID)
+        {
+            m_BusinessUnits = new BusinessUnits(iUserContextID);
+        }
+
+        // Lazy load business units collection
+        public BusinessUnits BusinessUnits
+        {
+            get
+            {
+                // An empty collection counts as not loaded. A status with no business units
+                // therefore queries again on every access.
+                if (m_BusinessUnits.Count == 0) m_BusinessUnits.Load(this.ID);
+                return m_BusinessUnits;
+            }
+        }
+
+    }
+}
