@@ -1,0 +1,26 @@
+#!/bin/bash
+# elreNo: builds every project of elreNo.sln with the dotnet SDK (net48) and runs the xunit tests under Mono.
+# Usage: ./build.sh            build, start what the tests need, run every test assembly, stop again
+#        ./build.sh build      build only
+set -uo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build elreNo.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
+[ "${1:-}" = build ] && exit 0
+
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+passed=0; failed=0
+for dll in out/tests/*/*.Tests.dll; do
+  log=$(mono "$runner" "$dll" -nologo -parallel none 2>&1); rc=$?
+  echo "$log"
+  line=$(echo "$log" | grep -E "Total: [0-9]+" | tail -1)
+  if [ -z "$line" ]; then failed=$((failed + 1)); continue; fi
+  total=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/')
+  fail=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
+  err=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+  skip=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+  passed=$((passed + total - fail - skip)); failed=$((failed + fail + err))
+  [ $rc -ne 0 ] && [ $((fail + err)) -eq 0 ] && failed=$((failed + 1))
+done
+echo "$passed passed, $failed failed"
+[ $failed -eq 0 ]
