@@ -337,7 +337,7 @@ namespace elreNoNotifyConfig
 
         static public byte[] GetCryptIV()
         {
-            byte[] temp = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
+            byte[] temp = new byte[16]; // all zeros: the IV Globals decrypts with
             return temp;
         }
 

@@ -273,7 +273,7 @@ namespace TSConfig
 		public static byte[] GetCryptIV()
 		{
 			// The IV is fixed, so changing it also makes existing values unreadable.
-			byte[] iv = {0x44, 0x45, 0x56, 0x41, 0x52, 0x41, 0x53, 0x08, 0x09, 0x10, 0x11, 0x12, 0x13, 0x14,0x15,0x16};
+			byte[] iv = new byte[16]; // all zeros: the IV Globals decrypts with
 			return iv;
 		}
 		#endregion
