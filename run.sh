@@ -1,11 +1,13 @@
 #!/bin/bash
 # elreNo: starts one program of the system from the built output (./build.sh build first).
 # Usage: ./run.sh notifyconfig     the notification service's configuration tool (WinForms; under Xvfb when there is no display)
+#        ./run.sh tsconfig         the site's configuration tool (edits site/web.config, backs up and restores the database)
 set -uo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 gui() { if [ -n "${DISPLAY:-}" ]; then mono "$@"; else xvfb-run -a -s "-screen 0 1024x768x24" mono "$@"; fi; }
 case "${1:-}" in
   notifyconfig) ./build.sh build >/dev/null && cd out && gui elreNoNotifyConfig.exe ;;
-  *) echo "usage: ./run.sh notifyconfig"; exit 2 ;;
+  tsconfig) ./build.sh build >/dev/null && cd site/bin && gui TSConfig.exe ;;
+  *) echo "usage: ./run.sh notifyconfig|tsconfig"; exit 2 ;;
 esac
