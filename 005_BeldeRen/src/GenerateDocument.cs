@@ -15,6 +15,7 @@ namespace BeldeRen
         private int m_VendorContextID;
         protected UnitProjectLinkList UPRL;
 
+        public GenerateDocument(int iUserContextID) : this(iUserContextID, 0) { }
         public GenerateDocument(int iUserContextID, int iVendorContextID)
         {
             m_UserContextID = iUserContextID;
@@ -868,9 +869,9 @@ namespace BeldeRen
             Project oProject = new Project(oDocument.ProjectID, m_UserContextID);
 
 
-            if (oDocument.TypeID == DocType.ExecutiveSummary)
+            if (oDocument.TypeID == (int)DocType.ExecutiveSummary)
                 oStringBuilder.Append(GenerateExecSummary(oDocument));
-            else if (oDocument.TypeID == DocType.PartList)
+            else if (oDocument.TypeID == (int)DocType.PartList)
                 oStringBuilder.Append(GeneratePartList(oDocument));
             else
             {
@@ -1418,7 +1419,7 @@ namespace BeldeRen
 
             foreach (Document d in oDocuments)
             {
-                if (d.TypeID != DocType.SCOPE && d.TypeID != DocType.PartList && d.TypeID != DocType.ExecutiveSummary)
+                if (d.TypeID != (int)DocType.SCOPE && d.TypeID != (int)DocType.PartList && d.TypeID != (int)DocType.ExecutiveSummary)
                 { // Get documents with true pricing
                     if (d.HasPricedItems)
                     { // set document name as first
@@ -1456,7 +1457,7 @@ namespace BeldeRen
 
             Documents oDocuments = new Documents(oProject.ID, 1, true);
 
-            if (oDocument.TypeID != DocType.SCOPE && oDocument.TypeID != DocType.PartList && oDocument.TypeID != DocType.ExecutiveSummary)
+            if (oDocument.TypeID != (int)DocType.SCOPE && oDocument.TypeID != (int)DocType.PartList && oDocument.TypeID != (int)DocType.ExecutiveSummary)
             { // Get document with true pricing
                 if (oDocument.HasPricedItems)
                 { // set document name as first
@@ -1494,9 +1495,9 @@ namespace BeldeRen
 
             foreach (Document oDocument in oDocuments)
             {
-                if (oDocument.TypeID != DocType.SCOPE || oProject.Status == ProjectStatusType.READY)
+                if (oDocument.TypeID != (int)DocType.SCOPE || oProject.Status == ProjectStatusType.READY)
                 { // Get documents with true pricing
-                    if (oDocument.TypeID != DocType.PartList && oDocument.TypeID != DocType.ExecutiveSummary)
+                    if (oDocument.TypeID != (int)DocType.PartList && oDocument.TypeID != (int)DocType.ExecutiveSummary)
                     {
                         Heading oHeading = new Heading(oDocument.ID, "");
                         fPrice += oHeading.TotalQuotationPrice;

@@ -13,6 +13,7 @@ namespace BeldeRen
 
         private int Project_ID;
         //Constructor
+        public BusinessUnit(int ID) : this(ID, "") { }
         public BusinessUnit(int ID, string Name) : base (ID, Name)
         {
         }
@@ -402,7 +403,7 @@ namespace BeldeRen
 		{
 			get
 			{
-				// A UNIT_TYPE_ID outside 0 to 3 casts to an unnamed enum value.
+				// A UNIT_TYPE_ID with no BusinessUnitType member casts to an unnamed enum value.
 				return (BusinessUnitType) GetIntProperty("UNIT_TYPE_ID", "UNIT");
 			}
 			set
@@ -419,7 +420,26 @@ namespace BeldeRen
         All = 0,
         Internal = 1,
         Vendor = 2,
-		TPI = 3
+		TPI = 3,
+		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
+		TSDeliver = TPI,
+		TSMaster = All,
+		TSProject = Internal,
+		TSVendor = Vendor,
+		ARCHITECTURE = 4,
+		BusinessUnit = All,
+		CLIENT = 5,
+		Companies = 6,
+		Customers = 7,
+		ExternalUnit = Vendor,
+		InternalUnit = Internal,
+		Organisation = 8,
+		ResellerAdmins = 9,
+		ResellerClients = 10,
+		SOC = 11,
+		UNDEFINED = All,
+		VENDOR = Vendor,
+		CUSTOMER = Customers
     }
     public enum EnumUserType
     {
@@ -431,6 +451,14 @@ namespace BeldeRen
     {
         ALL = 1,
         UP = 2,
-        DOWN = 3
+        DOWN = 3,
+        // Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
+        FlatList = 4,
+        InternalOnTop = 5,
+        Name = 6,
+        OnlyQualified = 7,
+        Orderbyname = 8,
+        ShowAll = 9,
+        UnitTypeOnTop = 10
     }  
 } 

@@ -32,6 +32,7 @@ namespace BeldeRen
         public BusinessUnits(int iContextUserID):base(iContextUserID)
         {
         }
+        public BusinessUnits(int iParentUnitID, int iContextUserID) : this(iParentUnitID, iContextUserID, true) { }
         /// <summary>
         /// ParentUnitID is kept for Add() even when Preload is false.
         /// </summary>

@@ -16,6 +16,7 @@ namespace BeldeRen
 {
     public class User : BrimeTra
     {
+        public User(int ID) : this(ID, "") { }
         public User(int ID, string Name)
             : base(ID, Name)
         {

@@ -61,6 +61,7 @@ namespace BeldeRen
             }
         }
 
+        public Users(int iUserContextID, int iUnitID, int iShowInactive) : this(iUserContextID, iUnitID, iShowInactive, true) { }
         public Users(int iUserContextID, int iUnitID, int iShowInactive, bool Preload) : base(iUserContextID)
         {
             this.UnitID = iUnitID;

@@ -27,7 +27,7 @@ namespace BeldeRen.Utils
 			}
 			catch (Exception exp)
 			{         
-				Debug.WriteLine(exp.Message);
+				System.Diagnostics.Debug.WriteLine(exp.Message);
 				strDateString = "19000101";
 			}
 			return strDateString;
@@ -47,7 +47,7 @@ namespace BeldeRen.Utils
 			catch (Exception exp)
 			{         
 				strDateString = exp.Message;
-				Debug.WriteLine(exp.Message);
+				System.Diagnostics.Debug.WriteLine(exp.Message);
 			}
 			return strDateString;
 		}

@@ -16,6 +16,16 @@ namespace BeldeRen.Utils
     /// </summary>
     public class Globals
     {
+        /// <summary>
+        /// The rights stored in FUNCTION_USER_TYPE PERMISSION, numbered as the Permisson enum.
+        /// </summary>
+        public enum Permissions
+        {
+            Show = BeldeRen.Permisson.Show,
+            Add = BeldeRen.Permisson.Add,
+            Edit = BeldeRen.Permisson.Edit,
+            Delete = BeldeRen.Permisson.Delete
+        }
 
         /// <summary>
         /// Hash a string using SHA1 function

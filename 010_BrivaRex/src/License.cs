@@ -3,7 +3,6 @@ using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.IO;
-using System.Windows.Forms;
 using System.Diagnostics;
 using BeldeRen;
 using BeldeRen.Utils;

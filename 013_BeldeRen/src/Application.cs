@@ -8,7 +8,6 @@ using System.Collections.Specialized;
 using System.Collections;
 using System.Net.Mail;
 using BeldeRen;
-using BeldeRen.Users;
 using System.Net.NetworkInformation;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
@@ -272,7 +271,7 @@ namespace BeldeRen
                 // next.
                 isNeedToCopy = false;
                 //Copy process is performed for Complete, Completed and 3PI complete projects
-                if (proj.Status < ItemStatus.SClosed && proj.ApprovalStatus >= ApprovalStatus.Negotiate)
+                if ((int)proj.Status < (int)ItemStatus.SClosed && proj.ApprovalStatus >= ApprovalStatus.Negotiate)
                 {
                     Debug.Trace(String.Format("Project {0} is now being copied...", proj.Name));
                     // If the project is awarded out proj. Approval status >= 10

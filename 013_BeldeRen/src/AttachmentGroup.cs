@@ -17,6 +17,7 @@ namespace BeldeRen
         /// </summary>
         public AttachmentGroups m_AttachmentGroups;
 
+        public AttachmentGroup(int iID) : this(iID, "") { }
         /// <summary>
         /// Building a group loads its children at once, and each child loads its own children, so
         /// one construction reads the whole subtree with one query per node.

@@ -239,6 +239,7 @@ namespace BeldeRen
 
     public class AttachmentLibrary : BeldeRen.BaseClasses.BrimeTra
     {
+        public AttachmentLibrary(int ID) : this(ID, "") { }
         public AttachmentLibrary(int ID, string Name)
             : base(ID, Name) { }
 

@@ -2,7 +2,6 @@ using System.Data.SqlClient;
 
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.RoleManager;
 
 namespace BeldeRen
 {

@@ -55,7 +55,7 @@ namespace BeldeRen
                 {
                     // The key is built from the ID: ID 1 gives "COMPLIANCE1". A missing key
                     // throws, is traced, and ends the load with only the entries read so far.
-                    m_Items.Add(new BrimeTra(dr.GetSqlInt32(0),
+                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0),
                         GetGlobalString(String.Format("COMPLIANCE{0}", (int)dr.GetSqlInt32(0)))));
                 }
                 dr.Close();

@@ -1,10 +1,7 @@
 using System.Data.SqlClient;
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
-using BeldeRen.Administration;
 using System;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 
 namespace BeldeRen
 {
@@ -29,6 +26,7 @@ namespace BeldeRen
 		private int		m_UserID;
 
 
+		public Correspondence(int ID) : this(ID, "") { }
 		public Correspondence(int ID, string TEXT):base(ID, TEXT)
 		{
 			m_pCorrespondAttachments = new CorrespondAttachments(this,false);

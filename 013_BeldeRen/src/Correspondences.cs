@@ -12,6 +12,16 @@ namespace BeldeRen
 	
 	public class Correspondences : BeldeRen.BaseClasses.JalroRio 
 	{
+		private ArrayList m_CorrespondenceList = new ArrayList();
+
+		/// <summary>
+		/// The (unit, correspondence id) NameValue pairs of the last Add.
+		/// </summary>
+		public ArrayList CorrespondenceList
+		{
+			get { return m_CorrespondenceList; }
+		}
+
 		private int m_InspectionID;
 		internal int m_ToUnitID = 0;
 		internal int m_HeadingID = 0;
@@ -560,6 +570,7 @@ namespace BeldeRen
 			con.Close();
 			cmd = null;
 			con = null;
+			m_CorrespondenceList = UpdatedCorrespondenceIDList;
 			return UpdatedCorrespondenceIDList;
 		}
 	}

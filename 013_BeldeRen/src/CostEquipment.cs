@@ -12,6 +12,11 @@ namespace BeldeRen
     /// </summary>
     public class CostEquipmentList : JalroRio
     {
+        /// <summary>
+        /// The fields the list can be sorted by (their names are the SortField values).
+        /// </summary>
+        public enum CostEquipmentSortField { Name }
+
         public new CostEquipment this[int index]
         {
             get { return (CostEquipment)m_Items[index]; }

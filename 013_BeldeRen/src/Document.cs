@@ -38,7 +38,47 @@ namespace BeldeRen
         /// </summary>
         [EnumNote(Note="Copy action mainly to de-couple the copy heading from the parent heading")]
         [EnumImageName(Name = "tech_25b.gif")]
-        COPY_SECTION = 8
+        COPY_SECTION = 8,
+
+        // Project copy kinds (from 004 Enums.cs, values kept). Project.Copy switches on
+        // TemplateToTemplate, TemplateToVendorProject, ProjectToProject and ProjectToProjectArchive.
+        TemplateToTemplate = 1,
+        TemplateToProject = 2,
+        ProjectToProject = 3,
+        TemplateCopyPaste = 4,
+        ProjectCopyPaste = 5,
+        ProjectArchiveCopy = 6,
+        RepeatOrder = 7,
+        ProjectToTemplate = 8,
+        // Other names for the kinds above.
+        TemplateToVendorProject = TemplateToProject,
+        CopyToBecomeProject = TemplateToProject,
+        ProjectToProjectArchive = ProjectArchiveCopy,
+        Archive = ProjectArchiveCopy,
+        TenderConstruction = ProjectToProject,
+        Template2Template = TemplateToTemplate,
+        TemplateToTemplateDocument = TemplateToTemplate,
+        Project2Template = ProjectToTemplate,
+        // Heading.Copy: OnlyLanguage, Tender, DeviationList, TS, CopyProject, CopyProjectToApprovedProject.
+        OnlyLanguage = 9,
+        Tender = 10,
+        DeviationList = 11,
+        TS = 12,
+        CopyProject = 13,
+        CopyProjectToApprovedProject = 14,
+        PROJECT = 15,
+        WORKINGCOPY = 16,
+        // Paragraph.Copy: how attachments from the attachment library are copied.
+        _OVERWRITE = 17,
+        _NO_CHECK = 18,
+        _ASK_BEFORE_COPY = 19,
+        _ALWAYS_OVERWRITE = 20,
+        _UPDATE_FROM_LIBRARY = 21,
+        Both = 22,
+        Header = 23,
+        Forms = 24,
+        Supplement2Project = 25,
+        Copy = 26
     }
     /// <summary>
     /// A document is a HEADING row. Its content is every heading that GetSubHeadings returns for
@@ -46,6 +86,14 @@ namespace BeldeRen
     /// </summary>
     public class Document : BeldeRen.BaseClasses.BrimeTra
     {
+        /// <summary>
+        /// Document approval states, as APPROVAL_STATUS_ID stores them.
+        /// </summary>
+        public enum DocStatus
+        {
+            Created = ApprovalStatus.Created
+        }
+
         public int m_ProjectID;
         /// <summary>
         /// Filled lazily by AllSubHeadings or AllSubHeadingsWithPricingRequired, whichever is read
@@ -1096,7 +1144,7 @@ END;", ID);
 
         private Boolean ValidateParagraphsAvailable()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             
             // Projects at or past PROGRESS_IN_UPDATE skip this check, which relies on the numeric
             // order of ApprovalStatus.
@@ -1138,7 +1186,7 @@ END;", ID);
         
         private Boolean ValidateDeliveryFailure(int VendorID)
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE) return true;
             
             Boolean retValue = true;
@@ -1177,7 +1225,7 @@ END;", ID);
 
         private Boolean ValidateImminentDelivery(int VendorID)
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE) return true;
 
             Boolean retValue = true;
@@ -1213,7 +1261,7 @@ END;", ID);
         }
         private Boolean ValidateParagraphSelected()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE) 
                 return true;
@@ -1245,7 +1293,7 @@ END;", ID);
 
         private Boolean ValidateNoSubmission()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE) return true;
 
             Boolean retValue = true;
@@ -1342,7 +1390,7 @@ END;", ID);
         }
         public Boolean ValidateSparesInput()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             Boolean retValue = true;
@@ -2028,7 +2076,7 @@ END;", this.ID);
             // Everyone else passes.
             if (RoleManager.IsEnable(UserID, this.ID, Permisson.Edit_Compliance))
             {
-                if (Project.GetStatus(GetProjectID(this.ID)) < ApprovalStatus.PROGRESS_IN_UPDATE)
+                if (Project.GetApprovalStatus(GetProjectID(this.ID)) < ApprovalStatus.PROGRESS_IN_UPDATE)
                 {
                     SqlCommand cmd = new SqlCommand();
                     cmd.Connection = new SqlConnection();
@@ -2056,7 +2104,7 @@ END;", this.ID);
 
         private Boolean ValidateParagraphsEditableNoHistory()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             
@@ -2084,7 +2132,7 @@ END;", this.ID);
         }
         internal Boolean ValidateRevisionAccepted(int VendorUnitID)
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             
@@ -2201,7 +2249,7 @@ END;", this.ID);
 
         private Boolean ValidateUnitsEntered()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             
@@ -2232,7 +2280,7 @@ END;", this.ID);
 
         private Boolean ValidateHasContent()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             Boolean retValue = true;
@@ -2266,7 +2314,7 @@ END;", this.ID);
 
         private Boolean ValidateInspectionsActioned()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             
@@ -2304,7 +2352,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
         }
         private Boolean ValidateExclusionAccepted()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             
@@ -2360,7 +2408,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
         internal Boolean ValidateOptionAccepted()
         {
             Boolean retValue = true;
-            if (Project.GetStatus(GetProjectID(this.ID)) < ApprovalStatus.PROGRESS_IN_UPDATE)  // allow choices until completion period
+            if (Project.GetApprovalStatus(GetProjectID(this.ID)) < ApprovalStatus.PROGRESS_IN_UPDATE)  // allow choices until completion period
             {
                 // Only vendor users, or users allowed to view options, are checked. Everyone else
                 // passes.
@@ -2390,7 +2438,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
         }
         private Boolean ValidateScoringCompleted()
         {
-            ApprovalStatus eProjectStatus = Project.GetStatus(GetProjectID(this.ID));
+            ApprovalStatus eProjectStatus = Project.GetApprovalStatus(GetProjectID(this.ID));
             if (eProjectStatus >= ApprovalStatus.PROGRESS_IN_UPDATE)
                 return true;
             Boolean retValue = true;

@@ -22,6 +22,7 @@ namespace BeldeRen
         private Languages m_Languages;
         private Languages m_TSMasterLanguages;
 		protected Headings m_SubHeadings;
+        public DocumentEx(int ID, int iContextUserID, int iProjectID) : this(ID, iContextUserID, iProjectID, 0) { }
         /// <summary>
         /// All three collections start empty; the properties below fill them on first read.
         /// </summary>

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Web.Security;
 
 using BeldeRen.Utils;
-using BeldeRen.Users;
 
 namespace BeldeRen
 {

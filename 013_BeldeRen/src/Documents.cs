@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using BeldeRen;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
 
 namespace BeldeRen
 {

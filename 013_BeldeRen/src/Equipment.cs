@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using BeldeRen;
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
-using BeldeRen.DataSource;
 
 namespace BeldeRen
 {

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using BeldeRen;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.DataSource;
 using System.Text;
 
 namespace BeldeRen

@@ -84,7 +84,7 @@ namespace BeldeRen
 
                 while (sqlDR.Read())
                 {
-                    m_Items.Add(new ExecSummary(sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
+                    m_Items.Add(new ExecSummary((int)sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
                 }
 
                 sqlDR.Close();
@@ -149,7 +149,7 @@ namespace BeldeRen
 
             while (sqlDR.Read())
             {
-                m_Items.Add(new ExecSummary(sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
+                m_Items.Add(new ExecSummary((int)sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
             }
 
             sqlDR.Close();
@@ -199,7 +199,7 @@ namespace BeldeRen
 
                 while (sqlDR.Read())
                 {
-                    m_Items.Add(new ExecSummary(sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
+                    m_Items.Add(new ExecSummary((int)sqlDR.GetSqlInt32(0), sqlDR.GetInt32(1).ToString()));
                 }
 
                 sqlDR.Close();

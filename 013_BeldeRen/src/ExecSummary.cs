@@ -23,6 +23,7 @@ namespace BeldeRen
             this.m_eExecSummaryHistories = new ExecSummaryHistories();
         }
 
+        public ExecSummary(int iID) : this(iID, "") { }
         public ExecSummary(int iID, string Name)
             : base(iID, Name)
         {

@@ -17,6 +17,20 @@ namespace BeldeRen
     /// </summary>
     public class FunctionRoles : JalroRio
     {
+        /// <summary>
+        /// The rights a role has on a function, as Insert and Delete store them in PERMISSION;
+        /// numbered as Permisson (Message: receiving correspondence).
+        /// </summary>
+        public enum AdditionalFunctionType
+        {
+            Show = Permisson.Show,
+            Add = Permisson.Add,
+            Edit = Permisson.Edit,
+            Delete = Permisson.Delete,
+            Email = Permisson.CCMail,
+            Message = Permisson.CorrespondenceReceive
+        }
+
         #region FieldList
 
         /// <summary>

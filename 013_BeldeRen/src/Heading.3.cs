@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Web;
 using BeldeRen.BaseClasses;
-using BeldeRen.RoleManager;
 using BeldeRen.Utils;
 
 #endregion

@@ -3,7 +3,6 @@ using System.Web;
 using System.Collections;
 using System.Data.SqlClient;
 using BeldeRen.BaseClasses;
-using BeldeRen.RoleManager;
 
 using BeldeRen.Utils;
 
@@ -371,7 +370,7 @@ END;";
             // A user without RESPOND permission on this heading skips the query and always gets
             // true. A swallowed query error also leaves true.
             bool blValidation = true;
-            if (RoleManager.RoleManager.IsEnable(UserID, base.ID, Permisson.RESPOND))
+            if (RoleManager.IsEnable(UserID, base.ID, Permisson.RESPOND))
             {
                 SqlCommand oCmd = new SqlCommand();
                 oCmd.Connection = new SqlConnection();

@@ -1,9 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager;
 
 namespace BeldeRen
 {

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Contains a section of a document containing the request for submissions
 	/// </summary>
-	public class Heading : BrimeTra
+	public partial class Heading : BrimeTra
 	{
 		/// <summary>
 		/// Completed headings
@@ -51,6 +51,7 @@ namespace BeldeRen
 		private InspectionList m_InspectionList;
 
         private int m_LanguageContext;
+#if ORIGINAL_PLACEHOLDER // these 16 members are implemented in the other Heading pieces
 		/// <summary>
 		/// This is where subheadings end up.
 		/// </summary>
@@ -178,7 +179,9 @@ namespace BeldeRen
 		{
 			get;set;
 		}
+#endif
 
+		public Heading(int ID) : this(ID, "") { }
 		/// <summary>
 		/// Constructor
 		/// </summary>
@@ -988,7 +991,7 @@ namespace BeldeRen
 		{
 			// Headings of projects at Approved status or later go to the delivery history; all
 			// others go to the ordinary history.
-			if (Project.GetApprovalStatus(this.ProjectID) >= ApprovalStatuses.Approved)
+			if (Project.GetApprovalStatus(this.ProjectID) >= (ApprovalStatus)ApprovalStatuses.Approved)
 			{
 				return this.m_HeadingHistories.AddDeliveryHistory(this);
 			}

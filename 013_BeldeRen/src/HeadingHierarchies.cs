@@ -5,7 +5,6 @@ namespace BeldeRen
     using System.Data.SqlClient;
     using BeldeRen.BaseClasses;
     using BeldeRen.Utils;
-    using BeldeRen.RoleManager;
 
     /// <summary>
     /// Collection of HeadingHierarchy rows gathered across every document section of one project
@@ -76,7 +75,7 @@ namespace BeldeRen
                 Documents sections = new Documents(m_ProjectID, m_UserContextID, true);
                 foreach (Document document in sections)
                 {
-                    if (RoleManager.RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
+                    if (RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
                     {
                         // One command is reused for every document, so its parameters are cleared
                         // before each query.
@@ -153,7 +152,7 @@ namespace BeldeRen
                 Documents sections = new Documents(m_ProjectID, m_UserContextID, true);
                 foreach (Document document in sections)
                 {
-                    if (RoleManager.RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
+                    if (RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
                     {
                         cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@DocumentID", document.ID);
@@ -233,7 +232,7 @@ namespace BeldeRen
                 Documents sections = new Documents(this.m_ProjectID, this.m_UserContextID, true);
                 foreach (Document document in sections)
                 {
-                    if (RoleManager.RoleManager.IsEnable(this.m_UserContextID, document.ID, Permisson.ReadContent))
+                    if (RoleManager.IsEnable(this.m_UserContextID, document.ID, Permisson.ReadContent))
                     {
                         cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@DocumentID", document.ID);
@@ -293,7 +292,7 @@ namespace BeldeRen
                 
                 foreach (Document document in sections)
                 {
-                    if (RoleManager.RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
+                    if (RoleManager.IsEnable(m_UserContextID, document.ID, Permisson.ReadContent))
                     {
                         cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@DocumentID", document.ID);

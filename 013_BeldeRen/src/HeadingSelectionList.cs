@@ -50,7 +50,7 @@ namespace BeldeRen
                 {
                     // The text shown comes from a key built from the ID, not from NAME: ID 2 gives
                     // "HEADINGSELECTION2". A missing key throws, is traced, and ends the load.
-                    m_Items.Add(new BrimeTra(dr.GetSqlInt32(0),
+                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0),
                         GetGlobalString(String.Format("HEADINGSELECTION{0}", (int)dr.GetSqlInt32(0)))));
                 }
                 dr.Close();

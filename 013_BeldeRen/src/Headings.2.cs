@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Web;
-using BeldeRen.Resources;
 using BeldeRen.Utils;
 using BeldeRen;
 using BeldeRen.BaseClasses;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections;
 
-using BeldeRen.Users;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
 
@@ -170,7 +169,7 @@ namespace BeldeRen {
 
       // This list is a list of all the dry hopper equipment items (lists of all items, etc)
       ArrayList al = new ArrayList();
-      SQLDR = cmd.ExecuteReader();
+      SqlDataReader SQLDR = cmd.ExecuteReader();
       while (SQLDR.Read())
         al.Add(new importItem(Convert.ToInt32(SQLDR.GetValue(0)), Convert.ToInt32(SQLDR.GetValue(1))));
       SQLDR.Close();
@@ -386,7 +385,7 @@ namespace BeldeRen {
     /// Commits only when every equipment row and the job itself were deleted. A false result rolls
     /// everything back.
     /// </summary>
-    public override bool Delete() 
+    public bool Delete() 
     {
       bool Result = false;
       SqlCommand cmd = new SqlCommand();

@@ -167,7 +167,7 @@ namespace BeldeRen
         /// </returns>
         public static bool GetisLicensedUserCountReached()
         {
-            return License.GetisRegistererdUserCountReached();
+            return BrivaRex.License.GetisRegistererdUserCountReached();
         }
     }
 }

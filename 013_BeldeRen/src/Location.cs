@@ -31,6 +31,11 @@ namespace BeldeRen
 
     public class LocationList : BeldeRen.BaseClasses.JalroRio
     {
+        /// <summary>
+        /// The fields the list can be sorted by (their names are the SortField values).
+        /// </summary>
+        public enum LocationSortField { Name }
+
         public Location this[int index]
         {
             get { return (Location)this.m_Items[index]; }

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
-using BeldeRen.Resources;
 using BeldeRen.Utils;
 using BeldeRen;
 using BeldeRen.BaseClasses;

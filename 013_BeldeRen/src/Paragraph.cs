@@ -5,8 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 namespace BeldeRen
 {
 	public class Paragraph : BrimeTra
@@ -37,7 +35,7 @@ namespace BeldeRen
                 {
                     foreach (UserProjectRoleLink oRole in oVendorRoles)
                     {
-                        if (RoleManager.RoleManager.IsEnable(oRole.UserID, oHeading.ID, Permisson.Response))
+                        if (RoleManager.IsEnable(oRole.UserID, oHeading.ID, Permisson.Response))
                         {
                             oParagraphDetail.Revisions.Add(oRole.BusinessID);
                         }

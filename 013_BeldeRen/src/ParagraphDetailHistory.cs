@@ -5,7 +5,6 @@ namespace BeldeRen
     using System.Web;
     using BeldeRen.Utils;
     using BeldeRen.BaseClasses;
-    using BeldeRen.UserConfiguration;
 
     /// <summary>
     /// Summary description for ParagraphDetailHistory.

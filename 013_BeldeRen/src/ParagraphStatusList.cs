@@ -53,7 +53,7 @@ namespace BeldeRen
                 SqlDataReader dr = m_Command.ExecuteReader();
                 while (dr.Read())
                 {
-                    m_Items.Add(new BrimeTra(dr.GetSqlInt32(0), GetGlobalString(dr.GetString(1))));
+                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0), GetGlobalString(dr.GetString(1))));
                 }
                 dr.Close();
             }

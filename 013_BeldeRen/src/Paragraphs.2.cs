@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Collections;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager;
-using BeldeRen.Users;
 using BeldeRen.BaseClasses;
 
 namespace BeldeRen

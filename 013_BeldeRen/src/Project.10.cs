@@ -5,15 +5,13 @@ using System.Data.SqlClient;
 
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager.Factory;
-using BeldeRen.Users;
 
 namespace BeldeRen
 {
     /// <summary>
     /// Project-level approval checks against USER_PROJECT_ROLE_LINK and PROJECT.
     /// </summary>
-    public class Project : BrimeTra
+    public partial class Project : BrimeTra
     { 
         /// <summary>Determines whether a specific user,has outstanding approval requests related to a specific project,for a slected approval type.</summary>
         public static bool MustApprove(int iUserID, int iProjectID, ApprovalType oApprovalType)

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 
 namespace BeldeRen
@@ -10,7 +9,7 @@ namespace BeldeRen
     /// <summary>
     /// This class implements the methods and properties of Generic Project.
     /// </summary>
-    public class Project : BrimeTra
+    public partial class Project : BrimeTra
     {
 
         /// <summary>

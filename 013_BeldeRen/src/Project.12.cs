@@ -8,8 +8,6 @@ using System.Data.SqlClient;
 
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 
 
 

@@ -5,8 +5,6 @@ using System.Web;
 
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 
 namespace BeldeRen
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager;
 using BeldeRen.BaseClasses;
 using System.Text;
 
@@ -32,6 +31,7 @@ namespace BeldeRen
 			m_UserContextID = iUserContextID;
 			m_StatusManager = new StatusManager(this);
 		}
+        public Project(int iProjectID) : this(iProjectID, "") { }
         public Project(int iProjectID, string Name)
             : base(iProjectID, Name)
         {
@@ -856,7 +856,7 @@ namespace BeldeRen
             // This check runs before the awarded-vendor check. A vendor user is refused before
             // RELEASED_AWAITING_FINAL_RELEASE_COMPLETE even if their unit is the awarded one,
             // unless the archived-restored check above already let them in.
-            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) < ProjectStatusType.RELEASED_AWAITING_FINAL_RELEASE_COMPLETE) //don't proceed to check role link's validity
+            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) < (ApprovalStatus)ProjectStatusType.RELEASED_AWAITING_FINAL_RELEASE_COMPLETE) //don't proceed to check role link's validity
             {
                 return false;
             }
@@ -870,7 +870,7 @@ namespace BeldeRen
             UserProjectRoleLinkList oUserProjectRoles = new UserProjectRoleLinkList(iUserID);
             oUserProjectRoles.LoadByUser(iUserID, iProjectID);
 
-            if (GetApprovalStatus(iProjectID) >= ProjectStatusType.FINAL_RELEASED)
+            if (GetApprovalStatus(iProjectID) >= (ApprovalStatus)ProjectStatusType.FINAL_RELEASED)
             {
                 // From FINAL_RELEASED on, links are passed through FilterNoBids before the date
                 // window is checked. This applies to every user here, but only to vendor users in
@@ -920,7 +920,7 @@ namespace BeldeRen
                 }
 
             //check open tender
-            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) < ProjectStatusType.FINAL_RELEASED && GetIsOpenTender(iProjectID)) //don't check role link, then return true
+            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) < (ApprovalStatus)ProjectStatusType.FINAL_RELEASED && GetIsOpenTender(iProjectID)) //don't check role link, then return true
             {
                 return true;
             }
@@ -929,7 +929,7 @@ namespace BeldeRen
             UserProjectRoleLinkList oUserProjectRoles = new UserProjectRoleLinkList(iUserID);
             oUserProjectRoles.LoadByUser(iUserID, iProjectID);
 
-            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) >= ProjectStatusType.FINAL_RELEASED)
+            if (User.isVendorUser(iUserID) && GetApprovalStatus(iProjectID) >= (ApprovalStatus)ProjectStatusType.FINAL_RELEASED)
             {
                 oUserProjectRoles.FilterNoBids();
             }

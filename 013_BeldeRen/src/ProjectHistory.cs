@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using BeldeRen.Utils;
-using Util;
 
 namespace BeldeRen
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data.SqlClient;
 using BeldeRen.Utils;
-using Util;
 
 namespace BeldeRen
 {

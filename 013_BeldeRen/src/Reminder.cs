@@ -1,5 +1,6 @@
 using System;
 using BeldeRen.BaseClasses;
+using BeldeRen.Utils;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using BeldeRen;
 using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
 
 namespace BeldeRen
 {

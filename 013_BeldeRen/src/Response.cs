@@ -53,6 +53,7 @@ namespace BeldeRen
             }
            
         }
+		public Response (int ID) : this (ID, "") { }
 		public Response (int ID, string Name) : base (ID, Name)
 		{
             m_pResponseAttachments = new ResponseAttachments(this, false);

@@ -529,6 +529,7 @@ namespace BeldeRen
   public class ResponseHistory : BrimeTra
   {
     internal ResponseAttachments m_pResponseAttachments;
+    public ResponseHistory(int ID) : this(ID, "") { }
     public ResponseHistory(int ID, string Name)
       : base(ID, Name)
     {

@@ -9,6 +9,9 @@ namespace BeldeRen
 {
     public class Status : BrimeTra
     {
+        // STATUS_ID values of the STATUS rows that users and units carry (1 active, 2 inactive).
+        public const int Active = 1, Inactive = 2;
+
         private BusinessUnits m_BusinessUnits;
 
         public Status(int ID, string name, int iUserContextID)

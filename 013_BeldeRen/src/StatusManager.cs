@@ -7,8 +7,6 @@ using System.Web;
 
 using BeldeRen;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 using BeldeRen.Utils;
 using System.Web.Security;
 using System.Security.Cryptography;

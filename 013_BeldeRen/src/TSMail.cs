@@ -1036,7 +1036,7 @@ namespace BeldeRen
 
 				if (strPath != "")
 				{
-					msg.Attachments.Add(new Attachment(strPath));
+					msg.Attachments.Add(new System.Net.Mail.Attachment(strPath));
 				}
 					
 				try

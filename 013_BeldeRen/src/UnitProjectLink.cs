@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using Microsoft.VisualBasic;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager;
 using System.Data.SqlClient;
 using System.Data;
 using System.Web;
@@ -780,7 +778,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 int iReturn = (int)cmd.ExecuteScalar();
                 return iReturn;
 			} catch(System.Exception ex) {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
             } finally{
                 cmd.Connection.Close();
                 cmd=null;
@@ -825,7 +823,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
             }
             catch (System.Exception ex)
             {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
             }
             finally
             {
@@ -852,7 +850,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
 
             }
             catch (System.Exception ex) {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
 
             } finally {
                 cmd.Connection.Close();
@@ -875,7 +873,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 return iReturn;
             }
             catch (System.Exception ex) {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
 
             } finally {
                 cmd.Connection.Close();
@@ -900,7 +898,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
 
             }
             catch (System.Exception ex) {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
 
             } finally {
                 cmd.Connection.Close();
@@ -923,7 +921,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
 
                 cmd.ExecuteNonQuery();
             } catch (System.Exception ex) {
-                BeldeRen.Utils.Debug.Trace(ex.Message);
+                Debug.Trace(ex.Message);
 
             } finally {
                 cmd.Connection.Close();
@@ -954,7 +952,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
             {
                 // A vendor user only counts documents on which it has SubmitVendor permission,
                 // unless the project is closed. Other users count every document.
-                if(!theUser.isVendor || (RoleManager.RoleManager.IsEnable(iUserID, doc.ID, Permisson.SubmitVendor)) || theProj.Status == ProjectStatusType.Closed)
+                if(!theUser.isVendor || (RoleManager.IsEnable(iUserID, doc.ID, Permisson.SubmitVendor)) || theProj.Status == ProjectStatusType.Closed)
                     foreach (BeldeRen.Heading h in doc.AllSubHeadings)
                     {
                         

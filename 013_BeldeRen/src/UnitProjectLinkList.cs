@@ -12,6 +12,7 @@ namespace BeldeRen
         private bool m_isVendor;
         private int m_ProjectID;
 
+        public UnitProjectLinkList(int iUserContextID, int iProjectID) : this(iUserContextID, iProjectID, true) { }
         public UnitProjectLinkList(int iUserContextID, int iProjectID, bool Preload) : base(iUserContextID)
         {
             this.m_ProjectID = iProjectID;
@@ -415,7 +416,7 @@ namespace BeldeRen
             this.LoadVendorUnitsByProject();
             // The > test relies on the numeric order of ProjectApprovalStatus values. Past
             // Awarded, OnlyShortlist is ignored and only FilterNoBids applies.
-            if (project.ApprovalStatus > ProjectApprovalStatus.Awarded)
+            if (project.ApprovalStatus > (ApprovalStatus)ProjectApprovalStatus.Awarded)
             {
                 this.FilterNoBids();
                 return base.Count;

@@ -12,6 +12,11 @@ namespace BeldeRen
     /// </summary>
     public class UomList : JalroRio
     {
+        /// <summary>
+        /// The fields the list can be sorted by (their names are the SortField values).
+        /// </summary>
+        public enum UomSortField { Name }
+
         public new Uom this[int index] { get { return (Uom)m_Items[index]; } }
         public new Uom ItemByID(string Name) { return (Uom)base.ItemByID(Name); }
         public new Uom ItemByID(int ID) { return (Uom)base.ItemByID(ID); }
@@ -199,6 +204,7 @@ namespace BeldeRen
     /// </summary>
     public class Uom : BrimeTra
     {
+        public Uom(int iID) : this(iID, "") { }
         public Uom(int iID, string name)
             : base(iID, name) { }
 

@@ -26,7 +26,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -62,7 +62,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -99,7 +99,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -131,7 +131,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -165,7 +165,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -194,7 +194,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;
@@ -226,7 +226,7 @@ namespace BeldeRen
 			SqlConnection objConnection = new SqlConnection(Globals.ConnectionString);
 			objConnection.Open();
 			SqlCommand sqlCommand = new SqlCommand();
-			int i = Globals.TimeZoneOffSet;
+			System.DateTime i = Globals.TimeZoneOffSet;
 			try
 			{
 				sqlCommand.Connection= objConnection;

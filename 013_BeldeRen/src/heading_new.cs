@@ -13,7 +13,7 @@ namespace BeldeRen
             bool Result = true;
             // Only vendor users or holders of read on TechnicalEvaluationHeadingAcceptanceView
             // reach the query. Anyone else gets true without a database call.
-            if (Users.User.isVendorUser(m_UserContextID) || RoleManager.RoleManager.IsEnable(m_UserContextID, this.ProjectID, RoleManager.Function.TechnicalEvaluationHeadingAcceptanceView, RoleManager.Permisson.Read))
+            if (User.isVendorUser(m_UserContextID) || RoleManager.IsEnable(m_UserContextID, this.ProjectID, BeldeRen.Function.TechnicalEvaluationHeadingAcceptanceView, Permisson.Read))
             {
                 SqlCommand VCommand = new SqlCommand();
                 VCommand.Connection = new SqlConnection();

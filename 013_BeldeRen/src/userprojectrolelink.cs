@@ -966,7 +966,7 @@ namespace BeldeRen
             {
                 case RoleType.TeamApprover:
                     //member requred for the approval process.
-                    if (oProject.OptionRequirePublicationApprovalTA == true && (oProject.TAStatus <= StatusType.EffectiveState || oProject.TeamApprovalProcess <= ApprovalType.BeforePublication))
+                    if (oProject.OptionRequirePublicationApprovalTA == true && (oProject.TAStatus <= (status)StatusType.EffectiveState || oProject.TeamApprovalProcess <= (status)ApprovalType.BeforePublication))
                     {
                         list.LoadTeamApproverRoles(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;
@@ -1000,7 +1000,7 @@ namespace BeldeRen
 
                 case RoleType.DocumentApprover:
                     //member requred for the approval process.
-                    if (oProject.OptionRequirePublicationApprovalPA == true && (oProject.PAStatus <= StatusType.EffectiveState || oProject.PurchasingApprovalProcess <= ApprovalType.BeforePublication))
+                    if (oProject.OptionRequirePublicationApprovalPA == true && (oProject.PAStatus <= (status)StatusType.EffectiveState || oProject.PurchasingApprovalProcess <= (status)ApprovalType.BeforePublication))
                     {
                         list.LoadPurchasingApproverRoles(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;
@@ -1029,7 +1029,7 @@ namespace BeldeRen
 
                 case RoleType.AFEApprover:
                     //member requred for the approval process.
-                    if (oProject.OptionRequireAFEApproval == true && (oProject.AFEStatus <= StatusType.EffectiveState || oProject.AFEApprovalProcess <= ApprovalType.BeforePublication))
+                    if (oProject.OptionRequireAFEApproval == true && (oProject.AFEStatus <= (status)StatusType.EffectiveState || oProject.AFEApprovalProcess <= (status)ApprovalType.BeforePublication))
                     {
                         list.LoadAFEApprover(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;
@@ -1056,7 +1056,7 @@ namespace BeldeRen
 
                 case RoleType.BidOpeningApprover:
                     //member requred for the approval process.
-                    if (oProject.OptionRequireBidOpeningApproval == true && (oProject.BidOpeningApprovalProcess <= ApprovalType.BeforePublication))
+                    if (oProject.OptionRequireBidOpeningApproval == true && (oProject.BidOpeningApprovalProcess <= (status)ApprovalType.BeforePublication))
                     {
                         list.LoadBidOpeningApprovalRoles(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;
@@ -1081,7 +1081,7 @@ namespace BeldeRen
                     }
 
                     //member requred for the approval process.
-                    if (oProject.OptionRequireAwardApproval == true && (oProject.AwardApprovalProcess <= ApprovalType.BeforePublication))
+                    if (oProject.OptionRequireAwardApproval == true && (oProject.AwardApprovalProcess <= (status)ApprovalType.BeforePublication))
                     {
                         list.LoadAwardApproverRoles(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;

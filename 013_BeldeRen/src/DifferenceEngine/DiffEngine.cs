@@ -29,13 +29,18 @@ namespace DifferenceEngine
     public enum CompareItem
     {
         Current = 1,
-        History = 2
+        History = 2,
+        // Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
+        CurrentVersion = Current,
+        HistoryVersion = History
     }
 
     public enum DiffEngineLevel
     {
         FastImperfect,
         Medium,
-        SlowPerfect
+        SlowPerfect,
+        // Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
+        SlightlyFiner = Medium
     }
 }
