@@ -75,7 +75,7 @@ namespace elreNoNotification
 				BeldeRen.Projects projs = new BeldeRen.Projects(oUser.ID, false, true);
 				foreach(BeldeRen.Project project in projs)
 				{
-					if(project.Status < ProjectStatus.PROJECT_CLOSED )
+					if(project.Status < ProjectStatusType.Closed )
 					{
 						if((type == NotifyType.FORWARD_EMAIL) || ((type == NotifyType.FORWARD_OPTION) && (project.ApprovalStatus >= ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED  )))
 						{	
