@@ -10,6 +10,7 @@ using Telerik.Charting;
 using Telerik.Charting.Styles;
 using Telerik.Web.UI;
 using NormeLin.Controls;
+using Unit = System.Web.UI.WebControls.Unit;
 
 namespace NormeLin
 {

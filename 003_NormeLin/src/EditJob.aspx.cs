@@ -11,7 +11,7 @@ using SharedControls;
 
 namespace NormeLin
 {
-    public partial class EditJob : BasePage
+    public partial class EditJob : NormeLin.App_Data.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Text.RegularExpressions;
 using System.Text;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 using Telerik.Web.UI;
 using BeldeRen;
 using BeldeRen.Utils;

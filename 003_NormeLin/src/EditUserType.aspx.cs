@@ -5,13 +5,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BeldeRen.RoleManager;
 using BeldeRen;
 using SharedControls;
 using NormeLin.App_Data;
 namespace NormeLin
 {
-   public  partial class EditUserType: BasePage
+   public  partial class EditUserType: NormeLin.App_Data.BasePage
    {
       protected void Page_Load(object sender, EventArgs e)
       {

@@ -163,7 +163,7 @@ namespace NormeLin
 
                     if (((LoggedInUser)oUsers[i]).SessionID == strSessionID)
                     {
-                        UserLog.AddLogout(LogType.Logout, ((LoggedInUser)oUsers[i]).User.ID);    
+                        BeldeRen.UserLog.AddLogout(LogType.Logout, ((LoggedInUser)oUsers[i]).User.ID);    
                         oUsers.RemoveAt(i);
                         Application["ONLINEUSER"] = oUsers;
                         break;

@@ -2,9 +2,9 @@ using System;
 
 //NormeLin specific classes
 using BeldeRen;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 
 using Telerik.Web.UI;
 

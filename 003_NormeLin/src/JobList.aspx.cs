@@ -12,8 +12,8 @@ using NormeLin.Controls;
 
 using BeldeRen;
 using BeldeRen.DataProvider;
+using DataSet = System.Data.DataSet;
 using BeldeRen.BaseClasses;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 
 namespace NormeLin
@@ -30,9 +30,9 @@ namespace NormeLin
             if (!Page.IsPostBack)
             {
                 PanelAddSupplier.Visible = false;
-                LinkButtonAddSupplier.Enabled = GroupManager.IsEnable(UserID, (int)FunctionEnum.JobBusinessUnit, (int)ActionEnum.CanEditRecords);
-                BtnAddNew.Enabled = GroupManager.IsEnable(UserID, (int)FunctionEnum.JobsArea, (int)ActionEnum.CanEditRecords);
-                LinkButtonImportJobs.Enabled = GroupManager.IsEnable(UserID, (int)FunctionEnum.JobsArea, (int)ActionEnum.CanEditRecords);
+                LinkButtonAddSupplier.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageVendors, (int)BeldeRen.Permisson.CanEdit);
+                BtnAddNew.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
+                LinkButtonImportJobs.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
 
                 PanelImport.Visible = false;
 
@@ -415,10 +415,10 @@ namespace NormeLin
             if (TextBoxSupplier.Text != "")
             {
                 BusinessUnits suppliers = new BusinessUnits(UserID);
-                suppliers.LoadByType((int)NormeLin.Enums.BUType.BODY_SUBCONTRACTOR, 1);
+                suppliers.LoadByType((int)BusinessUnitType.Vendor, 1);
                 BusinessUnit supplier = suppliers.Add();
-                supplier.ParentID = (int)BusinessUnit.BUTypes.Body;
-                supplier.UnitTypeID = (int)BusinessUnit.BUTypes.Subcontractor;
+                supplier.ParentID = 2; // the root unit of the vendors, which LoadByType leaves out
+                supplier.UnitTypeID = (int)BusinessUnitType.Vendor;
                 supplier.Name = TextBoxSupplier.Text;
 
                 BindSuppliers();

@@ -66,7 +66,7 @@ namespace NormeLin
 
             // This runs on every request, postbacks included, so the permission is checked each
             // time.
-            LinkButtonSave.Visible = BeldeRen.GroupManager.IsEnable(UserID, (int)UserAction.EditMailTemplates, (int)GroupPermission.Update);
+            LinkButtonSave.Visible = BeldeRen.GroupManager.IsEnable(UserID, (int)BeldeRen.Function.EditMailTemplates, (int)BeldeRen.Permisson.Update);
         }
 
         private void BindLanguageSelector()

@@ -196,7 +196,7 @@ namespace NormeLin
 
 					// The setup wizard hint goes only to super users and administrators, and to
 					// them only while the global setting allows it.
-					if (currentUser.UserTypeID == (int)UserType.SuperUser || currentUser.UserTypeID == (int)UserType.Administrator)
+					if (currentUser.UserTypeID == 1 || currentUser.UserTypeID == 2)
 						PanelTWSetupWiz.Visible = BeldeRen.Utils.Globals.ShowSetupWizard;
 					else
 						PanelTWSetupWiz.Visible = false;

@@ -7,7 +7,7 @@ namespace NormeLin
     using SharedControls;
     using System.Data.SqlClient;
 
-    public partial class ParagraphImport : BasePage
+    public partial class ParagraphImport : NormeLin.App_Data.BasePage
     {
 
         protected void Page_Load(object sender, EventArgs e)

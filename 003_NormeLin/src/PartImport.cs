@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Text;
 
 using BeldeRen;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 using System.Data.SqlClient;
 

@@ -11,7 +11,7 @@ using BeldeRen.Utils;
 using SharedControls;
 namespace NormeLin
 {
-    public class Policy : BasePage
+    public class Policy : NormeLin.App_Data.BasePage
     {
         protected Label LabelPolicyHeading;
         protected ContentEditor ContentEditor1;

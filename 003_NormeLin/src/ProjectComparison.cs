@@ -15,7 +15,7 @@ using NormeLin.App_Data;
 
 namespace NormeLin
 {
-    public class ProjectComparison : BasePage
+    public class ProjectComparison : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelAboutHeading;
         protected RadCodeBlock RadCodeBlock1;

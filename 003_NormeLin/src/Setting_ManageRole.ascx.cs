@@ -5,14 +5,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using NormeLin.Services.DataContracts;
 using NormeLin.App_Data;
 using BeldeRen;
 using SharedControls;
 
 namespace NormeLin
 {
-    public class ShowManageRoles : BasePage
+    public class ShowManageRoles : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelManageRolesHeading;
         protected SharedControls.HelpControl HelpControl1;

@@ -6,13 +6,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BeldeRen;
-using NormeLin.Services.DataContracts;
 using NormeLin.App_Data;
 using SharedControls;
 
 namespace NormeLin
 {
-	public class ShowManageUserTypes : BasePage
+	public class ShowManageUserTypes : NormeLin.App_Data.BasePage
 	{
 		protected System.Web.UI.WebControls.Label LabelManageUserTypeHeading;
 		protected SharedControls.HelpControl HelpControl1;

@@ -169,7 +169,7 @@ namespace NormeLin
             {
                 // All five approval boxes first take the role check's result. If loading the type
                 // below throws, the empty catch leaves them at that value.
-                bool ret = GroupManager.IsEnable(UserID, Convert.ToInt32(RoleEnum.MaintainPublicationApprovalSettings), (int)GroupManager.GroupTypeEnum.Role);
+                bool ret = GroupManager.IsEnable(UserID, Convert.ToInt32(BeldeRen.Function.EditApprovalOptions), (int)BeldeRen.Permisson.Edit);
                 CheckBoxTeamApproval.Checked = ret;
                 CheckBoxPurchasingApproval.Checked = ret;
                 CheckBoxAFEApproval.Checked = ret;

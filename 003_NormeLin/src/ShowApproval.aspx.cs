@@ -6,9 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BeldeRen;
-using BeldeRen.Users;
 using BeldeRen.Utils;
-using BeldeRen.DocumentGenerator;
 
 using NormeLin.App_Data;
 namespace NormeLin

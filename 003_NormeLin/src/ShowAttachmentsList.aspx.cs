@@ -16,7 +16,7 @@ using NormeLin.App_Data;
 
 namespace NormeLin
 {
-    public partial class ShowAttachmentsList : BasePage
+    public partial class ShowAttachmentsList : NormeLin.App_Data.BasePage
     {
         #region Events
         protected void Page_Load(object sender, EventArgs e)

@@ -13,10 +13,11 @@ using NormeLin.App_Data;
 using Telerik.Web.UI;
 using BeldeRen;
 using BeldeRen.Utils;
+using License = BeldeRen.Utils.License;
 using SharedControls;
 namespace NormeLin
 {
-    public class ShowCompanySetting : BasePage
+    public class ShowCompanySetting : NormeLin.App_Data.BasePage
     {
         protected RadNotification ntfCompany;
         protected Label LabelSettingsHeading;

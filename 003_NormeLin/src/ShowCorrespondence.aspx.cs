@@ -1,6 +1,7 @@
 using System;
 using Telerik.Web.UI;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 using BeldeRen;
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;

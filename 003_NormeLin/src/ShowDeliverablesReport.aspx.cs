@@ -11,7 +11,7 @@ using SharedControls;
 
 namespace NormeLin
 {
-    public partial class ShowDeliverablesReport : BasePage
+    public partial class ShowDeliverablesReport : NormeLin.App_Data.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

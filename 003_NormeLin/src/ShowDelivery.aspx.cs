@@ -8,9 +8,10 @@ using Telerik.Web.UI;
 using BeldeRen;
 using BeldeRen.Utils;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 namespace NormeLin
 {
-    public class ShowDelivery : BasePage
+    public class ShowDelivery : NormeLin.App_Data.BasePage
     {
         protected HtmlForm form1;
         protected RadScriptManager RadScriptManager2;

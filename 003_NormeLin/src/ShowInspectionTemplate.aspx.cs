@@ -15,11 +15,10 @@ using SharedControls;
 using NormeLin.App_Data;
 
 using BeldeRen;
-using BeldeRen.Users;
 
 namespace NormeLin
 {
-    public partial class ShowInspectionTemplate : BasePage
+    public partial class ShowInspectionTemplate : NormeLin.App_Data.BasePage
     {     
         #region Events
         protected void Page_Load(object sender, EventArgs e)

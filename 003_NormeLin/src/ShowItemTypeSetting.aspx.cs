@@ -4,7 +4,7 @@ namespace NormeLin
     using SharedControls;
     using NormeLin.App_Data;
 
-    public class ShowItemTypeSetting : BasePage
+    public class ShowItemTypeSetting : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelSettingsHeading;
         protected HelpControl HelpControl1;

@@ -4,7 +4,7 @@ namespace NormeLin
     using SharedControls;
     using NormeLin.App_Data;
 
-    public class ShowLanguageSetting : BasePage
+    public class ShowLanguageSetting : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelSettingsHeading;
         protected ManageLanguage ManageLanguage1;

@@ -5,9 +5,8 @@ namespace NormeLin
     using SharedControls;
     using NormeLin.App_Data;
     using BeldeRen;
-    using BeldeRen.Users;
 
-    public class ShowManagePanels : BasePage
+    public class ShowManagePanels : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelManagePanel;
         protected HelpControl HelpControl1;

@@ -4,7 +4,7 @@ namespace NormeLin
     using NormeLin.App_Data;
     using SharedControls;
 
-    public partial class ShowManagePunchlist : BasePage        
+    public partial class ShowManagePunchlist : NormeLin.App_Data.BasePage        
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -3,13 +3,14 @@ using NormeLin.App_Data;
 using BeldeRen;
 using BeldeRen.Utils;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 using Telerik.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 
 namespace NormeLin
 {
-    public partial class ShowMessenger : BasePage
+    public partial class ShowMessenger : NormeLin.App_Data.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

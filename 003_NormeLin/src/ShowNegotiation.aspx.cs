@@ -7,6 +7,7 @@ using System.Web.UI.HtmlControls;
 //NormeLin specific classes
 using BeldeRen;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 
 namespace NormeLin
 {

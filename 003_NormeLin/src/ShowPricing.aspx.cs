@@ -5,7 +5,7 @@ namespace NormeLin
     using SharedControls;
     using BeldeRen.Utils;
 
-    public partial class ShowPricing : BasePage        
+    public partial class ShowPricing : NormeLin.App_Data.BasePage        
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -11,13 +11,14 @@ using BeldeRen.Utils;
 
 using NormeLin.App_Data;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 using Resources;
 
 using Telerik.Web.UI;
 
 namespace NormeLin
 {
-    public partial class ShowPricingDocuments : BasePage
+    public partial class ShowPricingDocuments : NormeLin.App_Data.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -7,6 +7,7 @@ using BeldeRen.BaseClasses;
 using BeldeRen.DataProvider;
 using BeldeRen;
 using SharedControls;
+using ApprovalStatus = BeldeRen.ApprovalStatus;
 using System.Collections.Generic;
 using Telerik.Web.UI;
 using BeldeRen.Utils;
@@ -482,7 +483,7 @@ namespace NormeLin
             CellLinkButtonDeleteProject.Visible = false;
             LinkButtonDeleteProject.Enabled = BeldeRen.RoleManager.IsEnable(UserID, iProjectID, Function.DeferOrCancelTender, Permisson.Read);
             CellLinkButtonCopyProject.Visible = false;
-            LinkButtonCopyProject.Enabled = BeldeRen.GroupManager.IsEnable(UserID, (int)DocumentType.Tenders, 2);
+            LinkButtonCopyProject.Enabled = BeldeRen.GroupManager.IsEnable(UserID, (int)BeldeRen.Function.Projects, 2);
             bool bDocumentReady = BeldeRen.Project .GetStatus (iProjectID) >= ProjectStatusType.Published ? true : false;
             rdDocuments.Visible = false;
             LinkButtonPasteDocument.Visible = false;
@@ -1139,7 +1140,7 @@ namespace NormeLin
                     if (oProject.isMaster)
                     {
                         LinkButtonDeleteProject.Enabled = BeldeRen.RoleManager.IsEnable(UserID, oProject.ID, Function.DeferOrCancelTender, Permisson.Read);
-                        LinkButtonCopyProject.Enabled = BeldeRen.GroupManager.IsEnable(UserID, (int)DocumentType.Template, 2);
+                        LinkButtonCopyProject.Enabled = BeldeRen.GroupManager.IsEnable(UserID, (int)BeldeRen.Function.Templates, 2);
                     }
                     else
                     {

@@ -33,7 +33,7 @@ namespace NormeLin
                         {
                             Document _document = new Document(Convert.ToInt32(Request.QueryString["DocumentID"]),
                                                               UserID);
-                            UserLog.Add(
+                            BeldeRen.UserLog.Add(
                                 LogType.USER,
                                 ActionWith.DOC,
                                 UserID,

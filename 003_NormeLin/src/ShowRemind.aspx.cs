@@ -8,7 +8,7 @@ namespace NormeLin
     using NormeLin.App_Data;
     using BeldeRen;
 
-    public class ShowReminder : BasePage
+    public class ShowReminder : NormeLin.App_Data.BasePage
     {
         protected System.Web.UI.WebControls.Label LabelRemindersHeading;
         protected System.Web.UI.WebControls.Panel Panel1;

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using SharedControls;
-using BeldeRen.Languages;
 
 namespace NormeLin
 {

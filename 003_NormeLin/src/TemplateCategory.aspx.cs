@@ -4,8 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using BeldeRen;	
-using BeldeRen.Users;	
-using BeldeRen.RoleManager;	
 using NormeLin.App_Data;
 
 namespace NormeLin

@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using BeldeRen;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 using NormeLin.App_Data;
 using BeldeRen.DataProvider;
 
@@ -748,7 +746,7 @@ namespace NormeLin
         {
             // hdProjectID must hold a numeric project ID, or Convert.ToInt32 throws before
             // anything is logged.
-            UserLog.Add(LogType.User, ActionWith.Project, UserID, "User opened project.", Convert.ToInt32(this.hdProjectID.Value), Request);
+            BeldeRen.UserLog.Add(LogType.User, ActionWith.Project, UserID, "User opened project.", Convert.ToInt32(this.hdProjectID.Value), Request);
         }
     }
 }

@@ -191,9 +191,12 @@ namespace BeldeRen
 		public const status Ready = status.Completed;
 	}
 
-	public enum SubmittedApprovalStatus
+	/// <summary>
+	/// Compared with Project.ApprovalStatus: a retracted submission is back in preparation.
+	/// </summary>
+	public static class SubmittedApprovalStatus
 	{
-		Retracted = 1
+		public const ApprovalStatus Retracted = ApprovalStatus.Tender_preparation;
 	}
 
 	public enum VendorShortlistingApprovalStatus

@@ -16,8 +16,8 @@ namespace SharedControls
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            RadGridOutstandingApprovals.Skin = BaseUserControl.Skin();
-            RadGridCompletedApprovals.Skin = BaseUserControl.Skin();
+            RadGridOutstandingApprovals.Skin = base.Skin();
+            RadGridCompletedApprovals.Skin = base.Skin();
         }
 
         protected void RadGridOutstandingApprovals_ItemCommand(object source, GridCommandEventArgs e)

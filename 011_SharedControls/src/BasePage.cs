@@ -91,6 +91,22 @@ namespace SharedControls
         }
 
         /// <summary>
+        /// The skin with selection and without the history look: Skin(false, false).
+        /// </summary>
+        public string Skin()
+        {
+            return Skin(false, false);
+        }
+
+        /// <summary>
+        /// The skin without the history look: Skin(NoSelect, false).
+        /// </summary>
+        public string Skin(bool NoSelect)
+        {
+            return Skin(NoSelect, false);
+        }
+
+        /// <summary>
         /// Handles the Load event of the BasePage control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>

@@ -181,6 +181,22 @@ namespace SharedControls
                 return Page.Theme;
             }
         }
+
+        /// <summary>
+        /// The skin with selection and without the history look: Skin(false, false).
+        /// </summary>
+        public string Skin()
+        {
+            return Skin(false, false);
+        }
+
+        /// <summary>
+        /// The skin without the history look: Skin(NoSelect, false).
+        /// </summary>
+        public string Skin(bool NoSelect)
+        {
+            return Skin(NoSelect, false);
+        }
         #endregion
 
         /// <summary>

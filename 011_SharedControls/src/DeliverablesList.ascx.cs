@@ -43,7 +43,7 @@ namespace SharedControls
             {
                 Project oProject= new Project(iProjectID);
                 LoadUnits(0);
-                if (oProject.ApprovalStatus > ApprovalStatus.ReadyForApproval)
+                if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.ReadyForApproval)
                 {
                     // The awarded unit is expected in the list because BindVendorList keeps
                     // bidding vendors and adds the awarded unit when nothing else remains.
@@ -92,10 +92,10 @@ namespace SharedControls
             Project oProject = new Project(Convert.ToInt32(hdProjectID.Value), UserID);
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.BeingConfigured:
-                case ApprovalStatus.ReadyForTender:
-                case ApprovalStatus.DuringBidding:
-                case ApprovalStatus.BiddingClosed:
+                case BeldeRen.ApprovalStatus.BeingConfigured:
+                case BeldeRen.ApprovalStatus.ReadyForTender:
+                case BeldeRen.ApprovalStatus.DuringBidding:
+                case BeldeRen.ApprovalStatus.BiddingClosed:
                     oUPLC.SortField = "BusinessName";
                     oUPLC.Sort();
                     ddlUnitsList.DataSource = oUPLC;
@@ -103,8 +103,8 @@ namespace SharedControls
                     ddlUnitsList.DataTextField = "BusinessName";
                     ddlUnitsList.DataBind();
                     break;
-                case ApprovalStatus.BiddingComplete:
-                case ApprovalStatus.ReadyForApproval:
+                case BeldeRen.ApprovalStatus.BiddingComplete:
+                case BeldeRen.ApprovalStatus.ReadyForApproval:
                     oUPLC.FilterNoBids();
                     oUPLC.SortField = "BusinessName";
                     oUPLC.Sort();
@@ -113,9 +113,9 @@ namespace SharedControls
                     ddlUnitsList.DataTextField = "BusinessName";
                     ddlUnitsList.DataBind();
                     break;
-                case ApprovalStatus.Awarded:
-                case ApprovalStatus.InDelivery:
-                case ApprovalStatus.Completed:
+                case BeldeRen.ApprovalStatus.Awarded:
+                case BeldeRen.ApprovalStatus.InDelivery:
+                case BeldeRen.ApprovalStatus.Completed:
                     oUPLC.FilterNoBids();
                     oUPLC.SortField = "BusinessName";
                     oUPLC.Sort();

@@ -8,7 +8,9 @@ using System.Web.UI.HtmlControls;
 using BeldeRen;
 using BeldeRen.Utils;
 
+#if ORIGINAL_DUPLICATE
 public delegate void OnChangeEventHandler(object sender, ChangeEventArgs e);
+#endif
 
 namespace SharedControls
 {

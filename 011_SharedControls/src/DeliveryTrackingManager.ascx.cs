@@ -102,7 +102,7 @@ namespace SharedControls
                     PanelTrackDelivery.Visible = false;
                 }
             }
-            else if (oProject.ApprovalStatus >= ApprovalStatus.Awarded && workingMode != WorkingMode.CompletedProject)
+            else if (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Awarded && workingMode != WorkingMode.CompletedProject)
             {
                 // A selected vendor marked unsuccessful hides the panel and skips everything
                 // below.

@@ -23,7 +23,7 @@ namespace SharedControls
         protected void VendorSelector1_SelectionChanged(object sender, ChangeEventArgs e)
         {
             this.PanelInternalDetails.Visible = true;
-            ApprovalStatus oStatus = Project.GetApprovalStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value));
+            BeldeRen.ApprovalStatus oStatus = Project.GetApprovalStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value));
 
             SetItemVisibility(oStatus);
 
@@ -34,7 +34,7 @@ namespace SharedControls
             this.HiddenFieldProjectID.Value = iProjectID.ToString();
             this.PanelMain.Visible = false;
             this.LinkButtonGeneratePrintableDocument.Visible = true;
-            this.HyperLinkGenerateMSProject.Visible = (Project.GetApprovalStatus(iProjectID) >= ApprovalStatus.Awarded && Project.GetAwardedDate(iProjectID) != DateTime.MinValue);
+            this.HyperLinkGenerateMSProject.Visible = (Project.GetApprovalStatus(iProjectID) >= BeldeRen.ApprovalStatus.Awarded && Project.GetAwardedDate(iProjectID) != DateTime.MinValue);
             this.HyperLinkGenerateMSProject.Attributes.Add("onClick", String.Format("JavaScript:GetMSProject({0}, this)", Convert.ToInt32(this.HiddenFieldProjectID.Value)));
             if (Project.GetStatus(iProjectID) != ProjectStatusType.System)
             {
@@ -141,12 +141,12 @@ namespace SharedControls
 
         private void BindTenderFields(Project oProject)
         {
-            ApprovalStatus oStatus = Project.GetApprovalStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value));
+            BeldeRen.ApprovalStatus oStatus = Project.GetApprovalStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value));
             if (Project.GetStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value)) == ProjectStatusType.System)
             {
                 oStatus = Project.GetApprovalStatus(UnitProjectLink.GetOriginalProjectID(Convert.ToInt32(this.HiddenFieldProjectID.Value)));
             }
-            if (oStatus >= ApprovalStatus.AssessingDetailed || Project.GetStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value)) == ProjectStatusType.System)
+            if (oStatus >= BeldeRen.ApprovalStatus.AssessingDetailed || Project.GetStatus(Convert.ToInt32(this.HiddenFieldProjectID.Value)) == ProjectStatusType.System)
             {
                 if (!User.isVendorUser(UserID))
                 {
@@ -173,7 +173,7 @@ namespace SharedControls
             this.SetItemVisibility(oStatus);
         }
 
-        private void SetItemVisibility(ApprovalStatus oStatus)
+        private void SetItemVisibility(BeldeRen.ApprovalStatus oStatus)
         {
             this.CheckBoxIncludeSubmissions.Visible = true;
             this.CheckBoxIncludeHistory.Visible = true;
@@ -183,12 +183,12 @@ namespace SharedControls
             this.CheckBoxIncludeHistory.Visible = true;
             this.RadioButtonListIncludeOptions.Visible = true;
 
-            if (oStatus < ApprovalStatus.AssessingDetailed)
+            if (oStatus < BeldeRen.ApprovalStatus.AssessingDetailed)
             {
                 this.RadioButtonListIncludeOptions.Visible = false;
             }
 
-            if (oStatus < ApprovalStatus.AssessingDetailed || Convert.ToInt32(this.Session["SelectedVendorID"]) == 0)
+            if (oStatus < BeldeRen.ApprovalStatus.AssessingDetailed || Convert.ToInt32(this.Session["SelectedVendorID"]) == 0)
             {
                 this.CheckBoxIncludeSubmissions.Visible = false;
                 this.CheckBoxIncludeHistory.Visible = false;
@@ -196,7 +196,7 @@ namespace SharedControls
                 this.CheckBoxExternalCorrespondence.Visible = false;
                 this.CheckBoxCostingInformation.Visible = false;
             }
-            else if (oStatus < ApprovalStatus.AssessingFinal)
+            else if (oStatus < BeldeRen.ApprovalStatus.AssessingFinal)
             {
                 this.CheckBoxIncludeHistory.Visible = false;
 

@@ -150,7 +150,7 @@ namespace SharedControls
                 doc.Name = txtDocName.Text;
                 doc.Description = txtDocDesc.Text;
 
-                ExecSummary ExecSummary = null;
+                BeldeRen.ExecSummary ExecSummary = null;
 
                 if(Convert.ToInt32(ddlDocType.SelectedValue) == System.Convert.ToInt32(BeldeRen.Document.DocumentType.ExecutiveSummary))
                 {
@@ -373,7 +373,7 @@ namespace SharedControls
                             if (Document.TypeID == (int)Document.DocumentType.ExecutiveSummary)
                             {
                                 ExecSummaries ExecSummaries = new ExecSummaries(Project.ID, this.UserID, true);
-                                ExecSummary ExecSummary = ExecSummaries.LoadByHeading(Document.ID);
+                                BeldeRen.ExecSummary ExecSummary = ExecSummaries.LoadByHeading(Document.ID);
 
                                 if (lblDocumentName.Enabled)
                                 {

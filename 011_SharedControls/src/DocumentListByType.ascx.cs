@@ -190,10 +190,10 @@ namespace SharedControls
                 switch (Project.GetApprovalStatus(oDocument.ProjectID))
                 {
 
-                    case ApprovalStatus.Preparing:
-                    case ApprovalStatus.Finalized:
-                    case ApprovalStatus.Approved:
-                    case ApprovalStatus.Cancelled:
+                    case BeldeRen.ApprovalStatus.Preparing:
+                    case BeldeRen.ApprovalStatus.Finalized:
+                    case BeldeRen.ApprovalStatus.Approved:
+                    case BeldeRen.ApprovalStatus.Cancelled:
 
                         oDocument.SelectedVendorUnitID = oCurrentUser.BusinessUnit.ID;
 
@@ -203,9 +203,9 @@ namespace SharedControls
 
                         break;
 
-                    case ApprovalStatus.Tendering:
-                    case ApprovalStatus.Evaluation:
-                    case ApprovalStatus.Discarded:
+                    case BeldeRen.ApprovalStatus.Tendering:
+                    case BeldeRen.ApprovalStatus.Evaluation:
+                    case BeldeRen.ApprovalStatus.Discarded:
 
                         oDocument.SelectedVendorUnitID = oCurrentUser.BusinessUnit.ID;
 
@@ -219,8 +219,8 @@ namespace SharedControls
                             return eValidationError;
 
                         break;
-                    case ApprovalStatus.Vendor_Approval:
-                    case ApprovalStatus.Purchaser_Awarded:
+                    case BeldeRen.ApprovalStatus.Vendor_Approval:
+                    case BeldeRen.ApprovalStatus.Purchaser_Awarded:
                         
                         
                         if (oCurrentUser.isVendor)
@@ -250,9 +250,9 @@ namespace SharedControls
                         }
 
                         break;
-                    case ApprovalStatus.Awarded:
-                    case ApprovalStatus.Ordered:
-                    case ApprovalStatus.Archived:
+                    case BeldeRen.ApprovalStatus.Awarded:
+                    case BeldeRen.ApprovalStatus.Ordered:
+                    case BeldeRen.ApprovalStatus.Archived:
 
                         oDocument.SelectedVendorUnitID = Project.GetAwardedVendorID(oDocument.ProjectID);
 
@@ -370,7 +370,7 @@ namespace SharedControls
                             {
 
                                 ExecSummaries oExecSummaries = new ExecSummaries(oPrj.ID, UserID, true);
-                                ExecSummary oExecSummary = oExecSummaries.LoadByHeading(oDoc.ID);
+                                BeldeRen.ExecSummary oExecSummary = oExecSummaries.LoadByHeading(oDoc.ID);
 
                                 if (hlOpenDocument.Enabled)
                                 {
@@ -430,7 +430,7 @@ namespace SharedControls
                             ibtMoveUp.CommandArgument = string.Format("{0}|{1}", oPrj.ID, oDoc.ID);
                             ibtMoveDown.CommandArgument = string.Format("{0}|{1}", oPrj.ID, oDoc.ID);
 
-                            if ((oPrj.ApprovalStatus < ApprovalStatus.Cancelled && oPrj.TAStatus == status.NoError) || oPrj.ApprovalStatus >= ApprovalStatus.Vendor_Approval)
+                            if ((oPrj.ApprovalStatus < BeldeRen.ApprovalStatus.Cancelled && oPrj.TAStatus == status.NoError) || oPrj.ApprovalStatus >= BeldeRen.ApprovalStatus.Vendor_Approval)
                             {
                                 if (oPrj.Status >= ProjectStatusType.Read_Only)
                                 {
@@ -498,7 +498,7 @@ namespace SharedControls
                         if (ibtDelete != null)
                         {
 
-                            if ((oPrj.ApprovalStatus < ApprovalStatus.Cancelled && oPrj.TAStatus == status.NoError) || oPrj.ApprovalStatus >= ApprovalStatus.Vendor_Approval)
+                            if ((oPrj.ApprovalStatus < BeldeRen.ApprovalStatus.Cancelled && oPrj.TAStatus == status.NoError) || oPrj.ApprovalStatus >= BeldeRen.ApprovalStatus.Vendor_Approval)
                             {
                                 if (oPrj.Status == ProjectStatusType.Read_Only)
                                 {

@@ -157,7 +157,7 @@ namespace SharedControls
                     {
 
                         var oExecSummaries = new ExecSummaries(iProjectID, UserID, true);
-                        ExecSummary oSummary = oExecSummaries.LoadByHeading(oDoc.ID);
+                        BeldeRen.ExecSummary oSummary = oExecSummaries.LoadByHeading(oDoc.ID);
 
                         oImageButtonView.Attributes.Add("onClick", String.Format("JavaScript:return {0}.ShowExecSummary({1},{2});", this.ClientID, iProjectID, oSummary.ID));
                     }
@@ -240,7 +240,7 @@ namespace SharedControls
                 ImageButton oImageButtonDelete = (ImageButton)e.Item.FindControl("ImageButtonDelete");
                 if (oImageButtonDelete != null)
                 {
-                    if (Project.GetApprovalStatus(iProjectID) >= ApprovalStatus.BudgetRequest || poStatus == ProjectStatusType.Select)
+                    if (Project.GetApprovalStatus(iProjectID) >= BeldeRen.ApprovalStatus.BudgetRequest || poStatus == ProjectStatusType.Select)
                     {
                         oImageButtonDelete.Visible = false;
                     }
@@ -307,10 +307,10 @@ namespace SharedControls
             {
                 switch (Project.GetApprovalStatus(oDocument.ProjectID))
                 {
-                    case ApprovalStatus.siteassess:
-                    case ApprovalStatus.widesearch:
-                    case ApprovalStatus.narrowsearch:
-                    case ApprovalStatus.negotiating:
+                    case BeldeRen.ApprovalStatus.siteassess:
+                    case BeldeRen.ApprovalStatus.widesearch:
+                    case BeldeRen.ApprovalStatus.narrowsearch:
+                    case BeldeRen.ApprovalStatus.negotiating:
                         if (oUser.isVendor == false)
                         {
                             if (Project.HasAccess(oUser.ID, oDocument.ProjectID))
@@ -326,9 +326,9 @@ namespace SharedControls
                         else
                             return ValidateError.NoError;
                         break;
-                    case ApprovalStatus.RFP:
-                    case ApprovalStatus.APA:
-                    case ApprovalStatus.FeeRequest:
+                    case BeldeRen.ApprovalStatus.RFP:
+                    case BeldeRen.ApprovalStatus.APA:
+                    case BeldeRen.ApprovalStatus.FeeRequest:
                         oDocument.SelectedVendorUnitID = oUser.BusinessUnit.ID;
                         if (oUser.isVendor == false)
                         {
@@ -346,8 +346,8 @@ namespace SharedControls
                                 return ValidateError.NoError;
                         }
                         break;
-                    case ApprovalStatus.FeeApproval:
-                    case ApprovalStatus.shortlisted:
+                    case BeldeRen.ApprovalStatus.FeeApproval:
+                    case BeldeRen.ApprovalStatus.shortlisted:
                         if (oUser.isVendor)
                         {
                             if (Project.HasAccess(oUser.ID, oDocument.ProjectID))
@@ -374,7 +374,7 @@ namespace SharedControls
                             }
                         }
                         break;
-                    case ApprovalStatus.awarded:
+                    case BeldeRen.ApprovalStatus.awarded:
                         oDocument.SelectedVendorUnitID = Project.GetAwardedVendorID(oDocument.ProjectID);
                         if (oUser.isVendor == true && User.isTPIUser(UserID, oDocument.ProjectID) == false)
                         {

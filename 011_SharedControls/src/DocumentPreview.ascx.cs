@@ -476,7 +476,7 @@ namespace SharedControls
 
             generateDoc.GenerateOptions.ShowAcceptCheckbox = RoleManager.IsEnable(UserID, iProjectID, Function.BidSubmissionResponseAccept, Permisson.Enable);
 
-            if (User.isVendorUser(this.UserID) && Project.GetApprovalStatus(iProjectID) == ApprovalStatus.VendorReview)
+            if (User.isVendorUser(this.UserID) && Project.GetApprovalStatus(iProjectID) == BeldeRen.ApprovalStatus.VendorReview)
             {
                 generateDoc.GenerateOptions.ResponseItemEditable = true;
                 generateDoc.GenerateOptions.ShowAddResponseButton = true;

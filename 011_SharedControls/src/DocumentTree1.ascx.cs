@@ -161,7 +161,7 @@ namespace SharedControls {
             if (UserID == 1) {
                 m_CanShow = true;
                 var myProject = new Project(doc.ProjectID, UserID);
-                if ((myProject.ApprovalStatus < ApprovalStatus.Approved && myProject.TAStatus == status.InActive) || myProject.ApprovalStatus >= ApprovalStatus.PreClosed3) {
+                if ((myProject.ApprovalStatus < BeldeRen.ApprovalStatus.Approved && myProject.TAStatus == status.InActive) || myProject.ApprovalStatus >= BeldeRen.ApprovalStatus.PreClosed3) {
                     m_CanEdit = true;
                     m_CanDelete = true;
                     m_CanAdd = true;
@@ -314,7 +314,7 @@ namespace SharedControls {
                     newName.LanguageContextID = Convert.ToInt32(Session["EditLanguage"]);
                 }
                 newName.Name = NodeEdited.Text;
-                UserLog.Add(LogType.Modify, ActionWith.Heading, UserID, GetLocalResourceObject("LabelModifyHeading").ToString(), newName, Request);
+                BeldeRen.UserLog.Add(LogType.Modify, ActionWith.Heading, UserID, GetLocalResourceObject("LabelModifyHeading").ToString(), newName, Request);
 
                 RadTreeNode Parent = GetNodeByValue(RadTreeView1, Convert.ToInt32(NodeEdited.ParentNode.Value));
                 Project oProject = new BeldeRen.Project(Convert.ToInt32(ProjectID.Value), "");
@@ -423,7 +423,7 @@ namespace SharedControls {
                         Paragraph myParagraph = new Paragraph(Convert.ToInt32(DragNode.Value), UserID);
                         newHeading.Paragraphs.Add(Convert.ToInt32(DragNode.Value));
                         foreach (ParagraphDetail paradet in myParagraph.ParagraphDetails) {
-                            UserLog.AddParagraphLog(LogType.Add, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), newHeading, paradet, Request);
+                            BeldeRen.UserLog.AddParagraphLog(LogType.Add, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), newHeading, paradet, Request);
                         }
                         if (myProject.Status == ProjectStatusType.Assigned) {
                             if (myParagraph.StatusID != 2) {
@@ -479,7 +479,7 @@ namespace SharedControls {
                         newHeading.Paragraphs.Add(NewParagraph.ID);
                         AddRevisionforVendors(newHeading, myProject, NewParagraph);
                         foreach (ParagraphDetail paradet in NewParagraph.ParagraphDetails) {
-                            UserLog.AddParagraphLog(LogType.Add, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), newHeading, paradet, Request);
+                            BeldeRen.UserLog.AddParagraphLog(LogType.Add, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), newHeading, paradet, Request);
                         }
                     }
                     if (!bDidExist) {
@@ -681,7 +681,7 @@ namespace SharedControls {
                             oTreeNode.CssClass = "TreeNode";
                         }
                     }
-                    if (oProject.ApprovalStatus < ApprovalStatus.PreClosed1) {
+                    if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.PreClosed1) {
                         oHeading.SelectedVendorUnitID = 1;
                     } else {
                         oHeading.SelectedVendorUnitID = Convert.ToInt32(hdSelectedVendorID.Value);
@@ -692,7 +692,7 @@ namespace SharedControls {
                         } else {
                             oTreeNode.ImageUrl = "";
                         }
-                    } else if (oProject.ApprovalStatus < ApprovalStatus.Approved && oProject.Status < ProjectStatusType.Inactive) {
+                    } else if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Approved && oProject.Status < ProjectStatusType.Inactive) {
                         if (oHeading.GetValidation(ValidateOption.ParagraphToEdit) != ValidateError.None) {
                             oTreeNode.ImageUrl = string.Format("{0}ToEdit16.gif", m_strImagePath);
                         } else if (oHeading.GetValidation(ValidateOption.ParagraphEdited) == ValidateError.None) {
@@ -738,7 +738,7 @@ namespace SharedControls {
                 DocumentEx Doc = new DocumentEx(Convert.ToInt32(DocumentID.Value), UserID, Convert.ToInt32(ProjectID.Value), Convert.ToInt32(hdSelectedVendorID.Value));
                 int iKeyID = Convert.ToInt32(NodeToDelete.Attributes["stringID"]);
                 BeldeRen.Heading oHeading = new BeldeRen.Heading(iKeyID, UserID);
-                UserLog.Add(LogType.Delete, ActionWith.Heading, UserID, GetLocalResourceObject("LabelDeleteHeading").ToString(), oHeading, Request);
+                BeldeRen.UserLog.Add(LogType.Delete, ActionWith.Heading, UserID, GetLocalResourceObject("LabelDeleteHeading").ToString(), oHeading, Request);
 
                 if (Doc.SubHeadings.Remove(iKeyID)) {
                     RadTreeNode ParentNode = NodeToDelete.ParentNode;
@@ -861,7 +861,7 @@ namespace SharedControls {
                 Heading oHeading = null;
                 if (ThisNode.Attributes["stringID"] == "0") {
                     oHeading = myDocument.SubHeadings.Add(UserID);
-                    UserLog.Add(LogType.Add, ActionWith.Heading, UserID, GetLocalResourceObject("LabelAddHeading").ToString(), oHeading, Request);
+                    BeldeRen.UserLog.Add(LogType.Add, ActionWith.Heading, UserID, GetLocalResourceObject("LabelAddHeading").ToString(), oHeading, Request);
                     if (!string.IsNullOrWhiteSpace(myDocument.ContentDefault) && !string.IsNullOrEmpty(myDocument.ContentDefault) && !Heading.AddHeadingContent(oHeading, myDocument.ID, UserID, Request)) {
                         RegisterJavaScript(String.Format("alert('{0}'); ", GetLocalResourceObject("LabelTemplateNotAvailable").ToString().Replace("'", "\\'")));
                     }
@@ -983,7 +983,7 @@ namespace SharedControls {
                 nMenu = 197;
             }
             int approvalMenu = 0;
-            if (!BeldeRen.User.isVendorUser(UserID) && Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value)) == ApprovalStatus.PreClosed3) {
+            if (!BeldeRen.User.isVendorUser(UserID) && Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value)) == BeldeRen.ApprovalStatus.PreClosed3) {
                 approvalMenu = 70;
             }
 
@@ -1049,7 +1049,7 @@ namespace SharedControls {
         }
 
         private void AddRevisionforVendors(Heading oHeading, Project oProject, Paragraph oParagraph) {
-            if (oProject.ApprovalStatus >= ApprovalStatus.PreClosed3) {
+            if (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.PreClosed3) {
                 UserProjectRoleLinkList roleVendors = new UserProjectRoleLinkList((int)RoleCategory.Vendor);
                 roleVendors.LoadAllVendorRoles(oProject.ID);
                 roleVendors.FilterDuplicateUnits();
@@ -1063,7 +1063,7 @@ namespace SharedControls {
             } 
         }
         private void AddSubmissionForVendors(Heading oHeading, Project oProject) {
-            if (oProject.ApprovalStatus >= ApprovalStatus.PreClosed3 && !oHeading.HasSubmissions() ) {
+            if (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.PreClosed3 && !oHeading.HasSubmissions() ) {
                 UserProjectRoleLinkList roleVendors = new UserProjectRoleLinkList((int)RoleCategory.Vendor);
                 roleVendors.LoadAllVendorRoles(oProject.ID);
                 roleVendors.FilterDuplicateUnits();

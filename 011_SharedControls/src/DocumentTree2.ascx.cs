@@ -122,7 +122,7 @@ namespace SharedControls
                             oHeading.Paragraphs.Add(Convert.ToInt32(arraySelection[1]));
                             foreach (ParagraphDetail oParaDetail in oParagraph.ParagraphDetails)
                             {
-                                UserLog.AddParagraphLog(LogType.Success, ActionWith.Normal, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), oHeading, oParaDetail, Request);
+                                BeldeRen.UserLog.AddParagraphLog(LogType.Success, ActionWith.Normal, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), oHeading, oParaDetail, Request);
                             }
 
                             
@@ -219,7 +219,7 @@ namespace SharedControls
 
                             foreach (ParagraphDetail oParaDetail in oCopiedParagraph.ParagraphDetails)
                             {
-                                UserLog.AddParagraphLog(LogType.Success, ActionWith.Normal, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), oHeading, oParaDetail, Request);
+                                BeldeRen.UserLog.AddParagraphLog(LogType.Success, ActionWith.Normal, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), oHeading, oParaDetail, Request);
                             }
                         }
                         if (blnHasChildren == false)
@@ -387,7 +387,7 @@ namespace SharedControls
                     oHeading.LanguageContextID = Convert.ToInt32(Session["EditLanguage"]);
                 }
                 oHeading.Name = NodeEdited.Text;
-                UserLog.Add(LogType.Modify, ActionWith.Specifications, UserID, GetLocalResourceObject("LabelModifyHeading").ToString(), oHeading, Request);
+                BeldeRen.UserLog.Add(LogType.Modify, ActionWith.Specifications, UserID, GetLocalResourceObject("LabelModifyHeading").ToString(), oHeading, Request);
                 GetNodeByValue(RadTreeView1, Convert.ToInt32(NodeEdited.ParentNode.Value));
                 Project oProject = new Project(Convert.ToInt32(ProjectID.Value), "");
                 ValidateNode(oProject, NodeEdited, oHeading);
@@ -440,7 +440,7 @@ namespace SharedControls
                 }
                 if (RadTreeView1.SelectedNode.Category == "PART")
                 {
-                    Part oPart = new Part(Convert.ToInt32(RadTreeView1.SelectedNode.Value), UserID);
+                    BeldeRen.Part oPart = new BeldeRen.Part(Convert.ToInt32(RadTreeView1.SelectedNode.Value), UserID);
                     RadTreeView1.SelectedNode.Text = oPart.Name;
                 }
                 if (RadTreeView1.SelectedNode.Category == "INSPEC")

@@ -517,7 +517,7 @@ namespace SharedControls
                                 TableCell tcPrice = new TableCell();
                                 tcPrice.VerticalAlign = VerticalAlign.Top;
                                 decimal EvaluateFactor = new decimal(1);
-                                if (Utils.Globals.PriceEvaluationFactor)
+                                if (BeldeRen.Utils.Globals.PriceEvaluationFactor)
                                 {
                                     EvaluateFactor = oResponses[iIdx].EvaluateFactor;
                                 }
@@ -806,7 +806,7 @@ namespace SharedControls
             TC.Text = GetStringFromResource("Include");
             TR.Cells.Add(TC);
 
-            if (Utils.Globals.PriceEvaluationFactor)
+            if (BeldeRen.Utils.Globals.PriceEvaluationFactor)
             {
                 TC = new TableCell();
                 TC.Text = this.GetStringFromResource("EF");
@@ -842,7 +842,7 @@ namespace SharedControls
 
             TC = new TableCell();
             bool showVendorConversion = true;
-            if (!isForeignCurrencySupported || (User.isVendorUser(this.UserID) && !Utils.Globals.ShowVendorPricingConversion))
+            if (!isForeignCurrencySupported || (User.isVendorUser(this.UserID) && !BeldeRen.Utils.Globals.ShowVendorPricingConversion))
             {
                 showVendorConversion = false;
             }
@@ -937,7 +937,7 @@ namespace SharedControls
             TR.Cells.Add(TC);
 
             decimal EvaluateFactor = new decimal(1);
-            if (Utils.Globals.PriceEvaluationFactor)
+            if (BeldeRen.Utils.Globals.PriceEvaluationFactor)
             {
                 TC = new TableCell();
                 TC.Text = Math.Round(rs.EvaluateFactor, 2).ToString();

@@ -52,11 +52,11 @@ public partial class ExecSummaryHistory : BaseUserControl
 
     private void Edit()
     {
-        ExecSummary oES = new ExecSummary(Convert.ToInt32(this.hdItemID.Value),"",UserID);
+        BeldeRen.ExecSummary oES = new BeldeRen.ExecSummary(Convert.ToInt32(this.hdItemID.Value),"",UserID);
         BindHistoryList(oES);
     }
 
-    private void BindHistoryList(ExecSummary oExecSummary)
+    private void BindHistoryList(BeldeRen.ExecSummary oExecSummary)
     {
         ExecSummaryHistories oExecSummaryHistories = new ExecSummaryHistories();
         oExecSummaryHistories.Clear();
@@ -94,7 +94,7 @@ public partial class ExecSummaryHistory : BaseUserControl
         //
         // Backup the temp
         //
-        ExecSummary oExecSummary = new ExecSummary(Convert.ToInt32(this.hdItemID.Value), "", UserID);
+        BeldeRen.ExecSummary oExecSummary = new BeldeRen.ExecSummary(Convert.ToInt32(this.hdItemID.Value), "", UserID);
         ExecSummaryHistories oHistories = new ExecSummaryHistories();
         oHistories.Load(oExecSummary.TrackID);
         oHistories.setTrackID(oExecSummary.TrackID);
@@ -139,7 +139,7 @@ public partial class ExecSummaryHistory : BaseUserControl
     #endregion
     private void dgExecSummaryHistory_OnSelect()
     {
-        ExecSummary oExecSummary = new ExecSummary(Convert.ToInt32(this.hdItemID.Value));
+        BeldeRen.ExecSummary oExecSummary = new BeldeRen.ExecSummary(Convert.ToInt32(this.hdItemID.Value));
         ExecSummaryHistories oHistories = new ExecSummaryHistories();
         oHistories.Load(oExecSummary.TrackID);
         oHistories.setTrackID(oExecSummary.TrackID);

@@ -1,5 +1,4 @@
 using System;
-using BeldeRen.Users;
 using BeldeRen;
 
 namespace SharedControls

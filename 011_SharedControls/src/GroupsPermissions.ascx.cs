@@ -8,8 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
 using BeldeRen;
-using BeldeRen.RoleManager;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 namespace SharedControls
 {

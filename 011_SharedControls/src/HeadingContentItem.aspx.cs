@@ -182,7 +182,7 @@ namespace SharedControls
         }
         private bool GetReadCheckBoxVisibility(Project oProject, ParagraphDetail oParagraphDetail, Paragraph oParagraph)
         {
-            if (oProject.isMaster == false && oProject.ApprovalStatus < ApprovalStatus.Approved && oParagraph.Editable)
+            if (oProject.isMaster == false && oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Approved && oParagraph.Editable)
             {
                 if (GetReadCheckBoxChecked(oParagraphDetail))
                     return false;
@@ -233,9 +233,9 @@ namespace SharedControls
                 else
                 {
                     if (
-                       (oProject.ApprovalStatus < ApprovalStatus.Submitted && oProject.TAStatus == status.Draft)
+                       (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Submitted && oProject.TAStatus == status.Draft)
                        ||
-                       (oProject.ApprovalStatus >= ApprovalStatus.Released)
+                       (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Released)
                        )
                     {
                         if (Session["SelectedVendorID"] == null)
@@ -339,7 +339,7 @@ namespace SharedControls
                     
                     RowEditButtons.Visible = true;
 
-                    if (oProject.ApprovalStatus < ApprovalStatus.Submitted && oProject.TAStatus < status.Closed)
+                    if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Submitted && oProject.TAStatus < status.Closed)
                     {
                         if (Globals.isProductFeature(ProductFeatures.UnitPricingFeature))
                         {
@@ -374,7 +374,7 @@ namespace SharedControls
                                 {
                                     this.SelectionBox.Enabled = RoleManager.IsEnable(this.UserID, Convert.ToInt32(hdHeadingID.Value), Permisson.Write);
                                     
-                                        bool bParagraphSelected = oParagraphHeadingLinks.ItemByID(iLinkID).Selected;
+                                        bParagraphSelected = oParagraphHeadingLinks.ItemByID(iLinkID).Selected;
                                         this.SelectionBox.Checked = bParagraphSelected;
 
                                     this.SelectionBox.Visible = true;
@@ -599,7 +599,7 @@ namespace SharedControls
             Project oProject = new Project(Convert.ToInt32(hdProjectID.Value),"");
             foreach (ParagraphDetail oObject in oParagraph.ParagraphDetails)
             {
-                UserLog.AddParagraphLog(LogType.HeadingContentLog, ActionWith.Delete, this.UserID, GetLocalResourceObject("LabelUnlinkParagraph").ToString(), oHeading_WithUserID, oObject, Request);
+                BeldeRen.UserLog.AddParagraphLog(LogType.HeadingContentLog, ActionWith.Delete, this.UserID, GetLocalResourceObject("LabelUnlinkParagraph").ToString(), oHeading_WithUserID, oObject, Request);
             }
             oHeading.Paragraphs.Remove(oParagraphDetail.ParagraphID);            
             OnItemDeleted(new ChangeEventArgs());
@@ -719,7 +719,7 @@ namespace SharedControls
         }
         private void BindPricingQuotation(int iParagraphID)
         {
-            if (Project.isTemplate(Convert.ToInt32(hdProjectID.Value)) == false && Project.GetProjectTypeID(Convert.ToInt32(hdProjectID.Value)) == 3 && Project.GetApprovalStatus(Convert.ToInt32(hdProjectID.Value))== ApprovalStatus.InProgress)
+            if (Project.isTemplate(Convert.ToInt32(hdProjectID.Value)) == false && Project.GetProjectTypeID(Convert.ToInt32(hdProjectID.Value)) == 3 && Project.GetApprovalStatus(Convert.ToInt32(hdProjectID.Value))== BeldeRen.ApprovalStatus.InProgress)
             {
                 this.CheckBoxIsPricedItem.Visible = true;
             }

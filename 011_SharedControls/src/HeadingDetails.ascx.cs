@@ -371,7 +371,7 @@ namespace SharedControls
         {
             Heading heading = new Heading(Convert.ToInt32(hdHeadingID.Value),base.UserID);
             User user = new User(UserID,"");
-            if (heading.Paragraphs.Count > 0 && Project.GetApprovalStatus( Convert.ToInt32(hdProjectID.Value)) < ApprovalStatus.SolutionsAreDue)
+            if (heading.Paragraphs.Count > 0 && Project.GetApprovalStatus( Convert.ToInt32(hdProjectID.Value)) < BeldeRen.ApprovalStatus.SolutionsAreDue)
             {
                 if (!user.isVendor)
                 {
@@ -417,8 +417,8 @@ namespace SharedControls
 
             switch (project.ApprovalStatus)
             {
-                case ApprovalStatus.SolutionsAreDue:
-                case ApprovalStatus.SolutionResponsesReceived :
+                case BeldeRen.ApprovalStatus.SolutionsAreDue:
+                case BeldeRen.ApprovalStatus.SolutionResponsesReceived :
                     if ( User.isVendorUser(UserID) && heading.SubmissionRequired)
                     {
                         //if in request mode and the working mode is vendor, then allow the
@@ -434,11 +434,11 @@ namespace SharedControls
                         this.PanelSubmission.Visible = false;   
                     }
                     break;
-                case ApprovalStatus.WinnersSelected:
-                case ApprovalStatus.WinnersNotified:
-                case ApprovalStatus.NoParticipationAcknowledged:
-                case ApprovalStatus.DeliveryDateReceived:
-                case ApprovalStatus.Complete:
+                case BeldeRen.ApprovalStatus.WinnersSelected:
+                case BeldeRen.ApprovalStatus.WinnersNotified:
+                case BeldeRen.ApprovalStatus.NoParticipationAcknowledged:
+                case BeldeRen.ApprovalStatus.DeliveryDateReceived:
+                case BeldeRen.ApprovalStatus.Complete:
                     if (Session["SelectedVendorID"] != null && heading.SubmissionRequired)
                     {
                         //the BUD is allowed to  delete the submission or score the submission
@@ -463,7 +463,7 @@ namespace SharedControls
                                 PanelTrackDelivery.Visible = false;
                             }
                         }
-                        else if (project.ApprovalStatus >= ApprovalStatus.WinnersNotified)
+                        else if (project.ApprovalStatus >= BeldeRen.ApprovalStatus.WinnersNotified)
                         {
                             if (Session["SelectedVendorID"] != null && BusinessUnit.isUnsuccessful(project.ID, Convert.ToInt32(Session["SelectedVendorID"])))
                             {
@@ -491,7 +491,7 @@ namespace SharedControls
                         PanelSubmission.Visible = false;
                         PanelTrackDelivery.Visible = false;
                     }
-                    if (project.ApprovalStatus >= ApprovalStatus.WinnersNotified)
+                    if (project.ApprovalStatus >= BeldeRen.ApprovalStatus.WinnersNotified)
                     {
                         this.PanelRequirementNotes.Visible = false;
                     }  
@@ -547,15 +547,15 @@ namespace SharedControls
             {       
                switch (projectDef.ApprovalStatus)
                {
-                   case ApprovalStatus.AddVendors:
-                   case ApprovalStatus.Complete:
-                   case ApprovalStatus.AnnouncedInvolvedRequirements:
-                   case ApprovalStatus.SolutionsAreDue:
-                   case ApprovalStatus.SolutionResponsesReceived:
-                   case ApprovalStatus.WinnersSelected:
-                   case ApprovalStatus.WinnersNotified:
-                   case ApprovalStatus.NoParticipationAcknowledged:
-                   case ApprovalStatus.DeliveryDateReceived:
+                   case BeldeRen.ApprovalStatus.AddVendors:
+                   case BeldeRen.ApprovalStatus.Complete:
+                   case BeldeRen.ApprovalStatus.AnnouncedInvolvedRequirements:
+                   case BeldeRen.ApprovalStatus.SolutionsAreDue:
+                   case BeldeRen.ApprovalStatus.SolutionResponsesReceived:
+                   case BeldeRen.ApprovalStatus.WinnersSelected:
+                   case BeldeRen.ApprovalStatus.WinnersNotified:
+                   case BeldeRen.ApprovalStatus.NoParticipationAcknowledged:
+                   case BeldeRen.ApprovalStatus.DeliveryDateReceived:
                        if (Session["SelectedVendorID"] != null)
                        {
                            //BUD Administrator Messaging

@@ -9,12 +9,10 @@ namespace SharedControls
 	using System.Web.UI.HtmlControls; 
 
 	using BeldeRen.BaseClasses;
-	using BeldeRen.Users;
-	using BeldeRen.Utils.Helpers; 
 	
 	#endregion
 
-	public partial class HeadingEditor : BeldeRen.BaseClasses.BaseUserControl
+	public partial class HeadingEditor : SharedControls.BaseUserControl
 	{
 
         #region Events

@@ -278,7 +278,7 @@ namespace SharedControls
             PanelTemplateProperties.Visible = false;
            
 
-            if (proj.ApprovalStatus > ApprovalStatus.Ready)
+            if (proj.ApprovalStatus > BeldeRen.ApprovalStatus.Ready)
             {
                 btnSaveSetting.Visible = false;
                 btnSaveDefault.Visible = false;
@@ -531,7 +531,7 @@ namespace SharedControls
 
 
 
-            if (oProject.ApprovalStatus == ApprovalStatus.Published || (int)oProject.ApprovalStatus > (int)ApprovalStatus.WithDrawn)
+            if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Published || (int)oProject.ApprovalStatus > (int)BeldeRen.ApprovalStatus.WithDrawn)
             {
                 PanelTemplateProperties.Visible = false;
             }
@@ -569,7 +569,7 @@ namespace SharedControls
             bool bEnable = true;
             if (!oProject.isMaster)
             {
-                if (oProject.ApprovalStatus > ApprovalStatus.Editing)
+                if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.Editing)
                 {
                     bEnable = false;
                 }
@@ -630,7 +630,7 @@ namespace SharedControls
             bool bEnable = true;
             if (!oProject.isMaster)
             {
-                if (oProject.ApprovalStatus > ApprovalStatus.Editing)
+                if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.Editing)
                 {
                     bEnable = false;
                 }
@@ -665,7 +665,7 @@ namespace SharedControls
             bool bEnable = true;
             if (!oProject.isMaster)
             {
-                if (oProject.ApprovalStatus > ApprovalStatus.Editing)
+                if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.Editing)
                 {
                     bEnable = false;
                 }
@@ -702,10 +702,10 @@ namespace SharedControls
 
             bool enable = BeldeRen.RoleManager.IsEnable(UserID, Convert.ToInt32(HeadingID.Value), BeldeRen.Permisson.Manager);
 
-            if (enable && proj.TAStatus == status.Active && proj.ApprovalStatus < ApprovalStatus.Ready)
+            if (enable && proj.TAStatus == status.Active && proj.ApprovalStatus < BeldeRen.ApprovalStatus.Ready)
                 return true;
 
-            if (enable && proj.ApprovalStatus > ApprovalStatus.Ready)
+            if (enable && proj.ApprovalStatus > BeldeRen.ApprovalStatus.Ready)
                 return true;
 
             if (enable && proj.isMaster)
@@ -721,7 +721,7 @@ namespace SharedControls
         private bool CanShowF2(Project proj)
         {
             bool enable = RoleManager.EditableItemsOnlyPermission(UserID,Convert.ToInt32(HeadingID.Value));
-            if (enable && proj.ApprovalStatus < ApprovalStatus.Ready)
+            if (enable && proj.ApprovalStatus < BeldeRen.ApprovalStatus.Ready)
                 return true;
             return false;
         }
@@ -731,7 +731,7 @@ namespace SharedControls
             bool bEnable = true;
             if (!oProject.isMaster)
             {
-                if (oProject.ApprovalStatus > ApprovalStatus.Editing)
+                if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.Editing)
                 {
                     bEnable = false;
                 }
@@ -2843,7 +2843,7 @@ namespace SharedControls
 
             BeldeRen.ParagraphDetail Detail = Details.Add(1);
 
-            UserLog.AddParagraphLog(BeldeRen.LogType.INDIVIDUALCORRESPONDENCE, BeldeRen.ActionWith.Delete, UserID, GetStringFromResource("AddNewContent"), oHeading, Detail, Request);
+            BeldeRen.UserLog.AddParagraphLog(BeldeRen.LogType.INDIVIDUALCORRESPONDENCE, BeldeRen.ActionWith.Delete, UserID, GetStringFromResource("AddNewContent"), oHeading, Detail, Request);
             Detail.Name = Para.Name;
             Detail.DetailHtml = "";
             Detail.StatusID = 2;

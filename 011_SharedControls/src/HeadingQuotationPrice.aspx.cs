@@ -9,7 +9,6 @@ using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
 using Telerik.Web.SpellCheck;
 using Telerik.Web.UI;
-using BeldeRen.Utils.StringTool;
 
 namespace SharedControls
 {

@@ -277,11 +277,11 @@ namespace SharedControls
         {
             ParagraphDetail oParagraphDetail = new ParagraphDetail(Convert.ToInt32(hdParagraphDetailID.Value), "");
             Heading xHeading = new Heading(Convert.ToInt32(HeadingID.Value), UserID);
-            UserLog.AddParagraphLog(LogType.ioeVERBOSE, ActionWith.ioeACTION_ON_COLUMNS, UserID, "Edit content", xHeading, oParagraphDetail, Request);
+            BeldeRen.UserLog.AddParagraphLog(LogType.ioeVERBOSE, ActionWith.ioeACTION_ON_COLUMNS, UserID, "Edit content", xHeading, oParagraphDetail, Request);
 
             ParagraphDetailHistories oHistories = new ParagraphDetailHistories();
             oHistories.Load(oParagraphDetail.TrackID);
-            ParagraphDetailHistory oDHistory = oParagraphDetail.AddToHistory();
+            BeldeRen.ParagraphDetailHistory oDHistory = oParagraphDetail.AddToHistory();
             oParagraphDetail.UpDateTime = Globals.TimeZoneOffSet;
             oParagraphDetail.UpdateUserID = UserID;
             bool bReadyForReview = false;

@@ -51,7 +51,7 @@ namespace SharedControls
                 this.lblParagraphDetailName.Text = oParagraph.Name;
 
             Project oProject = new Project(iProjectID, "");
-            if (Project.GetApprovalStatus(iProjectID) >= ApprovalStatus.UnderApproval)
+            if (Project.GetApprovalStatus(iProjectID) >= BeldeRen.ApprovalStatus.UnderApproval)
             {
                 btnEdit.Visible = false;
             }

@@ -69,7 +69,7 @@ namespace SharedControls
 		}
 		private void BindSuppliers()
 		{
-			DataSet allSupplier = Provider.GetSuppliers();
+			System.Data.DataSet allSupplier = Provider.GetSuppliers();
 			DropDownListSupplier.DataSource = allSupplier.Tables[0].DefaultView;
 			DropDownListSupplier.DataValueField = "SUPPLIER_ID";
 			DropDownListSupplier.DataTextField = "NAME";
@@ -78,7 +78,7 @@ namespace SharedControls
 		}
 		private void BindParameter()
 		{
-			DataSet dsParameters = Provider.GetParameterList();
+			System.Data.DataSet dsParameters = Provider.GetParameterList();
 			DropDownListParameter.DataSource = dsParameters.Tables[0].DefaultView;
 			DropDownListParameter.DataValueField = "CDB_PARAMETER_ID";
 			DropDownListParameter.DataTextField = "NAME";
@@ -88,7 +88,7 @@ namespace SharedControls
 
 		private void BindBreweryLocation()
 		{
-			DataSet all = Provider.GetCountryList();
+			System.Data.DataSet all = Provider.GetCountryList();
 			DropDownListJobCountry.DataSource = all.Tables[0].DefaultView;
 			DropDownListJobCountry.DataValueField = "COUNTRY_ID";
 			DropDownListJobCountry.DataTextField = "NAME";

@@ -189,7 +189,7 @@ namespace SharedControls
 
         protected void btnLogin_Click(object sender, EventArgs e)
         {
-            License oLicense = null;
+            BrivaRex.License oLicense = null;
 
             // Check whether the user account is being locked
             if (Session["FREEZETIME"] != null && Convert.ToDateTime(Session["FREEZETIME"]) > Globals.TimeZoneOffSet)
@@ -201,7 +201,7 @@ namespace SharedControls
             // Release license before login
             if (Session["License"] != null)
             {
-                oLicense = (License)Session["License"];
+                oLicense = (BrivaRex.License)Session["License"];
                 oLicense.ReleaseLock();
             }
             
@@ -343,7 +343,7 @@ namespace SharedControls
 
             if (Session["License"] != null)
             {
-                License oLicense = (License)Session["License"];
+                BrivaRex.License oLicense = (BrivaRex.License)Session["License"];
 
                 UserLogList oLogs = new UserLogList();
                 oLogs.SetAction(true, false, false, false, false, false);
@@ -356,7 +356,7 @@ namespace SharedControls
                     blnUserNotFound = true;
                 }
 
-                UserLog.Add(LogType.SYSTEM, oUser.ID, string.Format("License count: {0}/{1}", arrOnlineUsers.Count, oLicense.ConcurrentUsers), Request);
+                BeldeRen.UserLog.Add(LogType.SYSTEM, oUser.ID, string.Format("License count: {0}/{1}", arrOnlineUsers.Count, oLicense.ConcurrentUsers), Request);
                 
                 if (oLicense.ConcurrentUsers != 0 && (Convert.ToDouble(arrOnlineUsers.Count) / Convert.ToDouble(oLicense.ConcurrentUsers) * 100) >= 80)
                 {

@@ -7,7 +7,6 @@ namespace SharedControls {
     using System.Web.UI.WebControls.WebParts;
     using System.Web.UI.HtmlControls;
     using BeldeRen.Utils;//added for UIControlUtils
-    using BeldeRen.RoleManager;//added for RoleProvider
     using BeldeRen;//added for RoleProvider
     using Telerik.Web.UI;
 

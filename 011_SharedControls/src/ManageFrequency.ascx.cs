@@ -6,7 +6,7 @@ using BeldeRen;
 
 namespace SharedControls
 {
-    public partial class ManageFrequency : BeldeRen.Utils.BaseUserControl
+    public partial class ManageFrequency : SharedControls.BaseUserControl
     {
         protected Frequencies oFrequencies;
 

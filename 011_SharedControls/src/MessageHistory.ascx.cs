@@ -92,7 +92,7 @@ namespace SharedControls
         {
             string strStyle = string.Empty;
 
-            if (iUnitType == (int)UnitType.Internal)
+            if (iUnitType == (int)BusinessUnitType.Internal)
             {
                 strStyle = "elreNo_InternalUserMsg";
             }
@@ -141,7 +141,7 @@ namespace SharedControls
                         {
                             BusinessUnit bu = new BusinessUnit(((Correspondence)e.Item.DataItem).ToUnitID);
 
-                            if (bu.UnitTypeID == (int)UnitType.Internal)
+                            if (bu.UnitTypeID == (int)BusinessUnitType.Internal)
                             {
                                 ck.Enabled = true;
                             }

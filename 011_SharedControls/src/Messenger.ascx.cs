@@ -6,7 +6,9 @@ namespace SharedControls
     using BeldeRen.BaseClasses;
     #region Events handler delegate
     public delegate void OnClickEventHandler(object sender, SharedControls.ClickEventArgs e);
+#if ORIGINAL_DUPLICATE
     public delegate void OnChangeEventHandler(object sender, SharedControls.ChangeEventArgs e);
+#endif
     #endregion
     public class Messenger : BaseUserControl
     {

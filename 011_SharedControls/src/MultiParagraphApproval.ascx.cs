@@ -6,8 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BeldeRen;
-using BeldeRen.RoleManager;
-using BeldeRen.Users;
 using BeldeRen.Utils;
 
 namespace SharedControls

@@ -6,7 +6,7 @@ namespace SharedControls {
 	using System.Web.UI.HtmlControls;
 	using BeldeRen;
 	
-	public class ParPreview : BeldeRen.BaseUserControl  {
+	public class ParPreview : SharedControls.BaseUserControl  {
 
 		protected Telerik.Web.UI.RadCodeBlock RadCodeBlock1;
 		protected System.Web.UI.WebControls.Panel PanelValidation;
@@ -129,7 +129,7 @@ namespace SharedControls {
 			Project oProject=new Project(oHeading.ProjectID,UserID);
 
 			//Check the Project Status
-			if(oProject.ApprovalStatus >=(status) 4 || oProject.ApprovalStatus<(status) 1)
+			if(oProject.ApprovalStatus >=(BeldeRen.ApprovalStatus) 4 || oProject.ApprovalStatus<(BeldeRen.ApprovalStatus) 1)
 			{	
 				return;
 			}
@@ -183,7 +183,7 @@ namespace SharedControls {
 			if(oProject.isMaster==false)
 			{
 				//Check if the project has been submitted or TAed
-				if(oProject.ApprovalStatus < (status)4 && oProject.TAStatus<(status)2)
+				if(oProject.ApprovalStatus < (BeldeRen.ApprovalStatus)4 && oProject.TAStatus<(status)2)
 				{
 					RowShowHideItems.Visible=true;
 					return;
@@ -260,7 +260,7 @@ namespace SharedControls {
 			if(oProject.isMaster==false)
 			{
 				//Check if the project has been submitted or TAed
-				if(oProject.ApprovalStatus < (status)4 && oProject.TAStatus<(status)2)
+				if(oProject.ApprovalStatus < (BeldeRen.ApprovalStatus)4 && oProject.TAStatus<(status)2)
 				{
 					if(hdShowUnselected.Value=="1")
 					{
@@ -554,7 +554,7 @@ namespace SharedControls {
                         temp1.Visible = false;
 
                         //Hide left column items after project has been sent out or closed by TA or in read state
-                        if(oProject.ApprovalStatus >=(status)4 || oProject.TAStatus>=(status)2)
+                        if(oProject.ApprovalStatus >=(BeldeRen.ApprovalStatus)4 || oProject.TAStatus>=(status)2)
                         {
                             ((System.Web.UI.WebControls.TableRow)e.Item.FindControl("RowParagraphDetailName")).Visible = false;
                             ((System.Web.UI.WebControls.TableRow)e.Item.FindControl("RowLibraryGroup")).Visible = false;
@@ -646,7 +646,7 @@ namespace SharedControls {
 
         private bool GetDeleteButtonVisibility(Project oProject,Heading oHeading)
 		{
-			if((oProject.ApprovalStatus<(status) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (status) 8)
+			if((oProject.ApprovalStatus<(BeldeRen.ApprovalStatus) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (BeldeRen.ApprovalStatus) 8)
 			{
 				if(oHeading.HasSubmissions()==false)
 				{
@@ -662,7 +662,7 @@ namespace SharedControls {
 
 		private bool GetUpDownButtonVisibility(Project oProject)
 		{
-			if((oProject.ApprovalStatus<(status) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (status) 8)
+			if((oProject.ApprovalStatus<(BeldeRen.ApprovalStatus) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (BeldeRen.ApprovalStatus) 8)
 			{
 				return true;
 			}	
@@ -671,7 +671,7 @@ namespace SharedControls {
 
 		private bool GetEditButtonVisibility(Project oProject)
 		{
-			if((oProject.ApprovalStatus<(status) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (status) 8)
+			if((oProject.ApprovalStatus<(BeldeRen.ApprovalStatus) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (BeldeRen.ApprovalStatus) 8)
 			{
 				return true;
 			}	
@@ -713,7 +713,7 @@ namespace SharedControls {
 			ParagraphDetail oParagraphDetail, Paragraph oParagraph)
 		{
 			if (oProject.isMaster ==false && 
-				oProject.ApprovalStatus < (status) 6 && 
+				oProject.ApprovalStatus < (BeldeRen.ApprovalStatus) 6 && 
 				oParagraph.Editable == true && 
 				GetReadCheckBoxChecked(oParagraphDetail)==false)
 			{
@@ -775,7 +775,7 @@ namespace SharedControls {
 					return true;
 				}
 				//Check if the project has been submitted or TAed
-				if((oProject.ApprovalStatus<(status) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (status) 8)
+				if((oProject.ApprovalStatus<(BeldeRen.ApprovalStatus) 4 && oProject.TAStatus== (status) 1) || oProject.ApprovalStatus >= (BeldeRen.ApprovalStatus) 8)
 				{
 					return true;
 				}
@@ -846,7 +846,7 @@ namespace SharedControls {
 					Project tempproj=new Project(System.Convert.ToInt32(this.ProjectID.Value),"");
 
 					foreach(ParagraphDetail td in temppar.ParagraphDetails)
-						UserLog.AddParagraphLog(LogType.Headings,ActionWith.Paragraph,UserID,GetLocalResourceObject("UnlinkParagraph").ToString(),headingx,td,Request);
+						BeldeRen.UserLog.AddParagraphLog(LogType.Headings,ActionWith.Paragraph,UserID,GetLocalResourceObject("UnlinkParagraph").ToString(),headingx,td,Request);
 
 					oHeading.Paragraphs.Remove(oParagraphDetail.ParagraphID);
 					RefreshPreview();

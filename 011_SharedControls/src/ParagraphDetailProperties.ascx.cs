@@ -142,7 +142,7 @@ namespace SharedControls
         /// <param name="oParagraphDetail"></param>
         private void saveHistory(ParagraphDetail oParagraphDetail)
         {
-            ParagraphDetailHistory History = oParagraphDetail.AddToHistory();
+            BeldeRen.ParagraphDetailHistory History = oParagraphDetail.AddToHistory();
             History.UpDateTime = Globals.TimeZoneOffSet;
         }
 

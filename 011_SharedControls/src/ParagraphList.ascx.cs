@@ -230,7 +230,7 @@ namespace SharedControls
                             //UserLog
                             foreach (ParagraphDetail oDetail in oP.ParagraphDetails)
                             {
-                                UserLog.AddParagraphLog(LogType.FormAdd, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagraph").ToString(), oNewH, oDetail, Request);
+                                BeldeRen.UserLog.AddParagraphLog(LogType.FormAdd, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagraph").ToString(), oNewH, oDetail, Request);
                             }
                             // A completed master project is re-examined. An unavailable paragraph
                             // puts the project back to InProgress. Otherwise each supported
@@ -335,7 +335,7 @@ namespace SharedControls
                             //UserLog
                             foreach (ParagraphDetail oDetail in oChild.ParagraphDetails)
                             {
-                                UserLog.AddParagraphLog(LogType.FormAdd, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagraph").ToString(), oNewH, oDetail, Request);
+                                BeldeRen.UserLog.AddParagraphLog(LogType.FormAdd, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagraph").ToString(), oNewH, oDetail, Request);
                             }
                         }
                         Paragraph oParagraph = new Paragraph(Convert.ToInt32(oItem.Cells[2].Text), UserID);

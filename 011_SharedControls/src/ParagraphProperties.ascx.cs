@@ -9,7 +9,6 @@ namespace SharedControls {
     using System.Web.UI.HtmlControls;
     using System.Threading;
     using BeldeRen;//added for RoleProvider
-    using BeldeRen.RoleManager;//added for RoleProvider
     using BeldeRen.Utils;
     using Telerik.Web.UI;
 

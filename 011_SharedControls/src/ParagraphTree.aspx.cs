@@ -7,14 +7,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using BeldeRen;
-using BeldeRen.Users;
-using BeldeRen.RoleManager;
 using Telerik.Web.UI;
 using System.Collections; 
 using System.Text; 
 using System.IO; 
 using System.Web.UI.HtmlControls;
-using BeldeRen.DocumentGenerator;
 
 #endregion
 

@@ -72,7 +72,7 @@ namespace SharedControls
 
         private void BindFields()
         {
-            Part part = new Part(Convert.ToInt32(hdPartID.Value), UserID);
+            BeldeRen.Part part = new BeldeRen.Part(Convert.ToInt32(hdPartID.Value), UserID);
 
             Project current = new Project(part.ProjectID, UserID);
 
@@ -80,7 +80,7 @@ namespace SharedControls
             txtPartCost.Text = part.Cost.ToString("#,##0.00;-#,##0.00;0.00");
 
             LabelCostSimbol.Text = current.CurrencySymbol;
-            if (part.Cost == 0 && User.isVendorUser(UserID) && Project.GetApprovalStatus(part.ProjectID) == ApprovalStatus.Draft_Revise)
+            if (part.Cost == 0 && User.isVendorUser(UserID) && Project.GetApprovalStatus(part.ProjectID) == BeldeRen.ApprovalStatus.Draft_Revise)
             {
                 LabelCost.CssClass = "elreNo_RedText";
             }
@@ -114,7 +114,7 @@ namespace SharedControls
 
             txtQtyCrane.Text = part.QtyCrane.ToString();
             txtQtyTotal.Text = part.QtyTotal.ToString();
-            if (part.QtyTotal == 0 && User.isVendorUser(UserID) && Project.GetApprovalStatus(part.ProjectID) == ApprovalStatus.Draft_Revise)
+            if (part.QtyTotal == 0 && User.isVendorUser(UserID) && Project.GetApprovalStatus(part.ProjectID) == BeldeRen.ApprovalStatus.Draft_Revise)
             {
                 LabelQty.CssClass = "elreNo_RedText";
             }
@@ -183,7 +183,7 @@ namespace SharedControls
                 return;
             }
 
-            Part part = new Part(Convert.ToInt32(hdPartID.Value), UserID);
+            BeldeRen.Part part = new BeldeRen.Part(Convert.ToInt32(hdPartID.Value), UserID);
 
             Project project = new Project(part.ProjectID, UserID);
 

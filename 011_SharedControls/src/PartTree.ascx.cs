@@ -194,11 +194,11 @@ namespace SharedControls
                 //  Part Count
                Parts _Parts = new Parts(UserID);
 
-               ApprovalStatus _status = Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value));
+               BeldeRen.ApprovalStatus _status = Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value));
                 if (User.isVendorUser(UserID))
                 {
                     _Parts.LoadVendorParts(User.GetUnitID(UserID), Convert.ToInt32(ProjectID.Value), _pt.ID);
-                    if (_Parts.Count == 0 && _status == ApprovalStatus.MasterApproved)
+                    if (_Parts.Count == 0 && _status == BeldeRen.ApprovalStatus.MasterApproved)
                     {
                         // Copy Recommended Parts
                         Parts.CopyRecommendedSpares(User.GetUnitID(UserID)
@@ -209,7 +209,7 @@ namespace SharedControls
                 }
                 else
                 {
-                    if (_status <= ApprovalStatus.VendorApproved)
+                    if (_status <= BeldeRen.ApprovalStatus.VendorApproved)
                     {
                         // Master
                         _Parts.LoadSpecifiedParts(Convert.ToInt32(ProjectID.Value), _pt.ID);
@@ -224,9 +224,9 @@ namespace SharedControls
                 if (_Parts.Count > 0)
                 {
 
-                    foreach (Part item in _Parts)
+                    foreach (BeldeRen.Part item in _Parts)
                     {
-                        if ((User.isVendorUser(UserID)) && (_status == ApprovalStatus.MasterApproved))
+                        if ((User.isVendorUser(UserID)) && (_status == BeldeRen.ApprovalStatus.MasterApproved))
                         {
 
                             if (!item.GetValidation(ValidateOption.SparePartSpec))
@@ -238,7 +238,7 @@ namespace SharedControls
                         }
                         else
                         {
-                            if (_status <= ApprovalStatus.Draft)
+                            if (_status <= BeldeRen.ApprovalStatus.Draft)
                             {
                                 if (!item.isValidationOk)
                                 {
@@ -311,14 +311,14 @@ namespace SharedControls
             int intPartTypeID = Convert.ToInt32(ParentNode.Value);
             Parts _Parts = new Parts(UserID);
 
-             ApprovalStatus _status = Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value));
+             BeldeRen.ApprovalStatus _status = Project.GetApprovalStatus(Convert.ToInt32(ProjectID.Value));
                 if (User.isVendorUser(UserID))
                 {
                     _Parts.LoadVendorParts(User.GetUnitID(UserID), Convert.ToInt32(ProjectID.Value), intPartTypeID);
                 }
                 else
                 {
-                    if (_status <= ApprovalStatus.VendorApproved)
+                    if (_status <= BeldeRen.ApprovalStatus.VendorApproved)
                     {
                         // Master
                         _Parts.LoadSpecifiedParts(Convert.ToInt32(ProjectID.Value), intPartTypeID);
@@ -335,7 +335,7 @@ namespace SharedControls
 
             bool bEnabled = BeldeRen.RoleManager.IsSpareEnable(UserID, Convert.ToInt32(ProjectID.Value), Permisson.CanEdit);
 
-            foreach (Part _Part in _Parts)
+            foreach (BeldeRen.Part _Part in _Parts)
             {
                 RadTreeNode n = new RadTreeNode();
                 n.Attributes.Add("stringID", _Part.ID.ToString());
@@ -359,7 +359,7 @@ namespace SharedControls
                 
                 ParentNode.Nodes.Add(n);
 
-                if ((User.isVendorUser(UserID)) && (_status == ApprovalStatus.MasterApproved))
+                if ((User.isVendorUser(UserID)) && (_status == BeldeRen.ApprovalStatus.MasterApproved))
                 {
                         if (!_Part.GetValidation(ValidateOption.SparePartSpec))
                         {
@@ -368,7 +368,7 @@ namespace SharedControls
                 }
                 else
                 {
-                    if (_status <= ApprovalStatus.Draft)
+                    if (_status <= BeldeRen.ApprovalStatus.Draft)
                     {
                         if (!_Part.isValidationOk)
                         {
@@ -481,7 +481,7 @@ namespace SharedControls
                     }
                 case "PARTTREE_PART":
                     {
-                        Part P = new Part(Convert.ToInt32(NodeEdited.Value), UserID);
+                        BeldeRen.Part P = new BeldeRen.Part(Convert.ToInt32(NodeEdited.Value), UserID);
                         P.Name = NewText;
                         NodeEdited.Attributes["stringName"] = NewText;
                         NodeEdited.Text = string.Format("{0} ({1})", NewText,P.Number );
@@ -508,7 +508,7 @@ namespace SharedControls
                         PartType _PT = new PartType(Convert.ToInt32(NodeEdited.Value));
                         Parts _parts = new Parts(_PT.ID, Convert.ToInt32(ProjectID.Value), UserID, true);
                         bool bInvalid = false;
-                        foreach (Part _part in _parts)
+                        foreach (BeldeRen.Part _part in _parts)
                         {
                             if (!_part.GetValidation(ValidateOption.SparePartSpec))
                             {
@@ -526,7 +526,7 @@ namespace SharedControls
                 case "PARTTREE_PART":
                     {
 
-                        Part _part = new Part(Convert.ToInt32(NodeEdited.Value), UserID);
+                        BeldeRen.Part _part = new BeldeRen.Part(Convert.ToInt32(NodeEdited.Value), UserID);
                         NodeEdited.Text = string.Format("{0} ({1})", _part.Name, _part.Number );
                         if (!_part.GetValidation(ValidateOption.SparePartSpec))
                         {
@@ -571,7 +571,7 @@ namespace SharedControls
                 case "PARTTREE_PART":
                     {
 
-                        Part _part = new Part(Convert.ToInt32(NodeEdited.Value), UserID);
+                        BeldeRen.Part _part = new BeldeRen.Part(Convert.ToInt32(NodeEdited.Value), UserID);
                         NodeEdited.Attributes["stringName"] = _part.Name;
                         NodeEdited.Text = string.Format("{0} ({1})", _part.Name, _part.Number);
                         if (_part.isPartUsed)
@@ -692,7 +692,7 @@ namespace SharedControls
 
             TreeView1.UnselectAllNodes();
             Parts MyParts = new Parts(Convert.ToInt32(NodeClicked.Value), Convert.ToInt32(ProjectID.Value), Convert.ToInt32(hdUnitID.Value), UserID, true);
-            Part MyPart = MyParts.Add();
+            BeldeRen.Part MyPart = MyParts.Add();
             MyPart.Name = GetLocalResourceObject("LabelNewPart").ToString();
             RadTreeNode n = new RadTreeNode();
             n.Attributes.Add("stringID", MyPart.ID.ToString());
@@ -907,7 +907,7 @@ namespace SharedControls
                     }
                 case "PARTTREE_PART":
                     {
-                        Part _PT = new Part(Convert.ToInt32(e.Node.Value), UserID);
+                        BeldeRen.Part _PT = new BeldeRen.Part(Convert.ToInt32(e.Node.Value), UserID);
                         _PT.Name = e.Text;
                         e.Node.Attributes["stringName"] = e.Text;
                         e.Node.Text = string.Format("{0} ({1})", e.Text, _PT.Number );
@@ -929,7 +929,7 @@ namespace SharedControls
                     {
                         if (e.DraggedNodes[i].Category == "PARTTREE_PART" && e.DraggedNodes[i] != destNode.Parent)
                         {
-                            Part _feature = new Part(Convert.ToInt32(e.DraggedNodes[i].Value), UserID);
+                            BeldeRen.Part _feature = new BeldeRen.Part(Convert.ToInt32(e.DraggedNodes[i].Value), UserID);
                             _feature.PartTypeID = Convert.ToInt32(destNode.Value);
                             e.DraggedNodes[i].Remove();
                             e.DraggedNodes[i].Selected = false;

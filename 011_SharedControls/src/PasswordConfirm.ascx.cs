@@ -14,7 +14,7 @@ namespace SharedControls
         {
             // The login name comes from the signed-in UserID, so only the password is checked.
             User oUser = new User(UserID, "");
-            Login oLogin = new Login();
+            BeldeRen.Login oLogin = new BeldeRen.Login();
             oLogin.UserName = oUser.LoginName;
             oLogin.Password = txtPassword.Text;
             oLogin.DoLogin(Request);

@@ -154,7 +154,7 @@ namespace SharedControls
                      
         }
 
-        protected void VendorSelector1_SelectionChanged(object sender, BeldeRen.BaseClasses.ChangeEventArgs e)
+        protected void VendorSelector1_SelectionChanged(object sender, ChangeEventArgs e)
         {
             Response.Redirect(Request.RawUrl);
         }

@@ -57,7 +57,7 @@ namespace SharedControls
                 PanelVendorSelector.Visible = false;
                 PanelPricing.Visible = false;
                 hdSelectedVendorID.Value = oUser.UnitID.ToString();
-                if (oProject.ApprovalStatus == ApprovalStatus.ApprovedWOQualification)
+                if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.ApprovedWOQualification)
                 {
                     lblInfo.Text = GetLocalResourceObject("lblInfoResource1.Text").ToString();
                 }
@@ -168,7 +168,7 @@ namespace SharedControls
                 btnAllOptions.Text = GetLocalResourceObject("LabelIncludeAll").ToString();
                 if (oUser.isVendor)
                 {
-                    if (oProject.ApprovalStatus == ApprovalStatus.ApprovedWOQualification)
+                    if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.ApprovedWOQualification)
                     {
                         btnAllOptions.Enabled = RoleManager.IsEnable(this.UserID, iDocID, Permisson.Read);
                     }
@@ -372,7 +372,7 @@ namespace SharedControls
 
                 if (oUser.isVendor)
                 {
-                    if (Project.GetApprovalStatus(oResponse.ProjectID) == ApprovalStatus.ApprovedWOQualification)
+                    if (Project.GetApprovalStatus(oResponse.ProjectID) == BeldeRen.ApprovalStatus.ApprovedWOQualification)
                     {
                         ckInclude.Enabled = RoleManager.IsEnable(this.UserID, Heading.GetDocumentID(oResponse.HeadingID), Permisson.Read);
                     }
@@ -422,7 +422,7 @@ namespace SharedControls
                     BeldeRen.Project oProject = new BeldeRen.Project(oResponse.ProjectID);
                     foreach (BeldeRen.Response oTemp in oResponses)
                     {
-                        if ((int)oProject.ApprovalStatus >= (int)ApprovalStatus.UnderPricingAnalysis)
+                        if ((int)oProject.ApprovalStatus >= (int)BeldeRen.ApprovalStatus.UnderPricingAnalysis)
                         {
                             oTemp.copyToHistory();
                         }

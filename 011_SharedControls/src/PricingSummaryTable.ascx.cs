@@ -32,7 +32,7 @@ namespace SharedControls
                 VendorSelector1.Initialize(iProjectID, GetLocalResourceObject("LabelMsg.SelectVendor").ToString(), false);
                 PanelPricing.Visible = false;
                 PanelVendorSelector.Visible = true;
-                if (Utils.Globals.PriceEvaluationFactor)
+                if (BeldeRen.Utils.Globals.PriceEvaluationFactor)
                     iAddCol = 1;
             }
             else
@@ -153,7 +153,7 @@ namespace SharedControls
                 c1.HorizontalAlign = HorizontalAlign.Left;
                 c1.CssClass = "elreNo_DetailHeading";
                 row1.Cells.Add(c1);
-                if (Utils.Globals.PriceEvaluationFactor)
+                if (BeldeRen.Utils.Globals.PriceEvaluationFactor)
                 {
                     c1 = new TableCell();
                     c1.Text = "&nbsp;";
@@ -457,7 +457,7 @@ namespace SharedControls
        
                     //Verify if Requisition has a foreign currency , user is vendor, and display conversion factor is not checked   
                     bool bDisplayConversion = true;
-                    if (!Project.GetIsForeignCurrencySupported(oProject.ID) || User.isVendorUser(UserID) && !Utils.Globals.ShowVendorPricingConversion)
+                    if (!Project.GetIsForeignCurrencySupported(oProject.ID) || User.isVendorUser(UserID) && !BeldeRen.Utils.Globals.ShowVendorPricingConversion)
                     {
                         bDisplayConversion = false;
                     }
@@ -619,7 +619,7 @@ namespace SharedControls
                     }
 
                     oResponse.Include = Convert.ToBoolean(Convert.ToInt32(sIDs[1]));
-                    oResponse.FinUpdateTime = Utils.Globals.TimeZoneOffSet;
+                    oResponse.FinUpdateTime = BeldeRen.Utils.Globals.TimeZoneOffSet;
                     oResponse.FinUserID = UserID;
 
                     Initialize(Convert.ToInt32(hdProjectID.Value), Convert.ToInt32(hdCurrencyID.Value));
@@ -638,7 +638,7 @@ namespace SharedControls
                         foreach (Response oR in oResp)
                         {
                             oR.Include = false;
-                            oR.FinUpdateTime = Utils.Globals.TimeZoneOffSet;
+                            oR.FinUpdateTime = BeldeRen.Utils.Globals.TimeZoneOffSet;
                             oR.FinUserID = UserID;
                             if (oR.Accept > 0)
                             {
@@ -655,7 +655,7 @@ namespace SharedControls
                                     if (!blnSelected && oR.Option == "Default")
                                     {
                                         oR.Include = true;
-                                        oR.FinUpdateTime = Utils.Globals.TimeZoneOffSet;
+                                        oR.FinUpdateTime = BeldeRen.Utils.Globals.TimeZoneOffSet;
                                         oR.FinUserID = UserID;
                                         blnSelected = true;
                                     }
@@ -668,7 +668,7 @@ namespace SharedControls
                                     if (oR.Accept > 0)
                                     {
                                         oR.Include = true;
-                                        oR.FinUpdateTime = Utils.Globals.TimeZoneOffSet;
+                                        oR.FinUpdateTime = BeldeRen.Utils.Globals.TimeZoneOffSet;
                                         oR.FinUserID = UserID;
                                     }
                                 }

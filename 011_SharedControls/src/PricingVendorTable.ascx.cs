@@ -608,21 +608,21 @@ namespace SharedControls
 
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.BidOpening:
-                case ApprovalStatus.BidReview:
-                case ApprovalStatus.BidAward:
-                case ApprovalStatus.BidReviewToBidAward:
+                case BeldeRen.ApprovalStatus.BidOpening:
+                case BeldeRen.ApprovalStatus.BidReview:
+                case BeldeRen.ApprovalStatus.BidAward:
+                case BeldeRen.ApprovalStatus.BidReviewToBidAward:
                     {
                         UPRL.FilterNoBids();
                         UPRL.SortField = "BusinessName";
                         UPRL.Sort();
                         break;
                     }
-                case ApprovalStatus.ClosedTender:
-                case ApprovalStatus.Archived:
-                case ApprovalStatus.AwardedTender:
-                case ApprovalStatus.Contract:
-                case ApprovalStatus.CompletedEvaluated:
+                case BeldeRen.ApprovalStatus.ClosedTender:
+                case BeldeRen.ApprovalStatus.Archived:
+                case BeldeRen.ApprovalStatus.AwardedTender:
+                case BeldeRen.ApprovalStatus.Contract:
+                case BeldeRen.ApprovalStatus.CompletedEvaluated:
                     {
                         UPRL.FilterNoBidsAndTPI();
                         UPRL.SortField = "BusinessName";

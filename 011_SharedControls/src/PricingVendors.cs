@@ -450,19 +450,19 @@ namespace SharedControls
 
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.Scored_WaitOpen:
-                case ApprovalStatus.Scored_Open:
-                case ApprovalStatus.Closed:			      //3.4 Only showing submissions
-                case ApprovalStatus.Live:				      //3.4 Only showing submissions
+                case BeldeRen.ApprovalStatus.Scored_WaitOpen:
+                case BeldeRen.ApprovalStatus.Scored_Open:
+                case BeldeRen.ApprovalStatus.Closed:			      //3.4 Only showing submissions
+                case BeldeRen.ApprovalStatus.Live:				      //3.4 Only showing submissions
                     UPRL.FilterNoBids();
                     UPRL.SortField = "BusinessName";
                     UPRL.Sort();
                     break;
-                case ApprovalStatus.Committed:		       //Safety net  3.5 Also show TPI
-                case ApprovalStatus.Active:			         //not seen by vendors
-                case ApprovalStatus.Scored_WaitClosed:
-                case ApprovalStatus.Scored_Closed:
-                case ApprovalStatus.Submitted:		        //Safety net
+                case BeldeRen.ApprovalStatus.Committed:		       //Safety net  3.5 Also show TPI
+                case BeldeRen.ApprovalStatus.Active:			         //not seen by vendors
+                case BeldeRen.ApprovalStatus.Scored_WaitClosed:
+                case BeldeRen.ApprovalStatus.Scored_Closed:
+                case BeldeRen.ApprovalStatus.Submitted:		        //Safety net
                     UPRL.FilterNoBidsAndTPI();
                     UPRL.SortField = "BusinessName";
                     UPRL.Sort();

@@ -8,8 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using Telerik.Web.UI;
 using BeldeRen;
 using BeldeRen.BaseClasses;
-using BeldeRen.RoleManager;
-using BeldeRen.Users;
 
 namespace SharedControls
 {

@@ -196,7 +196,7 @@ namespace SharedControls
                                 // rate. Earlier approvals use the estimate and the currency
                                 // exchange rate. A zero rate or a zero cost skips the project,
                                 // which also keeps the division away from DivideByZeroException.
-                                if (projects[i].ApprovalStatus >= ApprovalStatus.Con)
+                                if (projects[i].ApprovalStatus >= BeldeRen.ApprovalStatus.Con)
                                 {
                                     if (projects[i].ExchangeRate != 0 && projects[i].AwardedCost != 0)
                                     {
@@ -252,7 +252,7 @@ namespace SharedControls
                     (projects[i].EstimatedCost != 0) &&
                     (projects[i].Status <= ProjectStatusType.Submitted))
                 {
-                    if (projects[i].ApprovalStatus == ApprovalStatus.Con)
+                    if (projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Con)
                     {
                         if (projects[i].ExchangeRate != 0)
                         {
@@ -288,7 +288,7 @@ namespace SharedControls
 
                     // The total follows the same cost choice as the per-unit figure above, so the
                     // average and the minimum and maximum use the same conversion.
-                    if (projects[i].ApprovalStatus == ApprovalStatus.Con)
+                    if (projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Con)
                     {
                         if (projects[i].ExchangeRate != 0)
                         {
@@ -382,10 +382,10 @@ namespace SharedControls
             #region InPreparation_AI
             for (int i = 0; i < projects.Count; i++)
             {
-                if (projects[i].ApprovalStatus == ApprovalStatus.SentToSrSecEstimator ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToSecChief ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToSrEstimator ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToChief)
+                if (projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSrSecEstimator ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSecChief ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSrEstimator ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToChief)
                 {
                     if (projects[i].Status == ProjectStatusType.InProgress)
                     {
@@ -421,8 +421,8 @@ namespace SharedControls
             #region InPreparation_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Pre ||
-                    projects[i].ApprovalStatus == ApprovalStatus.Rdy)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Pre ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Rdy)
                 {
                     if(projects[i].Status == ProjectStatusType.InProgress)
                     {
@@ -461,8 +461,8 @@ namespace SharedControls
             #region ApprovalInProcess_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Apr ||
-                    projects[i].ApprovalStatus == ApprovalStatus.AprAmd)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Apr ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.AprAmd)
                 {
                     if(projects[i].Status == ProjectStatusType.Submitted)
                     {
@@ -500,7 +500,7 @@ namespace SharedControls
             {
                 // The three Submitted blocks differ only in BidResult, so a project with
                 // ApprovalStatus Sub and Status Submitted lands in at most one of them.
-                if(projects[i].ApprovalStatus == ApprovalStatus.Sub &&
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Sub &&
                     projects[i].BidResult == BidResult.Undecided &&
                     projects[i].Status == ProjectStatusType.Submitted)
                 {
@@ -535,7 +535,7 @@ namespace SharedControls
             #region SubmittedSuccessful_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Sub &&
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Sub &&
                     projects[i].BidResult == BidResult.Successful &&
                     projects[i].Status == ProjectStatusType.Submitted)
                 {
@@ -570,7 +570,7 @@ namespace SharedControls
             #region SubmittedUnsuccessful_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Sub &&
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Sub &&
                     projects[i].BidResult == BidResult.Unsuccessful &&
                     projects[i].Status == ProjectStatusType.Submitted)
                 {
@@ -605,9 +605,9 @@ namespace SharedControls
             #region Published_AI
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Pub ||
-                    projects[i].ApprovalStatus == ApprovalStatus.PubAmd ||
-                    projects[i].ApprovalStatus == ApprovalStatus.PubExp)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Pub ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.PubAmd ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.PubExp)
                 {
                     if(projects[i].CurrencyExchangeRate != 0 &&
                         projects[i].Status == ProjectStatusType.Submitted)
@@ -644,9 +644,9 @@ namespace SharedControls
             #region Negotiating_AI
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Neg ||
-                    projects[i].ApprovalStatus == ApprovalStatus.NegAmd ||
-                    projects[i].ApprovalStatus == ApprovalStatus.NegExp)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Neg ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.NegAmd ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.NegExp)
                 {
                     if(projects[i].CurrencyExchangeRate != 0 &&
                         projects[i].Status == ProjectStatusType.Submitted)
@@ -685,7 +685,7 @@ namespace SharedControls
             {
                 // Counts every approval status whose enum value is Con or later. Awarded projects
                 // use AwardedCost over ExchangeRate, not EstimatedCost over CurrencyExchangeRate.
-                if(projects[i].ApprovalStatus >= ApprovalStatus.Con)
+                if(projects[i].ApprovalStatus >= BeldeRen.ApprovalStatus.Con)
                 {
                     if(projects[i].ExchangeRate != 0)
                     {
@@ -727,7 +727,7 @@ namespace SharedControls
             #region Deferred_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Sub &&
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Sub &&
                     projects[i].Status == ProjectStatusType.Deferred)
                 {
                     value += projects[i].QuotePriceTotal;
@@ -761,7 +761,7 @@ namespace SharedControls
             #region Canceled_AC
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Sub &&
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Sub &&
                     projects[i].Status == ProjectStatusType.Cancelled)
                 {
                     value += projects[i].QuotePriceTotal;
@@ -838,10 +838,10 @@ namespace SharedControls
             #region InPreparation
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.SentToSrSecEstimator ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToSecChief ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToSrEstimator ||
-                    projects[i].ApprovalStatus == ApprovalStatus.SentToChief)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSrSecEstimator ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSecChief ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToSrEstimator ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.SentToChief)
                 {
                     if (projects[i].CurrencyExchangeRate != 0)
                     {
@@ -870,9 +870,9 @@ namespace SharedControls
             #region Published
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Pub ||
-                    projects[i].ApprovalStatus == ApprovalStatus.PubAmd ||
-                    projects[i].ApprovalStatus == ApprovalStatus.PubExp)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Pub ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.PubAmd ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.PubExp)
                 {
                     if(projects[i].CurrencyExchangeRate != 0)
                     {
@@ -901,9 +901,9 @@ namespace SharedControls
             #region Negotiating
             for (int i = 0; i < projects.Count; i++)
             {
-                if(projects[i].ApprovalStatus == ApprovalStatus.Neg ||
-                    projects[i].ApprovalStatus == ApprovalStatus.NegAmd ||
-                    projects[i].ApprovalStatus == ApprovalStatus.NegExp)
+                if(projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.Neg ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.NegAmd ||
+                    projects[i].ApprovalStatus == BeldeRen.ApprovalStatus.NegExp)
                 {
                     if(projects[i].CurrencyExchangeRate != 0)
                     {
@@ -934,7 +934,7 @@ namespace SharedControls
             {
                 // Both conditions sit in one test, so a zero ExchangeRate drops the project from
                 // the count as well as from the value.
-                if(projects[i].ApprovalStatus >= ApprovalStatus.Con &&
+                if(projects[i].ApprovalStatus >= BeldeRen.ApprovalStatus.Con &&
                     projects[i].ExchangeRate != 0)
                 {
                     value += (projects[i].AwardedCost / projects[i].ExchangeRate);

@@ -240,12 +240,12 @@ namespace SharedControls
                     {
                         // For cancelled projects, PhaseID is read as an ApprovalStatus rather than
                         // a phase. A status without a case hides nothing.
-                        switch (((ApprovalStatus)oFilter.PhaseID))
+                        switch (((BeldeRen.ApprovalStatus)oFilter.PhaseID))
                         {
                             // Open and Initiation differ from the other statuses only in keeping
                             // Unedititems visible.
-                            case ApprovalStatus.Open:
-                            case ApprovalStatus.Initiation:
+                            case BeldeRen.ApprovalStatus.Open:
+                            case BeldeRen.ApprovalStatus.Initiation:
                                 list.Add("UnapprovedItems");
                                 list.Add("UnselectedOptions");
                                 list.Add("AFE_Status_String");
@@ -265,7 +265,7 @@ namespace SharedControls
                                 list.Add("MissingDefaultDate");
                                 break;
 
-                            case ApprovalStatus.CompletedInitiation:
+                            case BeldeRen.ApprovalStatus.CompletedInitiation:
                                 list.Add("UnapprovedItems");
                                 list.Add("Unedititems");
                                 list.Add("UnselectedOptions");
@@ -286,7 +286,7 @@ namespace SharedControls
                                 list.Add("MissingDefaultDate");
                                 break;
 
-                            case ApprovalStatus.Reinitiated:
+                            case BeldeRen.ApprovalStatus.Reinitiated:
                                 list.Add("UnapprovedItems");
                                 list.Add("Unedititems");
                                 list.Add("UnselectedOptions");

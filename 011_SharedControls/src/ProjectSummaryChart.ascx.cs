@@ -346,7 +346,7 @@ namespace SharedControls
 
                     // Compares by ApprovalStatus declaration order, so only stages after Awarded
                     // can show the vendor unit.
-                    if (oProject.ApprovalStatus > ApprovalStatus.Awarded)
+                    if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.Awarded)
                     {
                         // Archived projects and vendor users see the plain name. Everyone else
                         // also sees the vendor business unit name.
@@ -557,7 +557,7 @@ namespace SharedControls
                         if (projects[z].ItemTypeID == oItemType.ID && projects[z].NoOfUnits != 0 && projects[z].EstimatedCost != 0
                             && projects[z].Status < ProjectStatusType.Closed)
                         {
-                            if (projects[z].ApprovalStatus == ApprovalStatus.Awarded)
+                            if (projects[z].ApprovalStatus == BeldeRen.ApprovalStatus.Awarded)
                             {
                                 if (projects[z].ExchangeRate != 0)
                                     tPrice += projects[z].AwardedCost/projects[z].ExchangeRate;
@@ -842,8 +842,8 @@ namespace SharedControls
             // Closed counts as open.
             if (project.Status < ProjectStatusType.Closed) // not cancel or deferred or completed
             {
-                if (project.ApprovalStatus == ApprovalStatus.BasicInfo || project.ApprovalStatus == ApprovalStatus.Descriptions ||
-                    project.ApprovalStatus == ApprovalStatus.Correspondence || project.ApprovalStatus == ApprovalStatus.Responsibilities)
+                if (project.ApprovalStatus == BeldeRen.ApprovalStatus.BasicInfo || project.ApprovalStatus == BeldeRen.ApprovalStatus.Descriptions ||
+                    project.ApprovalStatus == BeldeRen.ApprovalStatus.Correspondence || project.ApprovalStatus == BeldeRen.ApprovalStatus.Responsibilities)
                     return true;
             }
             return false;
@@ -869,8 +869,8 @@ namespace SharedControls
         {
             if (project.Status < ProjectStatusType.Closed) // not cancel or deferred or completed
             {
-                if (project.ApprovalStatus == ApprovalStatus.Approved || project.ApprovalStatus == ApprovalStatus.ChangedItems ||
-                    project.ApprovalStatus == ApprovalStatus.ChangedVendors || project.ApprovalStatus == ApprovalStatus.Published)
+                if (project.ApprovalStatus == BeldeRen.ApprovalStatus.Approved || project.ApprovalStatus == BeldeRen.ApprovalStatus.ChangedItems ||
+                    project.ApprovalStatus == BeldeRen.ApprovalStatus.ChangedVendors || project.ApprovalStatus == BeldeRen.ApprovalStatus.Published)
                     return true;
             }
             return false;
@@ -880,7 +880,7 @@ namespace SharedControls
         {
             if (project.Status < ProjectStatusType.Closed) // not cancel or deferred or completed
             {
-                if (project.ApprovalStatus == ApprovalStatus.TimeUp || project.ApprovalStatus == ApprovalStatus.Clarifificaiton)
+                if (project.ApprovalStatus == BeldeRen.ApprovalStatus.TimeUp || project.ApprovalStatus == BeldeRen.ApprovalStatus.Clarifificaiton)
                     return true;
             }
             return false;
@@ -888,7 +888,7 @@ namespace SharedControls
 
         private bool IsAward(Project project)
         {
-            if (project.Status < ProjectStatusType.Closed && project.ApprovalStatus == ApprovalStatus.Awarded)
+            if (project.Status < ProjectStatusType.Closed && project.ApprovalStatus == BeldeRen.ApprovalStatus.Awarded)
                 return true;
             return false;
         }
@@ -914,7 +914,7 @@ namespace SharedControls
 
             // If the bid package is published, we like to remove all no bid users
             // These are used to filter the calendar event viewable by invitiees that didnt qualify or decline
-            if (oProject.ApprovalStatus >= ApprovalStatus.Published)
+            if (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Published)
                 oUserProjectRoleLinks.FilterNoBids();
 
             // Displaying if this current user has a role link

@@ -83,7 +83,7 @@ namespace SharedControls
                 Label1.Text = GetLocalResourceObject("Label1Resource3").ToString();
             }
 
-            if (oProject.ApprovalStatus < (int)TenderStatus.FinalBidPending)
+            if (oProject.ApprovalStatus < (BeldeRen.ApprovalStatus)TenderStatus.FinalBidPending)
             {
                 BusinessUnits units = new BusinessUnits((int)BusinessUnitType.Vendor, 1, this.UserID, true);
                 units.SortField = "Name";
@@ -105,7 +105,7 @@ namespace SharedControls
                 rbtUnit.Visible = true;
             }
 
-            else if (oProject.ApprovalStatus >= (int)TenderStatus.Submitted)
+            else if (oProject.ApprovalStatus >= (BeldeRen.ApprovalStatus)TenderStatus.Submitted)
             {
                 ArrayList bidTable = new ArrayList();
                 BusinessUnits units = new BusinessUnits((int)BusinessUnitType.Vendor, 1, this.UserID, true);
@@ -242,7 +242,7 @@ namespace SharedControls
             {
                 ddlUnits.Items.Clear();
             }
-            if (project.ApprovalStatus < (int)TenderStatus.FinalBidPending)
+            if (project.ApprovalStatus < (BeldeRen.ApprovalStatus)TenderStatus.FinalBidPending)
             {
                 BusinessUnits units = new BusinessUnits((int)BusinessUnitType.Vendor, 1, this.userID, true);
                 units.SortField = "Name";
@@ -259,7 +259,7 @@ namespace SharedControls
                 ArrayList oBidTable = new ArrayList();
                 UnitProjectLinkList oBidList = new UnitProjectLinkList(this.userID, Convert.ToInt32(hdProjectID.Value), false);
                 oBidList.LoadVendorUnitsByProject();
-                if (project.ApprovalStatus >= (int)TenderStatus.Submitted)
+                if (project.ApprovalStatus >= (BeldeRen.ApprovalStatus)TenderStatus.Submitted)
                 {
                     oBidList.FilterUnsuccessful();
                 }
@@ -476,7 +476,7 @@ namespace SharedControls
                     new UserProjectRoleLinkList(Convert.ToInt32(UserContextID.Value),
                         Convert.ToInt32(hdProjectID.Value), true, UserProjectRoleLinkOption.VendorOnly);
 
-                bool assignAsVendorRole = Project.GetApprovalStatus(Convert.ToInt32(hdProjectID.Value)) >= (int)TenderStatus.Submitted;
+                bool assignAsVendorRole = Project.GetApprovalStatus(Convert.ToInt32(hdProjectID.Value)) >= (BeldeRen.ApprovalStatus)TenderStatus.Submitted;
 
                 // Vendors in awarded status should be assigned the proper role
                 if (Project.GetAwardedVendorID(Convert.ToInt32(hdProjectID.Value)) == User.GetUnitID(iVendorID))

@@ -8,7 +8,6 @@ namespace SharedControls
     using System.Web.UI.WebControls;
     using System.Web.UI.WebControls.WebParts;
     using BeldeRen;
-    using Resources;
 
     public partial class ProjectVendorSummary : BaseUserControl
     {
@@ -132,7 +131,7 @@ namespace SharedControls
 
                 // Relies on the numeric order of both enums. It keeps projects below Deleted that
                 // are not Closed and are at least Submitted.
-                if (oProject.Status < ProjectStatusType.Deleted && oProject.Status != ProjectStatusType.Closed && oProject.ApprovalStatus >= ApprovalStatus.Submitted)
+                if (oProject.Status < ProjectStatusType.Deleted && oProject.Status != ProjectStatusType.Closed && oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Submitted)
                 {
                     TableRow oRow = new TableRow();
                     TableCell oCell = new TableCell();

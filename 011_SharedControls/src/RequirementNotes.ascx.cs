@@ -8,7 +8,6 @@ namespace SharedControls
     using System.Web.UI.WebControls;
     using System.Web.UI.WebControls.WebParts;
     using BeldeRen;
-    using Resources;
 
     public partial class RequirementNotes : BaseUserControl
     {
@@ -33,7 +32,7 @@ namespace SharedControls
             hdAllProjectPhases.Value = AllProjectPhases.ToString();
 
             Heading oHeading = new Heading(iHeadingID, UserID);
-            ApprovalStatus appStatus = Project.GetApprovalStatus(oHeading.ProjectID);
+            BeldeRen.ApprovalStatus appStatus = Project.GetApprovalStatus(oHeading.ProjectID);
 
             // Starts hidden. Binders that show a row turn it back on, so the heading only appears
             // with at least one visible note row. BindRowDateEntry never turns it on.
@@ -153,7 +152,7 @@ namespace SharedControls
         /// can acknowledge it. Other users see the state of the vendor held in session. All four
         /// controls are hidden first, so a rebuild never keeps stale state.
         /// </summary>
-        private void BindRowExcludeVendor(Heading oHeading, bool bShow, bool AllProjectPhases, ApprovalStatus appStatus)
+        private void BindRowExcludeVendor(Heading oHeading, bool bShow, bool AllProjectPhases, BeldeRen.ApprovalStatus appStatus)
         {
             RowExcludeVendor.Visible = false;
             CheckBoxExcluded.Visible = false;
@@ -242,7 +241,7 @@ namespace SharedControls
         /// Shows the selector for Exclude, but only once the project is approved and has no
         /// sub-projects.
         /// </summary>
-        private void BindRowRequirement(Heading oHeading, bool bShow, bool AllProjectPhases, ApprovalStatus appStatus)
+        private void BindRowRequirement(Heading oHeading, bool bShow, bool AllProjectPhases, BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow)
             {
@@ -251,7 +250,7 @@ namespace SharedControls
 
             if (bShow)
             {
-                if (appStatus == ApprovalStatus.Approved)
+                if (appStatus == BeldeRen.ApprovalStatus.Approved)
                 {
                     RowRequirement.Visible = true;
 
@@ -303,7 +302,7 @@ namespace SharedControls
                                                           Permisson.Write);
         }
 
-        private void BindRowBidPricing(Heading oHeading, bool bShow, bool AllProjectPhases, ApprovalStatus appStatus)
+        private void BindRowBidPricing(Heading oHeading, bool bShow, bool AllProjectPhases, BeldeRen.ApprovalStatus appStatus)
         {
             // Stays hidden while the exclusion notice shows, which relies on BindRowExcludeVendor
             // having run first.
@@ -311,7 +310,7 @@ namespace SharedControls
             {
                 // The <= compare relies on the numeric order of ApprovalStatus. AllProjectPhases
                 // lifts the phase limit.
-                if (oHeading.HasPricedItems && ((appStatus <= ApprovalStatus.PendingSubmission) || AllProjectPhases))
+                if (oHeading.HasPricedItems && ((appStatus <= BeldeRen.ApprovalStatus.PendingSubmission) || AllProjectPhases))
                 {
                     LabelBidPricing.Text = GetLocalResourceObject("LabelBidPricingResource1.Text").ToString();
                     RowBidPricing.Visible = true;
@@ -329,13 +328,13 @@ namespace SharedControls
         }
 
         private void BindRowSupplyPricing(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                          ApprovalStatus appStatus)
+                                          BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // Shown up to Approved, or in any phase when AllProjectPhases is set.
                 if (Convert.ToBoolean(oHeading.VendorPriceReq) &&
-                    ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases))
+                    ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases))
                 {
                     LabelSupplyPricing.Text = GetLocalResourceObject("LabelSupplyPricing.SupplyPrice").ToString();
                     RowSupplyPricing.Visible = true;
@@ -353,12 +352,12 @@ namespace SharedControls
         }
 
         private void BindRowAllowDataOnNonCompliant(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                          ApprovalStatus appStatus)
+                                          BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 if (oHeading.ResponseAllowed == true &&
-                    ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases))
+                    ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases))
                 {
                     lblAllowDataOnNonCompliant.Text = GetLocalResourceObject("lblAllowDataOnNonCompliant.SupplyCompliant").ToString();
 					RowAllowDataOnNonCompliant.Visible = true;
@@ -376,13 +375,13 @@ namespace SharedControls
         }
 
         private void BindRowVendorMustSelectCompliance(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                          ApprovalStatus appStatus)
+                                          BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // Shown only up to Approved, whatever AllProjectPhases says.
                 if (oHeading.ComplianceSelectRequired == true &&
-                    appStatus <= ApprovalStatus.Approved)
+                    appStatus <= BeldeRen.ApprovalStatus.Approved)
                 {
                     lblVendorMustSelectCompliance.Text = GetLocalResourceObject("lblVendorMustSelectCompliance.SelectCompliance").ToString();
                     RowVendorMustSelectCompliance.Visible = true;
@@ -400,13 +399,13 @@ namespace SharedControls
         }
 
         private void BindRowVendorMustSubmitText(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                          ApprovalStatus appStatus)
+                                          BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // Shown only up to Approved, whatever AllProjectPhases says.
                 if (oHeading.ResponseRequired == true &&
-                    appStatus <= ApprovalStatus.Approved)
+                    appStatus <= BeldeRen.ApprovalStatus.Approved)
                 {
                     lblVendorMustSubmitText.Text = GetLocalResourceObject("LabelVendorSupplyText").ToString();
                     RowVendorMustSubmitText.Visible = true;
@@ -424,14 +423,14 @@ namespace SharedControls
         }
 
         private void BindRowPromComDate_Negotiate(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                                  ApprovalStatus appStatus)
+                                                  BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // DateTime.MinValue marks "no commissioning date".
                 if (oHeading.ReqComDate != DateTime.MinValue)
                 {
-                    if ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases)
+                    if ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases)
                     {
                         calReqComDate_Negotiate_Spec.Text =
                             string.Format(GetLocalResourceObject("calReqComDate_Negotiate_Spec.CommissioningBefore").ToString(), 
@@ -456,14 +455,14 @@ namespace SharedControls
         }
 
         private void BindRowPromDate_Negotiate(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                               ApprovalStatus appStatus)
+                                               BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // DateTime.MinValue marks "no delivery date".
                 if (oHeading.ReqDate != DateTime.MinValue)
                 {
-                    if ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases)
+                    if ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases)
                     {
                         CalPromDate_Negotiate_Spec.Text = GetLocalResourceObject("CalPromDate_Negotiate_Spec.DeliveryBefore").ToString() + " " +
                                                           oHeading.ReqDate.ToString("dd MMM yyyy");
@@ -487,14 +486,14 @@ namespace SharedControls
         }
 
         private void BindComDays_Negotiate(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                           ApprovalStatus appStatus)
+                                           BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // Zero days means no commissioning period was requested.
                 if (oHeading.ReqCommissionDays != 0)
                 {
-                    if ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases)
+                    if ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases)
                     {
                         txtComDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("txtComDays_Negotiate_Spec.CommissioningDays").ToString(),
                                                                        oHeading.ReqCommissionDays.ToString());
@@ -518,14 +517,14 @@ namespace SharedControls
         }
 
         private void BindRowDelDays_Negotiate(Heading oHeading, bool bShow, bool AllProjectPhases,
-                                              ApprovalStatus appStatus)
+                                              BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
                 // Zero days means no delivery period was requested.
                 if (oHeading.ReqDeliveryDays != 0)
                 {
-                    if ((appStatus <= ApprovalStatus.Approved) || AllProjectPhases)
+                    if ((appStatus <= BeldeRen.ApprovalStatus.Approved) || AllProjectPhases)
                     {
                         txtDelDays_Negotiate_Spec.Text = txtDelDays_Negotiate_Spec.Text =
                                                          string.Format(GetLocalResourceObject("txtDelDays_Negotiate_Spec.DeliveryDays").ToString(),
@@ -553,11 +552,11 @@ namespace SharedControls
         /// The date entry row shows while the project is NotSubmitted, or for templates in any
         /// phase, and only when ReqDateShow is set.
         /// </summary>
-        private void BindRowDateEntry(Heading oHeading, bool bShow, bool AllProjectPhases, ApprovalStatus appStatus)
+        private void BindRowDateEntry(Heading oHeading, bool bShow, bool AllProjectPhases, BeldeRen.ApprovalStatus appStatus)
         {
             if (bShow && !RowExcludeVendor.Visible)
             {
-                if ((oHeading.ReqDateShow && appStatus == ApprovalStatus.NotSubmitted) ||
+                if ((oHeading.ReqDateShow && appStatus == BeldeRen.ApprovalStatus.NotSubmitted) ||
                     (Project.isTemplate(oHeading.ProjectID) && oHeading.ReqDateShow))
                 {
                     RowDateEntry.Visible = true;

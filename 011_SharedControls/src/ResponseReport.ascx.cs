@@ -366,19 +366,19 @@ namespace SharedControls
             UPRL.LoadVendorUnitsByProject();
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.ProjectAwarded_LettersSent:
-                case ApprovalStatus.ProjectAwarded_ContractRecieved:
-                case ApprovalStatus.ProjectAwarded_MonitoringCompleted:
-                case ApprovalStatus.ProjectAwarded_ClosedOut:
+                case BeldeRen.ApprovalStatus.ProjectAwarded_LettersSent:
+                case BeldeRen.ApprovalStatus.ProjectAwarded_ContractRecieved:
+                case BeldeRen.ApprovalStatus.ProjectAwarded_MonitoringCompleted:
+                case BeldeRen.ApprovalStatus.ProjectAwarded_ClosedOut:
                     UPRL.FilterNoBids();
                     UPRL.SortField = "BusinessName";
                     UPRL.Sort();
                     break;
-                case ApprovalStatus.ProjectCompleted:
-                case ApprovalStatus.ProjectCompleted_LettersSent:
-                case ApprovalStatus.ProjectCompleted_ContractRecieved:
-                case ApprovalStatus.ProjectCompleted_MonitoringCompleted:
-                case ApprovalStatus.ProjectCompleted_ClosedOut:
+                case BeldeRen.ApprovalStatus.ProjectCompleted:
+                case BeldeRen.ApprovalStatus.ProjectCompleted_LettersSent:
+                case BeldeRen.ApprovalStatus.ProjectCompleted_ContractRecieved:
+                case BeldeRen.ApprovalStatus.ProjectCompleted_MonitoringCompleted:
+                case BeldeRen.ApprovalStatus.ProjectCompleted_ClosedOut:
                     UPRL.FilterNoBidsAndTPI();
                     UPRL.SortField = "BusinessName";
                     UPRL.Sort();

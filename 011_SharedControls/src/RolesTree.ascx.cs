@@ -14,6 +14,7 @@ using BeldeRen;
 using BeldeRen.Utils;
 namespace SharedControls
 {
+#if ORIGINAL_DUPLICATE
     public delegate void OnChangeEventHandler(object sender, ChangeEventArgs e);
     
     public class ChangeEventArgs : EventArgs
@@ -24,6 +25,7 @@ namespace SharedControls
             this.Argument = Argument;
         }
     }
+#endif
 
     public class RolesTree : BaseUserControl
     {                

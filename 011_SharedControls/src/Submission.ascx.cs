@@ -4,7 +4,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using SharedControls.TSExceptions;
 using BeldeRen;
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
@@ -237,7 +236,7 @@ namespace SharedControls
             btnEditSubmission.Visible = false;
             switch (project.ApprovalStatus)
             {
-                case ApprovalStatus.Open:
+                case BeldeRen.ApprovalStatus.Open:
                     btnEditSubmission.Text = GetLocalResourceObject("btnEditSubmissionResource1.Text").ToString();
                     if (oUser.isVendor == false)
                     {
@@ -252,7 +251,7 @@ namespace SharedControls
                     }
                     break;
 
-                case ApprovalStatus.Negotiate:
+                case BeldeRen.ApprovalStatus.Negotiate:
                     btnEditSubmission.Text = GetLocalResourceObject("btnEditSubmissionResource1.Negotiate").ToString();
                     if (oUser.isVendor)
                     {
@@ -278,7 +277,7 @@ namespace SharedControls
 
                     break;
 
-                case ApprovalStatus.Revision:
+                case BeldeRen.ApprovalStatus.Revision:
                     btnEditSubmission.Text = GetLocalResourceObject("btnEditSubmissionResource1.Revision").ToString();
                     if (oUser.isVendor)
                     {
@@ -346,12 +345,12 @@ namespace SharedControls
                     txtDelDays_Negotiate.Text = string.Format(GetLocalResourceObject("txtDelDays_Negotiate.Text.DeliveryDays").ToString(), oResponse.DeliveryDays.ToString());
                     if (oHeading.ReqDeliveryDays != 0)//'days after
                     {
-                        if (oProject.ApprovalStatus < ApprovalStatus.Revision)
+                        if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision)
                         { txtDelDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("txtDelDays_Negotiate_Spec.Text.RequirementDays").ToString(), oHeading.ReqDeliveryDays.ToString()); }
                         else
                         { txtDelDays_Negotiate_Spec.Visible = false; }
                     }
-                    else if (oProject.ApprovalStatus < ApprovalStatus.Revision)
+                    else if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision)
                     {
                         txtDelDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("txtDelDays_Negotiate_Spec.Text.RequirementDaysBefore").ToString(), oHeading.ReqDate.ToString("dd MMM yyyy"));
                     }
@@ -370,7 +369,7 @@ namespace SharedControls
                     txtComDays_Negotiate.Text = string.Format(GetLocalResourceObject("txtComDays_Negotiate.Text.CommissioningDays").ToString(), oResponse.CommissionDays.ToString());
                     if (oHeading.ReqCommissionDays != 0)
                     {
-                        if (oProject.ApprovalStatus < ApprovalStatus.Revision)
+                        if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision)
                         {
                             txtComDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("txtComDays_Negotiate_Spec.Text.RequirementDaysAfter").ToString(), oHeading.ReqCommissionDays.ToString());
                         }
@@ -379,7 +378,7 @@ namespace SharedControls
                             txtComDays_Negotiate_Spec.Visible = false;
                         }
                     }
-                    else if (oProject.ApprovalStatus < ApprovalStatus.Revision )
+                    else if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision )
                     {
                         txtComDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("txtComDays_Negotiate_Spec.Text.RequirementDaysBefore").ToString(), oHeading.ReqComDate.ToString("dd MMM yyyy"));
                     }
@@ -397,7 +396,7 @@ namespace SharedControls
                 if (oResponse.PromDateString != "Unavailable")
                 {
                     CalPromDate_Negotiate.Text = GetLocalResourceObject("CalPromDate_Negotiate.DeliveryOn") + " " + oResponse.PromDate.ToString("dd MMM yyyy");
-                    if (oProject.ApprovalStatus < ApprovalStatus.Revision)
+                    if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision)
                     {
                         if (oHeading.ReqDate != DateTime.MinValue)
                         {
@@ -426,7 +425,7 @@ namespace SharedControls
                 if (oResponse.PromComDateString != "Unavailable")
                 {
                     calReqComDate_Negotiate.Text = GetLocalResourceObject("calReqComDate_Negotiate.CommissioningOn") + " " + oResponse.PromComDate.ToString("dd MMM yyyy");
-                    if (oProject.ApprovalStatus < ApprovalStatus.Revision)
+                    if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.Revision)
                     {
                         if (oHeading.ReqComDate != DateTime.MinValue)
                         {
@@ -634,7 +633,7 @@ namespace SharedControls
             RowPenaltyRate.Visible = false;
             if ((oHeading.PenaltyDayRate > 0) || (oHeading.DelDate != DateTime.MinValue))
             {
-                if ((BeldeRen.User.isVendorUser(UserID) == false) && (oProject.ApprovalStatus >= ApprovalStatus.Revision))
+                if ((BeldeRen.User.isVendorUser(UserID) == false) && (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Revision))
                 {
                     RowPenaltyRate.Visible = true;
                     lblPenalty.Text = string.Format(GetLocalResourceObject("lblPenalty.Text.Penalty").ToString(), oHeading.PenaltyDayRate.ToString(oProject.CurrencyFormat));
@@ -949,7 +948,7 @@ namespace SharedControls
                         var project = new Project(oRespnose.ProjectID, UserID);
                         responseId = oRespnose.ID;
                         oRespnose.Units = oHeading1.Unit;
-                        if (project.Status == ProjectStatusType.Published && project.ApprovalStatus == ApprovalStatus.Open && project.BidSubmitStatus == BidSubmissionStatus.None)
+                        if (project.Status == ProjectStatusType.Published && project.ApprovalStatus == BeldeRen.ApprovalStatus.Open && project.BidSubmitStatus == BidSubmissionStatus.None)
                         {
                             string message = "alert('" + GetLocalResourceObject("LabelAlertMSG.Warning").ToString().Replace("'", "\\'") + "'); ";
                             RegisterJavaScript(message);

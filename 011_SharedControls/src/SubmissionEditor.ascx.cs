@@ -11,7 +11,6 @@ namespace SharedControls
     using System.Text.RegularExpressions;
     using BeldeRen;
     using BeldeRen.Utils;
-    using BeldeRen.Request;
 
     public partial class SubmissionEditor : BaseUserControl
     {
@@ -117,7 +116,7 @@ namespace SharedControls
             hdVendorID.Value = iVendorID.ToString();
             BindSubmission(oResponse, workingMode, iVendorID);
             FileUploader1.Initialize(oResponse.ID, "", ClientID, AttachmentType.Response);
-            if (Project.GetApprovalStatus(oResponse.ProjectID) == ApprovalStatus.Tendering && oResponse.Option != "Default")
+            if (Project.GetApprovalStatus(oResponse.ProjectID) == BeldeRen.ApprovalStatus.Tendering && oResponse.Option != "Default")
             {
                 btnDeleteSubmission.Visible = true;
                 btnDeleteSubmission2.Visible = true;
@@ -199,14 +198,14 @@ namespace SharedControls
                     {
                         if (oHeading.ReqDeliveryDays != 0)
                         {
-                            if (oProjnew.ApprovalStatus < ApprovalStatus.PreviewResponse)
+                            if (oProjnew.ApprovalStatus < BeldeRen.ApprovalStatus.PreviewResponse)
                                 txtDelDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("LabelRequirementXDays").ToString(), oHeading.ReqDeliveryDays.ToString());
                             else
                                 txtDelDays_Negotiate_Spec.Visible = false;
                         }
                         else
                         {
-                            if (oProjnew.ApprovalStatus < ApprovalStatus.PreviewResponse)
+                            if (oProjnew.ApprovalStatus < BeldeRen.ApprovalStatus.PreviewResponse)
                                 txtDelDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("LabelRequiremenXDaysBefore").ToString(), oHeading.ReqDate.ToString("dd MMM yyyy"));
                             else
                                 txtDelDays_Negotiate_Spec.Visible = false;
@@ -219,14 +218,14 @@ namespace SharedControls
                     {
                         if (oHeading.ReqCommissionDays != 0)
                         {
-                            if (oProjnew.ApprovalStatus < ApprovalStatus.PreviewResponse)
+                            if (oProjnew.ApprovalStatus < BeldeRen.ApprovalStatus.PreviewResponse)
                                 txtComDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("LabelCommissioningXDays").ToString(), oHeading.ReqCommissionDays.ToString());
                             else
                                 txtComDays_Negotiate_Spec.Visible = false;
                         }
                         else
                         {
-                            if (oProjnew.ApprovalStatus < ApprovalStatus.PreviewResponse)
+                            if (oProjnew.ApprovalStatus < BeldeRen.ApprovalStatus.PreviewResponse)
                                 txtComDays_Negotiate_Spec.Text = string.Format(GetLocalResourceObject("LabelRequirementXDaysBefore.Commissioning").ToString(), oHeading.ReqComDate.ToString("dd MMM yyyy"));
                             else
                                 txtComDays_Negotiate_Spec.Visible = false;
@@ -437,7 +436,7 @@ namespace SharedControls
         protected void btnPostSubmission_Click(object sender, System.EventArgs e)
         {
             Project oProject = new Project(Convert.ToInt32(ProjectID.Value), UserID);
-            if (oProject.ApprovalStatus == ApprovalStatus.Tendering && oProject.Publication_To <= Globals.TimeZoneOffSet)
+            if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Tendering && oProject.Publication_To <= Globals.TimeZoneOffSet)
             {//update bid submissions records
                 string script = GetLocalResourceObject("LabelProjectClosed").ToString().Replace("'", "\\'");
                 RegisterJavaScript(script);
@@ -720,10 +719,10 @@ namespace SharedControls
                 oResponse.ComplianceID = Convert.ToInt32(drpCompliance.SelectedValue);
             }
 
-            if (oProject.ApprovalStatus == ApprovalStatus.Clarification)
+            if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Clarification)
                 oResponse.Amendment = 1;
 
-            if (oProject.ApprovalStatus == ApprovalStatus.Tendering)
+            if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Tendering)
             {
                 // Update other related tenders
                 if (oProject.BidSubmitStatus == BidSubmissionStatus.Success || oProject.BidSubmitStatus == BidSubmissionStatus.Pending)

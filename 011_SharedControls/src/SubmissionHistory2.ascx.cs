@@ -79,7 +79,7 @@ namespace SharedControls
                 HtmlInputButton btnCopyToCurrent =
                     (HtmlInputButton)e.Item.FindControl("btnCopyToCurrent");
 
-                if (Project.GetApprovalStatus(Convert.ToInt32(hdCurrentID.Value)) == ApprovalStatus.Approved)
+                if (Project.GetApprovalStatus(Convert.ToInt32(hdCurrentID.Value)) == BeldeRen.ApprovalStatus.Approved)
                 {
                     btnCopyToCurrent.Attributes.Add("onclick",
                         "return CopyHistoryToSubmission('" + 

@@ -105,7 +105,7 @@ namespace SharedControls
 
         protected void Submission1_ResponseSubmitted(object sender, ChangeEventArgs e)
         {
-            if (BeldeRen.Project.GetApprovalStatus(Convert.ToInt32(this.hdProjectID.Value)) >= ApprovalStatus.Open)
+            if (BeldeRen.Project.GetApprovalStatus(Convert.ToInt32(this.hdProjectID.Value)) >= BeldeRen.ApprovalStatus.Open)
             {
                 //Re-initalize submission history.
                 try
@@ -148,7 +148,7 @@ namespace SharedControls
             Responses resps = new Responses(iProjectID, iHeadingID, iUnitID, true, this.UserID);
 
             Project project = new Project(iProjectID, this.UserID);
-            if (project.ApprovalStatus >= ApprovalStatus.Closed)
+            if (project.ApprovalStatus >= BeldeRen.ApprovalStatus.Closed)
                 resps.FilterUnaccepted();
 
             if (!heading.SubmissionRequired && resps.Count == 0)
@@ -173,7 +173,7 @@ namespace SharedControls
                 this.rptSubmissions.DataBind();
 
                 this.SetWorkingButton(resps.Count);
-                if (project.ApprovalStatus >= ApprovalStatus.Open)
+                if (project.ApprovalStatus >= BeldeRen.ApprovalStatus.Open)
                 {
                     this.SubmissionHistory1.Initialize(iProjectID, iHeadingID, iUnitID);
                     this.PanelSubmissionHistoryParent.Visible = true;
@@ -181,7 +181,7 @@ namespace SharedControls
 
                 if (resps.Count == 0)
                 {
-                    if (project.ApprovalStatus == ApprovalStatus.Active)
+                    if (project.ApprovalStatus == BeldeRen.ApprovalStatus.Active)
                     {
                         lblSubmissionRequired.Text = GetLocalResourceObject("LabelPleaseSubmit").ToString();
                         lblSubmissionRequired.Visible = true;
@@ -203,7 +203,7 @@ namespace SharedControls
             }
             else
             {
-                if (project.ApprovalStatus >= ApprovalStatus.Active)
+                if (project.ApprovalStatus >= BeldeRen.ApprovalStatus.Active)
                 {
                     Session["ShowCurrentSubmission"] = true;
                     this.PanelCurrentSubmission.Visible = true;
@@ -232,7 +232,7 @@ namespace SharedControls
             User user = new User(this.UserID);
             Project project = new Project(Convert.ToInt32(this.hdProjectID.Value), this.UserID);
 
-            if (user.isVendor && project.Status == ProjectStatusType.Open && project.ApprovalStatus == ApprovalStatus.Active)
+            if (user.isVendor && project.Status == ProjectStatusType.Open && project.ApprovalStatus == BeldeRen.ApprovalStatus.Active)
             {
                 if (iResponseCount == 0)
                 {
@@ -283,7 +283,7 @@ namespace SharedControls
 
                 resp.Units = heading.Unit;
                 Project project = new Project(Convert.ToInt32(this.hdProjectID.Value), this.UserID);
-                if (project.Status == ProjectStatusType.Open && project.ApprovalStatus == ApprovalStatus.Active && project.BidSubmitStatus == BidSubmissionStatus.NotSet)
+                if (project.Status == ProjectStatusType.Open && project.ApprovalStatus == BeldeRen.ApprovalStatus.Active && project.BidSubmitStatus == BidSubmissionStatus.NotSet)
                 {
                     string alert = String.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.Warning").ToString().Replace("'", "\\'"));
                     RegisterJavaScript(alert);
@@ -344,7 +344,7 @@ namespace SharedControls
         protected bool isInspecUser()
         {
             Project prj = new Project(Convert.ToInt32(this.hdProjectID.Value), this.UserID);
-            if (prj.ApprovalStatus > ApprovalStatus.Inspection)
+            if (prj.ApprovalStatus > BeldeRen.ApprovalStatus.Inspection)
             {
                 UnitProjectLinkList TPIUnitPrjList = new UnitProjectLinkList(this.UserID, Convert.ToInt32(this.hdProjectID.Value), false);
                 TPIUnitPrjList.LoadTPIUnitByProject();

@@ -7,9 +7,7 @@ using Telerik.Web.UI;
 using BeldeRen;
 using BeldeRen.BaseClasses;
 using BeldeRen.DataProvider;
-using BeldeRen.RoleManager;
 using BeldeRen.Utils;
-using BeldeRen.DocumentGenerator;
 using BeldeRen.Notification;
 
 namespace SharedControls {
@@ -673,7 +671,7 @@ namespace SharedControls {
 				if(u.EmailAddress1 != null && u.EmailAddress1 != "")
 				{
 					// reset passwrd
-					string passwd= Application.ResetPassword(u.ID);
+					string passwd= BeldeRen.Application.ResetPassword(u.ID);
 					u.Password = passwd;
 					changed = true;
 

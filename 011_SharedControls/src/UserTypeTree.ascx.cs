@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 
 using BeldeRen;
 using BeldeRen.Utils;
-using BeldeRen.UIComponent;
 
 using Telerik.Web.UI;
 using System.Collections.Generic;

@@ -157,7 +157,7 @@ namespace SharedControls
             User temp = new User(iUserID, UserID);
 
             //Check if user number is exceeded
-            if (!temp.isVendor && temp.StatusID == 2 && Convert.ToInt32(dlStatus.SelectedValue) == (int)BeldeRen.Status.Active
+            if (!temp.isVendor && temp.StatusID == 2 && Convert.ToInt32(dlStatus.SelectedValue) == (int)BeldeRen.Statuses.Active
                 && LicenseManager.GetisLicensedUserCountReached())
             {
                 sbError.AppendFormat(@"{0}\n", GetLocalResourceObject("ErrUserCountReached"));
@@ -245,10 +245,10 @@ namespace SharedControls
 
             //Check if Unit is Active
             BusinessUnit bu;
-            if (dlStatus.SelectedValue == "1" && temp.StatusID == (int)Status.Inactive)
+            if (dlStatus.SelectedValue == "1" && temp.StatusID == (int)Statuses.Inactive)
             {
                 bu = new BusinessUnit(temp.UnitID);
-                if (bu.StatusID == (int)Status.Inactive)
+                if (bu.StatusID == (int)Statuses.Inactive)
                 {
                     sbError.AppendFormat(@"{0}\n", GetStringFromResource("UserUnitInactive"));
                 }
@@ -622,7 +622,7 @@ namespace SharedControls
 
                             // if user is inactive do not show delete
                             User u = new User(iEntityID);
-                            if (u.StatusID == (int)Status.Inactive)
+                            if (u.StatusID == (int)Statuses.Inactive)
                             {
                                 isLog = false;
                             }
@@ -632,7 +632,7 @@ namespace SharedControls
                             imbDelete.Attributes.Add("onClick", "JavaScript:return confirm('" + GetStringFromResource("DeleteUnitConfirm") + "');");
 
                             BusinessUnit bu = new BusinessUnit(iEntityID);
-                            if (bu.StatusID == (int)Status.Inactive)
+                            if (bu.StatusID == (int)Statuses.Inactive)
                             {
                                 isLog = false;
                             }
@@ -662,7 +662,7 @@ namespace SharedControls
 
                 if (u.ID != 1 && u.ID != 3)
                 {
-                    u.StatusID = (int)Status.Inactive;
+                    u.StatusID = (int)Statuses.Inactive;
 
                     Alert(GetStringFromResource("UserDeleted"));
                 }
@@ -686,7 +686,7 @@ namespace SharedControls
                 }
                 else
                 {
-                    bu.StatusID = (int)Status.Inactive;
+                    bu.StatusID = (int)Statuses.Inactive;
                     Alert(GetStringFromResource("SetUnitInactive"));
                 }
             }

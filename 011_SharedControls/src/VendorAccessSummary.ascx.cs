@@ -40,8 +40,8 @@ namespace SharedControls
                 LabelVendorAccess.Text = GetLocalResourceObject("LabelVendorAccessResource2").ToString();
             }
             // Columns 3 and 4 show only while the tender is ready or bidding is open.
-            if (oProject.ApprovalStatus == ApprovalStatus.ReadyForTender ||
-                   oProject.ApprovalStatus == ApprovalStatus.DuringBidding)
+            if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.ReadyForTender ||
+                   oProject.ApprovalStatus == BeldeRen.ApprovalStatus.DuringBidding)
             {
                 dgTendersVendor.Columns[3].Visible = true;
                 dgTendersVendor.Columns[4].Visible = true;
@@ -52,7 +52,7 @@ namespace SharedControls
                 dgTendersVendor.Columns[4].Visible = false;
             }
             // Column 5 is only for type 1 projects, from DuringBidding onward.
-            if (oProject.ProjectTypeID == 1 && oProject.ApprovalStatus >= ApprovalStatus.DuringBidding)
+            if (oProject.ProjectTypeID == 1 && oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.DuringBidding)
             {
                 dgTendersVendor.Columns[5].Visible = true;
             }
@@ -60,7 +60,7 @@ namespace SharedControls
             {
                 dgTendersVendor.Columns[5].Visible = false;
             }
-            if (oProject.ProjectTypeID == 1 && oProject.ApprovalStatus >= ApprovalStatus.Awarded)
+            if (oProject.ProjectTypeID == 1 && oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Awarded)
             {
                 dgTendersVendor.Columns[6].Visible = true;
                 dgTendersVendor.Columns[7].Visible = true;
@@ -74,7 +74,7 @@ namespace SharedControls
             oUnitList.LoadVendorUnitsByProject();
             // The comparison is strict, so no-bid vendors are still listed at BiddingComplete
             // itself and dropped only after it.
-            if (oProject.ApprovalStatus > ApprovalStatus.BiddingComplete)
+            if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.BiddingComplete)
             {
                 oUnitList.FilterNoBids();
             }
@@ -90,8 +90,8 @@ namespace SharedControls
             {
                 // A Project is loaded for every bound item.
                 Project theProject = new Project(Convert.ToInt32(hdProjectID.Value), 1);
-                if (theProject.ApprovalStatus == ApprovalStatus.ReadyForTender ||
-                   theProject.ApprovalStatus == ApprovalStatus.DuringBidding)
+                if (theProject.ApprovalStatus == BeldeRen.ApprovalStatus.ReadyForTender ||
+                   theProject.ApprovalStatus == BeldeRen.ApprovalStatus.DuringBidding)
                 {
                     Boolean flag = true;
                     // The row is flagged when the vendor's invitation window differs from the
@@ -108,7 +108,7 @@ namespace SharedControls
                         ((WebControl)e.Item).ToolTip = GetLocalResourceObject("dgTendersVendorResource1.Item.ToolTip").ToString();
                     }
                 }
-                if (theProject.ApprovalStatus >= ApprovalStatus.Awarded)
+                if (theProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Awarded)
                 {
                     // After award, a vendor is flagged when no mail was sent ("-"), it is not the
                     // awarded unit, and it is not an inspection link.

@@ -44,7 +44,7 @@ namespace SharedControls
             // Load default project
             Project oDefaultProject = new Project(iProjectID, iUserContextID);
             // Rule: only open tenders approved for publishing can be submitted.
-            if (oDefaultProject.Status == ProjectStatusType.Open && oDefaultProject.ApprovalStatus == ApprovalStatus.ApprovedForPublish)
+            if (oDefaultProject.Status == ProjectStatusType.Open && oDefaultProject.ApprovalStatus == BeldeRen.ApprovalStatus.ApprovedForPublish)
             {
                 btnSubmitNoBid.Visible = true;
                 btnSubmitTender.Visible = true;
@@ -121,7 +121,7 @@ namespace SharedControls
         private void ShowSubmission()
         {
             Project oProject = new Project(ContextProjectID, ContextUserID);
-            if (oProject.ApprovalStatus > ApprovalStatus.PublishForVendor)
+            if (oProject.ApprovalStatus > BeldeRen.ApprovalStatus.PublishForVendor)
             {
                 lblSubmittedDate.Text = GetLocalResourceObject("LabelContractDate").ToString();
                 if (oProject.AwardedDate == DateTime.MinValue)

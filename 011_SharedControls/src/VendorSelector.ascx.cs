@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using BeldeRen;
 using BeldeRen.Utils;
-using BeldeRen.RoleManager;
-using BeldeRen.Users;
 
 namespace SharedControls
 {
@@ -65,7 +63,7 @@ namespace SharedControls
 
             if (this.Session["ShowAllVendors"] == null)
             {
-                if (Project.GetApprovalStatus(iProjectID) == ApprovalStatus.NoApprovalNeeded)
+                if (Project.GetApprovalStatus(iProjectID) == BeldeRen.ApprovalStatus.NoApprovalNeeded)
                 {
                     UnitProjectLinkList uplList = new UnitProjectLinkList(this.UserID, iProjectID, false);
                     uplList.LoadShortlistedVendorUnitsByProject();
@@ -85,7 +83,7 @@ namespace SharedControls
             }
 
             this.CheckBoxShowAll.Checked = Convert.ToBoolean(this.Session["ShowAllVendors"]);
-            if (Project.GetApprovalStatus(iProjectID) < ApprovalStatus.NoApprovalNeeded)
+            if (Project.GetApprovalStatus(iProjectID) < BeldeRen.ApprovalStatus.NoApprovalNeeded)
             {
                 this.CheckBoxShowAll.Visible = false;
             }
@@ -104,13 +102,13 @@ namespace SharedControls
             this.dlVendor.Attributes.Add("onChange", "EventManager.RaiseEvent('OnSelectedVendorChange',[this.value])");
         }
 
-        public void Initialize(int iProjectID, string LabelText, bool showTPI)
+        public void Initialize(int iProjectID, string LabelText, bool showTPI = false)
         {
             this.hdShowTPI.Value = showTPI.ToString();
 
             if (this.Session["ShowAllVendors"] == null)
             {
-                if (Project.GetApprovalStatus(iProjectID) == ApprovalStatus.NoApprovalNeeded)
+                if (Project.GetApprovalStatus(iProjectID) == BeldeRen.ApprovalStatus.NoApprovalNeeded)
                 {
                     UnitProjectLinkList uplList = new UnitProjectLinkList(this.UserID, iProjectID, false);
                     uplList.LoadShortlistedVendorUnitsByProject();
@@ -130,7 +128,7 @@ namespace SharedControls
             }
 
             this.CheckBoxShowAll.Checked = Convert.ToBoolean(this.Session["ShowAllVendors"]);
-            if (Project.GetApprovalStatus(iProjectID) < ApprovalStatus.NoApprovalNeeded)
+            if (Project.GetApprovalStatus(iProjectID) < BeldeRen.ApprovalStatus.NoApprovalNeeded)
             {
                 this.CheckBoxShowAll.Visible = false;
             }
@@ -163,7 +161,7 @@ namespace SharedControls
 
             if (this.Session["ShowAllVendors"] == null)
             {
-                if (Project.GetApprovalStatus(iProjectID) == ApprovalStatus.NoApprovalNeeded)
+                if (Project.GetApprovalStatus(iProjectID) == BeldeRen.ApprovalStatus.NoApprovalNeeded)
                 {
                     UnitProjectLinkList uplList = new UnitProjectLinkList(this.UserID, iProjectID, false);
                     uplList.LoadShortlistedVendorUnitsByProject();
@@ -183,7 +181,7 @@ namespace SharedControls
             }
 
             this.CheckBoxShowAll.Checked = Convert.ToBoolean(this.Session["ShowAllVendors"]);
-            if (Project.GetApprovalStatus(iProjectID) < ApprovalStatus.NoApprovalNeeded)
+            if (Project.GetApprovalStatus(iProjectID) < BeldeRen.ApprovalStatus.NoApprovalNeeded)
             {
                 this.CheckBoxShowAll.Visible = false;
             }
@@ -314,27 +312,27 @@ namespace SharedControls
 
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.ApprovalOfInviteesRequested:
-                case ApprovalStatus.ApprovalOfInviteesRejected:
-                case ApprovalStatus.ApprovalOfInviteesAccepted:
-                case ApprovalStatus.ApprovalOfInviteesAutoApproved:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesRequested:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesRejected:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesAccepted:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesAutoApproved:
                     oDocument.SelectedVendorUnitID = iVendorID;
                     if (oDocument.GetValidation(ValidateOption.Draft) != ValidateError.NoError)
                     {
                         result = false;
                     }
                     break;
-                case ApprovalStatus.NoApprovalNeeded:
-                case ApprovalStatus.ApprovalOfInviteesDone:
+                case BeldeRen.ApprovalStatus.NoApprovalNeeded:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesDone:
                     oDocument.SelectedVendorUnitID = iVendorID;
                     if (oDocument.GetValidation(ValidateOption.Initiation) != ValidateError.NoError)
                     {
                         result = false;
                     }
                     break;
-                case ApprovalStatus.BidRequestApprovalRequested:
-                case ApprovalStatus.BidRequestApprovalAccepted:
-                case ApprovalStatus.BidRequestApprovalRejected:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalRequested:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalAccepted:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalRejected:
                     if (iVendorID == oProject.VendorUnitID || BusinessUnit.isTPIUnit(oProject.ID, iVendorID))
                     {
                         oDocument.SelectedVendorUnitID = iVendorID;
@@ -363,10 +361,10 @@ namespace SharedControls
             Project oProject = new Project(Convert.ToInt32(this.hdProjectID.Value), this.UserID);
             switch (oProject.ApprovalStatus)
             {
-                case ApprovalStatus.ApprovalOfInviteesRequested:
-                case ApprovalStatus.ApprovalOfInviteesRejected:
-                case ApprovalStatus.ApprovalOfInviteesAccepted:
-                case ApprovalStatus.ApprovalOfInviteesAutoApproved:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesRequested:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesRejected:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesAccepted:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesAutoApproved:
                     oUnitLinkList.SortField = "BusinessName";
                     oUnitLinkList.Sort();
                     dlVendor.DataSource = oUnitLinkList;
@@ -395,8 +393,8 @@ namespace SharedControls
                         dlVendor.Items.Insert(0, new ListItem(this.GetLocalResourceObject("dlVendorResource1.Item.Default").ToString(), oUser.UnitID.ToString()));
                     }
                     break;
-                case ApprovalStatus.NoApprovalNeeded:
-                case ApprovalStatus.ApprovalOfInviteesDone:
+                case BeldeRen.ApprovalStatus.NoApprovalNeeded:
+                case BeldeRen.ApprovalStatus.ApprovalOfInviteesDone:
                     oUnitLinkList.FilterNoBids();
 
                     if (!this.CheckBoxShowAll.Checked)
@@ -432,9 +430,9 @@ namespace SharedControls
                         Session["SelectedVendorID"] = oUser.UnitID.ToString();
                     }
                     break;
-                case ApprovalStatus.BidRequestApprovalRequested:
-                case ApprovalStatus.BidRequestApprovalAccepted:
-                case ApprovalStatus.BidRequestApprovalRejected:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalRequested:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalAccepted:
+                case BeldeRen.ApprovalStatus.BidRequestApprovalRejected:
                     oUnitLinkList.FilterNoBids();
 
                     if (!this.CheckBoxShowAll.Checked)

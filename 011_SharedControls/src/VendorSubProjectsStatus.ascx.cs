@@ -138,10 +138,10 @@ namespace SharedControls
                     {
                          // In these statuses only non-vendor users with access are validated;
                          // vendors always get Ok.
-                         case ApprovalStatus.Returned:
-                         case ApprovalStatus.InProgress:
-                         case ApprovalStatus.Rejected:
-                         case ApprovalStatus.Pending:
+                         case BeldeRen.ApprovalStatus.Returned:
+                         case BeldeRen.ApprovalStatus.InProgress:
+                         case BeldeRen.ApprovalStatus.Rejected:
+                         case BeldeRen.ApprovalStatus.Pending:
                          {
                               if (!VendorUser.isVendor)
                               {
@@ -176,7 +176,7 @@ namespace SharedControls
                          // project has no parent or the parent's submission status for the
                          // vendor's unit is CompletedNoSubmitted. Otherwise this case ends with
                          // Ok.
-                         case ApprovalStatus.Submited:
+                         case BeldeRen.ApprovalStatus.Submited:
                          {
                               if (VendorUser.isVendor)
                               {
@@ -184,7 +184,7 @@ namespace SharedControls
                                    {
                                         if (Project.GetParentID(iProjectID) == 0 ||
                                              (Project.GetParentID(iProjectID) > 0 &&
-                                             UnitProjectLink.GetSubmissionStatus(Project.GetParentID(iProjectID), VendorUser.UnitID) == Status.CompletedNoSubmitted))
+                                             UnitProjectLink.GetSubmissionStatus(Project.GetParentID(iProjectID), VendorUser.UnitID) == BidSubmissionStatus.CompletedNoSubmitted))
                                         {
 
                                              oValidateErrorID = Project.GetValidation
@@ -213,8 +213,8 @@ namespace SharedControls
                          }
                          // Vendors are checked against their own unit including BOQQuoted; other
                          // users are checked with unit 0 and MaxLineItems.
-                         case ApprovalStatus.ReadyToAward:
-                         case ApprovalStatus.Awarded:
+                         case BeldeRen.ApprovalStatus.ReadyToAward:
+                         case BeldeRen.ApprovalStatus.Awarded:
                          {
                               if (VendorUser.isVendor)
                               {
@@ -252,7 +252,7 @@ namespace SharedControls
                               }
                               break;
                          }
-                         case ApprovalStatus.Closed:
+                         case BeldeRen.ApprovalStatus.Closed:
                          {
                               // TPI users take the non-vendor branch even when they are vendors.
                               // Both branches validate against the awarded vendor's ID.
@@ -326,7 +326,7 @@ namespace SharedControls
                     // Including a row in the bid is allowed only for an awarded sub-project tender
                     // whose approval status is Submited. The update permission on project details
                     // then narrows it further.
-                    CheckBoxSubmit.Enabled = (oProject.Status == ProjectStatusType.AwardedSubProjectTender && oProject.ApprovalStatus == ApprovalStatus.Submited);
+                    CheckBoxSubmit.Enabled = (oProject.Status == ProjectStatusType.AwardedSubProjectTender && oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Submited);
 
                     	//Delegation//
 				    if (CheckBoxSubmit.Enabled)

@@ -12,7 +12,6 @@ namespace SharedControls
 	using System.Text;
 	using BeldeRen;
 	using BeldeRen.BaseClasses;
-	using BeldeRen.DocumentGenerator;
 	using BeldeRen.Utils;
 	using Telerik.Web.UI;
 
@@ -237,18 +236,18 @@ namespace SharedControls
 
 			if (!oUser.isVendor)
 			{
-				if (oProject.ApprovalStatus < ApprovalStatus.CONTRACT_AWARDED)
+				if (oProject.ApprovalStatus < BeldeRen.ApprovalStatus.CONTRACT_AWARDED)
 				{
 					this.AddAllVendors(dlReceiveList);
 
-					if (oProject.ApprovalStatus == ApprovalStatus.WCCI_PENDING)
+					if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.WCCI_PENDING)
 					{
 						this.AddShortlistedVendors(dlReceiveList);
 					}					
 				}			
 			}
 
-			if (oProject.ApprovalStatus >= ApprovalStatus.CONTRACT_AWARDED)
+			if (oProject.ApprovalStatus >= BeldeRen.ApprovalStatus.CONTRACT_AWARDED)
 			{
 				UnitProjectLinkList oTPIUnit = new UnitProjectLinkList(1, Convert.ToInt32(hdProjectID.Value), false);
 				oTPIUnit.LoadTPIUnitByProject();
@@ -311,7 +310,7 @@ namespace SharedControls
 		{
 			BusinessUnit oUnit = new BusinessUnit(Convert.ToInt32(hdSelectedVendorID.Value), string.Empty);
 
-			if (oUnit.UnitTypeID != (int)UnitType.CUSTOMER)
+			if (oUnit.UnitTypeID != (int)BusinessUnitType.CUSTOMER)
 			{
 				string users = GetAllUsersToReceiveCorrespondence(Convert.ToInt32(hdProjectID.Value), oUnit.ID);
 				string strTeamText = ((oUser.isVendor || BeldeRen.User.isTPIUser(oUser.ID, Convert.ToInt32(hdProjectID.Value))) && oUser.UnitID == oUnit.ID) ? string.Format("{0} {1}", oUser.UnitName, this.GetLocalResourceObject("LabelCorrespond").ToString()) : string.Format("{0} {1}", oUnit.Name, this.GetLocalResourceObject("LabelCorrespondenceTeam").ToString());

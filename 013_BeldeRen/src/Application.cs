@@ -381,8 +381,9 @@ namespace BeldeRen
 	                                        "ENCRYPTION BY PASSWORD = N'<SYMMETRIC_KEY_PASSWORD>';" + Environment.NewLine +
                                                                     "GO");
                 //define batch splitter for execute
-                commandList = Regex.Split(@sb.ToString(), @"\r\n\s*\bGO\b", RegexOptions.IgnoreCase);
-                // The split above treats GO as a separator only at the start of a line after CRLF.
+                commandList = Regex.Split(@sb.ToString(), @"\r?\n\s*\bGO\b", RegexOptions.IgnoreCase);
+                // The split above treats GO as a separator only at the start of a line, after the
+                // Environment.NewLine the batch was built with (CRLF or LF).
                 // GO is a client batch marker, not T-SQL, so it must never reach SQL Server.
                 checkDB.UpgradeDBVersion(commandList);
             }

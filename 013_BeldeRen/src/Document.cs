@@ -94,6 +94,18 @@ namespace BeldeRen
             Created = ApprovalStatus.Created
         }
 
+        /// <summary>
+        /// Document types, as HEADING_TYPE_ID stores them (compared with TypeID).
+        /// </summary>
+        public enum DocumentType
+        {
+            SpareList = 4,
+            RecommededSpares = DocType.SPARES,
+            ExecutiveSummary = DocType.EXECUTIVESUMMARY,
+            DIV = 15,
+            FLD = 16
+        }
+
         public int m_ProjectID;
         /// <summary>
         /// Filled lazily by AllSubHeadings or AllSubHeadingsWithPricingRequired, whichever is read
@@ -2701,7 +2713,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
             }
         }
 
-        public string DocumentType
+        public string DocumentTypeName
         {
             get
             {

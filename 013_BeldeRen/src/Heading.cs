@@ -183,6 +183,11 @@ namespace BeldeRen
 
 		public Heading(int ID) : this(ID, "") { }
 		/// <summary>
+		/// Opens the heading without a user context, as Heading(ID) does; the caller asks RoleManager
+		/// for the permission it names.
+		/// </summary>
+		public Heading(int ID, Permisson permission) : this(ID, "") { }
+		/// <summary>
 		/// Constructor
 		/// </summary>
 		public Heading(int ID, string Name ) : base(ID, Name)

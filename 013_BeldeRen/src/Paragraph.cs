@@ -9,6 +9,14 @@ namespace BeldeRen
 {
 	public class Paragraph : BrimeTra
 	{
+		/// <summary>
+		/// PARAGRAPH_STATUS_ID values (PARAGRAPH_STATUS rows).
+		/// </summary>
+		public enum StatusType
+		{
+			Approved = 2
+		}
+
 		private ParagraphDetail[] paragraphDetails;
 
 		internal ParagraphDetails m_ParagraphDetails;

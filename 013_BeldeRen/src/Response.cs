@@ -12,6 +12,14 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
+	/// <summary>
+	/// ACCEPT holds the id of the user who accepted the response; 0 clears the acceptance.
+	/// </summary>
+	public enum ResponseAcceptanceType
+	{
+		NoAccept = 0
+	}
+
 	public class Response : BrimeTra
 	{
 		#region Declarations
@@ -694,6 +702,11 @@ AND R.HEADING_ID  = {0}) ORDER BY ISNULL(PRICE, 0) * ISNULL(UNITS,0) ", oRespons
 				if (pValue.CompareTo(new DateTime(1,1,1)) == 0) return Globals.GetBasePageString("Response.Unavailable");				
 				return this.DateAccepted.ToString("dd MMM yyyy"); 
 			}
+		}
+
+		public void SetAcceptStatus(ResponseAcceptanceType acceptance)
+		{
+			SetAcceptStatus((int)acceptance);
 		}
 
 		public void SetAcceptStatus(int iID)

@@ -11,6 +11,9 @@ namespace BeldeRen
     {
         // STATUS_ID values of the STATUS rows that users and units carry (1 active, 2 inactive).
         public const int Active = 1, Inactive = 2;
+        // PARAGRAPH_STATUS_ID values of paragraphs and their details (PARAGRAPH_STATUS rows):
+        // 1 under construction, waiting for approval; 2 available, approved.
+        public const int Requested = 1, Complete = 2, Approved = 2;
 
         private BusinessUnits m_BusinessUnits;
 

@@ -12,7 +12,7 @@ namespace BeldeRen
         private bool m_isVendor;
         private int m_ProjectID;
 
-        public UnitProjectLinkList(int iUserContextID, int iProjectID) : this(iUserContextID, iProjectID, true) { }
+        public UnitProjectLinkList(int iUserContextID, int iProjectID) : this(iUserContextID, iProjectID, false) { }
         public UnitProjectLinkList(int iUserContextID, int iProjectID, bool Preload) : base(iUserContextID)
         {
             this.m_ProjectID = iProjectID;

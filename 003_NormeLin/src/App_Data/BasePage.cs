@@ -100,6 +100,19 @@ namespace NormeLin.App_Data
             set { m_Level = value; }
         }
 
+        /// <summary>Breadcrumb levels named by some pages: the application's top pages and the pages inside a project.</summary>
+        public static class PageLevel
+        {
+            public const int ApplicationLevel = 1;
+            public const int ProjectLevel = 3;
+        }
+
+        /// <summary>Page levels named after the access they need; the values are breadcrumb levels.</summary>
+        public static class Security
+        {
+            public enum PageLevelsEnum { LoggedInLevel = 1, AccessIfFunctionIsEnabled = 3 }
+        }
+
         public string GetProjectStatusText(ProjectStatusType Status)
         {
             string strResult = "";
@@ -264,7 +277,7 @@ namespace NormeLin.App_Data
             return GetLocalResourceObject(strItem).ToString();
         }
 
-        public string Skin(bool NoSelect, bool History)
+        public string Skin(bool NoSelect = false, bool History = false)
         {
             if (this.Page.Theme == "elreNo" || this.Page.Theme == "TW")
             {
@@ -303,7 +316,7 @@ namespace NormeLin.App_Data
                     User objUser = new User(Convert.ToInt32(Globals.Decrypt(Session["UserID"].ToString())), "");
                     if (objUser.SessionID != Session.SessionID && objUser.isVendor == false)
                     {
-                        UserLog.Add(LogType.Logout, objUser.ID, "Forced Logout", Request);
+                        BeldeRen.UserLog.Add(LogType.Logout, objUser.ID, "Forced Logout", Request);
                         Session["UserID"] = null;
                         Session["FORCELOGOUTMSG"] = GetGlobalResourceObject("BasePage", "ForceLogout").ToString();
                     }

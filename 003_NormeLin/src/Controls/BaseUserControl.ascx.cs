@@ -92,7 +92,7 @@ namespace NormeLin.Controls
             }
         }
 
-        public string Skin(bool NoSelect, bool History)
+        public string Skin(bool NoSelect = false, bool History = false)
         {
             String strSkin;
             if (this.Page.Theme == "elreNo" || this.Page.Theme == "TW")

@@ -8,11 +8,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BeldeRen;
 using BeldeRen.BaseClasses;
-using BeldeRen.Config;
 using BeldeRen.DataProvider;
-using BeldeRen.EventManager;
-using BeldeRen.Resource;
-using BeldeRen.Utils.Encryption;
+using DataSet = System.Data.DataSet;
 
 namespace NormeLin.Controls
 {

@@ -48,7 +48,7 @@ namespace NormeLin.Controls
 
 
 				PanelEditContent.Visible = false ;
-                if ( UserID != 0 && ( UserID == 1 || GroupManager.IsEnable(UserID, GroupManager.Function.EditContent, GroupManager.Permisson.Access)))
+                if ( UserID != 0 && ( UserID == 1 || GroupManager.IsEnable(UserID, Function.EditContent, Permisson.Access)))
 				{
 					LinkButtonEditContent.Visible = true;
 				}

@@ -183,7 +183,7 @@ namespace NormeLin.Controls
                 case "liAvailableTemplates" :
 					if ( Globals.isProductFeature(ProductFeatures.TemplateDesigner))
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.Templates , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.Templates , Permisson.Access ); 
 					}
 					else
 					{
@@ -193,7 +193,7 @@ namespace NormeLin.Controls
                 case "liAddNewTemplate" :
 					if ( Globals.isProductFeature(ProductFeatures.TemplateDesigner))
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.Templates , GroupManager.Permisson.Add ); 
+						return GroupManager.IsEnable( UserID , Function.Templates , Permisson.Add ); 
 					}
 					else
 					{
@@ -203,8 +203,8 @@ namespace NormeLin.Controls
                 case "liCostDatabase":
                     if ( Globals.isProductFeature( ProductFeatures.CostDatabase ) )
                     {
-                        return GroupManager.IsEnable(UserID, GroupManager.Function.ManageCostDatabase, GroupManager.Permisson.Access) ||
-                                GroupManager.IsEnable(UserID, GroupManager.Function.CostDatabaseReports, GroupManager.Permisson.Access);
+                        return GroupManager.IsEnable(UserID, Function.ManageCostDatabase, Permisson.Access) ||
+                                GroupManager.IsEnable(UserID, Function.CostDatabaseReports, Permisson.Access);
                     }
                     else
                     {
@@ -214,7 +214,7 @@ namespace NormeLin.Controls
                 case "liManageCostDatabase":
                     if (Globals.isProductFeature(ProductFeatures.CostDatabase))
                     {
-                        return GroupManager.IsEnable(UserID, GroupManager.Function.ManageCostDatabase, GroupManager.Permisson.Access);
+                        return GroupManager.IsEnable(UserID, Function.ManageCostDatabase, Permisson.Access);
                     }
                     else
                     {
@@ -224,7 +224,7 @@ namespace NormeLin.Controls
                 case "liCostDatabaseReports":
                     if (Globals.isProductFeature(ProductFeatures.CostDatabase))
                     {
-                        return GroupManager.IsEnable(UserID, GroupManager.Function.CostDatabaseReports, GroupManager.Permisson.Access);
+                        return GroupManager.IsEnable(UserID, Function.CostDatabaseReports, Permisson.Access);
                     }
                     else
                     {
@@ -239,7 +239,7 @@ namespace NormeLin.Controls
 				case "liCompletedInt":
 				case "liDeferredInt":
 				case "liCanceledInt":
-					return GroupManager.IsEnable(UserID, GroupManager.Function.Projects, GroupManager.Permisson.Access);
+					return GroupManager.IsEnable(UserID, Function.Projects, Permisson.Access);
 			
 				case "liProfileInt":
 				case "liProfile":
@@ -247,22 +247,22 @@ namespace NormeLin.Controls
                     
 
                 case "liAddNewProject" :
-					return GroupManager.IsEnable(UserID, GroupManager.Function.Projects, GroupManager.Permisson.Add); 
+					return GroupManager.IsEnable(UserID, Function.Projects, Permisson.Add); 
 
                 case "liManageUserTypes":
-					return GroupManager.IsEnable(UserID , GroupManager.Function.UserTypes , GroupManager.Permisson.Access ); 
+					return GroupManager.IsEnable(UserID , Function.UserTypes , Permisson.Access ); 
 
                 case "liManageUserRoles":
-					return GroupManager.IsEnable(UserID , GroupManager.Function.UserRoles , GroupManager.Permisson.Access ); 
+					return GroupManager.IsEnable(UserID , Function.UserRoles , Permisson.Access ); 
 
 				case "liLibrary" :
 					if ( Globals.isProductFeature( ProductFeatures.TemplateDesigner) )
 					{
-						if ( GroupManager.IsEnable(UserID, GroupManager.Function.UserLibrary, GroupManager.Permisson.Access) ||
-							 GroupManager.IsEnable(UserID, GroupManager.Function.CompanyLibrary, GroupManager.Permisson.Access) || 
-							 GroupManager.IsEnable(UserID, GroupManager.Function.PublicLibrary, GroupManager.Permisson.Access) ||
-							 GroupManager.IsEnable(UserID, GroupManager.Function.SystemLibrary, GroupManager.Permisson.Access) ||
-							 GroupManager.IsEnable(UserID, GroupManager.Function.ManageLibrary, GroupManager.Permisson.Access) )
+						if ( GroupManager.IsEnable(UserID, Function.UserLibrary, Permisson.Access) ||
+							 GroupManager.IsEnable(UserID, Function.CompanyLibrary, Permisson.Access) || 
+							 GroupManager.IsEnable(UserID, Function.PublicLibrary, Permisson.Access) ||
+							 GroupManager.IsEnable(UserID, Function.SystemLibrary, Permisson.Access) ||
+							 GroupManager.IsEnable(UserID, Function.ManageLibrary, Permisson.Access) )
 						{
 							return true;  
 						}
@@ -279,7 +279,7 @@ namespace NormeLin.Controls
 				case "liManageLanguage" :
 					if ( Globals.isProductFeature( ProductFeatures.MultiLanguage) )
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.ManageLanguages , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.ManageLanguages , Permisson.Access ); 
 					}
 					else
 					{
@@ -289,7 +289,7 @@ namespace NormeLin.Controls
 				case "liManageFrequency" :
 					if ( Globals.isProductFeature( ProductFeatures.TemplateDesigner) )
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.ManageFrequency , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.ManageFrequency , Permisson.Access ); 
 					}
 					else
 					{
@@ -298,7 +298,7 @@ namespace NormeLin.Controls
                 case "liManageCurrency" :
                     if ( Globals.isProductFeature( ProductFeatures.CurrencyConversion) )
                     {
-                        return GroupManager.IsEnable( UserID , GroupManager.Function.ManageCurrency , GroupManager.Permisson.Access ); 
+                        return GroupManager.IsEnable( UserID , Function.ManageCurrency , Permisson.Access ); 
                     }
                     else
                     {
@@ -308,7 +308,7 @@ namespace NormeLin.Controls
 				case "liManageInspectionTemplates" :
 					if ( Globals.isProductFeature( ProductFeatures.Inspection) )
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.ManageInspectionTemplates , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.ManageInspectionTemplates , Permisson.Access ); 
 					}
 					else
 					{
@@ -318,7 +318,7 @@ namespace NormeLin.Controls
 				case "liManageInspectionTypes" :
 					if ( Globals.isProductFeature( ProductFeatures.Inspection) )
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.ManageInspectionTypes , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.ManageInspectionTypes , Permisson.Access ); 
 					}
 					else
 					{
@@ -328,7 +328,7 @@ namespace NormeLin.Controls
     			case "liManagePunchLists" :
 					if ( Globals.isProductFeature( ProductFeatures.Inspection) )
 					{
-						return GroupManager.IsEnable( UserID , GroupManager.Function.ManagePunchLists , GroupManager.Permisson.Access ); 
+						return GroupManager.IsEnable( UserID , Function.ManagePunchLists , Permisson.Access ); 
 					}
 					else
 					{
@@ -336,43 +336,43 @@ namespace NormeLin.Controls
 					}
 
                 case "liCustomReports":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.CustomReports, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.CustomReports, Permisson.Access);
 
                 case "liManageSettings" :
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageSettings, GroupManager.Permisson.Access); 
+                    return GroupManager.IsEnable(UserID, Function.ManageSettings, Permisson.Access); 
 
                 case "liManageUOM":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageUOM, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManageUOM, Permisson.Access);
 
                 case "liManageUsers" :
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageUser, GroupManager.Permisson.Access) || GroupManager.IsEnable(UserID, GroupManager.Function.ManageVendors, GroupManager.Permisson.Access); 
+                    return GroupManager.IsEnable(UserID, Function.ManageUser, Permisson.Access) || GroupManager.IsEnable(UserID, Function.ManageVendors, Permisson.Access); 
 
                 case "liManageCategory":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageCategory, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManageCategory, Permisson.Access);
 
                 case "liManageItemType":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageItemType, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManageItemType, Permisson.Access);
 
                 case "liManageDocumentType":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageDocumentType, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManageDocumentType, Permisson.Access);
 
 
 				case "liManageRFX" :
-					return GroupManager.IsEnable(UserID , GroupManager.Function.ManageRFX , GroupManager.Permisson.Access ); 
+					return GroupManager.IsEnable(UserID , Function.ManageRFX , Permisson.Access ); 
 
                 case "liManagePanels":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManagePanels, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManagePanels, Permisson.Access);
 
                 case "liManageTrades":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.ManageTrades, GroupManager.Permisson.Access);
+                    return GroupManager.IsEnable(UserID, Function.ManageTrades, Permisson.Access);
 
                 case "liEditMailTemplates":
-                    return GroupManager.IsEnable(UserID, GroupManager.Function.EditEmailTemplates, GroupManager.Permisson.Access); 
+                    return GroupManager.IsEnable(UserID, Function.EditEmailTemplates, Permisson.Access); 
 
                 case "liManageCostDBItems":
                     if (Globals.isProductFeature(ProductFeatures.CostDatabase))
                     {
-                        return GroupManager.IsEnable(UserID, GroupManager.Function.ManageCostDBItems, GroupManager.Permisson.Access);
+                        return GroupManager.IsEnable(UserID, Function.ManageCostDBItems, Permisson.Access);
                     }
                     else
                     {
@@ -381,7 +381,7 @@ namespace NormeLin.Controls
                 case "liManageCostDBItemParams":
                     if (Globals.isProductFeature(ProductFeatures.CostDatabase))
                     {
-                        return GroupManager.IsEnable(UserID, GroupManager.Function.ManageCostDBItemParams, GroupManager.Permisson.Access);
+                        return GroupManager.IsEnable(UserID, Function.ManageCostDBItemParams, Permisson.Access);
                     }
                     else
                     {

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Resources;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
-using NormeLin.Services.DataContracts;
 using BeldeRen;
 
 namespace NormeLin.Controls

@@ -2166,6 +2166,5 @@ namespace NormeLin.Controls
         }
     }
     #region Delegate
-    public delegate void OnChangeEventHandler(object sender, ChangeEventArgs e);
     #endregion
 }

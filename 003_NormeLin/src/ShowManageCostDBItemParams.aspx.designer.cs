@@ -1,0 +1,7 @@
+namespace NormeLin
+{
+    public partial class ShowManageCostDBItemParams
+    {
+        protected global::SharedControls.ManageItemParameters ManageItemParameters1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace NormeLin
+{
+    public partial class ShowManagePunchlist
+    {
+        protected global::SharedControls.ManagePunchList ManagePunchList1;
+    }
+}
