@@ -8,6 +8,6 @@ export MONO_IOMAP=all
 gui() { if [ -n "${DISPLAY:-}" ]; then mono "$@"; else xvfb-run -a -s "-screen 0 1024x768x24" mono "$@"; fi; }
 case "${1:-}" in
   notifyconfig) ./build.sh build >/dev/null && cd out && gui elreNoNotifyConfig.exe ;;
-  tsconfig) ./build.sh build >/dev/null && cd site/bin && gui TSConfig.exe ;;
+  tsconfig) ./build.sh build >/dev/null && cd site/tools && gui TSConfig.exe ;;
   *) echo "usage: ./run.sh notifyconfig|tsconfig"; exit 2 ;;
 esac
