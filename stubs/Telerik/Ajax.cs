@@ -84,7 +84,8 @@ namespace Telerik.Web.UI
         private void EmitResponseScripts(object sender, EventArgs e)
         {
             if (responseScripts.Count == 0) return;
-            string script = string.Join("\n", responseScripts.ToArray());
+            // each script runs in a function of its own, so that "javascript:return X();" (a label and a return) is valid
+            string script = string.Join("\n", responseScripts.ConvertAll(s => "(function(){" + s + "\n})();").ToArray());
             ScriptManager sm = ScriptManager.GetCurrent(Page);
             if (sm != null && sm.IsInAsyncPostBack)
                 ScriptManager.RegisterStartupScript(this, typeof(RadAjaxControl), "rs_" + ClientID, script, true);
