@@ -1,6 +1,6 @@
 #!/bin/bash
 # elreNo: builds every project of elreNo.sln with the dotnet SDK (net48) and runs the xunit tests under Mono.
-# Usage: ./build.sh            build, start what the tests need (the SQL Server stand-in), run every test assembly, stop again
+# Usage: ./build.sh            build, start what the tests need (the site and the SQL Server stand-in), run every test assembly, stop again
 #        ./build.sh build      build only
 set -uo pipefail
 cd "$(dirname "$0")"
@@ -8,11 +8,16 @@ export MONO_IOMAP=all
 dotnet build elreNo.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
 [ "${1:-}" = build ] && exit 0
 
-# the SQL Server stand-in (stubs/SqlServer: PostgreSQL behind a TDS server on 127.0.0.1) for the tests that reach a database
+# the site (hosting/site.sh: the SQL Server stand-in, the database, fastcgi-mono-server4 and nginx on 127.0.0.1) for the
+# tests that go through it; the SQL Server stand-in alone where the site is not wanted (ELRENO_NO_SITE=1)
+up() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
 started=
-if ! (exec 3<>/dev/tcp/127.0.0.1/${ELRENO_SQL_PORT:-14330}) 2>/dev/null; then
+if [ -z "${ELRENO_NO_SITE:-}" ] && ! up "${ELRENO_WEB_PORT:-8080}"; then
+  hosting/site.sh start || { echo "the site did not start"; echo "0 passed, 1 failed"; exit 1; }
+  started=site
+elif ! up "${ELRENO_SQL_PORT:-14330}"; then
   stubs/SqlServer/start.sh || { echo "SQL Server stand-in did not start"; echo "0 passed, 1 failed"; exit 1; }
-  started=1
+  started=sql
 fi
 
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
@@ -29,6 +34,7 @@ for dll in out/tests/*/*.Tests.dll; do
   passed=$((passed + total - fail - skip)); failed=$((failed + fail + err))
   [ $rc -ne 0 ] && [ $((fail + err)) -eq 0 ] && failed=$((failed + 1))
 done
-[ -n "$started" ] && stubs/SqlServer/stop.sh
+[ "$started" = site ] && hosting/site.sh stop
+[ "$started" = sql ] && stubs/SqlServer/stop.sh
 echo "$passed passed, $failed failed"
 [ $failed -eq 0 ]

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+
+namespace Site.Tests
+{
+    /// <summary>
+    /// A browser for the tests: keeps the session cookie, reads the page's form fields and posts them back the way
+    /// __doPostBack does. The site's address comes from ELRENO_SITE (default http://127.0.0.1:8080/).
+    /// </summary>
+    public class SiteClient
+    {
+        public static readonly string Base = (Environment.GetEnvironmentVariable("ELRENO_SITE") ?? "http://127.0.0.1:8080/").TrimEnd('/') + "/";
+        public static readonly string Database = Environment.GetEnvironmentVariable("ELRENO_SITE_SQL")
+            ?? "Data Source=127.0.0.1,14330;Initial Catalog=elreNo;User ID=sa;Password=sa";
+
+        readonly CookieContainer cookies = new CookieContainer();
+        public string Url { get; private set; }
+        public string Html { get; private set; }
+        public int Status { get; private set; }
+
+        public string Get(string path)
+        {
+            return Send(path, null);
+        }
+
+        /// <summary>Posts the current page back with the given event target (a control ID's ending) and field values
+        /// (keyed by the endings of the fields' names).</summary>
+        public string PostBack(string target, IDictionary<string, string> values = null, string argument = "")
+        {
+            Dictionary<string, string> form = HiddenFields();
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"(?:text|password)\"[^>]*>"))
+            {
+                Match n = Regex.Match(m.Value, "name=\"([^\"]+)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (n.Success) form[n.Groups[1].Value] = v.Success ? HttpUtility.HtmlDecode(v.Groups[1].Value) : "";
+            }
+            if (values != null)
+                foreach (KeyValuePair<string, string> kv in values)
+                    form[NameOf(kv.Key)] = kv.Value;
+            form["__EVENTTARGET"] = target == null ? "" : NameOf(target);
+            form["__EVENTARGUMENT"] = argument;
+            StringBuilder body = new StringBuilder();
+            foreach (KeyValuePair<string, string> kv in form)
+                body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(kv.Key)).Append('=').Append(HttpUtility.UrlEncode(kv.Value));
+            return Send(new Uri(Url).PathAndQuery.TrimStart('/'), body.ToString());
+        }
+
+        /// <summary>The full name of the form field or postback target whose name ends with $id.</summary>
+        public string NameOf(string id)
+        {
+            Match m = Regex.Match(Html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"");
+            if (!m.Success) m = Regex.Match(Html, "__doPostBack\\((?:'|&#39;)([^'&]*\\$" + Regex.Escape(id) + ")(?:'|&#39;)");
+            return m.Success ? m.Groups[1].Value : id;
+        }
+
+        /// <summary>The text of the element whose id ends with the given ID.</summary>
+        public string Text(string id)
+        {
+            Match m = Regex.Match(Html, "id=\"[^\"]*" + Regex.Escape(id) + "\"[^>]*>(.*?)</", RegexOptions.Singleline);
+            return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+
+        public void Login(string user, string password)
+        {
+            Get("Login.aspx");
+            PostBack("btnLogin", new Dictionary<string, string> { { "txtUserName", user }, { "txtPassword", password } });
+            // signed in elsewhere: take that session over, as the page's ForceLogout does once the user confirms
+            Match other = Regex.Match(Html, "ForceLogout\\((\\d+)\\)");
+            if (other.Success)
+                PostBack("btnForceLogout", new Dictionary<string, string> { { "txtUserID", other.Groups[1].Value } });
+        }
+
+        Dictionary<string, string> HiddenFields()
+        {
+            Dictionary<string, string> f = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            {
+                Match n = Regex.Match(m.Value, "name=\"([^\"]+)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (n.Success) f[n.Groups[1].Value] = v.Success ? HttpUtility.HtmlDecode(v.Groups[1].Value) : "";
+            }
+            return f;
+        }
+
+        string Send(string path, string body)
+        {
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Base + path);
+            req.CookieContainer = cookies;
+            req.Timeout = 180000;
+            if (body != null)
+            {
+                req.Method = "POST";
+                req.ContentType = "application/x-www-form-urlencoded";
+                byte[] data = Encoding.UTF8.GetBytes(body);
+                using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            }
+            HttpWebResponse resp;
+            try { resp = (HttpWebResponse)req.GetResponse(); }
+            catch (WebException e) when (e.Response != null) { resp = (HttpWebResponse)e.Response; }
+            using (resp)
+            using (StreamReader r = new StreamReader(resp.GetResponseStream()))
+            {
+                Status = (int)resp.StatusCode;
+                Url = resp.ResponseUri.ToString();
+                Html = r.ReadToEnd();
+            }
+            return Html;
+        }
+
+        /// <summary>Runs one statement against the site's database (setting up what the site has no page for).</summary>
+        public static object Sql(string text, params object[] namesAndValues)
+        {
+            using (SqlConnection c = new SqlConnection(Database))
+            using (SqlCommand cmd = new SqlCommand(text, c))
+            {
+                for (int i = 0; i < namesAndValues.Length; i += 2)
+                    cmd.Parameters.AddWithValue((string)namesAndValues[i], namesAndValues[i + 1]);
+                c.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+    }
+}
