@@ -13,7 +13,8 @@ namespace Site.Tests
         {
             SiteClient site = new SiteClient();
             site.Login("admin", "admin");
-            Assert.Contains("RaiseEvent('OnLogin'", site.Html);
+            // the first sign-in of an administrator goes to the setup wizard, later ones raise OnLogin
+            Assert.True(site.Url.Contains("SetupWizard.aspx") || site.Html.Contains("RaiseEvent('OnLogin'"), site.Url);
 
             site.Get("MyNormeLin.aspx");
             Assert.Contains("System Administrator", site.Html);
