@@ -23,7 +23,10 @@ fi
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0; failed=0
 for dll in out/tests/*/*.Tests.dll; do
-  log=$(mono "$runner" "$dll" -nologo -parallel none 2>&1); rc=$?
+  # an assembly with no .config of its own runs in the runner's domain: Mono can hang unloading a test domain
+  # whose HTTP and SQL client threads are still about
+  opts=; [ -f "$dll.config" ] || opts=-noappdomain
+  log=$(timeout 1800 mono "$runner" "$dll" -nologo -parallel none $opts 2>&1); rc=$?
   echo "$log"
   line=$(echo "$log" | grep -E "Total: [0-9]+" | tail -1)
   if [ -z "$line" ]; then failed=$((failed + 1)); continue; fi

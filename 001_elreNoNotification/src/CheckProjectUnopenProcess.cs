@@ -162,7 +162,7 @@ namespace elreNoNotification
 			System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(Globals.DefaultLanguage);
 			string strFont = "<style> body{font-size: 10pt; font-family: Tahoma, Verdana, Arial, sans-serif;}</style>";
 			
-			string strTemp = string.Format(NotificationServiceResource.HtmlString,strDear);
+			string strTemp = NotificationServiceResource.HtmlString.Replace("{0}", strDear).Replace("{1}", ""); // the text holds CSS braces: not a format string
 			string strCondition2 = string.Format("<html><head>{0}</head><body>{1}<BR><BR>{2}</body></html>",strFont, strTemp, str);
 
 			return strCondition2;

@@ -225,11 +225,9 @@ namespace elreNoNotification
                                 {
                                     DateTime tempDateTime = oResponse.PromDate;
 
-                                    // The left side is truncated to a date but
-                                    // Globals.TimeZoneOffSet is not. DateTime equality compares
-                                    // ticks, so a match needs TimeZoneOffSet to carry no time of
-                                    // day.
-                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet)
+                                    // Both sides are compared as dates (DateTime equality compares
+                                    // ticks, and TimeZoneOffSet carries the time of day).
+                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
                                           && (tempHeading.DelDate == DateTime.MinValue)
                                           && (tempHeading.CompletedDate == DateTime.MinValue))
                                     {
@@ -371,9 +369,7 @@ namespace elreNoNotification
                                 Response oResponse = oResponses.LoadAcceptedResponseByHeading(tempHeading.ID, oProject.ID);
                                     if ((oResponse!=null) && (oResponse.PromDate != DateTime.MinValue))
                                 {
-                                    // Only the right side is truncated, so this match also needs
-                                    // Globals.TimeZoneOffSet to hold no time of day.
-                                    if (Globals.TimeZoneOffSet == oResponse.PromDate.Date)
+                                    if (Globals.TimeZoneOffSet.Date == oResponse.PromDate.Date)
                                         {
                                             strLines += GetHeadingParent(tempHeading, "") + "<br>";
                                             lineFound = true;
@@ -427,7 +423,7 @@ namespace elreNoNotification
                                 {
                                     DateTime tempDateTime = oResponse.PromComDate;
 
-                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet)
+                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
                                         && (tempHeading.ComDate == DateTime.MinValue)
                                         && (tempHeading.CompletedDate == DateTime.MinValue))
                                         {
@@ -533,7 +529,7 @@ namespace elreNoNotification
                                 Response oResponse = oResponses.LoadAcceptedResponseByHeading(tempHeading.ID, oProject.ID);
                                 if ((oResponse != null) && (oResponse.PromComDate != DateTime.MinValue))
                                 {
-                                    if (Globals.TimeZoneOffSet == oResponse.PromComDate.Date)
+                                    if (Globals.TimeZoneOffSet.Date == oResponse.PromComDate.Date)
                                         {
                                             strLines += GetHeadingParent(tempHeading, "") + "<br>";
                                             lineFound = true;

@@ -103,7 +103,7 @@ namespace elreNoNotification
 		protected override void OnStop()
 		{
 			System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(Globals.DefaultLanguage);
-			BeldeRen.Debug.Trace(NotificationServiceResource.NotificationStopInfo); 
+			BeldeRen.Debug.Trace(string.Format(NotificationServiceResource.NotificationStopInfo, Globals.TimeZoneOffSet)); 
 			m_timer.Enabled = false;
 			m_StartUpTimer.Enabled = false;
 			m_Pop3Process.Stop();

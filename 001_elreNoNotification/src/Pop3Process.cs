@@ -167,13 +167,13 @@ namespace elreNoNotification
 								}
 								if(head!=null)
 								{
-									TSMail.SendCorrespondence(newUser, user,strTo2, "", string.Format(NotificationServiceResource.Regarding,Email.Subject),
+									TSMail.SendCorrespondence(newUser, user,strTo2, "", NotificationServiceResource.Regarding + " " + Email.Subject,
 										sb.ToString(), proj, doc, head, CorrespondDraft.ID, blnFromChanged? Email.From.Address : "");
 								}
 								if(insp!=null)
 								{
 
-									TSMail.SendCorrespondence(newUser, user,strTo2, "", string.Format(NotificationServiceResource.Regarding,Email.Subject),
+									TSMail.SendCorrespondence(newUser, user,strTo2, "", NotificationServiceResource.Regarding + " " + Email.Subject,
 										sb.ToString(), proj, doc, insp, CorrespondDraft.ID, blnFromChanged? Email.From.Address : "");
 								}
 							}

@@ -36,6 +36,8 @@ namespace NormeLin
         {
             DirectoryInfo d = new DirectoryInfo(Server.MapPath("App_Data\\Languages"));
             FileInfo[] LanguageNames = d.GetFiles("*.xml");
+            // in file name order (English first), as the other language lists are; the directory order differs between systems
+            Array.Sort(LanguageNames, new BeldeRen.CompareFiles());
 
             DataSet ds = new DataSet();
             foreach (FileInfo language in LanguageNames)

@@ -215,10 +215,14 @@ namespace BeldeRen
 		public const ProjectStatusType SClosed = ProjectStatusType.Completed;
 	}
 
-	public enum TenderStatus
+	/// <summary>
+	/// Compared with Project.ApprovalStatus: vendors are picked from every vendor unit until the
+	/// tender is published (bids pending), from the project's bidders after that.
+	/// </summary>
+	public static class TenderStatus
 	{
-		FinalBidPending = 1,
-		Submitted = 2
+		public const ApprovalStatus FinalBidPending = ApprovalStatus.Tender_published;
+		public const ApprovalStatus Submitted = ApprovalStatus.Submitted;
 	}
 
 	/// <summary>

@@ -423,7 +423,7 @@ namespace BeldeRen
 		TPI = 3,
 		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
 		TSDeliver = TPI,
-		TSMaster = All,
+		TSMaster = Internal,
 		TSProject = Internal,
 		TSVendor = Vendor,
 		ARCHITECTURE = 4,
@@ -433,7 +433,7 @@ namespace BeldeRen
 		Customers = 7,
 		ExternalUnit = Vendor,
 		InternalUnit = Internal,
-		Organisation = 8,
+		Organisation = Internal,
 		ResellerAdmins = 9,
 		ResellerClients = 10,
 		SOC = 11,

@@ -181,7 +181,7 @@ namespace SharedControls
             {
                 LoggedInUser _li = (LoggedInUser)_alOnlineUser[i];
                 if (Session.SessionID != _li.SessionID)
-                    _alMessageList.Add(_li.User.ID);
+                    _alMessageList.Add(_li.SessionID);
             }
 
             Application["TEXTMSG"] = txtMessage.Text;

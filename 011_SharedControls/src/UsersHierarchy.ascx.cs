@@ -351,6 +351,8 @@ namespace SharedControls
                 User u1 = u.Add();
 
                 UpdateUserDetail(editedItem, u1.ID, e);
+                // A refused form leaves no half-made user behind.
+                if (e.Canceled) u.Remove(u1.ID);
             }
             else // BusinessUnits
             {

@@ -10,8 +10,8 @@ namespace BeldeRen{
 	/// </summary>
 	public class Role: BrimeTra
 	{
-		// ROLE_IDs a vendor is given on a project: as a vendor user, or as a member of the project team.
-		public const int VendorUser = (int)RoleType.VendorUser, TeamMember = (int)RoleType.PROJECT_TEAM;
+		// ROLE_IDs a vendor user is given on a project: as a vendor user, or as a member of the vendor's tender team.
+		public const int VendorUser = (int)RoleType.VendorUser, TeamMember = (int)RoleType.VENDOR_TENDER_MANAGER;
 
 		/// <summary>
 		/// Owning list, which is null when the role is built with the two-argument constructor.

@@ -302,6 +302,7 @@ namespace BeldeRen
         public UserProjectRoleLinkList(int UserContextID, int ProjectID, int SelectedVendorUnit, bool Preload, UserProjectRoleLinkOption option):base(UserContextID)
 		{
 			m_Project_ID = ProjectID;
+			m_SelectedVendorUnit = SelectedVendorUnit;
 			if(Preload)
 			{
                 if (option == UserProjectRoleLinkOption.AssignVendorClassificationProjectManager)
@@ -380,9 +381,57 @@ namespace BeldeRen
 						LoadAllUserRoles(ProjectID);
 						break;
                     default:
+                        if ((option & (UserProjectRoleLinkOption.AdminProject | UserProjectRoleLinkOption.ClientProject | UserProjectRoleLinkOption.EvaluatorProject | UserProjectRoleLinkOption.VendorProject)) != 0)
+                            LoadByLinkKind(ProjectID, option);
                         break;
 				}
 			}
+		}
+
+		private int m_SelectedVendorUnit;
+
+		/// <summary>
+		/// Links of the project of the kinds in option (flags): AdminProject = roles that reach all projects (ROLE.ALLPROJ),
+		/// ClientProject = other internal roles of internal users, EvaluatorProject = inspector roles (ROLE.TPI),
+		/// VendorProject = vendor roles of the selected vendor unit (of any vendor when none is selected).
+		/// </summary>
+		public int LoadByLinkKind(int ProjectID, UserProjectRoleLinkOption option)
+		{
+			base.Clear();
+			m_Project_ID = ProjectID;
+			SqlCommand mySqlCmd = new SqlCommand();
+			try
+			{
+				mySqlCmd.Connection = new SqlConnection(Globals.ConnectionString);
+				mySqlCmd.Connection.Open();
+				mySqlCmd.CommandText = "SELECT USER_PROJECT_ROLE_LINK.USER_PROJECT_ROLE_LINK_ID FROM USER_PROJECT_ROLE_LINK INNER JOIN ROLE ON ROLE.ROLE_ID = USER_PROJECT_ROLE_LINK.ROLE_ID INNER JOIN [USER] ON [USER].USER_ID = USER_PROJECT_ROLE_LINK.USER_ID INNER JOIN UNIT ON UNIT.UNIT_ID = [USER].UNIT_ID WHERE USER_PROJECT_ROLE_LINK.PROJECT_ID = @ProjectID AND ("
+					+ "(@Admin = 1 AND ISNULL(ROLE.ALLPROJ, 0) = 1)"
+					+ " OR (@Client = 1 AND ISNULL(ROLE.ALLPROJ, 0) = 0 AND ISNULL(ROLE.TPI, 0) = 0 AND ISNULL(ROLE.VENDOR, 0) = 0 AND UNIT.UNIT_TYPE_ID = 1)"
+					+ " OR (@Evaluator = 1 AND ISNULL(ROLE.TPI, 0) = 1)"
+					+ " OR (@Vendor = 1 AND ROLE.VENDOR = 1 AND (@VendorUnitID = 0 OR [USER].UNIT_ID = @VendorUnitID)))";
+				mySqlCmd.Parameters.AddWithValue("@ProjectID", ProjectID);
+				mySqlCmd.Parameters.AddWithValue("@Admin", (option & UserProjectRoleLinkOption.AdminProject) != 0 ? 1 : 0);
+				mySqlCmd.Parameters.AddWithValue("@Client", (option & UserProjectRoleLinkOption.ClientProject) != 0 ? 1 : 0);
+				mySqlCmd.Parameters.AddWithValue("@Evaluator", (option & UserProjectRoleLinkOption.EvaluatorProject) != 0 ? 1 : 0);
+				mySqlCmd.Parameters.AddWithValue("@Vendor", (option & UserProjectRoleLinkOption.VendorProject) != 0 ? 1 : 0);
+				mySqlCmd.Parameters.AddWithValue("@VendorUnitID", m_SelectedVendorUnit);
+				SqlDataReader dr_UserRoles = mySqlCmd.ExecuteReader();
+				while (dr_UserRoles.Read())
+				{
+					m_Items.Add(new UserProjectRoleLink(dr_UserRoles.GetInt32(0), m_UserContextID));
+				}
+				dr_UserRoles.Close();
+			}
+			catch (System.Exception d)
+			{
+				Debug.Trace(d.Message);
+			}
+			finally
+			{
+				mySqlCmd.Connection.Close();
+				mySqlCmd.Dispose();
+			}
+			return m_Items.Count;
 		}
 	
         /// <summary>

@@ -43,7 +43,7 @@ namespace SqlServerStandIn
             if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && args.Count >= 1)
             {
                 var vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
-                for (int i = 2; i < args.Count; i++) vars[args[i].name.TrimStart('@')] = args[i].v;
+                for (int i = 2; i < args.Count; i++) vars[args[i].name.TrimStart('@').TrimEnd()] = args[i].v;   // names match as SQL Server's do, trailing blanks aside
                 interp.RunText(args[0].v.Value as string ?? "", vars);
             }
             else

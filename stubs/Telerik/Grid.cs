@@ -368,13 +368,21 @@ namespace Telerik.Web.UI
             return list;
         }
 
+        private Dictionary<string, GridTableView> oldNested;
+
         internal void Bind(object dataSource)
         {
             RadGrid grid = OwnerGrid;
             binding = true;
             try
             {
+                // The detail tables' insert, edit and page state, to carry over to the new copies below the same rows.
+                oldNested = new Dictionary<string, GridTableView>();
+                foreach (Control c in Controls)
+                    if (c is GridNestedViewItem) oldNested[c.ID] = ((GridNestedViewItem)c).NestedView;
                 Controls.Clear();
+                // A FindControl from an ItemDataBound handler must not rebuild (and so drop) the rows bound so far.
+                ChildControlsCreated = true;
                 ClearChildViewState();
                 items.Clear();
                 ArrayList keys = new ArrayList();
@@ -656,6 +664,9 @@ namespace Telerik.Web.UI
             cell.Controls.Add(nested);
             Controls.AddAt(at, item);
             if (!bind) return;
+            GridTableView old;
+            if (oldNested != null && oldNested.TryGetValue(item.ID, out old))
+                foreach (string k in new[] { "Inserted", "edit", "CurrentPageIndex" }) nested.ViewState[k] = old.ViewState[k];
             GridDetailTableDataBindEventArgs e = new GridDetailTableDataBindEventArgs(nested);
             OwnerGrid.RaiseDetailTableDataBind(e);
             if (!e.Canceled) nested.Bind(nested.DataSource);
@@ -882,7 +893,8 @@ namespace Telerik.Web.UI
 
         private void AutoRebind()
         {
-            if (NeedDataSource != null) Rebind(GridRebindReason.PostBackEvent);
+            // From NeedDataSource, or from a DataSource the command handler assigned.
+            if (NeedDataSource != null || DataSource != null) Rebind(GridRebindReason.PostBackEvent);
         }
 
         protected override void OnLoad(EventArgs e)

@@ -90,6 +90,7 @@ namespace Site.Tests
         {
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Base + path);
             req.CookieContainer = cookies;
+            if (Url != null) req.Referer = Url;
             req.Timeout = 180000;
             if (body != null)
             {

@@ -19,6 +19,11 @@ namespace BeldeRen.DataProvider
             {
             }
 
+            // DataTable.Copy and Clone create the copy through this constructor.
+            public ListTable()
+            {
+            }
+
             public int Count
             {
                 get { return Rows.Count; }

@@ -301,7 +301,7 @@ namespace BeldeRen.DataProvider
             DataSet ds = new DataSet();
             using (SqlCommand cmd = new SqlCommand())
             {
-                cmd.CommandText = "SELECT " + JobColumns + @", CDB_JOB_EQUIPMENT.NAME AS Equipment, ISNULL(CDB_JOB_EQUIPMENT.PARAMETER_VALUE, 0) AS ParameterValue,
+                cmd.CommandText = "SELECT " + JobColumns + @", CDB_JOB.CDB_JOB_ID AS JOBID, CDB_JOB_EQUIPMENT.NAME AS Equipment, ISNULL(CDB_JOB_EQUIPMENT.PARAMETER_VALUE, 0) AS ParameterValue,
                     ISNULL((SELECT SUM(ISNULL(QTY, 0) * ISNULL(UNITPRICE, 0)) FROM CDB_EQUIPMENT_ITEM
                             WHERE CDB_EQUIPMENT_ITEM.CDB_JOB_EQUIPMENT_ID = CDB_JOB_EQUIPMENT.CDB_JOB_EQUIPMENT_ID), 0) AS Cost "
                     + JobJoins + " INNER JOIN CDB_JOB_EQUIPMENT ON CDB_JOB_EQUIPMENT.CDB_JOB_ID = CDB_JOB.CDB_JOB_ID"

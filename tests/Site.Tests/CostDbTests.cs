@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The cost database job: parameters, cost items, jobs with equipment and costs, the list's filter and the report.</summary>
+    public class CostDbTests
+    {
+        static Dictionary<string, string> V(params string[] kv)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        static string Option(SiteClient site, string text)
+        {
+            return Regex.Match(site.Html, "<option[^>]*value=\"(\\d+)\">" + Regex.Escape(text) + "</option>").Groups[1].Value;
+        }
+
+        /// <summary>The path of the last child the tree shows under a node (a node added last).</summary>
+        static string LastChild(SiteClient site, string parent)
+        {
+            return Regex.Matches(site.Html, "data-path=\"(" + Regex.Escape(parent) + "_\\d+)\"").Cast<Match>()
+                .Select(m => m.Groups[1].Value).OrderBy(p => int.Parse(p.Substring(parent.Length + 1))).Last();
+        }
+
+        static void Tree(SiteClient site, string argument)
+        {
+            site.PostBack("TreeView1", null, argument);
+        }
+
+        /// <summary>Adds a job through the job list (with a new supplier) and returns its ID.</summary>
+        static int AddJob(SiteClient site, string name, string currency)
+        {
+            site.Get("JobList.aspx");
+            site.PostBack("BtnAddNew");
+            site.PostBack("LinkButtonAddSupplier");
+            site.PostBack("LinkButtonSaveSupplier", V("TextBoxSupplier", "Supplier " + name));
+            site.PostBack("BtnSaveChanges", V("RTBJobNumber", "N-" + name, "RTBJobName", name, "RTBSite", "Site " + name, "DDLCurrency", currency, "DropDownListJobCountry", "1"));
+            Match id = Regex.Match(site.Url, "JobID=(\\d+)");
+            return id.Success ? int.Parse(id.Groups[1].Value) : 0;
+        }
+
+        [Fact]
+        public void JobWithEquipmentAndCostShowsInReport()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+
+            site.Get("ShowManageCostDBItemParams.aspx");
+            site.PostBack("btnAdd");
+            site.PostBack("btnSaveChanges", V("txtName", "Capacity " + tag));
+
+            site.Get("ShowManageCostDBItems.aspx");
+            Tree(site, "m:0:CT|0");
+            string location = LastChild(site, "0");
+            Tree(site, "r:" + location + ":Loc " + tag);
+            Tree(site, "m:" + location + ":CL|0");
+            string equipment = LastChild(site, location);
+            Tree(site, "r:" + equipment + ":Tank " + tag);
+            Tree(site, "m:" + equipment + ":CE|0");
+            Tree(site, "r:" + LastChild(site, equipment) + ":Valve " + tag);
+            Tree(site, "c:" + equipment);
+            site.PostBack("LinkButtonSave", V("DropDownListParameter", Option(site, "Capacity " + tag)));
+
+            int job = AddJob(site, "Job " + tag, "1");
+            Assert.True(job > 0, site.Url);
+            site.PostBack("LBtnAddNewEquipment");
+            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
+            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Tank " + tag)));
+            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
+            Assert.Contains("Tank " + tag, site.Html);
+
+            // open the equipment's cost items and price the valve: 2 x 150
+            string row = "ctl00$Content$GridViewEquipmentList$ctl02$";
+            site.PostBack(null, V(row + "imgExpand.x", "1", row + "imgExpand.y", "1"));
+            string item = row + "GridViewEquipmentItems$ctl02$";
+            site.PostBack(item + "LBtnEISaveChanges", V(item + "RNTBQty", "2", item + "RNTBUnitPrice", "150"));
+            site.Get("ShowJobDetail.aspx?JobID=" + job);
+            Assert.Contains("300.00", site.Text("_TotalCost"));
+
+            site.Get("ShowCostDatabaseReports.aspx");
+            site.PostBack("DropDownListLocation", V("DropDownListLocation", Option(site, "Loc " + tag)));
+            site.PostBack("DropDownListEquipment", V("DropDownListEquipment", Option(site, "Tank " + tag)));
+            site.PostBack("LinkButtonShoReport");
+            Assert.Contains("Job " + tag, site.Html);
+            Assert.Contains("6.00", site.Html); // price ratio 300 / 50
+            Assert.Contains("data:image/png;base64,", site.Html);
+        }
+
+        [Fact]
+        public void JobWithoutCurrencyIsRefused()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            Assert.Equal(0, AddJob(site, "NoCur " + tag, "0"));
+            Assert.Contains("Please select a currency.", site.Html);
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CDB_JOB WHERE NAME = @n", "@n", "NoCur " + tag)));
+        }
+
+        [Fact]
+        public void WrongPasswordDoesNotDeleteJob()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            int job = AddJob(site, "Keep " + tag, "1");
+            site.PostBack("BtnDelete");
+            site.PostBack("LBtnConfirm", V("TBPassword", "not-the-password"));
+            Assert.Contains("The password is not correct.", site.Html);
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CDB_JOB WHERE CDB_JOB_ID = @id", "@id", job)));
+        }
+
+        [Fact]
+        public void KeywordFilterNarrowsJobList()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            AddJob(site, "Alpha" + tag, "1");
+            AddJob(site, "Beta" + tag, "1");
+            site.Get("JobList.aspx");
+            site.PostBack("LBtnJobSearch", V("TextBoxKeywords", "Beta" + tag));
+            Assert.Equal("Jobs 1 to 1 of 1", site.Text("LabelDisplayCount"));
+            Assert.DoesNotContain(">Alpha" + tag + "</a>", site.Html);
+            Assert.Contains(">Beta" + tag + "</a>", site.Html);
+            site.PostBack("LinkButtonClearFilter");
+        }
+    }
+}
