@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="NormeLin.EditProject" MasterPageFile="~/App_Master/Admin.master" Title="Tender properties" ValidateRequest="false" %>
 <asp:Content ID="ContentMain" ContentPlaceHolderID="Content" runat="server">
 <script type="text/javascript">
-    function IncompleteSetMSG() { }
+    function IncompleteSetMSG() { alert('The default language, currency or time zone is not set yet: an administrator completes them in the setup wizard.'); }
     function SendInvitationWarning(message, projectId) {
         if (confirm(message)) window.location.href = 'ShowProject.aspx?ProjectID=' + projectId;
     }

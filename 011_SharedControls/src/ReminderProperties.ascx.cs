@@ -222,6 +222,9 @@ namespace SharedControls
         public void Initialize(BrimeTra obj, int UserContextID, int ReminderID)
         {
             hdShowGrid.Value = "false";
+            ObjectID.Value = obj.ID.ToString();
+            ObjectType.Value = obj.GetType().ToString();
+            this.UserContextID.Value = UserContextID.ToString();
             InitPage(obj);
             SelectedID.Value = ReminderID.ToString();
             RowReminderGrid.Visible = false;
@@ -231,6 +234,7 @@ namespace SharedControls
 
         public void Initialize(BrimeTra obj, int UserContextID)
         {
+            this.UserContextID.Value = UserContextID.ToString();
             InitPage(obj);
             RowReminderGrid.Visible = true;
 

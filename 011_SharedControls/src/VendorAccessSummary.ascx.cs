@@ -108,7 +108,7 @@ namespace SharedControls
                         ((WebControl)e.Item).ToolTip = GetLocalResourceObject("dgTendersVendorResource1.Item.ToolTip").ToString();
                     }
                 }
-                if (theProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Awarded)
+                if (theProject.ApprovalStatus >= BeldeRen.ApprovalStatus.Awarded && e.Item.DataItem != null)
                 {
                     // After award, a vendor is flagged when no mail was sent ("-"), it is not the
                     // awarded unit, and it is not an inspection link.

@@ -388,16 +388,23 @@ namespace BeldeRen
         {
             try
             {
-                // HDR=Yes makes the first sheet row the column names that the import matches on.
-                // IMEX=1 with ImportMixedTypes=Text asks Jet to return mixed columns as text.
-                dbConnectionOLE = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + fileToImport + ";" + "Extended Properties=\"Excel 8.0;IMEX=1;HDR=Yes;TypeGuessRows=0;ImportMixedTypes=Text;\"");
-                dbConnectionOLE.Open();
-
-                // Get the command object
-                dbCommandOLE = new OleDbCommand(ImportSQL, dbConnectionOLE);
-
-                // Open the file
-                return dbCommandOLE.ExecuteReader();
+                // Sheet1 read through ExcelDataReader (no Jet provider here): the first row gives
+                // the column names that the import matches on, and every cell is read as text.
+                DataTable sheet = new DataTable("Sheet1");
+                using (FileStream stream = File.OpenRead(fileToImport))
+                using (ExcelDataReader.IExcelDataReader excel = ExcelDataReader.ExcelReaderFactory.CreateReader(stream))
+                {
+                    while (excel.Name != "Sheet1" && excel.NextResult()) { }
+                    if (excel.Name != "Sheet1" || !excel.Read()) return null;
+                    for (int i = 0; i < excel.FieldCount; i++) sheet.Columns.Add(Convert.ToString(excel.GetValue(i)), typeof(string));
+                    while (excel.Read())
+                    {
+                        DataRow row = sheet.NewRow();
+                        for (int i = 0; i < sheet.Columns.Count; i++) row[i] = excel.IsDBNull(i) ? (object)DBNull.Value : Convert.ToString(excel.GetValue(i));
+                        sheet.Rows.Add(row);
+                    }
+                }
+                return sheet.CreateDataReader();
             }
             catch (Exception e)
             {

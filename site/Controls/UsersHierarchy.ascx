@@ -9,7 +9,7 @@
     OnNeedDataSource="RadGrid2_NeedDataSource" OnDetailTableDataBind="RadGrid2_DetailTableDataBind" OnItemDataBound="RadGrid2_ItemDataBound"
     OnItemCommand="RadGrid2_ItemCommand" OnUpdateCommand="RadGrid2_UpdateCommand" OnInsertCommand="RadGrid2_InsertCommand"
     OnDeleteCommand="RadGrid2_DeleteCommand" OnPreRender="RadGrid2_PreRender">
-  <MasterTableView Name="BusinessUnits" DataKeyNames="ID" CommandItemDisplay="Top" AutoGenerateColumns="false" HierarchyLoadMode="ServerOnDemand" AllowPaging="true" PageSize="20">
+  <MasterTableView Name="BusinessUnits" DataKeyNames="ID" CommandItemDisplay="Top" AutoGenerateColumns="false" HierarchyLoadMode="ServerOnDemand">
     <Columns>
       <telerik:GridBoundColumn UniqueName="UnitName" DataField="Name" HeaderText="Business unit" />
       <telerik:GridBoundColumn UniqueName="UnitStatus" DataField="Status" HeaderText="Status" />

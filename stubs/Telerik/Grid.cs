@@ -410,7 +410,7 @@ namespace Telerik.Web.UI
                     keys.Add(ExtractKeys(dataItem, DataKeyNames));
                     clientKeys.Add(ExtractKeys(dataItem, ClientDataKeyNames));
                     GridDataItem item = AddDataItem(i - start, dataItem, true, null);
-                    if (item.IsInEditMode && EditMode != GridEditMode.InPlace) AddEditForm(item, true, dataItem);
+                    if (item.Edit && EditMode != GridEditMode.InPlace) AddEditForm(item, true, dataItem);
                     if (HierarchyDefaultExpanded && detailTables.Count > 0) StateSet("exp", item.ItemIndex, true);
                     if (item.Expanded) ShowDetailTables(item, true);
                 }
@@ -546,8 +546,9 @@ namespace Telerik.Web.UI
             GridItemType type = edited ? GridItemType.EditItem : selected ? GridItemType.SelectedItem
                 : itemIndex % 2 == 0 ? GridItemType.Item : GridItemType.AlternatingItem;
             GridDataItem item = new GridDataItem(this, type, itemIndex, start + itemIndex);
-            item.IsInEditMode = edited || inPlaceEdit == true;
             bool inPlace = inPlaceEdit ?? (edited && EditMode == GridEditMode.InPlace);
+            // As in Telerik: with edit forms the form item is the one in edit mode, not the data row above it.
+            item.IsInEditMode = inPlace;
             item.InPlaceEdit = inPlace;
             AddLeadingCells(item, false);
             foreach (GridColumn c in RenderColumns)

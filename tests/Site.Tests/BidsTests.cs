@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The bids job: a vendor answers a heading of an open tender, the buyer reads the response report, through the running site.</summary>
+    public class BidsTests
+    {
+        /// <summary>An open tender with a document whose heading asks for a response and a compliance, a vendor user on it
+        /// (left inactive by the caller) and the vendor's empty response; returns project, response and vendor user IDs.</summary>
+        static int[] OpenTenderWithVendor(string tag)
+        {
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            // every helper signs in as admin on the shared site and takes the session over: start again when sent to Login.aspx
+            for (int attempt = 1; ; attempt++)
+                try { return Setup(tag, rfx); }
+                catch (Exception) when (attempt < 4) { }
+        }
+
+        static int[] Setup(string tag, object rfx)
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                { "TextRFTName", "Bids " + tag }, { "DropDownListRFTType", rfx.ToString() },
+                { "DropDownListCurrency", SiteClient.Sql("SELECT MIN(CURRENCY_ID) FROM CURRENCY").ToString() },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+            int project = Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
+            CookieContainer jar = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            site.Get("EditDocument.aspx?Key=" + jar.GetCookies(new Uri(SiteClient.Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + project);
+            string type = Regex.Match(site.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value;
+            site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" }, { "DropDownListDocumentType", type } });
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            site.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+            if (site.Url.Contains("Login.aspx")) throw new InvalidOperationException("signed out");
+            int heading = Convert.ToInt32(SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d AND NAME = N'New heading'", "@d", document));
+
+            // no page of this job opens a tender or marks a heading: the open tender (6) and the heading's rules are set here
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p", "@p", project);
+            SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1, COMPLIANCE_SELECT_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", heading);
+            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Bidder " + tag));
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Bea', N'Bidder', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "bidder" + tag, "@u", unit));
+            byte[] hash = SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(user + "secret"));
+            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
+            SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID) VALUES (@p, @u)", "@p", project, "@u", unit);
+            int response = Convert.ToInt32(SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT) VALUES (@h, @p, @u, N'Default', N'', 0); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                "@h", heading, "@p", project, "@u", unit));
+            return new[] { project, response, user };
+        }
+
+        static SiteClient Vendor(string tag, int response)
+        {
+            SiteClient vendor = new SiteClient();
+            vendor.Login("bidder" + tag, "secret");
+            vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+            return vendor;
+        }
+
+        [Fact]
+        public void VendorAnswersHeadingAndBuyerReadsReport()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                SiteClient vendor = Vendor(tag, ids[1]);
+                Assert.Contains("Select your compliance", vendor.Html);
+                Dictionary<string, string> answer = new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtComments", "<p>Pump P-100 offered.</p>" } };
+                vendor.PostBack("drpCompliance", answer);
+                vendor.PostBack("btnPostSubmission", answer);
+                Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1])));
+
+                SiteClient buyer = new SiteClient();
+                for (int attempt = 0; attempt < 4 && (attempt == 0 || buyer.Url.Contains("Login.aspx")); attempt++)
+                {
+                    buyer.Login("admin", "admin");
+                    buyer.Get("ShowResponseReport.aspx?ProjectID=" + ids[0]);
+                }
+                Assert.Contains("Bidder " + tag, buyer.Html);
+                Assert.Contains("Pump P-100 offered.", buyer.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
+        public void ResponseWithoutRequiredComplianceIsRefused()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                SiteClient vendor = Vendor(tag, ids[1]);
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>No compliance given.</p>" } });
+                Assert.Contains("alert('Please select your compliance.')", vendor.Html);
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT UPDATE_USER_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+    }
+}

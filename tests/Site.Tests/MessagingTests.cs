@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The messaging job: reminders on a tender and a mail to users that reaches the local mail server, through the running site.</summary>
+    public class MessagingTests
+    {
+        static SiteClient Admin()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            return site;
+        }
+
+        /// <summary>Posts the current page back as a browser does a form with a file input (multipart), pressing the given button.</summary>
+        static string PostMultipart(SiteClient site, string button, Dictionary<string, string> values, string fileField, string fileName, string fileText)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(site.Html, "<input[^>]*type=\"(?:hidden|text)\"[^>]*>"))
+            {
+                Match n = Regex.Match(m.Value, "name=\"([^\"]+)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (n.Success) form[n.Groups[1].Value] = v.Success ? HttpUtility.HtmlDecode(v.Groups[1].Value) : "";
+            }
+            foreach (KeyValuePair<string, string> kv in values) form[kv.Key.Contains("$") ? kv.Key : site.NameOf(kv.Key)] = kv.Value;
+            form["__EVENTTARGET"] = site.NameOf(button);
+            string b = "----" + Guid.NewGuid().ToString("N");
+            StringBuilder body = new StringBuilder();
+            foreach (KeyValuePair<string, string> kv in form)
+                body.Append("--" + b + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\n\r\n" + kv.Value + "\r\n");
+            body.Append("--" + b + "\r\nContent-Disposition: form-data; name=\"" + site.NameOf(fileField) + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/plain\r\n\r\n" + fileText + "\r\n--" + b + "--\r\n");
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(site.Url);
+            req.CookieContainer = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            req.Method = "POST";
+            req.ContentType = "multipart/form-data; boundary=" + b;
+            byte[] data = Encoding.UTF8.GetBytes(body.ToString());
+            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            using (WebResponse resp = req.GetResponse())
+            using (StreamReader r = new StreamReader(resp.GetResponseStream())) return r.ReadToEnd();
+        }
+
+        static string Maildir(string address)
+        {
+            string dir = Path.GetDirectoryName(typeof(MessagingTests).Assembly.Location);
+            while (dir != null && !Directory.Exists(Path.Combine(dir, "service", "mail"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(Environment.GetEnvironmentVariable("ELRENO_RUN") ?? Path.Combine(dir, "run"), "mail", "maildir", address, "new");
+        }
+
+        [Fact]
+        public void MailToAllUsersArrivesAtTheMailServerWithItsAttachment()
+        {
+            Retry(MailToAllUsers);
+        }
+
+        static void MailToAllUsers()
+        {
+            string subject = "Notice " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string admin = SiteClient.Sql("SELECT EMAIL_ADDRESS1 FROM [USER] WHERE USER_ID = 1").ToString();
+            SiteClient site = Admin();
+            site.Get("GenericMail.aspx");
+            string page = PostMultipart(site, "btnPostMessage", new Dictionary<string, string> {
+                { "GenericMail1$MailTo", "rdoAll" }, { "txtSubject", subject }, { "RadEditor1", "<p>The site is down on Sunday.</p>" } }, "file1", "plan.txt", "maintenance plan");
+            Assert.Contains("E-mail sent", page);
+
+            string mail = null;
+            for (int i = 0; i < 40 && mail == null; i++)
+            {
+                if (Directory.Exists(Maildir(admin)))
+                    foreach (string f in Directory.GetFiles(Maildir(admin)))
+                        if (File.ReadAllText(f).Contains("Subject: " + subject)) mail = File.ReadAllText(f);
+                if (mail == null) System.Threading.Thread.Sleep(250);
+            }
+            Assert.NotNull(mail);
+            Assert.Contains("filename=plan.txt", mail);
+        }
+
+        [Fact]
+        public void MailWithoutRecipientsIsNotSent()
+        {
+            SiteClient site = Admin();
+            site.Get("GenericMail.aspx");
+            site.PostBack("btnPostMessage", new Dictionary<string, string> { { "txtSubject", "nobody" } });
+            Assert.Contains("Please select who receives the e-mail.", site.Html);
+            Assert.DoesNotContain("E-mail sent", site.Html);
+        }
+
+        /// <summary>Everyone signs in as admin on the shared site, and a sign-in elsewhere ends this session: try again then.</summary>
+        static void Retry(Action test)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try { test(); return; }
+                catch (Exception) when (attempt < 3) { System.Threading.Thread.Sleep(3000); }
+            }
+        }
+
+        [Fact]
+        public void ReminderOnATenderIsSavedAndListedButNotWithMoreThanAHundredPercent()
+        {
+            Retry(ReminderOnATender);
+        }
+
+        static void ReminderOnATender()
+        {
+            string name = "Tender " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            SiteClient site = Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() },
+                { "DropDownListCurrency", SiteClient.Sql("SELECT MIN(CURRENCY_ID) FROM CURRENCY").ToString() },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            Assert.True(project != "", site.Url + " " + Regex.Match(site.Html, @"alert\('(.*?)'\)").Groups[1].Value);
+
+            site.Get("ShowReminder.aspx?projectid=" + project);
+            site.PostBack("btnAddReminder");
+            string reminder = Regex.Match(site.Html, @"ReminderUIOpen\((\d+)\)").Groups[1].Value;
+            Assert.True(reminder != "", site.Url + " " + Regex.Match(site.Html, "<title>[^<]*").Value);
+            site.Get("ReminderUI.aspx?ModuleType=PAGE&ObjectType=Project&ObjectID=" + project + "&UserContextID=1&reminderID=" + reminder);
+
+            Dictionary<string, string> form = new Dictionary<string, string> {
+                { "txtName", "Check the bids" }, { "txtPercentageCompleted", "150" }, { "ReminderProperties1$DateKind", "CalendarDate" },
+                { "RadDatePicker1", DateTime.Today.AddDays(9).ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) },
+                { "RadDatePicker2", DateTime.Today.AddDays(7).ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) },
+                { "ReminderProperties1$btnSaveChange.x", "1" }, { "ReminderProperties1$btnSaveChange.y", "1" } };
+            site.PostBack(null, form);
+            Assert.Equal("New", SiteClient.Sql("SELECT NAME FROM REMINDER WHERE REMINDER_ID = @r", "@r", reminder));
+
+            form["txtPercentageCompleted"] = "20";
+            site.PostBack(null, form);
+            Assert.Equal(DateTime.Today.AddDays(9), Convert.ToDateTime(SiteClient.Sql("SELECT DUE_DATE FROM REMINDER WHERE REMINDER_ID = @r", "@r", reminder)));
+
+            site.Get("ShowReminder.aspx?projectid=" + project);
+            Assert.Contains("Check the bids", site.Html);
+        }
+    }
+}

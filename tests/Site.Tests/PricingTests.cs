@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The pricing job: two vendors' prices for the priced headings of a tender, compared side by side, in the tender's
+    /// currency and a second one, and printed, through the running site.</summary>
+    public class PricingTests
+    {
+        /// <summary>Signs in as admin again whenever another session took the admin login over, then runs the step once more.</summary>
+        static void Step(SiteClient site, Action step)
+        {
+            step();
+            if (site.Url.Contains("Login.aspx")) { site.Login("admin", "admin"); step(); }
+        }
+
+        static string Text(SiteClient site)
+        {
+            return Regex.Replace(Regex.Replace(Regex.Replace(site.Html, "(?s)<script.*?</script>", ""), "<[^>]+>", " "), @"\s+", " ");
+        }
+
+        /// <summary>A tender made on the site; its vendors (units without users), document, priced headings and prices are rows the
+        /// bid pages would write: Alpha 10 and 11 USD, Beta 20 USD and 15 EUR at 2 USD a euro, 10 units each.
+        /// The tender is then awarded, with the comparison shown after the award (OPTION2).</summary>
+        static string PricedTender(SiteClient site, out int alpha, out int beta)
+        {
+            string name = "Priced " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            Dictionary<string, string> tender = new Dictionary<string, string> {
+                { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } };
+            Step(site, () => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
+            string p = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            Assert.NotEqual("", p);
+
+            int[] units = new int[2];
+            string[] vendors = { "Alpha", "Beta" };
+            for (int i = 0; i < 2; i++)
+            {
+                units[i] = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", vendors[i] + " " + name));
+                SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE) VALUES (@p, @u, 0, 1)", "@p", p, "@u", units[i]);
+            }
+            const string heading = "INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID, SORT_ORDER, HEADING_TYPE_ID, VENDOR_PRICE_REQ) VALUES (@n, @parent, @p, @s, @t, 1); SELECT CAST(SCOPE_IDENTITY() AS int)";
+            int doc = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Price schedule", "@parent", 0, "@p", p, "@s", 1, "@t", 1));
+            int steel = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Steel", "@parent", doc, "@p", p, "@s", 1, "@t", 2));
+            int concrete = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Concrete", "@parent", doc, "@p", p, "@s", 2, "@t", 2));
+            SiteClient.Sql("INSERT INTO PROJECT_CURRENCY (PROJECT_ID, CURRENCY_ID, EXCHANGERATE) VALUES (@p, 2, 2)", "@p", p);
+            const string price = "INSERT INTO RESPONSE (PROJECT_ID, HEADING_ID, VENDOR_ID, PRICE, LOCAL_PRICE, UNITS, INCLUDE, ACCEPT, CURRENCY_ID, RESPONSE_OPTION) VALUES (@p, @h, @v, @price, @local, 10, 1, 0, @c, N'Default')";
+            SiteClient.Sql(price, "@p", p, "@h", steel, "@v", units[0], "@price", 10m, "@local", 10m, "@c", 1);
+            SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", units[0], "@price", 11m, "@local", 11m, "@c", 1);
+            SiteClient.Sql(price, "@p", p, "@h", steel, "@v", units[1], "@price", 20m, "@local", 20m, "@c", 1);
+            SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", units[1], "@price", 30m, "@local", 15m, "@c", 2);
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 10, OPTION2 = 1 WHERE PROJECT_ID = @p", "@p", p);
+            alpha = units[0];
+            beta = units[1];
+            return p;
+        }
+
+        [Fact]
+        public void VendorsPricesAreComparedInBothCurrenciesAndPrinted()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            int alpha, beta;
+            string p = PricedTender(site, out alpha, out beta);
+
+            // the pricing page offers the tender's currency and the second one, and the comparison of all vendors for print
+            Step(site, () => site.Get("ShowPricing.aspx?ProjectID=" + p));
+            Assert.Contains("US Dollar (tender currency)", site.Html);
+            Assert.Contains("<option value=\"2\">Euro</option>", site.Html);
+            Assert.Contains("PricingPreview(" + p + ",0,1)", site.Html);
+
+            // vendor comparison: both vendors' prices per heading and their totals in dollars (Beta's 15 EUR at 2 = 30 USD)
+            Step(site, () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
+            string text = Text(site);
+            Assert.Contains("Steel", text);
+            Assert.Contains("USD10.00 10.0000 USD100.00", text);
+            Assert.Contains("USD20.00 10.0000 USD200.00", text);
+            Assert.Contains("Total &nbsp; USD210.00 &nbsp; USD500.00", text);
+
+            // the pricing comparison report agrees
+            Step(site, () => site.Get("ShowPricingComparisonReport.aspx?ProjectID=" + p));
+            Assert.Contains("Total USD210.00 USD500.00", Text(site));
+
+            // printed: all vendors in dollars; Beta alone in euros shows only what it priced in euros
+            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=0&CurrencyID=1"));
+            Assert.Contains("Total USD210.00", Text(site));
+            Assert.Contains("Total USD500.00", Text(site));
+            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + beta + "&CurrencyID=2"));
+            text = Text(site);
+            Assert.Contains("Concrete Default EUR 15.00 10.0000 Units EUR 150.00", text);
+            Assert.DoesNotContain("Steel", text);
+            Assert.Contains("Total EUR 150.00", text);
+        }
+
+        [Fact]
+        public void PrintPreviewWithoutCurrencyOrVendorShowsNoPrices()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            int alpha, beta;
+            string p = PricedTender(site, out alpha, out beta);
+
+            // no vendor chosen on the summary: only the all-vendors print is offered
+            Step(site, () => site.Get("ShowPricing.aspx?ProjectID=" + p));
+            Assert.DoesNotContain("LinkButtonPrintPreview\"", site.Html);
+
+            // a preview address without its currency prints nothing
+            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + alpha));
+            Assert.Equal(200, site.Status);
+            Assert.DoesNotContain("USD", Text(site));
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The tenders job: create a tender, give it a vendor, reach its approvers, list it and read its pages, through the running site.</summary>
+    public class TendersTests
+    {
+        static SiteClient Admin()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            // signed in elsewhere: take that session over, as the login page offers
+            Match m = Regex.Match(site.Html, @"ForceLogout\((\d+)\)");
+            if (m.Success) site.PostBack("btnForceLogout", new Dictionary<string, string> { { "txtUserID", m.Groups[1].Value } });
+            return site;
+        }
+
+        /// <summary>An RFx type and a currency, which a new tender must name (the site's settings pages add them).</summary>
+        static Dictionary<string, string> Tender(string name, int publishInDays, int closeInDays)
+        {
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            return new Dictionary<string, string> {
+                { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() },
+                { "DropDownListCurrency", SiteClient.Sql("SELECT MIN(CURRENCY_ID) FROM CURRENCY").ToString() },
+                { "CalPublicationDate", DateTime.Today.AddDays(publishInDays).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(closeInDays).ToString("yyyy-MM-dd 17:00") } };
+        }
+
+        static string Alert(SiteClient site)
+        {
+            return Regex.Match(site.Html, @"alert\('(.*?)'\)").Groups[1].Value;
+        }
+
+        [Fact]
+        public void TenderIsCreatedGivenAVendorAndListed()
+        {
+            string name = "Tender " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string vendorUser = "Vendor" + name.Substring(7);
+            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Supplier " + name));
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Val', @l, @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", vendorUser, "@u", unit));
+
+            SiteClient site = Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
+            Assert.Contains("ShowProject.aspx?ProjectID=", site.Url);
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            Assert.Contains(name, site.Html);
+
+            // the vendor: its unit ("by vendor", the radio button the page starts with), then its user
+            Dictionary<string, string> vendor = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
+            site.PostBack("ProjectVendorRole1$ddlUnits", vendor);
+            vendor["ProjectVendorRole1$ddlUsers"] = user.ToString();
+            site.PostBack("ProjectVendorRole1$ddlUsers", vendor);
+            Assert.Contains("Supplier " + name, site.Html);
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", project, "@u", unit)));
+
+            // the publication approvers are set from the to-do list
+            site.PostBack("LinkButtonConfigureTA");
+            Assert.Contains("ManageApprovals.aspx", site.Url);
+            Assert.Contains("Publication approvers (project team)", site.Html);
+
+            site.Get("Tenderlist.aspx?TenderType=1");
+            Assert.Contains(name, site.Html);
+            site.Get("ShowTimeline.aspx?ProjectID=" + project);
+            Assert.Contains("Tender created", site.Html);
+        }
+
+        [Fact]
+        public void TenderWithoutNameOrWithClosingBeforePublicationIsRefused()
+        {
+            string name = "Bad " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = Admin();
+            site.Get("EditProject.aspx");
+            Dictionary<string, string> values = Tender("", 5, 2);
+            site.PostBack("LinkButtonSaveChanges", values);
+            Assert.Contains("The name must not be empty.", Alert(site));
+            Assert.Contains("The closing date must be after the publication date.", Alert(site));
+
+            values["TextRFTName"] = name;
+            site.PostBack("LinkButtonSaveChanges", values);
+            Assert.Contains("closing date", Alert(site));
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PROJECT WHERE NAME = @n", "@n", name)));
+        }
+
+        [Fact]
+        public void ApprovalNeedsTheApproversPassword()
+        {
+            string name = "Approval " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+
+            site.Get("ShowApproval.aspx?ProjectID=" + project + "&ApprovalType=1");
+            site.PostBack("ckConfirm", new Dictionary<string, string> { { "ckConfirm", "on" } });
+            site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "wrong" }, { "ckConfirm", "on" } });
+            Assert.Equal("The password is not correct.", Alert(site));
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND APPROVE_PUBLICATION IS NOT NULL", "@p", project)));
+        }
+    }
+}

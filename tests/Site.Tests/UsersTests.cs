@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The users job: business units and their users (ManageUsers), profiles under the password rules, the licence's user count.</summary>
+    public class UsersTests
+    {
+        static string Target(SiteClient site, string pattern)
+        {
+            Match m = Regex.Match(site.Html, "__doPostBack\\(&#39;([^&]*" + pattern + ")&#39;");
+            Assert.True(m.Success, "no " + pattern + " on " + site.Url + " " + Alerts(site));
+            return m.Groups[1].Value;
+        }
+
+        static string Field(SiteClient site, string pattern)
+        {
+            return Regex.Match(site.Html, "name=\"([^\"]*" + pattern + ")\"").Groups[1].Value;
+        }
+
+        static void Post(SiteClient site, string target, Dictionary<string, string> values = null, string argument = "")
+        {
+            site.PostBack(target, values, argument);
+        }
+
+        static string Alerts(SiteClient site)
+        {
+            return string.Join(" ", Regex.Matches(site.Html, "alert\\('((?:[^'\\\\]|\\\\.)*)'\\)").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
+        // A vendor unit and its user through the "Vendor users" tab; vendors do not count against the licence's users.
+        [Fact]
+        public void AdministratorAddsVendorUnitAndUser()
+        {
+            string stamp = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            site.Get("ManageUsers.aspx");
+            Post(site, "ctl00$Content$RadTabStrip1", null, "1");
+            Post(site, Target(site, "UsersHierarchy2\\$RadGrid2\\$ctl00\\$ctl00\\$add"));
+            Post(site, Target(site, "UsersHierarchy2[^&]*btnUpdate"), new Dictionary<string, string> { { Field(site, "UsersHierarchy2[^\"]*txtName"), "Unit " + stamp } });
+            Assert.Contains("The business unit has been added.", Alerts(site));
+            int unit = Convert.ToInt32(SiteClient.Sql("SELECT MAX(UNIT_ID) FROM UNIT WHERE NAME = @n AND UNIT_TYPE_ID = 2", "@n", "Unit " + stamp));
+
+            Match row = Regex.Match(site.Html, "<td>Unit " + stamp + "</td>");
+            string expand = Regex.Matches(site.Html.Substring(0, row.Index), "__doPostBack\\(&#39;([^&]*UsersHierarchy2[^&]*\\$exp)&#39;").Cast<Match>().Last().Groups[1].Value;
+            Post(site, expand);
+            Post(site, Target(site, "UsersHierarchy2[^&]*Detail0\\$ctl00\\$add"));
+            Dictionary<string, string> user = new Dictionary<string, string>
+            {
+                { Field(site, "Detail0[^\"]*txtLoginName"), "vendor" + stamp }, { Field(site, "Detail0[^\"]*txtFirstName"), "Vera" },
+                { Field(site, "Detail0[^\"]*txtLastName"), "" }, { Field(site, "Detail0[^\"]*txtCompany"), "Unit " + stamp },
+                { Field(site, "Detail0[^\"]*txtEmailAddress1"), "vera" + stamp + "@example.com" }
+            };
+            string save = Target(site, "UsersHierarchy2[^&]*Detail0[^&]*btnUpdate");
+            Post(site, save, user);
+            Assert.Contains("The last name is required.", Alerts(site));
+
+            user[Field(site, "Detail0[^\"]*txtLastName")] = "Vendor";
+            Post(site, save, user);
+            Assert.Contains("The user has been saved.", Alerts(site));
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM [USER] WHERE UNIT_ID = @u AND LOGIN = @l AND LASTNAME = N'Vendor'", "@u", unit, "@l", "vendor" + stamp)));
+            Assert.Contains("vendor" + stamp, site.Html);
+        }
+
+        // Re-activating an internal user while the licence's registered users are all taken is refused (demo licence: 1 + 1).
+        [Fact]
+        public void ReactivatingInternalUserBeyondLicenceIsRefused()
+        {
+            const string active = "SELECT COUNT(*) FROM [USER] INNER JOIN UNIT ON UNIT.UNIT_ID = [USER].UNIT_ID WHERE [USER].STATUS_ID = 1 AND UNIT.UNIT_TYPE_ID = 1";
+            const string add = "INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'In', N'House', 1, 3, @s, 0); SELECT CAST(SCOPE_IDENTITY() AS int)";
+            string stamp = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int filler = Convert.ToInt32(SiteClient.Sql(active)) < 2 ? Convert.ToInt32(SiteClient.Sql(add, "@l", "fill" + stamp, "@s", 1)) : 0;
+            int user = Convert.ToInt32(SiteClient.Sql(add, "@l", "idle" + stamp, "@s", 2));
+            try
+            {
+                SiteClient site = new SiteClient();
+                site.Login("admin", "admin");
+                site.Get("UserProfileEditor.aspx?UserID=" + user);
+                Post(site, Target(site, "UserProfile1\\$btnSaveChanges_Bottom"), new Dictionary<string, string> { { Field(site, "UserProfile1\\$dlStatus"), "1" }, { Field(site, "UserProfile1\\$txtEmailAddress1"), "idle@example.com" }, { Field(site, "UserProfile1\\$txtCompany"), "elreNo" } });
+                Assert.Contains("The number of users allowed by the licence has been reached.", Alerts(site));
+                Assert.Equal(2, Convert.ToInt32(SiteClient.Sql("SELECT STATUS_ID FROM [USER] WHERE USER_ID = @u", "@u", user)));
+            }
+            finally
+            {
+                SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @u", "@u", filler);
+            }
+        }
+
+        // A user changes the own password: the current one must match, the new one must follow the password rules.
+        [Fact]
+        public void PasswordChangeFollowsThePasswordRules()
+        {
+            string login = "pw" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int id = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, COMPANY, EMAIL_ADDRESS1, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) " +
+                "VALUES (@l, N'Pia', N'Word', N'Vendors', N'pia@example.com', 2, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login));
+            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @p WHERE USER_ID = @u", "@p", Hash(id + "Start-pw1"), "@u", id);
+            SiteClient site = new SiteClient();
+            site.Login(login, "Start-pw1");
+            site.Get("UserProfile.aspx");   // the profile reads the rule, which adds its setting when missing
+            object rule = SiteClient.Sql("SELECT VALUE_OF FROM SETTINGS WHERE NAME = 'REQUIRE_UPPERCASE_LOWERCASE'");
+            SiteClient.Sql("UPDATE SETTINGS SET VALUE_OF = '1' WHERE NAME = 'REQUIRE_UPPERCASE_LOWERCASE'");
+            try
+            {
+                string save = Target(site, "UserProfile1\\$btnSaveChanges_Top");
+                Func<string, string, Dictionary<string, string>> form = (old, pw) => new Dictionary<string, string>
+                    { { "txtOldPassword", old }, { "txtNewPassword", pw }, { "txtConfirmPassword", pw } };
+                Post(site, save, form("wrong", "New-pw22"));
+                Assert.Contains("The current password is not correct.", Alerts(site));
+                Post(site, save, form("Start-pw1", "new-pw22"));
+                Assert.Contains("upper-case and lower-case", Alerts(site));
+                Post(site, save, form("Start-pw1", "New-pw22"));
+                Assert.Contains("The password has been changed.", Alerts(site));
+                Assert.Equal(Hash(id + "New-pw22"), SiteClient.Sql("SELECT PASSWORD FROM [USER] WHERE USER_ID = @u", "@u", id).ToString().ToUpperInvariant());
+            }
+            finally
+            {
+                SiteClient.Sql("UPDATE SETTINGS SET VALUE_OF = @v WHERE NAME = 'REQUIRE_UPPERCASE_LOWERCASE'", "@v", rule ?? "0");
+            }
+        }
+
+        static string Hash(string text)
+        {
+            byte[] h = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text));
+            return BitConverter.ToString(h).Replace("-", "");
+        }
+    }
+}
