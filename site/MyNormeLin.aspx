@@ -17,27 +17,27 @@
   <p><asp:Label ID="LabelProjectApprovalsInfo" runat="server" meta:resourcekey="LabelProjectApprovalsInfoResource1" Text="Tenders waiting for your approval:" /></p>
 <asp:Panel ID="PanelTeamApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelTeamApprovalHeading" runat="server" meta:resourcekey="LabelTeamApprovalHeadingResource1" Text="Publication approval (project team)" /></h3>
-  <asp:Repeater ID="RepeaterTeamApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterTeamApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.TeamApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PanelPurchasingApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelPurchasingApprovalHeading" runat="server" meta:resourcekey="LabelPurchasingApprovalHeadingResource1" Text="Publication approval (purchasing)" /></h3>
-  <asp:Repeater ID="RepeaterPurchasingApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterPurchasingApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.PurchasingApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PanelAFEApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelAFEApprovalHeading" runat="server" meta:resourcekey="LabelAFEApprovalHeadingResource1" Text="AFE approval" /></h3>
-  <asp:Repeater ID="RepeaterAFEApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterAFEApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.AFEAFPApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PanelBidOpeningApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelBidOpeningApprovalHeading" runat="server" meta:resourcekey="LabelBidOpeningApprovalHeadingResource1" Text="Bid opening approval" /></h3>
-  <asp:Repeater ID="RepeaterBidOpeningApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterBidOpeningApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.BidOpeningApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PanelWinningBidApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelWinningBidApprovalHeading" runat="server" meta:resourcekey="LabelWinningBidApprovalHeadingResource1" Text="Award approval" /></h3>
-  <asp:Repeater ID="RepeaterWinningBidApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterWinningBidApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.AwardApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 <asp:Panel ID="PanelSupplementaryAFEApproval" runat="server" CssClass="Box">
   <h3><asp:Label ID="LabelSupplementaryAFEApprovalHeading" runat="server" meta:resourcekey="LabelSupplementaryAFEApprovalHeadingResource1" Text="Supplementary AFE approval" /></h3>
-  <asp:Repeater ID="RepeaterSupplementaryAFEApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
+  <asp:Repeater ID="RepeaterSupplementaryAFEApproval" runat="server"><HeaderTemplate><ul></HeaderTemplate><ItemTemplate><li><a href="ShowApproval.aspx?ProjectID=<%# Eval("ID") %>&amp;ApprovalType=<%# (int)BeldeRen.ApprovalType.AFESupplementaryApproval %>"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %></a></li></ItemTemplate><FooterTemplate></ul></FooterTemplate></asp:Repeater>
 </asp:Panel>
 </asp:Panel>
 <asp:Panel ID="PanelLibraryApprovals" runat="server" CssClass="Box">

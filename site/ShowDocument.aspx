@@ -2,6 +2,8 @@
 <%@ Register TagPrefix="uc" TagName="DocumentTree1" Src="~/Controls/DocumentTree1.ascx" %>
 <%@ Register TagPrefix="uc" TagName="DocumentPreview" Src="~/Controls/DocumentPreview.ascx" %>
 <%@ Register TagPrefix="uc" TagName="VendorSelector" Src="~/Controls/VendorSelector.ascx" %>
+<%@ Register TagPrefix="uc" TagName="HeadingDetails" Src="~/Controls/HeadingDetails.ascx" %>
+<%@ Register TagPrefix="uc" TagName="DocumentSetting" Src="~/Controls/DocumentSetting.ascx" %>
 <asp:Content ID="ContentMain" ContentPlaceHolderID="Content" runat="server">
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
 <script type="text/javascript">
@@ -38,8 +40,14 @@
       OnPreviewDocument="DocumentTree1_PreviewDocument" OnPreviewDocumentWithSettings="DocumentTree1_PreviewDocumentWithSettings" />
 </div></asp:Panel></td>
 <td style="vertical-align:top"><asp:Panel ID="PanelMain" runat="server">
-  <asp:Panel ID="PanelDetails" runat="server" />
-  <asp:Panel ID="PanelDocumentSettings" runat="server" />
+  <asp:Panel ID="PanelDetails" runat="server">
+    <uc:HeadingDetails ID="HeadingDetails1" runat="server" OnParagraphTreeNodeDropped="HeadingDetails1_ParagraphTreeNodeDropped" OnItemSaved="HeadingDetails1_ItemSaved"
+        OnParagraphsLinked="HeadingDetails1_ParagraphsLinked" OnItemClosed="HeadingDetails1_ItemClosed" OnResponseSubmitted="HeadingDetails1_ResponseSubmitted"
+        OnResponseAccepted="HeadingDetails1_ResponseAccepted" OnResponseScored="HeadingDetails1_ResponseScored" OnCorrespondenceSent="HeadingDetails1_CorrespondenceSent"
+        OnCorrespondenceRead="HeadingDetails1_CorrespondenceRead" OnDeliverySaved="HeadingDetails1_DeliverySaved" OnRequirementNoteAcceptClicked="HeadingDetails1_RequirementNoteAcceptClicked"
+        OnRequirementNoteVendorExcluded="HeadingDetails1_RequirementNoteVendorExcluded" OnResponseDeleted="HeadingDetails1_ResponseDeleted" />
+  </asp:Panel>
+  <asp:Panel ID="PanelDocumentSettings" runat="server"><uc:DocumentSetting ID="DocumentSetting1" runat="server" /></asp:Panel>
   <asp:Panel ID="PanelExcludeVendors" runat="server">
     <asp:Label ID="LabelGlobalNegotiationHeading" runat="server" Text="Exclude vendors" /> <uc:HelpControl ID="HelpControl6" runat="server" />
     <asp:Label ID="LabelExcludeInfo" runat="server" />

@@ -227,6 +227,7 @@
         <telerik:RadDock ID="rdDocuments" runat="server" Title="Documents">
           <uc:HelpControl ID="HelpControl7" runat="server" />
           <asp:Label ID="LabelLoginToViewDocuments" runat="server" Text="Login to view documents" />
+          <asp:LinkButton ID="LinkButtonAddDocument" runat="server" CausesValidation="false" OnClick="LinkButtonAddDocument_Click" Text="Add document" />
           <asp:LinkButton ID="LinkButtonPasteDocument" runat="server" CausesValidation="false" OnClick="LinkButtonPasteDocument_Click" Text="Paste document" />
           <uc:DocumentGrid ID="DocumentGrid1" runat="server" />
         </telerik:RadDock>

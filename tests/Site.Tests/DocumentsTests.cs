@@ -101,5 +101,25 @@ namespace Site.Tests
             Assert.Contains("Head 25", site.Html);
             Assert.Equal(3, Regex.Matches(site.Html, "LIGHTGREEN").Count);
         }
+
+        [Fact]
+        public void SelectedHeadingGetsAParagraphThatIsEditedAndSaved()
+        {
+            SiteClient site = Admin();
+            string project = NewTender(site);
+            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
+            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Valve specification" }, { "DropDownListDocumentType", type } });
+            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            Post(site, page, "DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+
+            // a click on the new heading opens its details; add a paragraph, write its text and save it
+            site.PostBack("DocumentTree1$RadTreeView1", null, "c:0_0");
+            site.PostBack("btnAddParagraph");
+            Assert.Contains("Write the paragraph text here.", site.Html);
+            string text = "Seat leakage class " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            Assert.Contains(text, site.Html);
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%")));
+        }
     }
 }

@@ -41,6 +41,21 @@ namespace Site.Tests
                 Match n = Regex.Match(m.Value, "name=\"([^\"]+)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
                 if (n.Success) form[n.Groups[1].Value] = v.Success ? HttpUtility.HtmlDecode(v.Groups[1].Value) : "";
             }
+            // what a browser posts besides: checked boxes and radio buttons, each list's chosen (or first) option
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"(?:checkbox|radio)\"[^>]*>"))
+            {
+                Match n = Regex.Match(m.Value, "name=\"([^\"]+)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (n.Success && m.Value.Contains("checked") && !m.Value.Contains("disabled"))
+                    form[n.Groups[1].Value] = v.Success ? HttpUtility.HtmlDecode(v.Groups[1].Value) : "on";
+            }
+            foreach (Match m in Regex.Matches(Html, "<select([^>]*)>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match n = Regex.Match(m.Groups[1].Value, "name=\"([^\"]+)\"");
+                Match o = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected");
+                if (!o.Success) o = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"()");
+                if (n.Success && o.Success && !m.Groups[1].Value.Contains("disabled"))
+                    form[n.Groups[1].Value] = HttpUtility.HtmlDecode(o.Groups[1].Value + o.Groups[2].Value);
+            }
             if (values != null)
                 foreach (KeyValuePair<string, string> kv in values)
                     form[NameOf(kv.Key)] = kv.Value;

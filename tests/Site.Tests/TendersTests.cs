@@ -18,12 +18,13 @@ namespace Site.Tests
             return site;
         }
 
-        /// <summary>An RFx type and a currency, which a new tender must name (the site's settings pages add them).</summary>
+        /// <summary>An RFx type (its tenders need the publication approval by the project team: OPTION9) and a currency, which a
+        /// new tender must name (the site's settings pages add them).</summary>
         static Dictionary<string, string> Tender(string name, int publishInDays, int closeInDays)
         {
-            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE WHERE OPTION9 = 1");
             if (rfx == DBNull.Value)
-                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID, OPTION9) VALUES (N'Request for tender', 1, 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
             return new Dictionary<string, string> {
                 { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() },
                 { "DropDownListCurrency", SiteClient.Sql("SELECT MIN(CURRENCY_ID) FROM CURRENCY").ToString() },
@@ -33,7 +34,10 @@ namespace Site.Tests
 
         static string Alert(SiteClient site)
         {
-            return Regex.Match(site.Html, @"alert\('(.*?)'\)").Groups[1].Value;
+            // every alert the page raises (the page also defines one of its own in a function)
+            List<string> all = new List<string>();
+            foreach (Match m in Regex.Matches(site.Html, @"alert\('(.*?)'\)")) all.Add(m.Groups[1].Value);
+            return string.Join("\n", all.ToArray());
         }
 
         [Fact]
@@ -101,6 +105,34 @@ namespace Site.Tests
             site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "wrong" }, { "ckConfirm", "on" } });
             Assert.Equal("The password is not correct.", Alert(site));
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND APPROVE_PUBLICATION IS NOT NULL", "@p", project)));
+        }
+
+        /// <summary>ShowProject's add-document link, then ProjectComparison: a document of each of two tenders, side by side as trees.</summary>
+        [Fact]
+        public void TwoTendersAreComparedByTheirDocuments()
+        {
+            SiteClient site = Admin();
+            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] project = new string[2], document = new string[2];
+            for (int i = 0; i < 2; i++)
+            {
+                site.Get("EditProject.aspx");
+                site.PostBack("LinkButtonSaveChanges", Tender("Compare " + i + " " + tag, 1, 8));
+                project[i] = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+                site.PostBack("LinkButtonAddDocument");
+                Assert.Contains("EditDocument.aspx", site.Url);
+                site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Spec " + i + " " + tag }, { "DropDownListDocumentType", type } });
+                document[i] = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            }
+
+            site.Get("ProjectComparison.aspx?ProjectID=" + project[0]);
+            site.PostBack("ddlProjects", new Dictionary<string, string> { { "ddlProjects", project[1] } });
+            Assert.Contains("Spec 1 " + tag, site.Html);
+            site.PostBack("Content$ButtonAction", new Dictionary<string, string> { { "Content$hdButtonAction", "RADGRID1ROWSELECTED|" + project[0] + "|" + document[0] } });
+            site.PostBack("Content$ButtonAction", new Dictionary<string, string> { { "Content$hdButtonAction", "RADGRID2ROWSELECTED|0|" + document[1] } });
+            Assert.Contains("data-text=\"Spec 0 " + tag + "\"", site.Html);
+            Assert.Contains("data-text=\"Spec 1 " + tag + "\"", site.Html);
         }
     }
 }

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    /// <summary>The evaluation job: two vendors' priced responses compared in the evaluation reports, and the cheapest awarded
+    /// per item, through the running site.</summary>
+    public class EvaluationTests
+    {
+        static void Step(SiteClient site, Action step)
+        {
+            step();
+            if (site.Url.Contains("Login.aspx")) { site.Login("admin", "admin"); step(); }
+        }
+
+        const string Accepted = "SELECT COUNT(*) FROM RESPONSE WHERE HEADING_ID = @h AND VENDOR_ID = @v AND ACCEPT > 0";
+
+        /// <summary>A tender made on the site, its bids open (being evaluated); vendors Alpha and Beta and a document with two
+        /// priced headings are rows the bid pages would write: Alpha is cheaper on steel (10 to 20), Beta on concrete (15 to 30).
+        /// ids: tender, document, steel, concrete, Alpha, Beta.</summary>
+        static int[] EvaluatedTender(SiteClient site, string name)
+        {
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            Dictionary<string, string> tender = new Dictionary<string, string> {
+                { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } };
+            Step(site, () => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
+            int p = Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
+
+            const string unit = "INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)";
+            int alpha = Convert.ToInt32(SiteClient.Sql(unit, "@n", "Alpha " + name));
+            int beta = Convert.ToInt32(SiteClient.Sql(unit, "@n", "Beta " + name));
+            foreach (int u in new[] { alpha, beta })
+                SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE) VALUES (@p, @u, 0, 1)", "@p", p, "@u", u);
+            const string heading = "INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID, SORT_ORDER, HEADING_TYPE_ID, VENDOR_PRICE_REQ) VALUES (@n, @parent, @p, @s, @t, @req); SELECT CAST(SCOPE_IDENTITY() AS int)";
+            int doc = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Price schedule", "@parent", 0, "@p", p, "@s", 1, "@t", 1, "@req", 0));
+            int steel = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Steel", "@parent", doc, "@p", p, "@s", 1, "@t", 2, "@req", 1));
+            int concrete = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Concrete", "@parent", doc, "@p", p, "@s", 2, "@t", 2, "@req", 1));
+            const string price = "INSERT INTO RESPONSE (PROJECT_ID, HEADING_ID, VENDOR_ID, PRICE, LOCAL_PRICE, UNITS, INCLUDE, ACCEPT, CURRENCY_ID, RESPONSE_OPTION) VALUES (@p, @h, @v, @price, @price, 10, 1, 0, 1, N'Default')";
+            SiteClient.Sql(price, "@p", p, "@h", steel, "@v", alpha, "@price", 10m);
+            SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", alpha, "@price", 30m);
+            SiteClient.Sql(price, "@p", p, "@h", steel, "@v", beta, "@price", 20m);
+            SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", beta, "@price", 15m);
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 8 WHERE PROJECT_ID = @p", "@p", p);
+            return new[] { p, doc, steel, concrete, alpha, beta };
+        }
+
+        /// <summary>Awards the document's cheapest responses from its detail page. The page asks for no login, so a session another
+        /// admin login took over would award as nobody: sign in again until the given response is accepted.</summary>
+        static void AwardCheapest(SiteClient site, int doc, bool onlyShortlisted, int heading, int vendor)
+        {
+            for (int i = 0; i < 3 && Convert.ToInt32(SiteClient.Sql(Accepted, "@h", heading, "@v", vendor)) == 0; i++)
+            {
+                site.Login("admin", "admin");
+                site.Get("ShowEvaluationReportDetail.aspx?DocumentID=" + doc + "&EvaluationReportType=1&OnlyShortlisted=" + onlyShortlisted + "&EFAincluded=false");
+                site.PostBack("btnAwardCheapest");
+            }
+        }
+
+        static int AcceptedCount(int heading, int vendor)
+        {
+            return Convert.ToInt32(SiteClient.Sql(Accepted, "@h", heading, "@v", vendor));
+        }
+
+        [Fact]
+        public void EvaluationReportsShowBothVendorsAndTheCheapestIsAwarded()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            string name = "Evaluated " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int[] t = EvaluatedTender(site, name);
+
+            // the pricing comparison lists both vendors' totals: Alpha 100 + 300, Beta 200 + 150
+            Step(site, () => site.Get("ShowEvaluationCombine.aspx?ProjectID=" + t[0] + "&ReportType=1"));
+            Assert.Matches("Alpha " + name + "(?s).*Beta " + name + ".*USD400.00.*USD350.00", site.Html);
+
+            // award the cheapest per item: Alpha's steel and Beta's concrete are accepted, the others not
+            AwardCheapest(site, t[1], false, t[2], t[4]);
+            Assert.Equal(1, AcceptedCount(t[2], t[4]));
+            Assert.Equal(0, AcceptedCount(t[2], t[5]));
+            Assert.Equal(1, AcceptedCount(t[3], t[5]));
+            Assert.Equal(0, AcceptedCount(t[3], t[4]));
+        }
+
+        [Fact]
+        public void OnlyShortlistedVendorsAreAwarded()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            int[] t = EvaluatedTender(site, "Shortlisted " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            // Beta alone is shortlisted: it gets the steel too, though Alpha's is cheaper
+            SiteClient.Sql("UPDATE UNIT_PROJECT_LINK SET SUBMISSION_STATUS = 2 WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", t[0], "@u", t[5]);
+            AwardCheapest(site, t[1], true, t[2], t[5]);
+            Assert.Equal(1, AcceptedCount(t[2], t[5]));
+            Assert.Equal(0, AcceptedCount(t[2], t[4]));
+        }
+    }
+}
