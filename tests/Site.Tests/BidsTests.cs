@@ -107,5 +107,32 @@ namespace Site.Tests
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
         }
+
+        [Fact]
+        public void BuyerRecordsDeliveryOfAHeading()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                object unit = SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                // a heading with nothing to answer on has no delivery: link it a paragraph
+                SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", heading,
+                    "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
+                // pending evaluation (170): the only status both the page and its tracking manager show delivery for
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 170 WHERE PROJECT_ID = @p", "@p", ids[0]);
+                SiteClient buyer = new SiteClient();
+                for (int attempt = 0; attempt < 4 && (attempt == 0 || buyer.Url.Contains("Login.aspx")); attempt++)
+                {
+                    buyer.Login("admin", "admin");
+                    buyer.Get("ShowDelivery.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + unit);
+                }
+                Assert.Contains("Completed on:", buyer.Html);
+                buyer.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtHeadingComments", "Pump delivered to site" } });
+                Assert.Equal("Pump delivered to site", SiteClient.Sql("SELECT COMMENTS FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
     }
 }

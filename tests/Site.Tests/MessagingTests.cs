@@ -144,5 +144,43 @@ namespace Site.Tests
             site.Get("ShowReminder.aspx?projectid=" + project);
             Assert.Contains("Check the bids", site.Html);
         }
+
+        [Fact]
+        public void ReminderOnAnInspectionIsSavedAndListed()
+        {
+            Retry(ReminderOnAnInspection);
+        }
+
+        static void ReminderOnAnInspection()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            SiteClient site = Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                { "TextRFTName", "Inspected " + tag }, { "DropDownListRFTType", rfx.ToString() },
+                { "DropDownListCurrency", SiteClient.Sql("SELECT MIN(CURRENCY_ID) FROM CURRENCY").ToString() },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
+                { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            Assert.True(project != "", site.Url);
+            // an inspection of the tender (no page of the site makes one)
+            string item = SiteClient.Sql("INSERT INTO INSPECTION (NAME, PROJECT_ID, INSPECTION_STATUS_ID, CREATOR_ID) VALUES (@n, @p, 1, 1); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                "@n", "Roof " + tag, "@p", project).ToString();
+
+            string ui = "ReminderUI.aspx?ModuleType=PAGE&ObjectType=Inspection&ObjectID=" + item + "&UserContextID=1";
+            site.Get(ui);
+            site.PostBack("ReminderProperties1$btnAddReminder");
+            site.PostBack(null, new Dictionary<string, string> {
+                { "txtName", "Fix " + tag }, { "ReminderProperties1$DateKind", "CalendarDate" },
+                { "RadDatePicker1", DateTime.Today.AddDays(9).ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) },
+                { "RadDatePicker2", DateTime.Today.AddDays(7).ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) },
+                { "ReminderProperties1$btnSaveChange.x", "1" }, { "ReminderProperties1$btnSaveChange.y", "1" } });
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM REMINDER WHERE INSPECTION_ID = @i AND PROJECT_ID = @p AND NAME = @n", "@i", item, "@p", project, "@n", "Fix " + tag)));
+            site.Get(ui);
+            Assert.Contains("Fix " + tag, site.Html);
+        }
     }
 }

@@ -122,6 +122,28 @@ namespace Site.Tests
             }
         }
 
+        // A role's right for one phase of a heading type: "Rights by phase" lists the phases the lookup holds; a tick is saved, an untick removed.
+        [Fact]
+        public void AdministratorSetsRoleRightForPhase()
+        {
+            const string saved = "SELECT COUNT(*) FROM FUNCTION_ROLE_RIGHTS WHERE ROLE_ID = @r AND FUNCTION_ID = @f AND PERMISSION = 1";
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            site.Get("ShowManageRoles.aspx");
+            Post(site, "ctl00$Content$RolesTree1$tvwRole", null, Regex.Match(site.Html, "&#39;(c:[0-9_]+)&#39;\\)\" data-path=\"[0-9_]+\" data-text=\"Project Team\"").Groups[1].Value);
+            Match edit = Regex.Match(site.Html, "__doPostBack\\(&#39;([^&]*RadGridDocumentPermission[^&]*)&#39;,\\s*&#39;([^&]*)&#39;\\)[^>]*>Rights by phase");
+            Post(site, edit.Groups[1].Value, null, edit.Groups[2].Value);
+            Assert.Equal(200, site.Status);
+            Match show = Regex.Match(site.Html, "<td>Prepare RFx</td><td><input[^>]*id='([0-9]+)'[^>]*AjaxPostBackShow\\(this,[^)]*'(1\\|6\\|[0-9]+\\|1)'\\)");
+            Assert.True(show.Success, Alerts(site));
+            int function = Convert.ToInt32(show.Groups[1].Value.Substring(0, show.Groups[1].Value.Length - 1));
+            foreach (bool tick in new[] { true, false })
+            {
+                Post(site, site.NameOf("hdButton1"), new Dictionary<string, string> { { site.NameOf("hdAction"), "ITEM|" + show.Groups[2].Value + "|" + (tick ? "true" : "false") } });
+                Assert.Equal(tick ? 1 : 0, Convert.ToInt32(SiteClient.Sql(saved, "@r", 6, "@f", function)));
+            }
+        }
+
         static string Hash(string text)
         {
             byte[] h = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text));
