@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -36,7 +35,7 @@ namespace Site.Tests
                 { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
                 { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
             int project = Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
-            CookieContainer jar = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            CookieContainer jar = site.Cookies;
             site.Get("EditDocument.aspx?Key=" + jar.GetCookies(new Uri(SiteClient.Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + project);
             string type = Regex.Match(site.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value;
             site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" }, { "DropDownListDocumentType", type } });

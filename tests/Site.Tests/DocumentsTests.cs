@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,13 +9,6 @@ namespace Site.Tests
     /// <summary>The documents job: add a document to a tender, give it headings, preview and print it, through the running site.</summary>
     public class DocumentsTests
     {
-        static SiteClient Admin()
-        {
-            SiteClient site = new SiteClient();
-            site.Login("admin", "admin");
-            return site;
-        }
-
         /// <summary>Opens the page and posts it back; signs in again and repeats when the shared admin session was taken
         /// over meanwhile (every helper signs in as admin on the shared site).</summary>
         static void Post(SiteClient site, string path, string target, IDictionary<string, string> values = null, string argument = "")
@@ -47,7 +39,7 @@ namespace Site.Tests
         /// <summary>EditDocument takes the session's ID as its key (ShowProject's add-document button passes it).</summary>
         static string AddDocumentUrl(SiteClient site, string project)
         {
-            CookieContainer jar = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            CookieContainer jar = site.Cookies;
             string key = jar.GetCookies(new Uri(SiteClient.Base))["ASP.NET_SessionId"].Value;
             return "EditDocument.aspx?Key=" + key + "&Action=add&ProjectID=" + project;
         }
@@ -55,7 +47,7 @@ namespace Site.Tests
         [Fact]
         public void DocumentIsAddedGivenHeadingsPreviewedAndPrinted()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             string project = NewTender(site);
             string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
             Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" }, { "DropDownListDocumentType", type } });
@@ -80,7 +72,7 @@ namespace Site.Tests
         [Fact]
         public void DocumentWithoutNameOrTypeIsRefused()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             string project = NewTender(site);
             Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "" }, { "DropDownListDocumentType", "0" } });
             Assert.Contains("EditDocument.aspx", site.Url);
@@ -95,7 +87,7 @@ namespace Site.Tests
             // the paragraph and its earlier version (the paragraph editor stores them; here plain SQL)
             object current = SiteClient.Sql("INSERT INTO PARAGRAPH_DETAIL (NAME, DETAIL_HTML, LANGUAGE_ID) VALUES (N'Duty', N'<p>Flow 40</p><p>Head 30</p><p>Motor 11</p>', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
             object earlier = SiteClient.Sql("INSERT INTO PARAGRAPH_DETAIL_HISTORY (NAME, DETAIL_HTML, LANGUAGE_ID) VALUES (N'Duty', N'<p>Flow 40</p><p>Head 25</p>', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("Controls/DiffToolPage.aspx?ParagraphDetailsID=" + current + "&HistoryID=" + earlier);
             Assert.Matches("LIGHTGREEN;?\\\">\\d+ Motor 11<", site.Html);
             Assert.Contains("Head 25", site.Html);
@@ -105,7 +97,7 @@ namespace Site.Tests
         [Fact]
         public void SelectedHeadingGetsAParagraphThatIsEditedAndSaved()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             string project = NewTender(site);
             string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
             Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Valve specification" }, { "DropDownListDocumentType", type } });

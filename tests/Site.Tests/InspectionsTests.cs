@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -15,13 +14,6 @@ namespace Site.Tests
     {
         static readonly byte[] Photo = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEUlEQVR4nGP4z8DwHwyBNAMAR7YH+dQ1WVQAAAAASUVORK5CYII=");
-
-        static SiteClient Admin()
-        {
-            SiteClient site = new SiteClient();
-            site.Login("admin", "admin");
-            return site;
-        }
 
         static string Alert(SiteClient site)
         {
@@ -71,7 +63,7 @@ namespace Site.Tests
         static HttpWebRequest Request(SiteClient site, string path)
         {
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(SiteClient.Base + path);
-            req.CookieContainer = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            req.CookieContainer = site.Cookies;
             return req;
         }
 
@@ -79,7 +71,7 @@ namespace Site.Tests
         public void InspectionItemWithPhotoIsListedCompletedAndReported()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             string project = Tender(site, "Inspected " + tag);
 
             site.Get("ShowManagePunchlist.aspx");
@@ -119,7 +111,7 @@ namespace Site.Tests
         [Fact]
         public void DefaultPunchListIsNotDeleted()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("ShowManagePunchlist.aspx");
             if (Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PUNCHLIST")) == 0)
                 site.PostBack("btnAdd");
@@ -134,7 +126,7 @@ namespace Site.Tests
         [Fact]
         public void EditorWithoutItemSaysSo()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("InspectionItemEditor.aspx?ProjectID=1");
             Assert.Contains("could not be opened", site.Html);
             Assert.Contains("window.close(false)", site.Html);
@@ -147,7 +139,7 @@ namespace Site.Tests
             // an inactive vendor user, so the demo licence's count of active users stays as it is
             int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) " +
                 "VALUES (@l, N'Pan', @l, 2, 4, 2, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "panel" + tag));
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("ShowManagePanels.aspx");
             site.PostBack("btnAddPanel");
             site.PostBack("btnSaveChanges", new Dictionary<string, string> { { "TxtBox_Editing", "Panel " + tag } });

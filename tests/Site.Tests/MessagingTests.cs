@@ -13,13 +13,6 @@ namespace Site.Tests
     /// <summary>The messaging job: reminders on a tender and a mail to users that reaches the local mail server, through the running site.</summary>
     public class MessagingTests
     {
-        static SiteClient Admin()
-        {
-            SiteClient site = new SiteClient();
-            site.Login("admin", "admin");
-            return site;
-        }
-
         /// <summary>Posts the current page back as a browser does a form with a file input (multipart), pressing the given button.</summary>
         static string PostMultipart(SiteClient site, string button, Dictionary<string, string> values, string fileField, string fileName, string fileText)
         {
@@ -37,7 +30,7 @@ namespace Site.Tests
                 body.Append("--" + b + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\n\r\n" + kv.Value + "\r\n");
             body.Append("--" + b + "\r\nContent-Disposition: form-data; name=\"" + site.NameOf(fileField) + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/plain\r\n\r\n" + fileText + "\r\n--" + b + "--\r\n");
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(site.Url);
-            req.CookieContainer = (CookieContainer)typeof(SiteClient).GetField("cookies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(site);
+            req.CookieContainer = site.Cookies;
             req.Method = "POST";
             req.ContentType = "multipart/form-data; boundary=" + b;
             byte[] data = Encoding.UTF8.GetBytes(body.ToString());
@@ -63,7 +56,7 @@ namespace Site.Tests
         {
             string subject = "Notice " + Guid.NewGuid().ToString("N").Substring(0, 8);
             string admin = SiteClient.Sql("SELECT EMAIL_ADDRESS1 FROM [USER] WHERE USER_ID = 1").ToString();
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("GenericMail.aspx");
             string page = PostMultipart(site, "btnPostMessage", new Dictionary<string, string> {
                 { "GenericMail1$MailTo", "rdoAll" }, { "txtSubject", subject }, { "RadEditor1", "<p>The site is down on Sunday.</p>" } }, "file1", "plan.txt", "maintenance plan");
@@ -84,7 +77,7 @@ namespace Site.Tests
         [Fact]
         public void MailWithoutRecipientsIsNotSent()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("GenericMail.aspx");
             site.PostBack("btnPostMessage", new Dictionary<string, string> { { "txtSubject", "nobody" } });
             Assert.Contains("Please select who receives the e-mail.", site.Html);
@@ -113,7 +106,7 @@ namespace Site.Tests
             object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
             if (rfx == DBNull.Value)
                 rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("EditProject.aspx");
             site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
                 { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() },
@@ -157,7 +150,7 @@ namespace Site.Tests
             object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
             if (rfx == DBNull.Value)
                 rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("EditProject.aspx");
             site.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
                 { "TextRFTName", "Inspected " + tag }, { "DropDownListRFTType", rfx.ToString() },

@@ -22,6 +22,8 @@ namespace Site.Tests
             ?? "Data Source=127.0.0.1,14330;Initial Catalog=elreNo;User ID=sa;Password=sa";
 
         readonly CookieContainer cookies = new CookieContainer();
+        /// <summary>The session's cookies, for requests the tests build themselves (multipart uploads, the session key).</summary>
+        public CookieContainer Cookies { get { return cookies; } }
         public string Url { get; private set; }
         public string Html { get; private set; }
         public int Status { get; private set; }
@@ -80,6 +82,14 @@ namespace Site.Tests
         {
             Match m = Regex.Match(Html, "id=\"[^\"]*" + Regex.Escape(id) + "\"[^>]*>(.*?)</", RegexOptions.Singleline);
             return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+
+        /// <summary>A client signed in as the administrator.</summary>
+        public static SiteClient Admin()
+        {
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            return site;
         }
 
         public void Login(string user, string password)

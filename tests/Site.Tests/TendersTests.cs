@@ -8,16 +8,6 @@ namespace Site.Tests
     /// <summary>The tenders job: create a tender, give it a vendor, reach its approvers, list it and read its pages, through the running site.</summary>
     public class TendersTests
     {
-        static SiteClient Admin()
-        {
-            SiteClient site = new SiteClient();
-            site.Login("admin", "admin");
-            // signed in elsewhere: take that session over, as the login page offers
-            Match m = Regex.Match(site.Html, @"ForceLogout\((\d+)\)");
-            if (m.Success) site.PostBack("btnForceLogout", new Dictionary<string, string> { { "txtUserID", m.Groups[1].Value } });
-            return site;
-        }
-
         /// <summary>An RFx type (its tenders need the publication approval by the project team: OPTION9) and a currency, which a
         /// new tender must name (the site's settings pages add them).</summary>
         static Dictionary<string, string> Tender(string name, int publishInDays, int closeInDays)
@@ -48,7 +38,7 @@ namespace Site.Tests
             int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Supplier " + name));
             int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Val', @l, @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", vendorUser, "@u", unit));
 
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("EditProject.aspx");
             site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
             Assert.Contains("ShowProject.aspx?ProjectID=", site.Url);
@@ -78,7 +68,7 @@ namespace Site.Tests
         public void TenderWithoutNameOrWithClosingBeforePublicationIsRefused()
         {
             string name = "Bad " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("EditProject.aspx");
             Dictionary<string, string> values = Tender("", 5, 2);
             site.PostBack("LinkButtonSaveChanges", values);
@@ -95,7 +85,7 @@ namespace Site.Tests
         public void ApprovalNeedsTheApproversPassword()
         {
             string name = "Approval " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             site.Get("EditProject.aspx");
             site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
             string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
@@ -111,7 +101,7 @@ namespace Site.Tests
         [Fact]
         public void TwoTendersAreComparedByTheirDocuments()
         {
-            SiteClient site = Admin();
+            SiteClient site = SiteClient.Admin();
             string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             string[] project = new string[2], document = new string[2];
