@@ -79,7 +79,8 @@ namespace SqlServerStandIn
 
         string Original(TSqlFragment f) => text.Substring(f.StartOffset, f.FragmentLength);
 
-        public static string Quote(string name) => "\"" + name.ToLowerInvariant().Replace("\"", "\"\"") + "\"";
+        /// <summary>A name as PostgreSQL's; trailing blanks are dropped, as SQL Server ignores them in names.</summary>
+        public static string Quote(string name) => "\"" + name.TrimEnd(' ').ToLowerInvariant().Replace("\"", "\"\"") + "\"";
 
         static string Literal(string s) => "'" + s.Replace("'", "''") + "'";
 

@@ -59,6 +59,7 @@ namespace Site.Tests
             Assert.Contains("Publication approvers (project team)", site.Html);
 
             site.Get("Tenderlist.aspx?TenderType=1");
+            site.PostBack("btnSearch", new Dictionary<string, string> { { "TextBoxSearch", name } });
             Assert.Contains(name, site.Html);
             site.Get("ShowTimeline.aspx?ProjectID=" + project);
             Assert.Contains("Tender created", site.Html);

@@ -46,8 +46,9 @@ namespace Site.Tests
             int unit = Convert.ToInt32(SiteClient.Sql("SELECT MAX(UNIT_ID) FROM UNIT WHERE NAME = @n AND UNIT_TYPE_ID = 2", "@n", "Unit " + stamp));
 
             Match row = Regex.Match(site.Html, "<td>Unit " + stamp + "</td>");
-            string expand = Regex.Matches(site.Html.Substring(0, row.Index), "__doPostBack\\(&#39;([^&]*UsersHierarchy2[^&]*\\$exp)&#39;").Cast<Match>().Last().Groups[1].Value;
-            Post(site, expand);
+            // the only unit of its tab stands expanded, without its expand button
+            Match expand = Regex.Matches(site.Html.Substring(0, row.Index), "__doPostBack\\(&#39;([^&]*UsersHierarchy2[^&]*\\$exp)&#39;").Cast<Match>().LastOrDefault();
+            if (expand != null) Post(site, expand.Groups[1].Value);
             Post(site, Target(site, "UsersHierarchy2[^&]*Detail0\\$ctl00\\$add"));
             Dictionary<string, string> user = new Dictionary<string, string>
             {
