@@ -42,7 +42,7 @@ start() {
   for f in NormeLin.dll SharedControls.dll BeldeRen.dll Telerik.Web.UI.dll; do
     [ -f "$SITE/bin/$f" ] || { echo "site/bin/$f is missing: build first (./build.sh build)" >&2; exit 1; }
   done
-  mkdir -p "$RUN" "$NGX/temp" "$RUN/aspnet-temp"
+  mkdir -p "$RUN" "$NGX/temp" "$RUN/aspnet-temp" "$SITE/temp"   # site/temp: the uploads the import pages read
   "$ROOT/stubs/SqlServer/start.sh"
   "$ROOT/database/load.sh"
   stop

@@ -11,7 +11,7 @@
 
 <script type="text/javascript">
     // the upload frame calls FileUploaded('original|file|id;...'): import the (first) uploaded file
-    function FileUploaded(list) { var f = (list || '').split(';')[0].split('|'); document.getElementById('<%= hdButtonAction.ClientID %>').value = 'ONFILEUPLOADED|' + (f.length > 1 ? f[1] : ''); __doPostBack('<%= ButtonAction.UniqueID %>', ''); }
+    function FileUploaded(list) { var f = (list || '').split(';')[0].split('|'); document.getElementById('<%= hdButtonAction.ClientID %>').value = 'ONFILEUPLOADED|' + (f.length > 1 ? f[1] : ''); document.getElementById('<%= ButtonAction.ClientID %>').click(); }
     function OnCloseClicked() { var w = window.radWindow || (window.frameElement && window.frameElement.radWindow); if (w) w.close(); else window.close(); }
 </script>
 

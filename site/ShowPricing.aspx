@@ -21,7 +21,6 @@ function PricingPreview(projectId, vendorId, currencyId) {
   <asp:Label ID="LabelSelectCurrency" runat="server" Text="Currency:" />
   <asp:DropDownList ID="DropDownListCurrency" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropDownListCurrency_SelectedIndexChanged" />
   <asp:LinkButton ID="LinkButtonPrintPreview" runat="server" Text="Print preview" />
-  <asp:LinkButton ID="LinkButtonPrintPreviewCompare" runat="server" Text="Print all vendors" />
   <asp:LinkButton ID="LinkButtonShowVendorReports" runat="server" Text="Vendor reports" OnClick="LinkButtonShowVendorReports_Click" />
 </p>
 <telerik:RadMultiPage ID="RadMultiPage1" runat="server">
@@ -29,6 +28,7 @@ function PricingPreview(projectId, vendorId, currencyId) {
     <uc:PricingSummaryTable ID="PricingSummaryTable1" runat="server" />
   </telerik:RadPageView>
   <telerik:RadPageView ID="PageViewVendors" runat="server">
+    <p><asp:LinkButton ID="LinkButtonPrintPreviewCompare" runat="server" Text="Print all vendors" /></p>
     <asp:Panel ID="PanelMainTender" runat="server">
       <uc:PricingVendorTable ID="PricingVendorTable1" runat="server" />
     </asp:Panel>

@@ -56,8 +56,8 @@ namespace NormeLin
                     int iParentHeadingID = Convert.ToInt32(Request.QueryString["headingID"]);
 
                     //file was uploaded to the temp folder
-                    string strTempFolder = System.IO.Path.GetFullPath(string.Format("{0}temp\\",
-                        Server.MapPath(Globals.ApplicationPath)));
+                    string strTempFolder = System.IO.Path.GetFullPath(System.IO.Path.Combine(
+                        Server.MapPath(Globals.ApplicationPath), "temp") + System.IO.Path.DirectorySeparatorChar);
                     string strImportFileName = System.IO.Path.GetFullPath(
                         System.IO.Path.Combine(strTempFolder, strA_ActionParams[1]));
                     if (!strImportFileName.StartsWith(strTempFolder, StringComparison.OrdinalIgnoreCase))

@@ -101,7 +101,7 @@ namespace NormeLin
                         command.Connection.Close();
 
                         oPartImporter.DataConnection.Open();
-                        oPartImporter.ImportFile = string.Format("{0}temp\\{1}", Server.MapPath(Globals.ApplicationPath), actionArguments[1]);
+                        oPartImporter.ImportFile = System.IO.Path.Combine(Server.MapPath(Globals.ApplicationPath), "temp", actionArguments[1]);
                         bool bResult = oPartImporter.DoImport();
                         oPartImporter.DataConnection.Close();
                         oPartImporter.DeleteFileFromDisk();

@@ -72,13 +72,13 @@ namespace BeldeRen
 	/// </summary>
 	public enum ProjectRoleMemberType
 	{
-		ProjectManager = RoleType.PROJECT_MANAGER,
-		QualityAssuranceManager = 129,
-		ProjectExecutive = 130,
+		ProjectManager = RoleType.PURCHASING_APPROVER,
+		QualityAssuranceManager = RoleType.AFE_APPROVER,
+		ProjectExecutive = RoleType.TENDER_COMMITEE_MEMBER,
 		Authorization = 131,
 		ExecutiveChairman = 132,
 		ExecutiveDirector = 133,
-		Challenge = 134
+		Challenge = RoleType.PROJECT_TEAM
 	}
 
 	/// <summary>

@@ -180,6 +180,7 @@ namespace SharedControls
             drpCompliance.DataSource = new ComplianceList(true);
             drpCompliance.DataTextField = "Name";
             drpCompliance.DataValueField = "ID";
+            drpCompliance.SelectedIndex = -1; // Mono keeps the posted index through DataBind; the insert below shifts it off the kept value
             drpCompliance.DataBind();
             drpCompliance.Items.Insert(0, new ListItem(GetLocalResourceObject("drpCompliance.Item.Default").ToString(), "-1"));
         }

@@ -384,7 +384,7 @@ namespace BeldeRen
          * Parameters: none
          * Return : IDataReader - The open datareader
          * ************************************************************/
-        protected IDataReader TryGetOLEReader()
+        protected internal IDataReader TryGetOLEReader()
         {
             try
             {

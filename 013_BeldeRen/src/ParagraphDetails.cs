@@ -432,6 +432,13 @@ namespace BeldeRen
                         }
 
                         break;
+                    // languages awaiting the user's approval (status 1) in the library
+                    case ParagraphTreeFilter.DETAIL_APPROVAL:
+                        cmd.CommandText = "SELECT PARAGRAPH_DETAIL_ID, NAME FROM PARAGRAPH_DETAIL WHERE PARAGRAPH_STATUS_ID = 1 AND SPECIALIST_USER_ID = @UserID"
+                            + " AND PARAGRAPH_ID IN (SELECT PARAGRAPH_ID FROM PARAGRAPH WHERE PROJECT_ID = 0)" + (m_ParagraphID != -1 ? " AND PARAGRAPH_ID = @ParagraphID" : "");
+                        cmd.Parameters.AddWithValue("@UserID", ContextUserID);
+                        cmd.Parameters.AddWithValue("@ParagraphID", m_ParagraphID);
+                        break;
                     default:
                         if (m_ParagraphID != -1)
                         {

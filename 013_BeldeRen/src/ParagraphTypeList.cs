@@ -415,6 +415,9 @@ namespace BeldeRen
 				switch(m_Filter)
 				{
 
+					case ParagraphTreeFilter.ALL:
+					case ParagraphTreeFilter.Library:
+					case ParagraphTreeFilter.UserRights:
 					case ParagraphTreeFilter.AllParagraphs:
 						// Convert.ToInt32 of the bool gives 1 or 0, so m_Delivery true yields
 						// "DELIVER = 1". Load restricts every filter except
@@ -486,6 +489,17 @@ namespace BeldeRen
 						  // valid SQL expression.
 						  sbstrqry.AppendFormat(" AND (PARAGRAPH.PROJECT_ID = 0) AND FREQUENCY.PERIOD < ROUND(CONVERT(float," + Globals.SqlTimeZoneOffset + ") - CONVERT(float,PARAGRAPH.UPDATE_TIME),0) AND FREQUENCY.PERIOD > 0)) ");
 						cmd.CommandText = sbstrqry.ToString();
+						break;
+
+					// the library tree's other filters: the types holding a paragraph the filter selects
+					case ParagraphTreeFilter.OWNER:
+					case ParagraphTreeFilter.DETAIL_APPROVAL:
+					case ParagraphTreeFilter.FINAL_APPROVAL:
+					case ParagraphTreeFilter.SCHEDULED_REVIEWS:
+						cmd.CommandText = "SELECT DISTINCT PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID, PARAGRAPH_TYPE.NAME FROM PARAGRAPH_TYPE INNER JOIN PARAGRAPH ON PARAGRAPH.PARAGRAPH_TYPE_ID = PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID"
+							+ " WHERE PARAGRAPH_TYPE.PARAGRAPH_GROUP_ID = @GroupID AND PARAGRAPH_TYPE.DELIVER = @Deliver AND " + Paragraphs.FilterCondition(cmd, m_Filter, m_ProjectID, ContextUserID);
+						cmd.Parameters.AddWithValue("@GroupID", m_GroupID);
+						cmd.Parameters.AddWithValue("@Deliver", Convert.ToInt32(m_Delivery));
 						break;
 
 					default:

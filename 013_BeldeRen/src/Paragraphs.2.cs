@@ -931,6 +931,33 @@ namespace BeldeRen
         /// Fills the collection according to m_Filter. A m_ParagraphTypeID of -1 means all types.
         /// The joined filters use DISTINCT because the detail join gives one row per detail.
         /// </summary>
+        /// <summary>
+        /// The condition on PARAGRAPH that a library tree filter selects, its values added to cmd as parameters:
+        /// ALL and the library a document takes from: every paragraph of the project (0 = the library); OWNER: those
+        /// the user is specialist of, or of one of their languages; DETAIL_APPROVAL: those with a language under
+        /// construction (status 1) that the user is specialist of; FINAL_APPROVAL: the user's paragraphs under
+        /// construction; SCHEDULED_REVIEWS: the user's paragraphs whose review period has run out since their update.
+        /// </summary>
+        internal static string FilterCondition(SqlCommand cmd, ParagraphTreeFilter filter, int iProjectID, int iUserID)
+        {
+            cmd.Parameters.AddWithValue("@ProjectID", iProjectID);
+            cmd.Parameters.AddWithValue("@UserID", iUserID);
+            switch (filter)
+            {
+                case ParagraphTreeFilter.OWNER:
+                    return "PARAGRAPH.PROJECT_ID = @ProjectID AND (PARAGRAPH.SPECIALIST_USER_ID = @UserID OR PARAGRAPH.PARAGRAPH_ID IN (SELECT PARAGRAPH_ID FROM PARAGRAPH_DETAIL WHERE SPECIALIST_USER_ID = @UserID))";
+                case ParagraphTreeFilter.DETAIL_APPROVAL:
+                    return "PARAGRAPH.PROJECT_ID = @ProjectID AND PARAGRAPH.PARAGRAPH_ID IN (SELECT PARAGRAPH_ID FROM PARAGRAPH_DETAIL WHERE PARAGRAPH_STATUS_ID = 1 AND SPECIALIST_USER_ID = @UserID)";
+                case ParagraphTreeFilter.FINAL_APPROVAL:
+                    return "PARAGRAPH.PROJECT_ID = @ProjectID AND PARAGRAPH.PARAGRAPH_STATUS_ID = 1 AND PARAGRAPH.SPECIALIST_USER_ID = @UserID";
+                case ParagraphTreeFilter.SCHEDULED_REVIEWS:
+                    cmd.Parameters.AddWithValue("@Now", Globals.TimeZoneOffSet);
+                    return "PARAGRAPH.PROJECT_ID = @ProjectID AND PARAGRAPH.SPECIALIST_USER_ID = @UserID AND PARAGRAPH.FREQUENCY_ID IN (SELECT FREQUENCY_ID FROM FREQUENCY WHERE PERIOD > 0 AND DATEADD(day, PERIOD, PARAGRAPH.UPDATE_TIME) < @Now)";
+                default:
+                    return "PARAGRAPH.PROJECT_ID = @ProjectID";
+            }
+        }
+
         internal int Load(SqlCommand cmd)
         {
             this.Clear();
@@ -1006,6 +1033,17 @@ namespace BeldeRen
                             sql.AppendFormat(" AND PARAGRAPH.PARAGRAPH_TYPE_ID ={0} ", m_ParagraphTypeID);
                         sql.AppendFormat(" AND dbo.PARAGRAPH.PROJECT_ID = 0 ORDER BY PARAGRAPH.NAME ASC");
                         cmd.CommandText = sql.ToString();
+                        break;
+                    case ParagraphTreeFilter.ALL:
+                    case ParagraphTreeFilter.OWNER:
+                    case ParagraphTreeFilter.DETAIL_APPROVAL:
+                    case ParagraphTreeFilter.FINAL_APPROVAL:
+                    case ParagraphTreeFilter.SCHEDULED_REVIEWS:
+                    case ParagraphTreeFilter.Library:
+                    case ParagraphTreeFilter.UserRights:
+                        cmd.CommandText = "SELECT PARAGRAPH_ID FROM PARAGRAPH WHERE " + FilterCondition(cmd, m_Filter, m_ProjectID, ContextUserID)
+                            + (m_ParagraphTypeID != -1 ? " AND PARAGRAPH.PARAGRAPH_TYPE_ID = @ParagraphTypeID" : "") + " ORDER BY NAME ASC";
+                        cmd.Parameters.AddWithValue("@ParagraphTypeID", m_ParagraphTypeID);
                         break;
                 }
 

@@ -291,6 +291,24 @@ namespace BeldeRen {
                     case ParagraphTreeFilter.AllParagraphs:
                         cmdSql.CommandText = string.Format("SELECT TOP 100 PERCENT PARAGRAPH_GROUP_ID FROM PARAGRAPH_GROUP WHERE PROJECT_ID = {0}", m_ProjectID);
                         break;
+                    // The library tree's own filters. ALL, and the library a document takes paragraphs from, list every
+                    // group of the project (0 = the library), with or without paragraphs.
+                    case ParagraphTreeFilter.ALL:
+                    case ParagraphTreeFilter.Library:
+                    case ParagraphTreeFilter.UserRights:
+                    case ParagraphTreeFilter.ShowMasterOnly:
+                    case ParagraphTreeFilter.ParagraphGroupsAndTypes:
+                        cmdSql.CommandText = "SELECT PARAGRAPH_GROUP_ID FROM PARAGRAPH_GROUP WHERE PROJECT_ID = @ProjectID";
+                        cmdSql.Parameters.AddWithValue("@ProjectID", m_ProjectID);
+                        break;
+                    // The others list the groups holding a paragraph the filter selects (Paragraphs.FilterCondition).
+                    case ParagraphTreeFilter.OWNER:
+                    case ParagraphTreeFilter.DETAIL_APPROVAL:
+                    case ParagraphTreeFilter.FINAL_APPROVAL:
+                    case ParagraphTreeFilter.SCHEDULED_REVIEWS:
+                        cmdSql.CommandText = "SELECT DISTINCT PARAGRAPH_TYPE.PARAGRAPH_GROUP_ID FROM PARAGRAPH_TYPE INNER JOIN PARAGRAPH ON PARAGRAPH.PARAGRAPH_TYPE_ID = PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID WHERE "
+                            + Paragraphs.FilterCondition(cmdSql, m_TreeFilter, m_ProjectID, m_UserContextID);
+                        break;
                     // Filter_My_NotPrinted
                     case ParagraphTreeFilter.MyNotPrinted:
                         {

@@ -259,13 +259,11 @@ namespace BeldeRen
         {
             try
             {
-                // HDR=Yes makes the first sheet row the column names that ImportSQL refers to.
-                dbConn1 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;" +
-                    "Data Source=" + fileToImport + ";" +
-                    "Extended Properties=\"Excel 8.0;HDR=Yes;\"");
-                dbConn1.Open();
-                dbComm1 = new OleDbCommand(ImportSQL, dbConn1);
-                return dbComm1.ExecuteReader();
+                // Sheet1 read as ImportXLS reads it (no Jet provider here): the first sheet row
+                // gives the column names, which become the parameter names of InsertSQL.
+                ImportXLS sheet = new ImportXLS();
+                sheet.ImportFileName = fileToImport;
+                return sheet.TryGetOLEReader();
             }
             catch (Exception)
             {

@@ -127,7 +127,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.PROJECT_ID = {0}) AND (dbo.USER_PROJECT_ROLE_L
                         iProjectID, 3, iUserID, Globals.SqlTimeZoneOffset);
                         break;
 
-                    // BidOpening and ContractAward use the same role. They differ in the approval
+                    // BidOpening and Awarding use the same role. They differ in the approval
                     // column and in the APPROVAL_STATUS_ID they require.
                     case ApprovalType.BidOpening:
                         oCommand.CommandText = String.Format(@"SELECT     
@@ -140,7 +140,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.PROJECT_ID = {0}) AND (dbo.USER_PROJECT_ROLE_L
                         iProjectID, 4, iUserID, Globals.SqlTimeZoneOffset);
                         break;
 
-                    case ApprovalType.ContractAward:
+                    case ApprovalType.Awarding:
                         oCommand.CommandText = String.Format(@"SELECT     
 COUNT(dbo.USER_PROJECT_ROLE_LINK.USER_PROJECT_ROLE_LINK_ID) AS OUTSTANDINGAPPROVALS
 FROM  dbo.USER_PROJECT_ROLE_LINK INNER JOIN

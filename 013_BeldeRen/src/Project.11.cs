@@ -96,10 +96,10 @@ namespace BeldeRen
                     (dbo.USER_PROJECT_ROLE_LINK_HISTORY.PROJECT_ID = {1}))  AS TMPTABLE WHERE ApprovalDate < (SELECT ISNULL(AWARDED_DATE, " + Globals.SqlTimeZoneOffset + ") FROM PROJECT WHERE PROJECT_ID = {1}) GROUP BY UserName, Comments ORDER BY ApprovalDate", (int)ProjectRoleMemberType.QualityAssuranceManager, iProjectID);
                         break;
                     }
-                // Award and Award_Approval use the same role but read different columns. Award
+                // BidOpening and Award_Approval use the same role but read different columns. BidOpening
                 // reads APPROVE_OPENING with COMMENTS, and Award_Approval reads APPROVE_AWARDING
                 // with AWARD_APROVAL_COMMENTS.
-                case ApprovalType.Award:
+                case ApprovalType.BidOpening:
                     {
                         sSql = string.Format(@"SELECT dbo.[USER].FIRSTNAME + ' ' + dbo.[USER].LASTNAME AS UserName, dbo.USER_PROJECT_ROLE_LINK.APPROVE_OPENING AS ApprovalDate, CAST(dbo.USER_PROJECT_ROLE_LINK.COMMENTS AS NVARCHAR(MAX))AS Comments
                     FROM  dbo.[USER] INNER JOIN

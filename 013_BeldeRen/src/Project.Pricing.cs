@@ -24,7 +24,7 @@ namespace BeldeRen
             {
                 switch (Approval)
                 {
-                    case ApprovalType.Publication:
+                    case ApprovalType.PublicationTeamApproval:
                         // Every case returns the same three columns (UserName, UserID, Comments),
                         // so callers get one shape whatever the step.
                         sQuery = string.Format(@"SELECT dbo.[USER].FIRSTNAME + ' ' + dbo.[USER].LASTNAME AS UserName, dbo.[USER].USER_ID AS UserID, CAST(dbo.USER_PROJECT_ROLE_LINK.COMMENTS AS NVARCHAR(MAX))AS Comments
@@ -67,7 +67,7 @@ namespace BeldeRen
                         break;
 
                     case ApprovalType.Awarding:
-                        // In this branch, Awarding and Award read AWARD_APROVAL_COMMENTS. The
+                        // In this branch, Awarding and FinancialSupplementaryAFE read AWARD_APROVAL_COMMENTS. The
                         // status-filtered branch reads COMMENTS for both.
                         sQuery = string.Format(@"SELECT dbo.[USER].FIRSTNAME + ' ' + dbo.[USER].LASTNAME AS UserName, dbo.[USER].USER_ID AS UserID, CAST(dbo.USER_PROJECT_ROLE_LINK.AWARD_APROVAL_COMMENTS AS NVARCHAR(MAX))AS Comments
                     FROM  dbo.[USER] INNER JOIN
@@ -78,7 +78,7 @@ namespace BeldeRen
 
                         break;
 
-                    case ApprovalType.Award:
+                    case ApprovalType.FinancialSupplementaryAFE:
                         sQuery = string.Format(@"SELECT dbo.[USER].FIRSTNAME + ' ' + dbo.[USER].LASTNAME AS UserName, dbo.[USER].USER_ID AS UserID, CAST(dbo.USER_PROJECT_ROLE_LINK.AWARD_APROVAL_COMMENTS AS NVARCHAR(MAX))AS Comments
                     FROM  dbo.[USER] INNER JOIN
                     dbo.USER_PROJECT_ROLE_LINK ON dbo.[USER].USER_ID = dbo.USER_PROJECT_ROLE_LINK.USER_ID
@@ -123,7 +123,7 @@ namespace BeldeRen
             {
                 switch (Approval)
                 {
-                    case ApprovalType.Publication:
+                    case ApprovalType.PublicationTeamApproval:
                         // The status checks are scalar subqueries on PROJECT. If the project row
                         // is missing they yield NULL, the comparison is unknown, and no users are
                         // returned. Here TA_STATUS must equal Pending and APPROVAL_STATUS_ID must
@@ -184,7 +184,7 @@ namespace BeldeRen
 
                         break;
 
-                    case ApprovalType.Award:
+                    case ApprovalType.FinancialSupplementaryAFE:
                         // Listed for any APPROVAL_STATUS_ID above the literal 10, with no per-step
                         // status column.
                         sQuery = string.Format(@"SELECT dbo.[USER].FIRSTNAME + ' ' + dbo.[USER].LASTNAME AS UserName, dbo.[USER].USER_ID AS UserID, CAST(dbo.USER_PROJECT_ROLE_LINK.COMMENTS AS NVARCHAR(MAX))AS Comments

@@ -13,7 +13,7 @@ namespace BeldeRen
 	public class Roles: JalroRio	
 	{
 		// ROLE_IDs of the approver roles that Project.Pricing looks up, as RoleType numbers them.
-		public const int Vendor = (int)RoleType.VENDOR_TENDER_MANAGER, VendorDocumentAdmin = (int)RoleType.VENDOR_CORRESPONDENCE_TEAM, EFA = (int)RoleType.AFE_APPROVER,
+		public const int Vendor = (int)RoleType.PROJECT_TEAM, VendorDocumentAdmin = (int)RoleType.PURCHASING_APPROVER, EFA = (int)RoleType.AFE_APPROVER,
 			TechnicalEvaluator = (int)RoleType.TENDER_COMMITEE_MEMBER, EA = (int)RoleType.CONTENT_APPROVER, BSA = (int)RoleType.BID_SUBMISSION_APPROVER_SALESMANAGER, BSA1 = (int)RoleType.BID_SUBMISSION_APPROVER_BRANCHMANAGER;
 		internal int m_ProjectID;
 

@@ -1006,7 +1006,7 @@ namespace BeldeRen
 
                 m_pProject.VendorUnitID = 0;
 
-                UserProjectRoleLinkList pAwardERoles = UserProjectRoleLinkList.GetApproverList(ApprovalType.Award, m_pProject.ID, m_UserContextID);
+                UserProjectRoleLinkList pAwardERoles = UserProjectRoleLinkList.GetApproverList(ApprovalType.Awarding, m_pProject.ID, m_UserContextID);
 
                 foreach (UserProjectRoleLink pRole in pAwardERoles)
                 {

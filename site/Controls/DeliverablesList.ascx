@@ -15,7 +15,7 @@
 <telerik:RadGrid ID="RadGrid1" runat="server" AutoGenerateColumns="false" AllowSorting="true" OnSortCommand="Radgrid1_SortCommand" OnItemDataBound="Radgrid1_ItemDataBound" OnNeedDataSource="RadGrid1_NeedDataSource">
     <MasterTableView>
         <Columns>
-            <telerik:GridBoundColumn DataField="HeadingHierarchyString" HeaderText="Item" SortExpression="Name" />
+            <telerik:GridBoundColumn DataField="Name" HeaderText="Item" SortExpression="Name" />
             <telerik:GridBoundColumn DataField="ReqDelDate" HeaderText="Required delivery" SortExpression="ReqDelDate" />
             <telerik:GridBoundColumn DataField="ReqDelDays" HeaderText="Required delivery (days)" />
             <telerik:GridBoundColumn DataField="ReqComDate" HeaderText="Required commissioning" SortExpression="ReqComDate" />

@@ -4,10 +4,10 @@
 <script type="text/javascript">
     function GetUrl(documentId, projectId, link, includeSub) {
         var lang = document.getElementById('<%= DropDownListLanguages.ClientID %>');
-        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + '&LANG=' + (lang ? lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 1 : 0) + '&TYPE=0', '_blank');
+        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + '&LANG=' + (lang ? lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 1 : 0), '_blank');
         return false;
     }
-    function GetMSProject(projectId, link) { return false; }
+    function GetMSProject(projectId, link) { window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=0&TYPE=MSP', '_blank'); return false; }
 </script>
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server"></telerik:RadCodeBlock>
 <asp:LinkButton ID="LinkButtonGeneratePrintableDocument" runat="server" CausesValidation="false" OnClick="LinkButtonGeneratePrintableDocument_Click" Text="Printable document" />

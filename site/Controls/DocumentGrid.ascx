@@ -6,7 +6,7 @@
     function ShowExecSummary(projectId, execSummaryId) { window.location.href = 'ShowExecSummaryTable.aspx?ProjectID=' + projectId + '&ExecSummaryID=' + execSummaryId; return false; }
     function ShowRecommendedSpares(projectId, documentId) { window.location.href = 'ShowRecommendedSpares.aspx?ProjectID=' + projectId + '&DocumentID=' + documentId; return false; }
     function CopyDocument(key, projectId, documentId) { window.location.href = 'EditDocument.aspx?Key=' + key + '&Action=copy&ProjectID=' + projectId + '&DocumentID=' + documentId; return false; }
-    function ReminderUIOpen(documentId, userId) { radopen('ReminderUI.aspx?ObjectID=' + documentId + '&ObjectType=1&UserContextID=' + userId, 'ReminderWindow'); return false; }
+    function ReminderUIOpen(documentId, userId) { radopen('ReminderUI.aspx?ModuleType=PAGE&ObjectType=Heading&ObjectID=' + documentId + '&UserContextID=' + userId, 'ReminderWindow'); return false; }
 </script>
 </telerik:RadCodeBlock>
 <telerik:RadToolTipManager ID="RadToolTipManager1" runat="server" OnAjaxUpdate="OnAjaxUpdate" Position="BottomRight" RelativeTo="Element" />

@@ -7,7 +7,7 @@ var <%= ClientID %> = {
     ShowExecSummary: function (projectId, execSummaryId) { window.location.href = 'ShowExecSummaryTable.aspx?ProjectID=' + projectId + '&ExecSummaryID=' + execSummaryId; return false; },
     EditDocument: function (key, projectId, documentId) { window.location.href = 'EditDocument.aspx?Key=' + key + '&Action=edit&ProjectID=' + projectId + '&DocumentID=' + documentId; return false; },
     CopyDocument: function (key, projectId, documentId) { window.location.href = 'EditDocument.aspx?Key=' + key + '&Action=copy&ProjectID=' + projectId + '&DocumentID=' + documentId; return false; },
-    ReminderUIOpen: function (documentId, userId) { radopen('ReminderUI.aspx?ObjectID=' + documentId + '&ObjectType=1&UserContextID=' + userId, 'ReminderWindow'); return false; }
+    ReminderUIOpen: function (documentId, userId) { radopen('ReminderUI.aspx?ModuleType=PAGE&ObjectType=Heading&ObjectID=' + documentId + '&UserContextID=' + userId, 'ReminderWindow'); return false; }
 };
 </script>
 </telerik:RadCodeBlock>

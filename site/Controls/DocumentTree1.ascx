@@ -40,7 +40,7 @@ var DocumentTree = {
 <input type="hidden" id="ProjectID" runat="server" value="0" />
 <input type="hidden" id="DocumentID" runat="server" value="0" />
 <input type="hidden" id="hdSelectedVendorID" runat="server" value="0" />
-<input type="hidden" id="hdHeadingID" runat="server" />
+<input type="hidden" id="hdHeadingID" runat="server" value="-1" />
 <input type="hidden" id="hdShowValidation" runat="server" />
 <input type="hidden" id="hdHeadingParentID" runat="server" />
 <asp:Button ID="ButtonAction" runat="server" OnClick="ButtonAction_Click" style="display:none" />

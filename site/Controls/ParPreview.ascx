@@ -1,4 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SharedControls.ParPreview" %>
+<%@ Register TagPrefix="uc" TagName="HeadingProperties" Src="~/Controls/HeadingProperties.ascx" %>
 <%-- The paragraphs of a heading, read-only or with their edit buttons, revisions and attachments. --%>
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
 <script type="text/javascript">
@@ -17,7 +18,7 @@ var ParPreview = {
 <tr id="RowShowHideItems" runat="server"><td><asp:LinkButton ID="btnShowHideItems" runat="server" CausesValidation="false" OnClick="btnShowHideItems_Click" Text="Hide unselected items" /></td></tr>
 <tr id="RowShowHideDetails" runat="server"><td><asp:LinkButton ID="btnHideDetails" runat="server" CausesValidation="false" OnClick="btnHideDetails_Click" Text="Hide details" /></td></tr>
 <tr><td id="RowHideShowPropertyButton" runat="server"><asp:LinkButton ID="btnProperties" runat="server" CausesValidation="false" OnClick="btnProperties_Click" Text="Properties" /></td></tr>
-<tr id="RowProperties" runat="server"><td></td></tr>
+<tr id="RowProperties" runat="server"><td><uc:HeadingProperties ID="HeadingProperties1" runat="server" /></td></tr>
 </table>
 <asp:Repeater ID="Repeater1" runat="server" OnItemDataBound="Repeater1_ItemDataBound" OnItemCommand="Repeater1_ItemCommand">
 <ItemTemplate>

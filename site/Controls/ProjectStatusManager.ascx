@@ -120,9 +120,9 @@
     <asp:TextBox ID="TextBox1" runat="server" TextMode="Password" OnTextChanged="TextBox1_TextChanged" />
     <asp:LinkButton ID="btnWinningBidConfirm" runat="server" CausesValidation="false" OnClick="btnWinningBidConfirm_Click" Text="Award" />
     <asp:LinkButton ID="LinkButton3" runat="server" CausesValidation="false" OnClick="LinkButton3_Click" Text="Cancel" />
-    <asp:LinkButton ID="LinkButtonSelectBidConfirm" runat="server" CausesValidation="false" OnClick="LinkButtonSelectBidConfirm_Click" Text="Confirm" />
-    <asp:LinkButton ID="LinkButtonSelectWinningBidCancel" runat="server" CausesValidation="false" OnClick="LinkButtonSelectWinningBidCancel_Click" Text="Select winning bid cancel" />
   </asp:Panel>
+  <asp:LinkButton ID="LinkButtonSelectBidConfirm" runat="server" CausesValidation="false" OnClick="LinkButtonSelectBidConfirm_Click" Text="Confirm" />
+  <asp:LinkButton ID="LinkButtonSelectWinningBidCancel" runat="server" CausesValidation="false" OnClick="LinkButtonSelectWinningBidCancel_Click" Text="Cancel" />
   </td></tr>
   <tr id="RowSetContractPreparationEndDate" runat="server"><td>
   <telerik:RadDatePicker ID="RadDatePickerContractPreparationEnd" runat="server" />

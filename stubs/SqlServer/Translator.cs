@@ -14,6 +14,8 @@ namespace SqlServerStandIn
     {
         readonly string text;
         readonly List<TSqlFragment> special = new List<TSqlFragment>();
+        // ORDER BY columns of a UNION that name a column of the first select list (SQL Server allows it): printed as its position
+        readonly Dictionary<TSqlFragment, string> orderByPosition = new Dictionary<TSqlFragment, string>();
         public readonly HashSet<string> Variables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public Func<string, string> VarName = n => n;   // how @name is printed (PL/pgSQL bodies use their own names)
 
@@ -31,6 +33,7 @@ namespace SqlServerStandIn
             public override void Visit(TSqlFragment node)
             {
                 if (node.StartOffset >= 0 && IsSpecial(node)) t.special.Add(node);
+                if (node is BinaryQueryExpression b && b.OrderByClause != null) t.UnionOrderBy(b);
             }
         }
 
@@ -90,7 +93,7 @@ namespace SqlServerStandIn
             {
                 case Identifier id: return Quote(id.Value);
                 case SchemaObjectName son: return ObjectName(son);
-                case ColumnReferenceExpression c: return Column(c);
+                case ColumnReferenceExpression c: return orderByPosition.TryGetValue(c, out var pos) ? pos : Column(c);
                 case VariableReference v: return Var(v.Name);
                 case GlobalVariableExpression g:
                     {
@@ -158,6 +161,20 @@ namespace SqlServerStandIn
                 case UpdateSpecification up: return Update(up);
             }
             return RenderRange(f.StartOffset, f.StartOffset + f.FragmentLength, f);
+        }
+
+        void UnionOrderBy(BinaryQueryExpression b)
+        {
+            QueryExpression q = b.FirstQueryExpression;
+            while (q is BinaryQueryExpression f) q = f.FirstQueryExpression;
+            if (!(q is QuerySpecification spec)) return;
+            foreach (var o in b.OrderByClause.OrderByElements)
+            {
+                if (!(o.Expression is ColumnReferenceExpression c) || c.MultiPartIdentifier == null || c.MultiPartIdentifier.Count < 2) continue;
+                int i = spec.SelectElements.ToList().FindIndex(e => e is SelectScalarExpression s && s.Expression is ColumnReferenceExpression sc && sc.MultiPartIdentifier != null
+                    && Column(sc).Equals(Column(c), StringComparison.OrdinalIgnoreCase));
+                if (i >= 0) orderByPosition[c] = (i + 1).ToString(CultureInfo.InvariantCulture);
+            }
         }
 
         string Var(string name) { string n = name.TrimStart('@').ToLowerInvariant(); Variables.Add(n); return VarName("@" + n); }

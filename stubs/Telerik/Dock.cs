@@ -195,10 +195,13 @@ namespace Telerik.Web.UI
             if (index < 0) index = 0;
             if (index >= docks.Count) index = docks.Count - 1;
             if (docks.IndexOf(dock) == index) return;
-            Controls.Remove(dock);
+            // the docks change places among the slots they hold, so the other children keep their indices and the
+            // view state saved after any series of moves matches the tree a postback rebuilds from the saved order
+            List<int> slots = docks.Select(d => Controls.IndexOf(d)).ToList();
             docks.Remove(dock);
-            int at = index < docks.Count ? Controls.IndexOf(docks[index]) : Controls.Count;
-            Controls.AddAt(at, dock);
+            docks.Insert(index, dock);
+            foreach (RadDock d in docks) Controls.Remove(d);
+            for (int i = 0; i < docks.Count; i++) Controls.AddAt(slots[i], docks[i]);
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)

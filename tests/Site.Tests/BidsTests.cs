@@ -57,6 +57,13 @@ namespace Site.Tests
             return new[] { project, response, user };
         }
 
+        /// <summary>A heading with nothing to answer on asks for no response: link it a paragraph.</summary>
+        static void LinkParagraph(object heading)
+        {
+            SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", heading,
+                "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
+        }
+
         static SiteClient Vendor(string tag, int response)
         {
             SiteClient vendor = new SiteClient();
@@ -108,6 +115,40 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void VendorAnswersOpenTenderAndAcceptsTheBuyersNegotiation()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                LinkParagraph(heading);
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                string page = "ShowNegotiation.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                vendor.Get(page);
+                vendor.PostBack("btnEditSubmission");
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtComments", "<p>Pump P-100 offered.</p>" } });
+                Assert.Equal(ids[2], SiteClient.Sql("SELECT UPDATE_USER_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+
+                // bids opened (8): the buyer negotiates the answer, the vendor sees the revision and accepts it
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 8 WHERE PROJECT_ID = @p", "@p", ids[0]);
+                SiteClient buyer = new SiteClient();
+                for (int attempt = 0; attempt < 4 && !Equals(SiteClient.Sql("SELECT UPDATE_USER_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]), 1); attempt++)
+                {
+                    buyer.Login("admin", "admin");
+                    buyer.Get("ShowSubmissionEditor.aspx?ResponseID=" + ids[1]);
+                    buyer.PostBack("btnPostSubmission", new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtComments", "<p>Can you deliver in 18 days?</p>" } });
+                }
+                vendor.Get(page);
+                Assert.Contains("Can you deliver in 18 days?", vendor.Html);
+                vendor.PostBack("cbAcceptOfferDefault", new Dictionary<string, string> { { "cbAcceptOfferDefault", "on" } });
+                Assert.True(Convert.ToBoolean(SiteClient.Sql("SELECT ACCEPT FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1])));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
         public void BuyerRecordsDeliveryOfAHeading()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -116,11 +157,11 @@ namespace Site.Tests
             {
                 object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
                 object unit = SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
-                // a heading with nothing to answer on has no delivery: link it a paragraph
-                SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", heading,
-                    "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
-                // pending evaluation (170): the only status both the page and its tracking manager show delivery for
-                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 170 WHERE PROJECT_ID = @p", "@p", ids[0]);
+                LinkParagraph(heading);
+                // the vendor promised delivery on an accepted response to a heading that asks for a date; the tender is awarded (10) to it
+                SiteClient.Sql("UPDATE HEADING SET REQ_DATE_SHOW = 1, REQ_DATE = @d WHERE HEADING_ID = @h", "@d", DateTime.Today.AddDays(30), "@h", heading);
+                SiteClient.Sql("UPDATE RESPONSE SET ACCEPT = 1, PROM_DATE = @d WHERE RESPONSE_ID = @r", "@d", DateTime.Today.AddDays(20), "@r", ids[1]);
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 10, VENDOR_UNIT_ID = @u, AWARDED_DATE = @d WHERE PROJECT_ID = @p", "@u", unit, "@d", DateTime.Today, "@p", ids[0]);
                 SiteClient buyer = new SiteClient();
                 for (int attempt = 0; attempt < 4 && (attempt == 0 || buyer.Url.Contains("Login.aspx")); attempt++)
                 {
@@ -128,8 +169,13 @@ namespace Site.Tests
                     buyer.Get("ShowDelivery.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + unit);
                 }
                 Assert.Contains("Completed on:", buyer.Html);
-                buyer.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtHeadingComments", "Pump delivered to site" } });
+                buyer.PostBack("btnPostSubmission", new Dictionary<string, string> { { "CalPromDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "txtHeadingComments", "Pump delivered to site" } });
                 Assert.Equal("Pump delivered to site", SiteClient.Sql("SELECT COMMENTS FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+                // the awarded vendor's deliverables list shows the agreed date, the delivery chart the delivery on time
+                buyer.Get("ShowDeliverablesList.aspx?ProjectID=" + ids[0]);
+                Assert.Contains(DateTime.Today.AddDays(20).ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture), buyer.Html);
+                buyer.Get("DeliveryProgress.aspx?ProjectID=" + ids[0]);
+                Assert.Contains("Del on time", buyer.Html);
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
         }

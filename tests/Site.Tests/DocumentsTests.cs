@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Net;
+using System.Security;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Web;
 using Xunit;
 
 namespace Site.Tests
@@ -112,6 +117,187 @@ namespace Site.Tests
             site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
             Assert.Contains(text, site.Html);
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%")));
+        }
+
+        /// <summary>Sheet1 of a small .xlsx workbook (cells as inline text), as a spreadsheet program saves it.</summary>
+        static byte[] Workbook(params string[][] rows)
+        {
+            StringBuilder sheet = new StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
+            for (int r = 0; r < rows.Length; r++)
+            {
+                sheet.Append("<row r=\"" + (r + 1) + "\">");
+                for (int c = 0; c < rows[r].Length; c++)
+                    if (rows[r][c] != "") sheet.Append("<c r=\"" + (c < 26 ? "" : "" + (char)('A' + c / 26 - 1)) + (char)('A' + c % 26) + (r + 1) + "\" t=\"inlineStr\"><is><t>" + SecurityElement.Escape(rows[r][c]) + "</t></is></c>");
+                sheet.Append("</row>");
+            }
+            const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+            Dictionary<string, string> parts = new Dictionary<string, string> {
+                { "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
+                { "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
+                { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
+                { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
+                { "xl/worksheets/sheet1.xml", sheet.Append("</sheetData></worksheet>").ToString() } };
+            using (MemoryStream m = new MemoryStream())
+            {
+                using (ZipArchive zip = new ZipArchive(m, ZipArchiveMode.Create))
+                    foreach (KeyValuePair<string, string> part in parts)
+                        using (StreamWriter w = new StreamWriter(zip.CreateEntry(part.Key).Open())) w.Write(part.Value);
+                return m.ToArray();
+            }
+        }
+
+        /// <summary>Opens the import page, sends the workbook through its upload frame as a browser does (multipart), then posts
+        /// the page's import action with the stored file's name, as the frame's FileUploaded call does; returns the page's alert.</summary>
+        static string Import(SiteClient site, string page, byte[] workbook)
+        {
+            site.Get(page);
+            if (site.Url.Contains("Login.aspx?Page=")) { site.Login("admin", "admin"); site.Get(page); }
+            string name = "import-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xlsx";
+            SiteClient frame = new SiteClient();
+            frame.Cookies.Add(site.Cookies.GetCookies(new Uri(SiteClient.Base)));
+            frame.Get(HttpUtility.HtmlDecode(Regex.Match(site.Html, "<iframe[^>]*src=\"/([^\"]+)\"").Groups[1].Value));
+            string b = "----" + Guid.NewGuid().ToString("N");
+            MemoryStream body = new MemoryStream();
+            Action<string> put = t => { byte[] d = Encoding.UTF8.GetBytes(t); body.Write(d, 0, d.Length); };
+            foreach (Match m in Regex.Matches(frame.Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+                put("--" + b + "\r\nContent-Disposition: form-data; name=\"" + Regex.Match(m.Value, "name=\"([^\"]+)\"").Groups[1].Value + "\"\r\n\r\n" +
+                    (m.Value.Contains("__EVENTTARGET") ? "btnUploadFile" : HttpUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value)) + "\r\n");
+            put("--" + b + "\r\nContent-Disposition: form-data; name=\"RadUpload1$file0\"; filename=\"" + name + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            body.Write(workbook, 0, workbook.Length);
+            put("\r\n--" + b + "--\r\n");
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(frame.Url);
+            req.CookieContainer = site.Cookies;
+            req.Method = "POST";
+            req.ContentType = "multipart/form-data; boundary=" + b;
+            using (Stream s = req.GetRequestStream()) body.WriteTo(s);
+            using (WebResponse resp = req.GetResponse())
+            using (StreamReader r = new StreamReader(resp.GetResponseStream()))
+                Assert.Contains("parent.FileUploaded('" + name + "|" + name, r.ReadToEnd());
+            site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", "ONFILEUPLOADED|" + name } });
+            MatchCollection alerts = Regex.Matches(site.Html, @"alert\('((?:[^'\\]|\\.)*)'\)");
+            return alerts.Count > 0 ? alerts[alerts.Count - 1].Groups[1].Value : site.Html;
+        }
+
+
+        [Fact]
+        public void SheetImportedIntoADocumentBecomesItsHeadingsAndParagraphs()
+        {
+            SiteClient.Retry(ImportDocument);
+        }
+
+        static void ImportDocument()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
+            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Plant specification" }, { "DropDownListDocumentType", type } });
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            string page = "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
+
+            // a sheet without the heading level columns is refused, and nothing is written
+            Assert.Contains("missing colums: Heading level", Import(site, page, Workbook(new[] { "NAME", "TEXT" }, new[] { "Seal", "Mechanical seals." })));
+            Assert.Equal(2, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING WHERE PROJECT_ID = @p", "@p", project)));
+
+            Assert.Equal("Import succesfull", Import(site, page, Workbook(new[] { "LEVEL1", "LEVEL2", "TEXT", "QTY" },
+                new[] { "Pumps", "Duty pump", "Supply one duty pump.", "2" }, new[] { "Pumps", "Standby pump", "Supply one standby pump.", "" })));
+            Assert.Equal(2, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING h JOIN HEADING p ON p.HEADING_ID = h.PARENT_ID WHERE p.NAME = N'Pumps' AND p.PARENT_ID = @d", "@d", document)));
+            Assert.Equal(2m, SiteClient.Sql(@"SELECT h.UNIT FROM HEADING h JOIN PARAGRAPH_HEADING_LINK l ON l.HEADING_ID = h.HEADING_ID JOIN PARAGRAPH_DETAIL d ON d.PARAGRAPH_ID = l.PARAGRAPH_ID
+                WHERE h.PROJECT_ID = @p AND h.NAME = N'Duty pump' AND d.DETAIL_HTML = N'Supply one duty pump.'", "@p", project));
+        }
+
+        [Fact]
+        public void SparePartsImportedFromASheetAreListedEditedAndExported()
+        {
+            SiteClient.Retry(ImportSpareParts);
+        }
+
+        static void ImportSpareParts()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            string[] columns = ("TYPE NUMBER COST NAME MAN_PARTNO MARK_DWG SPEC_SIZE LOCATIONS ORIG_MANUF ORIG_MAN_NO ORIG_MAN_CONTACT DELIVERY_PERIOD QTY_UNIT QTY_CRANE QTY_TOTAL " +
+                "REC_SPARE_QTY REPLACE_INT_MONTH REPLACE_INT_COUNT REPLACE_COST WARRANTY").Split(' ');
+            Func<string, string, string, string[]> part = (number, name, detail) => {
+                string[] row = new string[columns.Length + 30];
+                for (int i = 0; i < row.Length; i++) row[i] = i < columns.Length ? "" : (i < columns.Length + 10 ? "DETAIL_" : i < columns.Length + 20 ? "NUMBER_" : "MONEY_") + ((i - columns.Length) % 10 + 1);
+                if (number == null) { columns.CopyTo(row, 0); return row; }
+                for (int i = columns.Length; i < row.Length; i++) row[i] = row[i] == "DETAIL_1" ? detail : "";
+                string[] v = { "Hoist parts", number, "120.5", name, "", "", "", "Main hoist", "", "", "", "4", "1", "2", "4", "2", "", "", "99", "1" };
+                v.CopyTo(row, 0);
+                return row;
+            };
+            string page = "PartImport.aspx?ProjectID=" + project + "&UnitID=0";
+            Assert.Equal("The file was imported.", Import(site, page, Workbook(part(null, null, null), part("HP-100", "Brake lining", "Brake lining set"), part("HP-200", "Limit switch", "Limit switch"))));
+
+            // the spare-parts page lists them under their type; a part opens in the editor, which wants a unit before it saves
+            string spares = "ShowRecommendedSpares.aspx?ProjectID=" + project + "&DocumentID=0";
+            site.Get(spares);
+            site.PostBack("PartTree1$TreeView1", null, "e:0_" + Regex.Match(site.Html, "data-path=\"0_(\\d+)\" data-text=\"Hoist parts\"").Groups[1].Value);
+            Assert.Contains("Brake lining (HP-100)", site.Html);
+            string id = Regex.Match(site.Html, "data-text=\"Limit switch \\(HP-200\\)\" data-value=\"(\\d+)\"").Groups[1].Value;
+            site.PostBack("PartEditor1$ButtonAction", new Dictionary<string, string> { { "PartEditor1$hdButtonAction", "SHOW|" + id } });
+            site.PostBack("PartEditor1$btnSave", new Dictionary<string, string> { { "txtRecSpareQty", "5" }, { "drpQtyUnit", "0" } });
+            Assert.Contains("alert('Select the unit.')", site.Html);
+            site.PostBack("PartEditor1$btnSave", new Dictionary<string, string> { { "txtRecSpareQty", "5" }, { "drpQtyUnit", "2" } });
+            Assert.Equal(5, SiteClient.Sql("SELECT REC_SPARE_QTY FROM PART WHERE PART_ID = @id", "@id", id));
+
+            Post(site, "ExportParts.aspx?ProjectID=" + project + "&UnitID=0&WorkingMode=1", "LinkButton1");
+            Assert.Matches("\\d\tHoist parts\tBrake lining set\t.*\t120\\.5", site.Html);
+            Assert.Matches("\\d\tHoist parts\tLimit switch\t([^\t]*\t){11}5\t", site.Html);
+        }
+
+        /// <summary>The path of the library tree's node under parent that holds the given ID.</summary>
+        static string Node(SiteClient site, string parent, object id)
+        {
+            return Regex.Match(site.Html, "c:(" + parent + "_\\d+)&#39;\\)\" data-path=\"[^\"]*\" data-text=\"[^\"]*\" data-value=\"" + id + "\"").Groups[1].Value;
+        }
+
+        [Fact]
+        public void LibraryParagraphIsWrittenApprovedAndTakenIntoADocument()
+        {
+            // the library: a group, a type, a paragraph with its English text (the tree's menus, the editor beside it)
+            SiteClient site = SiteClient.Admin();
+            const string tree = "ParagraphTreePLS$treeViewSCPT";
+            Post(site, "paragraphlibrary.aspx?Filter=1", tree, null, "m:0:PR|0");
+            object group = SiteClient.Sql("SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP WHERE PROJECT_ID = 0");
+            site.PostBack(tree, null, "m:" + Node(site, "0", group) + ":PTGP|0");
+            object type = SiteClient.Sql("SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE WHERE PARAGRAPH_GROUP_ID = @g", "@g", group);
+            string typeNode = Node(site, Node(site, "0", group), type);
+            site.PostBack(tree, null, "m:" + typeNode + ":PTP|0");
+            object paragraph = SiteClient.Sql("SELECT MAX(PARAGRAPH_ID) FROM PARAGRAPH WHERE PARAGRAPH_TYPE_ID = @t", "@t", type);
+            string node = Node(site, typeNode, paragraph);
+            site.PostBack(tree, null, Regex.Match(site.Html, "(m:" + node + ":P\\|\\d+)&#39;\\)\" langID=\"1\"").Groups[1].Value);
+            site.PostBack(tree, null, "c:" + node + "_0");
+            string text = "Flanges to EN 1092-1 " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+
+            // it waits for the admin's approval (the specialist): language first, then the paragraph; a wrong password approves nothing
+            site.Get("paragraphlibrary.aspx?Filter=4");
+            Assert.NotEqual("", Node(site, "0", group));
+            site.PostBack("btnApproveAll");
+            site.PostBack("btnApprove", new Dictionary<string, string> { { "txtPassword", "wrong" } });
+            Assert.Equal(1, SiteClient.Sql("SELECT PARAGRAPH_STATUS_ID FROM PARAGRAPH WHERE PARAGRAPH_ID = @p", "@p", paragraph));
+            foreach (string filter in new[] { "3", "4" })
+            {
+                site.Get("paragraphlibrary.aspx?Filter=" + filter);
+                site.PostBack("btnApproveAll");
+                site.PostBack("btnApprove", new Dictionary<string, string> { { "txtPassword", "admin" } });
+            }
+            Assert.Equal(2, SiteClient.Sql("SELECT PARAGRAPH_STATUS_ID FROM PARAGRAPH WHERE PARAGRAPH_ID = @p", "@p", paragraph));
+            site.Get("paragraphlibrary.aspx?Filter=4");
+            Assert.Equal("", Node(site, "0", group));
+
+            // a heading of a tender's document takes it from the library: a sub-heading with a copy of the paragraph
+            string project = NewTender(site);
+            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Piping specification" }, { "DropDownListDocumentType", SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString() } });
+            object heading = SiteClient.Sql("SELECT MIN(HEADING_ID) FROM HEADING WHERE PROJECT_ID = @p AND PARENT_ID > 0", "@p", project);
+            site.PostBack("DocumentTree1$RadTreeView1", null, "c:" + Regex.Match(site.Html, "c:(0_\\d+)&#39;\\)\" data-path=\"[^\"]*\" data-text=\"[^\"]*\" data-value=\"" + heading + "\"").Groups[1].Value);
+            site.PostBack("btnAddLibrary");
+            site.PostBack("ddlParagraphGroup", new Dictionary<string, string> { { "ddlParagraphGroup", group.ToString() } });
+            site.PostBack("ddlParagraphType", new Dictionary<string, string> { { "ddlParagraphType", type.ToString() } });
+            site.PostBack("btnAdd", new Dictionary<string, string> { { Regex.Match(site.Html, "name=\"([^\"]*ParagraphList1\\$RadGrid1\\$[^\"]*\\$chk)\"").Groups[1].Value, "on" } });
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING h JOIN PARAGRAPH_HEADING_LINK l ON l.HEADING_ID = h.HEADING_ID JOIN PARAGRAPH_DETAIL d ON d.PARAGRAPH_ID = l.PARAGRAPH_ID"
+                + " WHERE h.PARENT_ID = @h AND d.DETAIL_HTML LIKE @t", "@h", heading, "@t", "%" + text + "%")));
         }
     }
 }

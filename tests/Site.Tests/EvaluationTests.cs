@@ -36,7 +36,7 @@ namespace Site.Tests
             int alpha = Convert.ToInt32(SiteClient.Sql(unit, "@n", "Alpha " + name));
             int beta = Convert.ToInt32(SiteClient.Sql(unit, "@n", "Beta " + name));
             foreach (int u in new[] { alpha, beta })
-                SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE) VALUES (@p, @u, 0, 1)", "@p", p, "@u", u);
+                SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE, INSPECT) VALUES (@p, @u, 0, 1, 0)", "@p", p, "@u", u);
             const string heading = "INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID, SORT_ORDER, HEADING_TYPE_ID, VENDOR_PRICE_REQ) VALUES (@n, @parent, @p, @s, @t, @req); SELECT CAST(SCOPE_IDENTITY() AS int)";
             int doc = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Price schedule", "@parent", 0, "@p", p, "@s", 1, "@t", 1, "@req", 0));
             int steel = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Steel", "@parent", doc, "@p", p, "@s", 1, "@t", 2, "@req", 1));
@@ -98,6 +98,59 @@ namespace Site.Tests
             AwardCheapest(site, t[1], true, t[2], t[5]);
             Assert.Equal(1, AcceptedCount(t[2], t[5]));
             Assert.Equal(0, AcceptedCount(t[2], t[4]));
+        }
+
+        [Fact]
+        public void ScoreGivenOnAnAwardedResponseShowsInTheScoreDetails()
+        {
+            SiteClient site = SiteClient.Admin();
+            int[] t = EvaluatedTender(site, "Scored " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            // a closed tender whose steel asks for a response and carries 10 commercial points, both vendors shortlisted, Alpha's cheaper steel awarded
+            SiteClient.Sql("UPDATE HEADING SET POINTS = 10, RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", t[2]);
+            object paragraph = SiteClient.Sql("INSERT INTO PARAGRAPH (NAME, PROJECT_ID) VALUES (N'Supply as specified', @p); SELECT CAST(SCOPE_IDENTITY() AS int)", "@p", t[0]);
+            SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER, ORDER_OF, PARAGRAPH_SELECTED) VALUES (@h, @par, 1, 1, 1)", "@h", t[2], "@par", paragraph);
+            SiteClient.Sql("UPDATE UNIT_PROJECT_LINK SET SUBMISSION_STATUS = 2 WHERE PROJECT_ID = @p", "@p", t[0]);
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 7 WHERE PROJECT_ID = @p", "@p", t[0]);
+            AwardCheapest(site, t[1], true, t[2], t[4]);
+            string response = "ShowNegotiation.aspx?ProjectID=" + t[0] + "&HeadingID=" + t[2] + "&SelectedVendorID=" + t[4];
+            const string Scored = "SELECT COUNT(*) FROM USER_RESPONSE_LINK l INNER JOIN RESPONSE r ON r.RESPONSE_ID = l.RESPONSE_ID WHERE r.HEADING_ID = @h AND l.C_SCORE = @s";
+
+            // more than the item's points is refused
+            Step(site, () => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "11" } }); });
+            Assert.Contains("The score must be between 0 and 10.", site.Html);
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql(Scored, "@h", t[2], "@s", 11)));
+
+            Step(site, () => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "8" } }); });
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql(Scored, "@h", t[2], "@s", 8)));
+            Step(site, () => site.Get("ShowScoreDetailPage.aspx?ProjectID=" + t[0]));
+            Assert.Contains("8/10", site.Html);
+            Assert.Contains("'SUBMISSION'", site.Html);
+        }
+
+        [Fact]
+        public void VendorReadsItsOwnBidReport()
+        {
+            SiteClient site = SiteClient.Admin();
+            string name = "Reported " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int[] t = EvaluatedTender(site, name);
+            string login = "ada" + name.Substring(9);
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Ada', N'Alpha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", t[4]));
+            try
+            {
+                string hash = BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"))).Replace("-", "");
+                SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", hash, "@id", user);
+                SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 7, @s)", "@u", user, "@p", t[0], "@s", DateTime.Today.AddDays(-1));
+                SiteClient vendor = new SiteClient();
+                vendor.Login(login, "secret");
+                vendor.Get("VendorReports.aspx?ProjectID=" + t[0]);
+                // its own total under its name, the other vendor's under a number only, dearest first
+                Assert.Matches("<td>Alpha " + name + "</td><td>USD 400.00</td></tr><tr><td>V\\d</td><td>USD 350.00</td>", vendor.Html);
+                Assert.DoesNotContain("Beta " + name, vendor.Html);
+            }
+            finally
+            {
+                SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @u", "@u", user);
+            }
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Site.Tests
         [Fact]
         public void MailToAllUsersArrivesAtTheMailServerWithItsAttachment()
         {
-            Retry(MailToAllUsers);
+            SiteClient.Retry(MailToAllUsers);
         }
 
         static void MailToAllUsers()
@@ -84,20 +84,11 @@ namespace Site.Tests
             Assert.DoesNotContain("E-mail sent", site.Html);
         }
 
-        /// <summary>Everyone signs in as admin on the shared site, and a sign-in elsewhere ends this session: try again then.</summary>
-        static void Retry(Action test)
-        {
-            for (int attempt = 0; ; attempt++)
-            {
-                try { test(); return; }
-                catch (Exception) when (attempt < 3) { System.Threading.Thread.Sleep(3000); }
-            }
-        }
 
         [Fact]
         public void ReminderOnATenderIsSavedAndListedButNotWithMoreThanAHundredPercent()
         {
-            Retry(ReminderOnATender);
+            SiteClient.Retry(ReminderOnATender);
         }
 
         static void ReminderOnATender()
@@ -141,7 +132,7 @@ namespace Site.Tests
         [Fact]
         public void ReminderOnAnInspectionIsSavedAndListed()
         {
-            Retry(ReminderOnAnInspection);
+            SiteClient.Retry(ReminderOnAnInspection);
         }
 
         static void ReminderOnAnInspection()
@@ -174,6 +165,77 @@ namespace Site.Tests
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM REMINDER WHERE INSPECTION_ID = @i AND PROJECT_ID = @p AND NAME = @n", "@i", item, "@p", project, "@n", "Fix " + tag)));
             site.Get(ui);
             Assert.Contains("Fix " + tag, site.Html);
+        }
+
+        [Fact]
+        public void BuyerAndVendorCorrespondOnAHeadingWithAttachments()
+        {
+            SiteClient.Retry(Correspondence);
+        }
+
+        /// <summary>Opens ShowMessenger for a heading and then its compose frame; returns ShowMessenger's page (the history).</summary>
+        static string Messenger(SiteClient site, string query)
+        {
+            site.Get("ShowMessenger.aspx?" + query);
+            if (site.Url.Contains("Login.aspx")) throw new InvalidOperationException("signed out");
+            string page = site.Html;
+            site.Get(HttpUtility.HtmlDecode(Regex.Match(page, "src=\"/?([^\"]*Messengerframe[^\"]*)\"").Groups[1].Value));
+            return page;
+        }
+
+        static void Correspondence()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Pen pal " + tag));
+            int vendor = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Paul', N'Pal', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "pal" + tag, "@u", unit, "@m", "pal" + tag + "@localhost"));
+            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(vendor + "secret"))).Replace("-", ""), "@id", vendor);
+            try
+            {
+                SiteClient buyer = SiteClient.Admin();
+                buyer.Get("EditProject.aspx");
+                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                    { "TextRFTName", "Letters " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
+                    { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+                string project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
+                Dictionary<string, string> pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
+                buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
+                pick["ProjectVendorRole1$ddlUsers"] = vendor.ToString();
+                buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
+                buyer.Get("EditDocument.aspx?Key=" + buyer.Cookies.GetCookies(new Uri(SiteClient.Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + project);
+                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
+                    { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
+                string document = Regex.Match(buyer.Url, @"DocumentID=(\d+)").Groups[1].Value;
+                buyer.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(buyer.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+                object heading = SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", document);
+                // no page of this job opens a tender: open (6), and published (the vendor's role starts at publication);
+                // the buyer's correspondence team (role 12): an internal user, inactive because of the licence
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", project);
+                object desk = SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag);
+                SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", desk, "@p", project);
+                string query = "ProjectID=" + project + "&HeadingID=" + heading;
+
+                Messenger(buyer, query + "&SelectedVendorID=" + unit);
+                Assert.Contains("parent.Messenger.OnMessagePosted()", PostMultipart(buyer, "btnPostMessage", new Dictionary<string, string> {
+                    { "dlReceiveList", vendor.ToString() }, { "txtSubject", "Pump size" }, { "RadEditor1", "<p>Which size?</p>" } }, "RadUpload1$file0", "sizes.txt", "P-100"));
+
+                SiteClient pal = new SiteClient();
+                pal.Login("pal" + tag, "secret");
+                string history = Messenger(pal, query);
+                Assert.Contains("Which size?", history);
+                Assert.Contains(">sizes.txt<", history);
+                pal.PostBack("btnPostMessage");   // no recipient chosen: nothing is sent
+                Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CORRESPOND WHERE HEADING_ID = @h", "@h", heading)));
+                string team = Regex.Match(pal.Html, "<option value=\"(\\d+)\">[^<]*correspondence team</option>").Groups[1].Value;
+                Assert.Equal(desk.ToString(), team);
+                PostMultipart(pal, "btnPostMessage", new Dictionary<string, string> {
+                    { "dlReceiveList", team }, { "txtSubject", "Re: Pump size" }, { "RadEditor1", "<p>Four inch.</p>" } }, "RadUpload1$file0", "answer.txt", "4 inch");
+
+                Assert.Contains("Four inch.", Messenger(buyer, query + "&SelectedVendorID=" + unit));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", vendor); }
         }
     }
 }

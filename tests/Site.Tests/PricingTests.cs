@@ -13,7 +13,7 @@ namespace Site.Tests
         static void Step(SiteClient site, Action step)
         {
             step();
-            if (site.Url.Contains("Login.aspx")) { site.Login("admin", "admin"); step(); }
+            for (int i = 0; i < 3 && site.Url.Contains("Login.aspx"); i++) { site.Login("admin", "admin"); step(); }
         }
 
         static string Text(SiteClient site)
@@ -23,8 +23,8 @@ namespace Site.Tests
 
         /// <summary>A tender made on the site; its vendors (units without users), document, priced headings and prices are rows the
         /// bid pages would write: Alpha 10 and 11 USD, Beta 20 USD and 15 EUR at 2 USD a euro, 10 units each.
-        /// The tender is then awarded, with the comparison shown after the award (OPTION2).</summary>
-        static string PricedTender(SiteClient site, out int alpha, out int beta)
+        /// The tender is then set to the given phase (awarded unless told), with the comparison shown after the award (OPTION2).</summary>
+        static string PricedTender(SiteClient site, out int alpha, out int beta, int phase = 10)
         {
             string name = "Priced " + Guid.NewGuid().ToString("N").Substring(0, 8);
             object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
@@ -55,7 +55,7 @@ namespace Site.Tests
             SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", units[0], "@price", 11m, "@local", 11m, "@c", 1);
             SiteClient.Sql(price, "@p", p, "@h", steel, "@v", units[1], "@price", 20m, "@local", 20m, "@c", 1);
             SiteClient.Sql(price, "@p", p, "@h", concrete, "@v", units[1], "@price", 30m, "@local", 15m, "@c", 2);
-            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 10, OPTION2 = 1 WHERE PROJECT_ID = @p", "@p", p);
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = @s, OPTION2 = 1 WHERE PROJECT_ID = @p", "@s", phase, "@p", p);
             alpha = units[0];
             beta = units[1];
             return p;
@@ -73,11 +73,11 @@ namespace Site.Tests
             Step(site, () => site.Get("ShowPricing.aspx?ProjectID=" + p));
             Assert.Contains("US Dollar (tender currency)", site.Html);
             Assert.Contains("<option value=\"2\">Euro</option>", site.Html);
-            Assert.Contains("PricingPreview(" + p + ",0,1)", site.Html);
 
             // vendor comparison: both vendors' prices per heading and their totals in dollars (Beta's 15 EUR at 2 = 30 USD)
             Step(site, () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
             string text = Text(site);
+            Assert.Contains("PricingPreview(" + p + ",0,1)", site.Html);
             Assert.Contains("Steel", text);
             Assert.Contains("USD10.00 10.0000 USD100.00", text);
             Assert.Contains("USD20.00 10.0000 USD200.00", text);
@@ -96,6 +96,56 @@ namespace Site.Tests
             Assert.Contains("Concrete Default EUR 15.00 10.0000 Units EUR 150.00", text);
             Assert.DoesNotContain("Steel", text);
             Assert.Contains("Total EUR 150.00", text);
+        }
+
+        [Fact]
+        public void WhileBidsAreEvaluatedTheBuyerPicksAVendorForTheSummary()
+        {
+            SiteClient site = SiteClient.Admin();
+            int alpha, beta;
+            string p = PricedTender(site, out alpha, out beta, 8);
+
+            // bids open (8): the summary lists the bidders; Beta's prices in dollars, then only what it priced in euros
+            Action pickBeta = () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("dlVendor", new Dictionary<string, string> { { "dlVendor", beta.ToString() } }); };
+            Step(site, pickBeta);
+            Assert.Contains("<option value=\"" + alpha + "\">Alpha ", site.Html);
+            Assert.Contains("Default USD30.00 (EUR 15.00) 10.0000 units Include USD300.00 (EUR 150.00)", Text(site));
+            Assert.Contains("Total &nbsp; USD500.00", Text(site));
+            Step(site, () => { pickBeta(); site.PostBack("DropDownListCurrency", new Dictionary<string, string> { { "DropDownListCurrency", "2" } }); });
+            Assert.Contains("Total &nbsp; EUR 150.00", Text(site));
+            Assert.DoesNotContain("Steel", Text(site));
+
+            // the vendor comparison is open to the buyer from this phase on
+            Step(site, () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
+            Assert.Contains("Total &nbsp; USD210.00 &nbsp; USD500.00", Text(site));
+        }
+
+        [Fact]
+        public void VendorMustPriceAHeadingItCompliesWith()
+        {
+            SiteClient site = SiteClient.Admin();
+            int alpha, beta;
+            string p = PricedTender(site, out alpha, out beta, 6);
+            object response = SiteClient.Sql("SELECT MIN(RESPONSE_ID) FROM RESPONSE WHERE PROJECT_ID = @p AND VENDOR_ID = @v", "@p", p, "@v", alpha);
+            SiteClient.Sql("UPDATE HEADING SET COMPLIANCE_SELECT_REQUIRED = 1 WHERE HEADING_ID = (SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r)", "@r", response);
+            string login = "alpha" + p;
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Al', N'Pha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", alpha));
+            try
+            {
+                byte[] hash = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"));
+                SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
+                SiteClient vendor = new SiteClient();
+                vendor.Login(login, "secret");
+                vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+                Dictionary<string, string> answer = new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtPrice", "" } };
+                vendor.PostBack("drpCompliance", answer);
+                vendor.PostBack("btnPostSubmission", answer);
+                Assert.Contains("alert('Please enter a price.')", vendor.Html);
+                answer["txtPrice"] = "12.5";
+                vendor.PostBack("btnPostSubmission", answer);
+                Assert.Equal(25m, Convert.ToDecimal(SiteClient.Sql("SELECT PRICE FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", response)));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", user); }
         }
 
         [Fact]

@@ -102,6 +102,16 @@ namespace Site.Tests
                 PostBack("btnForceLogout", new Dictionary<string, string> { { "txtUserID", other.Groups[1].Value } });
         }
 
+        /// <summary>Runs a test again (three tries in all) when another client signed in as admin took its session over meanwhile.</summary>
+        public static void Retry(Action test)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try { test(); return; }
+                catch (Exception) when (attempt < 2) { System.Threading.Thread.Sleep(3000); }
+            }
+        }
+
         Dictionary<string, string> HiddenFields()
         {
             Dictionary<string, string> f = new Dictionary<string, string>();

@@ -125,5 +125,29 @@ namespace Site.Tests
             Assert.Contains("data-text=\"Spec 0 " + tag + "\"", site.Html);
             Assert.Contains("data-text=\"Spec 1 " + tag + "\"", site.Html);
         }
+
+        /// <summary>The progress page lists the publication approvers, then who approved, when, with the comment (admin is the
+        /// approver: ManageApprovals offers no user below id 3, and a further active internal user would break the demo licence).</summary>
+        [Fact]
+        public void PublicationApprovalIsListedOnTheProgressPage()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender("Progress " + tag, 1, 8));
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER) VALUES (1, @p, 6, @s, 0)", "@p", project, "@s", DateTime.Today.AddDays(-1));
+            string admin = SiteClient.Sql("SELECT FIRSTNAME + ' ' + LASTNAME FROM [USER] WHERE USER_ID = 1").ToString();
+
+            site.Get("ShowProjectProgressStatus.aspx?ProjectID=" + project);
+            Assert.Contains("<td>" + admin + "</td>", site.Html);
+            Assert.DoesNotContain("Approved by", site.Html);
+            site.Get("ShowApproval.aspx?ProjectID=" + project + "&ApprovalType=1");
+            site.PostBack("ckConfirm", new Dictionary<string, string> { { "ckConfirm", "on" } });
+            site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "admin" }, { "ckConfirm", "on" }, { "txtComment", "Agreed " + tag } });
+            site.Get("ShowProjectProgressStatus.aspx?ProjectID=" + project);
+            Assert.Contains("Approved by", site.Html);
+            Assert.Contains("<td>Agreed " + tag + "</td>", site.Html);
+        }
     }
 }
