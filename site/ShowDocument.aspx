@@ -4,6 +4,7 @@
 <%@ Register TagPrefix="uc" TagName="VendorSelector" Src="~/Controls/VendorSelector.ascx" %>
 <%@ Register TagPrefix="uc" TagName="HeadingDetails" Src="~/Controls/HeadingDetails.ascx" %>
 <%@ Register TagPrefix="uc" TagName="DocumentSetting" Src="~/Controls/DocumentSetting.ascx" %>
+<%@ Register TagPrefix="uc" TagName="VendorSubmissionGrid" Src="~/Controls/VendorSubmissionGrid.ascx" %>
 <asp:Content ID="ContentMain" ContentPlaceHolderID="Content" runat="server">
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
 <script type="text/javascript">
@@ -25,7 +26,7 @@
   <asp:LinkButton ID="LinkButtonPreview" runat="server" Text="Preview" OnClick="LinkButtonPreview_Click" />
   <asp:LinkButton ID="LinkButtonGridView" runat="server" Text="Grid view" OnClick="LinkButtonGridView_Click" />
 </p>
-<asp:Panel ID="PanelGridView" runat="server"><uc:HelpControl ID="HelpControl3" runat="server" /></asp:Panel>
+<asp:Panel ID="PanelGridView" runat="server"><uc:HelpControl ID="HelpControl3" runat="server" /><uc:VendorSubmissionGrid ID="VendorSubmissionGrid1" runat="server" /></asp:Panel>
 <asp:Panel ID="PanelPreview" runat="server">
   <asp:CheckBox ID="chkPreviewSettings" runat="server" Text="Show settings" AutoPostBack="true" OnCheckedChanged="chkPreviewSettings_CheckedChanged" />
   <asp:CheckBox ID="chkShowHideExclusion" runat="server" Text="Hide excluded headings" AutoPostBack="true" OnCheckedChanged="chkPreviewSettings_CheckedChanged" />

@@ -93,7 +93,7 @@ namespace NormeLin
                 {
                     UnitProjectLink l_objLink = new UnitProjectLink(((UnitProjectLink)e.Item.DataItem).ID, UserID);
 
-                    if (l_objLink.SubmissionStatus == BidSubmissionStatus.Submitted)
+                    if (l_objLink.SubmissionStatus == BidSubmissionStatus.Shortlisted)
                     {
                         objChkShortList.Checked = true;
                     }

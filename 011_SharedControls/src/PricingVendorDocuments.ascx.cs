@@ -871,7 +871,7 @@ namespace SharedControls
             BidSubmissionStatus B = UPL.SubmissionStatus;
             switch (B)
             {
-                case BidSubmissionStatus.Submitted:
+                case BidSubmissionStatus.NoSubmission:
                     res = GetLocalResourceObject("LabelNoSubmission").ToString();
                     break;
                 case BidSubmissionStatus.BidSubmitted:
@@ -901,9 +901,9 @@ namespace SharedControls
                     break;
             }               
 
-            // Third-party inspection replaces the label when the status is Submitted and is
+            // Third-party inspection replaces the label when the status is NoSubmission and is
             // appended otherwise. A status with no case gives an empty string before that step.
-            if (UPL.isInspect && UPL.SubmissionStatus == BidSubmissionStatus.Submitted)
+            if (UPL.isInspect && UPL.SubmissionStatus == BidSubmissionStatus.NoSubmission)
             {
                 res = GetLocalResourceObject("LabelThirdParty").ToString();
             }

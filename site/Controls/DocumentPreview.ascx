@@ -1,5 +1,20 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SharedControls.DocumentPreview" %>
 <%-- The whole document as it will be printed (GenerateDocument); responses can be accepted from it. --%>
+<telerik:RadCodeBlock ID="RadCodeBlockPreview" runat="server"><script type="text/javascript">
+    // the generated document's links (GenerateDocument, ClientID "DocumentPreview"): heading icons, a vendor's added response and compliance
+    var DocumentPreview = {
+        onHeadingItemClientClicking: function (projectId, headingId, vendorId, what) {
+            var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowDocument.aspx' };
+            if (pages[what]) window.open(pages[what] + '?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId, what, 'width=900,height=700,resizable=yes,scrollbars=yes');
+        },
+        AddResponse: function (headingId) { $find('<%= RadAjaxPanel2.ClientID %>').ajaxRequest('ADDRESPONSE|' + document.getElementById('<%= hdDocumentID.ClientID %>').value + '|' + headingId); return false; },
+        CompliantChecking: function (responseId, list) {
+            document.getElementById('<%= hdButtonAction.ClientID %>').value = 'UPDATECOMPLIANT|' + responseId + '|COMPLIANCE|' + list.value;
+            __doPostBack('<%= ButtonAction.UniqueID %>', ''); return false;
+        }
+    };
+    function EditSubmission(responseId, headingId) { window.open('SubmissionEditor.aspx?SubmissionID=' + responseId, 'SUBMISSION', 'width=900,height=700,resizable=yes,scrollbars=yes'); }
+</script></telerik:RadCodeBlock>
 <telerik:RadAjaxPanel ID="RadAjaxPanel2" runat="server" OnAjaxRequest="RadAjaxPanel2_AjaxRequest">
 <asp:Label ID="lblHeadingDetail" runat="server" />
 </telerik:RadAjaxPanel>

@@ -144,6 +144,9 @@ namespace Site.Tests
                 Assert.Contains("Can you deliver in 18 days?", vendor.Html);
                 vendor.PostBack("cbAcceptOfferDefault", new Dictionary<string, string> { { "cbAcceptOfferDefault", "on" } });
                 Assert.True(Convert.ToBoolean(SiteClient.Sql("SELECT ACCEPT FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1])));
+                vendor.Get(page);
+                Assert.Contains("Accepted By: Bea Bidder ", vendor.Html);
+                Assert.Contains("Revision Submitted By: System Administrator on ", vendor.Html);
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
         }

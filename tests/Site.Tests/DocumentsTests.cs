@@ -299,5 +299,30 @@ namespace Site.Tests
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING h JOIN PARAGRAPH_HEADING_LINK l ON l.HEADING_ID = h.HEADING_ID JOIN PARAGRAPH_DETAIL d ON d.PARAGRAPH_ID = l.PARAGRAPH_ID"
                 + " WHERE h.PARENT_ID = @h AND d.DETAIL_HTML LIKE @t", "@h", heading, "@t", "%" + text + "%")));
         }
+
+        [Fact]
+        public void LibraryParagraphIsSavedWithAReviewFrequency()
+        {
+            SiteClient.Retry(SaveParagraphProperties);
+        }
+
+        static void SaveParagraphProperties()
+        {
+            // a new library paragraph's properties (a fresh database holds only the seeded review frequencies)
+            SiteClient site = SiteClient.Admin();
+            const string tree = "ParagraphTreePLS$treeViewSCPT";
+            Post(site, "paragraphlibrary.aspx?Filter=1", tree, null, "m:0:PR|0");
+            object groupID = SiteClient.Sql("SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP WHERE PROJECT_ID = 0");
+            string group = Node(site, "0", groupID);
+            site.PostBack(tree, null, "m:" + group + ":PTGP|0");
+            object type = SiteClient.Sql("SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE WHERE PARAGRAPH_GROUP_ID = @g", "@g", groupID);
+            site.PostBack(tree, null, "m:" + Node(site, group, type) + ":PTP|0");
+            object paragraph = SiteClient.Sql("SELECT MAX(PARAGRAPH_ID) FROM PARAGRAPH WHERE PARAGRAPH_TYPE_ID = @t", "@t", type);
+            site.PostBack(tree, null, "c:" + Node(site, Node(site, group, type), paragraph));
+            object yearly = SiteClient.Sql("SELECT MIN(FREQUENCY_ID) FROM FREQUENCY WHERE PERIOD = 365");
+            site.PostBack("btnSaveParagraph", new Dictionary<string, string> { { "txtParagraphName", "Flange rating" }, { "drpParagraphFrequency", yearly.ToString() } });
+            Assert.Equal(200, site.Status);
+            Assert.Equal(yearly, SiteClient.Sql("SELECT FREQUENCY_ID FROM PARAGRAPH WHERE PARAGRAPH_ID = @p AND NAME = N'Flange rating'", "@p", paragraph));
+        }
     }
 }

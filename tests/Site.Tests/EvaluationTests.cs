@@ -38,7 +38,7 @@ namespace Site.Tests
             foreach (int u in new[] { alpha, beta })
                 SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE, INSPECT) VALUES (@p, @u, 0, 1, 0)", "@p", p, "@u", u);
             const string heading = "INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID, SORT_ORDER, HEADING_TYPE_ID, VENDOR_PRICE_REQ) VALUES (@n, @parent, @p, @s, @t, @req); SELECT CAST(SCOPE_IDENTITY() AS int)";
-            int doc = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Price schedule", "@parent", 0, "@p", p, "@s", 1, "@t", 1, "@req", 0));
+            int doc = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Price schedule", "@parent", 0, "@p", p, "@s", 1, "@t", 13, "@req", 0));
             int steel = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Steel", "@parent", doc, "@p", p, "@s", 1, "@t", 2, "@req", 1));
             int concrete = Convert.ToInt32(SiteClient.Sql(heading, "@n", "Concrete", "@parent", doc, "@p", p, "@s", 2, "@t", 2, "@req", 1));
             const string price = "INSERT INTO RESPONSE (PROJECT_ID, HEADING_ID, VENDOR_ID, PRICE, LOCAL_PRICE, UNITS, INCLUDE, ACCEPT, CURRENCY_ID, RESPONSE_OPTION) VALUES (@p, @h, @v, @price, @price, 10, 1, 0, 1, N'Default')";
@@ -93,8 +93,23 @@ namespace Site.Tests
             SiteClient site = new SiteClient();
             site.Login("admin", "admin");
             int[] t = EvaluatedTender(site, "Shortlisted " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            // the buyer shortlists both on the tender's page, then unticks Alpha: Alpha's bid stands as submitted (0), Beta alone is shortlisted (2)
+            const string link = "SELECT UNIT_PROJECT_LINK_ID FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u";
+            object alpha = SiteClient.Sql(link, "@p", t[0], "@u", t[4]), beta = SiteClient.Sql(link, "@p", t[0], "@u", t[5]);
+            Step(site, () =>
+            {
+                site.Get("ShowProject.aspx?ProjectID=" + t[0]);
+                site.PostBack("LinkButtonShortListVendor");
+                foreach (string change in new[] { "UPDATE|" + alpha, "UPDATE|" + beta, "DELETE|" + alpha })
+                    site.PostBack("ProjectStatusManager1$RadAjaxPanel1", null, change);
+            });
+            const string status = "SELECT SUBMISSION_STATUS FROM UNIT_PROJECT_LINK WHERE UNIT_PROJECT_LINK_ID = @l";
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql(status, "@l", alpha)));
+            Assert.Equal(2, Convert.ToInt32(SiteClient.Sql(status, "@l", beta)));
+            Step(site, () => site.Get("ShowVendorBidEvaluation.aspx?ProjectID=" + t[0]));
+            Assert.Matches("Alpha [^<]*</td><td><span[^>]*><input[^>]*chkShortList\" disabled=\"disabled\" />(?s).*Beta [^<]*</td><td><span[^>]*><input[^>]*chkShortList\" disabled=\"disabled\" checked", site.Html);
+
             // Beta alone is shortlisted: it gets the steel too, though Alpha's is cheaper
-            SiteClient.Sql("UPDATE UNIT_PROJECT_LINK SET SUBMISSION_STATUS = 2 WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", t[0], "@u", t[5]);
             AwardCheapest(site, t[1], true, t[2], t[5]);
             Assert.Equal(1, AcceptedCount(t[2], t[5]));
             Assert.Equal(0, AcceptedCount(t[2], t[4]));
@@ -146,6 +161,13 @@ namespace Site.Tests
                 // its own total under its name, the other vendor's under a number only, dearest first
                 Assert.Matches("<td>Alpha " + name + "</td><td>USD 400.00</td></tr><tr><td>V\\d</td><td>USD 350.00</td>", vendor.Html);
                 Assert.DoesNotContain("Beta " + name, vendor.Html);
+
+                // its bid report charts the steel it priced, which a paragraph makes an item to answer: priced, no compliance asked
+                object paragraph = SiteClient.Sql("INSERT INTO PARAGRAPH (NAME, PROJECT_ID) VALUES (N'Supply as specified', @p); SELECT CAST(SCOPE_IDENTITY() AS int)", "@p", t[0]);
+                SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER, ORDER_OF, PARAGRAPH_SELECTED) VALUES (@h, @par, 1, 1, 1)", "@h", t[2], "@par", paragraph);
+                vendor.Get("ShowVendorBidReport.aspx?ProjectID=" + t[0]);
+                Assert.Equal(200, vendor.Status);
+                Assert.Contains("No compliant specified", vendor.Html);
             }
             finally
             {

@@ -126,6 +126,16 @@ namespace Site.Tests
             Assert.Contains("data-text=\"Spec 1 " + tag + "\"", site.Html);
         }
 
+        /// <summary>A new tender whose approver in the given role (6 project team, 3 AFE approver) is admin; returns its ID.</summary>
+        static string TenderApprovedByAdmin(SiteClient site, string name, int role)
+        {
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER) VALUES (1, @p, @r, @s, 0)", "@p", project, "@r", role, "@s", DateTime.Today.AddDays(-1));
+            return project;
+        }
+
         /// <summary>The progress page lists the publication approvers, then who approved, when, with the comment (admin is the
         /// approver: ManageApprovals offers no user below id 3, and a further active internal user would break the demo licence).</summary>
         [Fact]
@@ -133,10 +143,7 @@ namespace Site.Tests
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteClient site = SiteClient.Admin();
-            site.Get("EditProject.aspx");
-            site.PostBack("LinkButtonSaveChanges", Tender("Progress " + tag, 1, 8));
-            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
-            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER) VALUES (1, @p, 6, @s, 0)", "@p", project, "@s", DateTime.Today.AddDays(-1));
+            string project = TenderApprovedByAdmin(site, "Progress " + tag, 6);
             string admin = SiteClient.Sql("SELECT FIRSTNAME + ' ' + LASTNAME FROM [USER] WHERE USER_ID = 1").ToString();
 
             site.Get("ShowProjectProgressStatus.aspx?ProjectID=" + project);
@@ -148,6 +155,23 @@ namespace Site.Tests
             site.Get("ShowProjectProgressStatus.aspx?ProjectID=" + project);
             Assert.Contains("Approved by", site.Html);
             Assert.Contains("<td>Agreed " + tag + "</td>", site.Html);
+        }
+
+        /// <summary>The supplementary AFE approval (ShowApproval, type 6) lists the tender's AFE approvers and records the approval
+        /// (admin is the approver, as above).</summary>
+        [Fact]
+        public void SupplementaryAFEApprovalListsTheAFEApprovers()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            string project = TenderApprovedByAdmin(site, "Supplementary " + tag, 3);
+            string admin = SiteClient.Sql("SELECT FIRSTNAME + ' ' + LASTNAME FROM [USER] WHERE USER_ID = 1").ToString();
+
+            site.Get("ShowApproval.aspx?ProjectID=" + project + "&ApprovalType=6");
+            Assert.Contains("<td>" + admin + "</td>", site.Html);
+            site.PostBack("ckConfirm", new Dictionary<string, string> { { "ckConfirm", "on" } });
+            site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "admin" }, { "ckConfirm", "on" }, { "txtComment", "Within budget " + tag } });
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND ROLE_ID = 3 AND APPROVE_FINANCE IS NOT NULL", "@p", project)));
         }
     }
 }
