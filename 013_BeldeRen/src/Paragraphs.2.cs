@@ -928,10 +928,6 @@ namespace BeldeRen
 		}
 
         /// <summary>
-        /// Fills the collection according to m_Filter. A m_ParagraphTypeID of -1 means all types.
-        /// The joined filters use DISTINCT because the detail join gives one row per detail.
-        /// </summary>
-        /// <summary>
         /// The condition on PARAGRAPH that a library tree filter selects, its values added to cmd as parameters:
         /// ALL and the library a document takes from: every paragraph of the project (0 = the library); OWNER: those
         /// the user is specialist of, or of one of their languages; DETAIL_APPROVAL: those with a language under
@@ -958,6 +954,10 @@ namespace BeldeRen
             }
         }
 
+        /// <summary>
+        /// Fills the collection according to m_Filter. A m_ParagraphTypeID of -1 means all types.
+        /// The joined filters use DISTINCT because the detail join gives one row per detail.
+        /// </summary>
         internal int Load(SqlCommand cmd)
         {
             this.Clear();

@@ -9,12 +9,6 @@ namespace Site.Tests
     /// per item, through the running site.</summary>
     public class EvaluationTests
     {
-        static void Step(SiteClient site, Action step)
-        {
-            step();
-            if (site.Url.Contains("Login.aspx")) { site.Login("admin", "admin"); step(); }
-        }
-
         const string Accepted = "SELECT COUNT(*) FROM RESPONSE WHERE HEADING_ID = @h AND VENDOR_ID = @v AND ACCEPT > 0";
 
         /// <summary>A tender made on the site, its bids open (being evaluated); vendors Alpha and Beta and a document with two
@@ -29,7 +23,7 @@ namespace Site.Tests
                 { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
                 { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
                 { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } };
-            Step(site, () => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
+            site.AsAdmin(() => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
             int p = Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
 
             const string unit = "INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)";
@@ -76,7 +70,7 @@ namespace Site.Tests
             int[] t = EvaluatedTender(site, name);
 
             // the pricing comparison lists both vendors' totals: Alpha 100 + 300, Beta 200 + 150
-            Step(site, () => site.Get("ShowEvaluationCombine.aspx?ProjectID=" + t[0] + "&ReportType=1"));
+            site.AsAdmin(() => site.Get("ShowEvaluationCombine.aspx?ProjectID=" + t[0] + "&ReportType=1"));
             Assert.Matches("Alpha " + name + "(?s).*Beta " + name + ".*USD400.00.*USD350.00", site.Html);
 
             // award the cheapest per item: Alpha's steel and Beta's concrete are accepted, the others not
@@ -96,7 +90,7 @@ namespace Site.Tests
             // the buyer shortlists both on the tender's page, then unticks Alpha: Alpha's bid stands as submitted (0), Beta alone is shortlisted (2)
             const string link = "SELECT UNIT_PROJECT_LINK_ID FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u";
             object alpha = SiteClient.Sql(link, "@p", t[0], "@u", t[4]), beta = SiteClient.Sql(link, "@p", t[0], "@u", t[5]);
-            Step(site, () =>
+            site.AsAdmin(() =>
             {
                 site.Get("ShowProject.aspx?ProjectID=" + t[0]);
                 site.PostBack("LinkButtonShortListVendor");
@@ -106,7 +100,7 @@ namespace Site.Tests
             const string status = "SELECT SUBMISSION_STATUS FROM UNIT_PROJECT_LINK WHERE UNIT_PROJECT_LINK_ID = @l";
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql(status, "@l", alpha)));
             Assert.Equal(2, Convert.ToInt32(SiteClient.Sql(status, "@l", beta)));
-            Step(site, () => site.Get("ShowVendorBidEvaluation.aspx?ProjectID=" + t[0]));
+            site.AsAdmin(() => site.Get("ShowVendorBidEvaluation.aspx?ProjectID=" + t[0]));
             Assert.Matches("Alpha [^<]*</td><td><span[^>]*><input[^>]*chkShortList\" disabled=\"disabled\" />(?s).*Beta [^<]*</td><td><span[^>]*><input[^>]*chkShortList\" disabled=\"disabled\" checked", site.Html);
 
             // Beta alone is shortlisted: it gets the steel too, though Alpha's is cheaper
@@ -131,13 +125,13 @@ namespace Site.Tests
             const string Scored = "SELECT COUNT(*) FROM USER_RESPONSE_LINK l INNER JOIN RESPONSE r ON r.RESPONSE_ID = l.RESPONSE_ID WHERE r.HEADING_ID = @h AND l.C_SCORE = @s";
 
             // more than the item's points is refused
-            Step(site, () => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "11" } }); });
+            site.AsAdmin(() => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "11" } }); });
             Assert.Contains("The score must be between 0 and 10.", site.Html);
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql(Scored, "@h", t[2], "@s", 11)));
 
-            Step(site, () => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "8" } }); });
+            site.AsAdmin(() => { site.Get(response); site.PostBack("btnUpdateScore", new Dictionary<string, string> { { "txtScore", "8" } }); });
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql(Scored, "@h", t[2], "@s", 8)));
-            Step(site, () => site.Get("ShowScoreDetailPage.aspx?ProjectID=" + t[0]));
+            site.AsAdmin(() => site.Get("ShowScoreDetailPage.aspx?ProjectID=" + t[0]));
             Assert.Contains("8/10", site.Html);
             Assert.Contains("'SUBMISSION'", site.Html);
         }

@@ -10,12 +10,6 @@ namespace Site.Tests
     public class PricingTests
     {
         /// <summary>Signs in as admin again whenever another session took the admin login over, then runs the step once more.</summary>
-        static void Step(SiteClient site, Action step)
-        {
-            step();
-            for (int i = 0; i < 3 && site.Url.Contains("Login.aspx"); i++) { site.Login("admin", "admin"); step(); }
-        }
-
         static string Text(SiteClient site)
         {
             return Regex.Replace(Regex.Replace(Regex.Replace(site.Html, "(?s)<script.*?</script>", ""), "<[^>]+>", " "), @"\s+", " ");
@@ -34,7 +28,7 @@ namespace Site.Tests
                 { "TextRFTName", name }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
                 { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
                 { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } };
-            Step(site, () => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
+            site.AsAdmin(() => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
             string p = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
             Assert.NotEqual("", p);
 
@@ -70,12 +64,12 @@ namespace Site.Tests
             string p = PricedTender(site, out alpha, out beta);
 
             // the pricing page offers the tender's currency and the second one, and the comparison of all vendors for print
-            Step(site, () => site.Get("ShowPricing.aspx?ProjectID=" + p));
+            site.AsAdmin(() => site.Get("ShowPricing.aspx?ProjectID=" + p));
             Assert.Contains("US Dollar (tender currency)", site.Html);
             Assert.Contains("<option value=\"2\">Euro</option>", site.Html);
 
             // vendor comparison: both vendors' prices per heading and their totals in dollars (Beta's 15 EUR at 2 = 30 USD)
-            Step(site, () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
+            site.AsAdmin(() => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
             string text = Text(site);
             Assert.Contains("PricingPreview(" + p + ",0,1)", site.Html);
             Assert.Contains("Steel", text);
@@ -84,14 +78,14 @@ namespace Site.Tests
             Assert.Contains("Total &nbsp; USD210.00 &nbsp; USD500.00", text);
 
             // the pricing comparison report agrees
-            Step(site, () => site.Get("ShowPricingComparisonReport.aspx?ProjectID=" + p));
+            site.AsAdmin(() => site.Get("ShowPricingComparisonReport.aspx?ProjectID=" + p));
             Assert.Contains("Total USD210.00 USD500.00", Text(site));
 
             // printed: all vendors in dollars; Beta alone in euros shows only what it priced in euros
-            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=0&CurrencyID=1"));
+            site.AsAdmin(() => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=0&CurrencyID=1"));
             Assert.Contains("Total USD210.00", Text(site));
             Assert.Contains("Total USD500.00", Text(site));
-            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + beta + "&CurrencyID=2"));
+            site.AsAdmin(() => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + beta + "&CurrencyID=2"));
             text = Text(site);
             Assert.Contains("Concrete Default EUR 15.00 10.0000 Units EUR 150.00", text);
             Assert.DoesNotContain("Steel", text);
@@ -107,16 +101,16 @@ namespace Site.Tests
 
             // bids open (8): the summary lists the bidders; Beta's prices in dollars, then only what it priced in euros
             Action pickBeta = () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("dlVendor", new Dictionary<string, string> { { "dlVendor", beta.ToString() } }); };
-            Step(site, pickBeta);
+            site.AsAdmin(pickBeta);
             Assert.Contains("<option value=\"" + alpha + "\">Alpha ", site.Html);
             Assert.Contains("Default USD30.00 (EUR 15.00) 10.0000 units Include USD300.00 (EUR 150.00)", Text(site));
             Assert.Contains("Total &nbsp; USD500.00", Text(site));
-            Step(site, () => { pickBeta(); site.PostBack("DropDownListCurrency", new Dictionary<string, string> { { "DropDownListCurrency", "2" } }); });
+            site.AsAdmin(() => { pickBeta(); site.PostBack("DropDownListCurrency", new Dictionary<string, string> { { "DropDownListCurrency", "2" } }); });
             Assert.Contains("Total &nbsp; EUR 150.00", Text(site));
             Assert.DoesNotContain("Steel", Text(site));
 
             // the vendor comparison is open to the buyer from this phase on
-            Step(site, () => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
+            site.AsAdmin(() => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
             Assert.Contains("Total &nbsp; USD210.00 &nbsp; USD500.00", Text(site));
         }
 
@@ -157,11 +151,11 @@ namespace Site.Tests
             string p = PricedTender(site, out alpha, out beta);
 
             // no vendor chosen on the summary: only the all-vendors print is offered
-            Step(site, () => site.Get("ShowPricing.aspx?ProjectID=" + p));
+            site.AsAdmin(() => site.Get("ShowPricing.aspx?ProjectID=" + p));
             Assert.DoesNotContain("LinkButtonPrintPreview\"", site.Html);
 
             // a preview address without its currency prints nothing
-            Step(site, () => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + alpha));
+            site.AsAdmin(() => site.Get("PricingPrintPreview.aspx?ProjectID=" + p + "&VendorID=" + alpha));
             Assert.Equal(200, site.Status);
             Assert.DoesNotContain("USD", Text(site));
         }

@@ -102,6 +102,14 @@ namespace Site.Tests
                 PostBack("btnForceLogout", new Dictionary<string, string> { { "txtUserID", other.Groups[1].Value } });
         }
 
+        /// <summary>Runs a step as admin: when another admin sign-in took the session over and the step ended on the login
+        /// page, signs in again and repeats it (three times at most).</summary>
+        public void AsAdmin(Action step)
+        {
+            step();
+            for (int i = 0; i < 3 && Url.Contains("Login.aspx"); i++) { Login("admin", "admin"); step(); }
+        }
+
         /// <summary>Runs a test again (three tries in all) when another client signed in as admin took its session over meanwhile.</summary>
         public static void Retry(Action test)
         {
