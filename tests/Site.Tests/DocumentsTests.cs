@@ -308,7 +308,10 @@ namespace Site.Tests
 
         static void SaveParagraphProperties()
         {
-            // a new library paragraph's properties (a fresh database holds only the seeded review frequencies)
+            // a new library paragraph's properties (a fresh database holds only the seeded review frequencies); the specialist
+            // list offers the internal users but IDs 1 and 2, so one must exist (an inactive one takes no licensed seat)
+            if (Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM [USER] INNER JOIN UNIT ON UNIT.UNIT_ID = [USER].UNIT_ID WHERE UNIT.UNIT_TYPE_ID = 1 AND USER_ID > 2")) == 0)
+                SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (N'specialist', N'Sara', N'Specialist', 1, 3, 2, 0)");
             SiteClient site = SiteClient.Admin();
             const string tree = "ParagraphTreePLS$treeViewSCPT";
             Post(site, "paragraphlibrary.aspx?Filter=1", tree, null, "m:0:PR|0");
