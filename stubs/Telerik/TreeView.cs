@@ -469,7 +469,7 @@ namespace Telerik.Web.UI
         // ---- rendering ----
 
         private const string Script =
-@"function __radTreeToggle(a){var li=a.parentNode,ul=li.querySelector('ul');if(ul){var o=ul.style.display!='none';ul.style.display=o?'none':'';a.innerHTML=o?'+':'&ndash;';}return false;}
+@"function __radTreeToggle(a){var li=a.parentNode,ul=li.querySelector('ul.rtUL');if(ul){var o=ul.style.display!='none';ul.style.display=o?'none':'';a.innerHTML=o?'+':'&ndash;';}return false;}
 function __radTreeSel(t,p,a){var h=document.getElementById(t+'_sel');if(h)h.value=p;var s=document.getElementById(t).querySelectorAll('.rtSelected');for(var i=0;i<s.length;i++)s[i].className=s[i].className.replace(' rtSelected','');a.className+=' rtSelected';}
 function __radTreeMenu(a){var m=a.parentNode.querySelector('ul.rtMenu');if(m){m.style.display=m.style.display=='none'?'':'none';}return false;}
 function __radTreeEdit(t,u,p,txt){var v=prompt('',txt);if(v!=null&&v!=txt)__doPostBack(u,'r:'+p+':'+v);}
