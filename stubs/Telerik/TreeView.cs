@@ -424,6 +424,7 @@ namespace Telerik.Web.UI
             string[] a = eventArgument.Split(new[] { ':' }, 4);
             RadTreeNode node = a.Length > 1 ? NodeAt(a[1]) : null;
             if (node == null) return;
+            node.ExpandParentNodes(); // the node was in sight, so its parents were open in the browser
             switch (a[0])
             {
                 case "c":
