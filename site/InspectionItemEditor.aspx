@@ -5,6 +5,7 @@
 <body>
 <form id="form1" runat="server">
 <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
+<telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
 <script type="text/javascript">
     // a photo over the upload limit (SETTINGS MAXFILEUPLOADSIZE, MB) is refused before it is sent
