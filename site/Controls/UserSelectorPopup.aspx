@@ -17,6 +17,7 @@
 <body>
 <form id="form1" runat="server">
 <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
+<telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
 <h2><asp:Label ID="Label1" runat="server" Text="Select users" /></h2>
 <table class="Form"><tr>
   <td><asp:Label ID="Label42" runat="server" Text="Users of the tender" /><br />
