@@ -1057,16 +1057,16 @@ namespace BeldeRen
 		Job = 10,
 		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
 		DOCUMENT_TEMPLATE = MapMergeDocument, // the import pages read the upload from ~/temp, where only this branch of the uploader leaves it
-		DeliveryTracking = 12,
+		DeliveryTracking = Description, // DeliveryTracking lists the heading's attachments, which the Description case stores
 		Description = 13,
 		ImportFile = MapMergeDocument,
 		JOBATTACHMENT = Job,
 		MapMergeDocument = 16,
 		MapMergeTemplate = 17,
 		Paragraph = 18,
-		ProjectAttachment = 19,
-		ReminderAttachment = 20,
-		Spec = 21,
+		ProjectAttachment = Project,
+		ReminderAttachment = Reminder,
+		Spec = Paragraph,
 		StandardReport = 22
 	}
 

@@ -146,13 +146,22 @@ namespace Site.Tests
             }
         }
 
-        /// <summary>Opens the import page, sends the workbook through its upload frame as a browser does (multipart), then posts
-        /// the page's import action with the stored file's name, as the frame's FileUploaded call does; returns the page's alert.</summary>
+        /// <summary>Opens the import page, sends the workbook through its upload frame, then posts the page's import action with
+        /// the stored file's name, as the frame's FileUploaded call does; returns the page's alert.</summary>
         static string Import(SiteClient site, string page, byte[] workbook)
         {
             site.Get(page);
             if (site.Url.Contains("Login.aspx?Page=")) { site.Login("admin", "admin"); site.Get(page); }
             string name = "import-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xlsx";
+            Assert.Contains("parent.FileUploaded('" + name + "|" + name, Upload(site, name, workbook));
+            site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", "ONFILEUPLOADED|" + name } });
+            MatchCollection alerts = Regex.Matches(site.Html, @"alert\('((?:[^'\\]|\\.)*)'\)");
+            return alerts.Count > 0 ? alerts[alerts.Count - 1].Groups[1].Value : site.Html;
+        }
+
+        /// <summary>Sends the file through the current page's upload frame as a browser does (multipart); returns the frame's answer.</summary>
+        static string Upload(SiteClient site, string name, byte[] file)
+        {
             SiteClient frame = new SiteClient();
             frame.Cookies.Add(site.Cookies.GetCookies(new Uri(SiteClient.Base)));
             frame.Get(HttpUtility.HtmlDecode(Regex.Match(site.Html, "<iframe[^>]*src=\"/([^\"]+)\"").Groups[1].Value));
@@ -163,7 +172,7 @@ namespace Site.Tests
                 put("--" + b + "\r\nContent-Disposition: form-data; name=\"" + Regex.Match(m.Value, "name=\"([^\"]+)\"").Groups[1].Value + "\"\r\n\r\n" +
                     (m.Value.Contains("__EVENTTARGET") ? "btnUploadFile" : HttpUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value)) + "\r\n");
             put("--" + b + "\r\nContent-Disposition: form-data; name=\"RadUpload1$file0\"; filename=\"" + name + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-            body.Write(workbook, 0, workbook.Length);
+            body.Write(file, 0, file.Length);
             put("\r\n--" + b + "--\r\n");
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(frame.Url);
             req.CookieContainer = site.Cookies;
@@ -172,10 +181,25 @@ namespace Site.Tests
             using (Stream s = req.GetRequestStream()) body.WriteTo(s);
             using (WebResponse resp = req.GetResponse())
             using (StreamReader r = new StreamReader(resp.GetResponseStream()))
-                Assert.Contains("parent.FileUploaded('" + name + "|" + name, r.ReadToEnd());
-            site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", "ONFILEUPLOADED|" + name } });
-            MatchCollection alerts = Regex.Matches(site.Html, @"alert\('((?:[^'\\]|\\.)*)'\)");
-            return alerts.Count > 0 ? alerts[alerts.Count - 1].Groups[1].Value : site.Html;
+                return r.ReadToEnd();
+        }
+
+        [Fact]
+        public void AttachmentUploadedToATenderIsListedAndDownloaded()
+        {
+            SiteClient.Retry(UploadAttachment);
+        }
+
+        static void UploadAttachment()
+        {
+            SiteClient site = SiteClient.Admin();
+            string page = "ShowAttachmentsList.aspx?ProjectID=" + NewTender(site);
+            site.AsAdmin(() => site.Get(page));
+            string name = "curve-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt", text = "Pump curve: 40 m3/h at 30 m";
+            Assert.Matches("parent.FileUploaded\\('" + name + "\\|" + name + "\\|[1-9]", Upload(site, name, Encoding.UTF8.GetBytes(text)));
+            site.Get(page);
+            site.Get(Regex.Match(site.Html, "href=\"/([^\"]*GetFile.aspx\\?ATTACHMENTID=\\d+)\"[^>]*>" + name + "<").Groups[1].Value);
+            Assert.Equal(text, site.Html);
         }
 
 
