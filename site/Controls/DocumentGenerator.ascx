@@ -4,7 +4,8 @@
 <script type="text/javascript">
     function GetUrl(documentId, projectId, link, includeSub) {
         var lang = document.getElementById('<%= DropDownListLanguages.ClientID %>');
-        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + '&LANG=' + (lang ? lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 1 : 0), '_blank');
+        // the language list is left out for tenders: then no LANG (PrintDocument takes its default); BINCLUDESUB is read with Convert.ToBoolean
+        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + (lang && lang.value ? '&LANG=' + lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 'true' : 'false'), '_blank');
         return false;
     }
     function GetMSProject(projectId, link) { window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=0&TYPE=MSP', '_blank'); return false; }

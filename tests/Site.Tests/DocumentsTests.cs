@@ -100,7 +100,7 @@ namespace Site.Tests
         }
 
         [Fact]
-        public void SelectedHeadingGetsAParagraphThatIsEditedAndSaved()
+        public void SelectedHeadingGetsAParagraphThatIsEditedSavedAndPrinted()
         {
             SiteClient site = SiteClient.Admin();
             string project = NewTender(site);
@@ -117,6 +117,13 @@ namespace Site.Tests
             site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
             Assert.Contains(text, site.Html);
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%")));
+
+            // the tender page's printable documents: the document's link opens PrintDocument as GetUrl does (a tender's page has no language list: no LANG)
+            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
+            Match link = Regex.Match(site.Html, @"GetUrl\((\d+), (\d+), this, (false)\)""[^>]*>Valve specification<");
+            site.Get("PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=" + link.Groups[3].Value);
+            Assert.Equal(200, site.Status);
+            Assert.Contains(text, site.Html);
         }
 
         /// <summary>Sheet1 of a small .xlsx workbook (cells as inline text), as a spreadsheet program saves it.</summary>
