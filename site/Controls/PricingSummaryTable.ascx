@@ -1,6 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="SharedControls.PricingSummaryTable" %>
 <%@ Register TagPrefix="uc" TagName="VendorSelector" Src="~/Controls/VendorSelector.ascx" %>
-<%-- One vendor's prices per priced document and heading (Table1), its sub-tenders (PlaceHolder1) and the overall total. --%>
+<%-- One vendor's prices per priced document and heading (Table1), its sub-tenders (PlaceHolder1) and the overall total.
+     A response's Include box calls Refresh (stores it, REFRESH); the edit sign opens the heading's submissions for the vendor. --%>
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server">
 <script type="text/javascript">
 function PricingSummaryAction(value) {
@@ -9,7 +10,10 @@ function PricingSummaryAction(value) {
     return false;
 }
 function IncludeAllOptions(include, documentId) { return PricingSummaryAction('ALLRESPONSESSELECTED|' + documentId + ',' + include); }
-function IncludeOption(responseId, include) { return PricingSummaryAction('REFRESH|' + responseId + ',' + include); }
+function Refresh(box, responseId) { return PricingSummaryAction('REFRESH|' + responseId + ',' + (box.checked ? 1 : 0)); }
+function onHeadingPriceClientClicking(headingId, projectId, vendorId) {
+    window.open('ShowNegotiation.aspx?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId, 'SUBMISSION', 'width=900,height=700,resizable=yes,scrollbars=yes');
+}
 </script>
 </telerik:RadCodeBlock>
 <asp:Panel ID="PanelVendorSelector" runat="server">

@@ -112,6 +112,12 @@ namespace Site.Tests
             // the vendor comparison is open to the buyer from this phase on
             site.AsAdmin(() => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
             Assert.Contains("Total &nbsp; USD210.00 &nbsp; USD500.00", Text(site));
+
+            // unticking the Include box of Beta's euro price (Refresh posts REFRESH|response,0) takes it out of Beta's total
+            object concrete = SiteClient.Sql("SELECT RESPONSE_ID FROM RESPONSE WHERE PROJECT_ID = @p AND VENDOR_ID = @v AND CURRENCY_ID = 2", "@p", p, "@v", beta);
+            site.AsAdmin(() => { pickBeta(); site.PostBack("PricingSummaryTable1$ButtonAction", new Dictionary<string, string> { { "PricingSummaryTable1$hdButtonAction", "REFRESH|" + concrete + ",0" } }); });
+            Assert.Contains("Total &nbsp; USD200.00", Text(site));
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT INCLUDE FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", concrete)));
         }
 
         [Fact]
