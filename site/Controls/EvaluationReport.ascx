@@ -8,7 +8,7 @@ function onMouseOut(row) { row.style.backgroundColor = ''; }
 function onDocumentClientClicking(documentId, reportType, shortlist) {
     var ef = document.getElementById('<%= ckShowEF.ClientID %>');
     window.open('ShowEvaluationReportDetail.aspx?DocumentID=' + documentId + '&EvaluationReportType=' + reportType
-        + '&OnlyShortlisted=' + shortlist + '&EFAincluded=' + (ef && ef.checked), '_blank');
+        + '&OnlyShortlisted=' + shortlist + '&EFAincluded=' + (ef ? ef.checked : false), '_blank');
     return false;
 }
 </script>

@@ -73,6 +73,13 @@ namespace Site.Tests
             site.AsAdmin(() => site.Get("ShowEvaluationCombine.aspx?ProjectID=" + t[0] + "&ReportType=1"));
             Assert.Matches("Alpha " + name + "(?s).*Beta " + name + ".*USD400.00.*USD350.00", site.Html);
 
+            // its document row opens the report detail; the evaluation factor setting is at its default (no factor box): EFAincluded=false
+            Match row = Regex.Match(site.Html, "onDocumentClientClicking\\((\\d+),(\\d+), &#39;(\\w+)&#39;\\)");
+            site.AsAdmin(() => site.Get("ShowEvaluationReportDetail.aspx?DocumentID=" + row.Groups[1].Value + "&EvaluationReportType=" + row.Groups[2].Value
+                + "&OnlyShortlisted=" + row.Groups[3].Value + "&EFAincluded=false"));
+            Assert.Equal(200, site.Status);
+            Assert.Contains("Steel", site.Html);
+
             // award the cheapest per item: Alpha's steel and Beta's concrete are accepted, the others not
             AwardCheapest(site, t[1], false, t[2], t[4]);
             Assert.Equal(1, AcceptedCount(t[2], t[4]));
