@@ -558,6 +558,7 @@ namespace SqlServerStandIn
             string file = DeviceFile(rs.Devices, Eval);
             string db = DbName(rs.DatabaseName);
             if (db == s.Database.ToLowerInvariant()) throw new TSqlError(3102, "RESTORE cannot process database '" + db + "' because it is in use by this session.");
+            RunTool("pg_restore", "--list", file);   // reads the archive: a file that is no backup is refused before the database is dropped
             NpgsqlConnection.ClearAllPools();
             using (var admin = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(Program.PgConnectionString) { Database = "postgres", Pooling = false }.ConnectionString))
             {

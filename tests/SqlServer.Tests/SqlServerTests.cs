@@ -280,5 +280,19 @@ namespace SqlServer.Tests
                 Assert.Equal(3, (int)Scalar(c, "SELECT COUNT(*) FROM T_UNIT"));
             }
         }
+
+        [Fact]
+        public void RestoreFromAFileThatIsNoBackupLeavesTheDatabase()
+        {
+            using (var c = Units())
+            {
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "elreno_text.bak");
+                System.IO.File.WriteAllText(file, "not a backup");
+                Exec(c, "USE [master]");
+                Assert.Throws<SqlException>(() => Scalar(c, "RESTORE DATABASE [elreno_test] FROM DISK = @file WITH REPLACE", "@file", file));
+                Exec(c, "USE [elreno_test]");
+                Assert.Equal(3, (int)Scalar(c, "SELECT COUNT(*) FROM T_UNIT"));
+            }
+        }
     }
 }
