@@ -4,7 +4,7 @@
 <script type="text/javascript">
     function GetUrl(documentId, projectId, link, includeSub) {
         var lang = document.getElementById('<%= DropDownListLanguages.ClientID %>');
-        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + '&LANG=' + (lang ? lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 1 : 0), '_blank');
+        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + (lang ? '&LANG=' + lang.value : '') + '&BINCLUDESUB=' + includeSub, '_blank');
         return false;
     }
     function GetMSProject(projectId, link) { window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=0&TYPE=MSP', '_blank'); return false; }

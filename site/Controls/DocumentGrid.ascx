@@ -5,7 +5,8 @@
     function ShowDocument(projectId, documentId) { window.location.href = 'ShowDocument.aspx?ProjectID=' + projectId + '&DocumentID=' + documentId; return false; }
     function ShowExecSummary(projectId, execSummaryId) { window.location.href = 'ShowExecSummaryTable.aspx?ProjectID=' + projectId + '&ExecSummaryID=' + execSummaryId; return false; }
     function ShowRecommendedSpares(projectId, documentId) { window.location.href = 'ShowRecommendedSpares.aspx?ProjectID=' + projectId + '&DocumentID=' + documentId; return false; }
-    function CopyDocument(key, projectId, documentId) { window.location.href = 'EditDocument.aspx?Key=' + key + '&Action=copy&ProjectID=' + projectId + '&DocumentID=' + documentId; return false; }
+    // the button's Copy command keeps the document for the tender page's "Paste document"
+    function CopyDocument(key, projectId, documentId) { return true; }
     function ReminderUIOpen(documentId, userId) { radopen('ReminderUI.aspx?ModuleType=PAGE&ObjectType=Heading&ObjectID=' + documentId + '&UserContextID=' + userId, 'ReminderWindow'); return false; }
 </script>
 </telerik:RadCodeBlock>
@@ -33,7 +34,7 @@
             <telerik:GridTemplateColumn>
                 <ItemTemplate>
                     <asp:ImageButton ID="ImageButtonEdit" runat="server" CommandName="Edit" AlternateText="Edit" CausesValidation="false" />
-                    <asp:ImageButton ID="ImageButtonCopyDocument" runat="server" AlternateText="Copy" CausesValidation="false" />
+                    <asp:ImageButton ID="ImageButtonCopyDocument" runat="server" CommandName="Copy" AlternateText="Copy" CausesValidation="false" />
                     <asp:ImageButton ID="ImageButtonReminder" runat="server" AlternateText="Reminder" CausesValidation="false" />
                     <asp:ImageButton ID="ImageButtonDelete" runat="server" CommandName="Delete" AlternateText="Delete" CausesValidation="false" />
                 </ItemTemplate>

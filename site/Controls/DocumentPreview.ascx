@@ -4,7 +4,7 @@
     // the generated document's links (GenerateDocument, ClientID "DocumentPreview"): heading icons, a vendor's added response and compliance
     var DocumentPreview = {
         onHeadingItemClientClicking: function (projectId, headingId, vendorId, what) {
-            var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowDocument.aspx' };
+            var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowContent.aspx' };
             if (pages[what]) window.open(pages[what] + '?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId, what, 'width=900,height=700,resizable=yes,scrollbars=yes');
         },
         AddResponse: function (headingId) { $find('<%= RadAjaxPanel2.ClientID %>').ajaxRequest('ADDRESPONSE|' + document.getElementById('<%= hdDocumentID.ClientID %>').value + '|' + headingId); return false; },

@@ -5,7 +5,7 @@
 var EvaluateBids = {
     onHeadingItemClientClicking: function (projectId, headingId, vendorId, what) {
         var q = '?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId;
-        var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowDocument.aspx' };
+        var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowContent.aspx' };
         if (pages[what]) window.open(pages[what] + q, what, 'width=900,height=700,resizable=yes,scrollbars=yes');
     }
 };

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
+using System.Xml;
 using Xunit;
 
 namespace Site.Tests
@@ -96,6 +98,18 @@ namespace Site.Tests
             site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "wrong" }, { "ckConfirm", "on" } });
             Assert.Equal("The password is not correct.", Alert(site));
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND APPROVE_PUBLICATION IS NOT NULL", "@p", project)));
+        }
+
+        /// <summary>The left menu's New template entry (listed where the licence has templates) opens the template form.</summary>
+        [Fact]
+        public void MenusNewTemplateEntryOpensTheTemplateForm()
+        {
+            XmlDocument menu = new XmlDocument();
+            menu.Load(Path.Combine(Path.GetDirectoryName(new Uri(typeof(TendersTests).Assembly.CodeBase).LocalPath), "../../../site/App_Data/LeftMenu.xml"));
+            SiteClient site = SiteClient.Admin();
+            site.Get(menu.SelectSingleNode("LeftMenu/item[ID='liAddNewTemplate']/navigateurl").InnerText);
+            Assert.Equal(200, site.Status);
+            Assert.Equal("New template", site.Text("NewProjectHeading"));
         }
 
         /// <summary>ShowProject's add-document link, then ProjectComparison: a document of each of two tenders, side by side as trees.</summary>
