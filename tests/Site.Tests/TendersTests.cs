@@ -100,6 +100,24 @@ namespace Site.Tests
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND APPROVE_PUBLICATION IS NOT NULL", "@p", project)));
         }
 
+        /// <summary>A deferred tender (ShowProject's Defer) is in the Deferred list; a tender still in preparation is not.</summary>
+        [Fact]
+        public void DeferredTenderIsInTheDeferredList()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender("Kept " + tag, 1, 8));
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender("Deferred " + tag, 1, 8));
+            site.PostBack("LinkButtonDefer");
+
+            site.Get("Tenderlist.aspx?TenderType=14");
+            site.PostBack("btnSearch", new Dictionary<string, string> { { "TextBoxSearch", tag } });
+            Assert.Contains("Deferred " + tag, site.Html);
+            Assert.DoesNotContain("Kept " + tag, site.Html);
+        }
+
         /// <summary>The left menu's New template entry (listed where the licence has templates) opens the template form.</summary>
         [Fact]
         public void MenusNewTemplateEntryOpensTheTemplateForm()
