@@ -49,7 +49,7 @@ namespace SharedControls
                 {
                     RadAjaxMgr.Alert(Session["FORCELOGOUTMSG"].ToString());
                     Session["FORCELOGOUTMSG"] = null;
-                    if (Application["TEXTMSG"].ToString() == GetGlobalResourceObject("BasePage", "ForceLogout").ToString())
+                    if (Application["TEXTMSG"] != null && Application["TEXTMSG"].ToString() == GetGlobalResourceObject("BasePage", "ForceLogout").ToString())
                     {
                         Application["TEXTMSG"] = null;
                     }

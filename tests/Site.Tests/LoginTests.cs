@@ -26,6 +26,21 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void SessionsTakenOverGetTheLoginPageWithTheMessage()
+        {
+            // three sign-ins as admin: the second takes the first's session over, the third the second's
+            SiteClient first = SiteClient.Admin(), second = SiteClient.Admin();
+            SiteClient.Admin();
+            foreach (SiteClient site in new[] { first, second })
+            {
+                site.Get("MyNormeLin.aspx");
+                Assert.Equal(200, site.Status);
+                Assert.Contains("Login.aspx", site.Url);
+                Assert.Contains("You have been logged out", site.Html);
+            }
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             SiteClient site = new SiteClient();
