@@ -451,7 +451,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    /// <summary>Shows only the selected one of its page views.</summary>
+    /// <summary>Renders every one of its page views, so that all of their fields post back, and shows only the selected one.</summary>
     [ParseChildren(typeof(RadPageView)), PersistChildren(true)]
     public class RadMultiPage : WebControl
     {
@@ -476,7 +476,11 @@ namespace Telerik.Web.UI
         protected override void RenderContents(HtmlTextWriter writer)
         {
             RadPageView selected = SelectedPageView;
-            if (selected != null) selected.RenderControl(writer);
+            foreach (RadPageView view in PageViews)
+            {
+                if (view != selected) view.Style[HtmlTextWriterStyle.Display] = "none";
+                view.RenderControl(writer);
+            }
         }
     }
 
