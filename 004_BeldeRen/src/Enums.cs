@@ -165,7 +165,7 @@ namespace BeldeRen
 		LOGOUT = Logout,
 		MAIN = 11,
 		Modify = Edit,
-		SYSTEM = 12,
+		SYSTEM = Login,
 		Success = 13,
 		USER = 14,
 		User = USER,

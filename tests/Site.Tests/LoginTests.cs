@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Site.Tests
@@ -20,6 +22,11 @@ namespace Site.Tests
             Assert.Contains("System Administrator", site.Html);
             Assert.DoesNotContain("Login.aspx", new Uri(site.Url).AbsolutePath);
 
+            // the sign-in is in the user log under "Log in / log out" (All unticked)
+            site.Get("ShowUserLog.aspx?UserID=1");
+            site.PostBack("btnSearch", new Dictionary<string, string> { { "chkListAction$0", "" }, { "chkListAction$1", "LOGIN" } });
+            Assert.Contains("License count", site.Html);
+
             site.Get("default.aspx?Logout=1");
             site.Get("MyNormeLin.aspx");
             Assert.Contains("Login.aspx", site.Url);
@@ -37,6 +44,41 @@ namespace Site.Tests
                 Assert.Equal(200, site.Status);
                 Assert.Contains("Login.aspx", site.Url);
                 Assert.Contains("You have been logged out", site.Html);
+            }
+        }
+
+        /// <summary>The setup wizard edits the site administrator (user 3) and RFx type 1: walked through its pages, its
+        /// Security and Approvals boxes are saved with the e-mail address (put back afterwards, as other tests use them).</summary>
+        [Fact]
+        public void SetupWizardSavesTheAdministratorAddressAndTheTickedBoxes()
+        {
+            object email = SiteClient.Sql("SELECT EMAIL_ADDRESS1 FROM [USER] WHERE USER_ID = 3");
+            object rule = SiteClient.Sql("SELECT VALUE_OF FROM SETTINGS WHERE NAME = 'REQUIRE_NON_ALPHABETIC_CHARACTERS'");
+            object award = SiteClient.Sql("SELECT OPTION13 FROM RFX_TYPE WHERE RFX_TYPE_ID = 1");
+            Func<SiteClient, string> address = s => Regex.Match(s.Html, "value=\"([^\"]*)\"[^>]*\\$txtAdminEmailAddress\"").Groups[1].Value;
+            string changed = "site" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@localhost";
+            try
+            {
+                SiteClient site = SiteClient.Admin();
+                site.Get("SetupWizard.aspx");
+                Assert.Equal("siteadmin@localhost", address(site));
+                site.PostBack("ButtonNext", new Dictionary<string, string> { { "txtAdminEmailAddress", changed } });
+                site.PostBack("Button9", new Dictionary<string, string> { { "ckRequireNonAlphabetic", "on" } });
+                site.PostBack("Button1", new Dictionary<string, string> { { "CheckBoxAwardApproval", "on" } });
+                site.PostBack("Button7");
+                Assert.Contains("alert('The settings have been saved.')", site.Html);
+
+                site.Get("SetupWizard.aspx");
+                Assert.Equal(changed, address(site));
+                Assert.Matches("id=\"[^\"]*_ckRequireNonAlphabetic\"[^>]*checked", site.Html);
+                // the approval boxes come up ticked for an administrator when RFx type 1 cannot be read, so its row is read
+                Assert.Equal(true, SiteClient.Sql("SELECT OPTION13 FROM RFX_TYPE WHERE RFX_TYPE_ID = 1"));
+            }
+            finally
+            {
+                SiteClient.Sql("UPDATE [USER] SET EMAIL_ADDRESS1 = @v WHERE USER_ID = 3", "@v", email ?? DBNull.Value);
+                SiteClient.Sql("UPDATE SETTINGS SET VALUE_OF = @v WHERE NAME = 'REQUIRE_NON_ALPHABETIC_CHARACTERS'", "@v", rule ?? "0");
+                SiteClient.Sql("UPDATE RFX_TYPE SET OPTION13 = @v WHERE RFX_TYPE_ID = 1", "@v", award ?? DBNull.Value);
             }
         }
 
