@@ -78,14 +78,12 @@ namespace BeldeRen.DataProvider
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID < 3 AND ISNULL(PROJECT.APPROVAL_STATUS_ID,1) = 6";
                 case TypeFilter.Closed:
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID < 3 AND ISNULL(PROJECT.APPROVAL_STATUS_ID,1) IN (7,8,9)";
-                case TypeFilter.Awarded:
                 case TypeFilter.ClosedNegotiation:
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID < 3 AND ISNULL(PROJECT.APPROVAL_STATUS_ID,1) > 9";
                 case TypeFilter.Completed:
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID = 5";
                 case TypeFilter.Canceled:
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID = 7";
-                case TypeFilter.Deferred:
                 case TypeFilter.Pending:
                     return "MASTER = 0 AND PROJECT.PROJECT_STATUS_ID = 6";
                 case TypeFilter.AllTemplates:
