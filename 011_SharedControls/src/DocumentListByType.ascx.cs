@@ -192,7 +192,6 @@ namespace SharedControls
 
                     case BeldeRen.ApprovalStatus.Preparing:
                     case BeldeRen.ApprovalStatus.Finalized:
-                    case BeldeRen.ApprovalStatus.Approved:
                     case BeldeRen.ApprovalStatus.Cancelled:
 
                         oDocument.SelectedVendorUnitID = oCurrentUser.BusinessUnit.ID;

@@ -59,5 +59,26 @@ namespace Service.Tests
                 new Correspondence(corrID, "").Done = 1;
             }
         }
+
+        [Fact]
+        public void DailyPassClosesATenderPastItsClosingDateAndMailsTheClosedNotice()
+        {
+            var w = new World(f, "close");
+            w.SetStatus(ProjectStatusType.Open);
+            w.SetApprovalStatus(ApprovalStatus.Tender_open);
+            w.Project.Publication_from = Globals.TimeZoneOffSet.AddDays(-7);
+            w.Project.Publication_To = Globals.TimeZoneOffSet.AddHours(-1);     // closed an hour ago
+            try
+            {
+                new elreNoNotification.NotifyProcess().Start();
+
+                Assert.Equal(ApprovalStatus.Tender_closed, Project.GetApprovalStatus(w.Project.ID));
+                Assert.Contains(ServiceFixture.Mails(w.Manager.EmailAddress1), m => m.Subject == "Tender " + w.Project.Name + " closed on " + w.Project.Publication_ToString);
+            }
+            finally
+            {
+                w.SetStatus(ProjectStatusType.Deleted);
+            }
+        }
     }
 }

@@ -234,6 +234,14 @@ namespace Site.Tests
                     { "dlReceiveList", team }, { "txtSubject", "Re: Pump size" }, { "RadEditor1", "<p>Four inch.</p>" } }, "RadUpload1$file0", "answer.txt", "4 inch");
 
                 Assert.Contains("Four inch.", Messenger(buyer, query + "&SelectedVendorID=" + unit));
+
+                // the buyer's lists of the vendor's correspondence on the open tender: the heading page's vendor list and the
+                // heading's history for that vendor, then ShowCorrespondence
+                buyer.Get("ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + document + "&HeadingID=" + heading + "&VendorID=" + unit);
+                Assert.Matches("<option[^>]*value=\"" + unit + "\"[^>]*>Pen pal " + tag, buyer.Html);
+                Assert.Contains("Four inch.", buyer.Html);
+                buyer.Get("ShowCorrespondence.aspx?ProjectID=" + project);
+                Assert.Contains("Four inch.", buyer.Html);
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", vendor); }
         }
