@@ -258,19 +258,18 @@ namespace BeldeRen
 		Agile_Buying = QuoteManager,
 		Agile_Sourcing = TenderManager,
 		BuyerCenter = 1 << 21,
-		Client = GENERAL, // HeadingDetails opens the messenger frame with these, like ShowMessenger with PAGE
+		Client = TS_REMINSPECTION, // HeadingDetails opens a heading's messenger frame with these, like ShowMessenger with PAGE and PAGE_VENDOR: the tender's correspondence, sent with the reply token
 		Contract = ContractManager,
 		Costs = 1 << 23,
 		DOCUMENT = 1 << 24,
 		GENERAL = 1 << 14,
-		IG_REMINSPECTION = 1 << 25,
-		IVendor = GENERAL,
+		IG_REMINSPECTION = TS_REMINSPECTION, // messengerframe names an upload of either the same way
+		IVendor = TS_REMINSPECTION,
 		MasterData = 1 << 27,
 		NormeLin = Agile_Sourcing,
 		OfflineLinkage = 1 << 28,
-		// the correspondence pages (ShowMessenger) open the messenger frame, which offers its recipient lists for GENERAL
-		PAGE = GENERAL,
-		PAGE_VENDOR = GENERAL,
+		PAGE = TS_REMINSPECTION,
+		PAGE_VENDOR = TS_REMINSPECTION,
 		ProjectOfficeAdmin = 1 << 30,
 		Spec = TemplateEditor,
 		TS_PROJECTMANAGER = 1 << 15,

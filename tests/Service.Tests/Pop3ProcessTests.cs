@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Web;
 using BeldeRen;
 using BeldeRen.Utils;
 using MailKit.Net.Smtp;
 using MimeKit;
+using Site.Tests;
 using Xunit;
 
 namespace Service.Tests
@@ -17,12 +21,13 @@ namespace Service.Tests
         readonly ServiceFixture f;
         public Pop3ProcessTests(ServiceFixture fixture) { f = fixture; }
 
-        /// <summary>Mails the service's POP3 box as an outside mail program would.</summary>
-        void MailToService(string from, string subject, string text)
+        /// <summary>Mails the service's POP3 box (the tests' own, or the given one) as an outside mail program would.</summary>
+        void MailToService(string from, string subject, string text, string box = null)
         {
+            box = box ?? f.ServiceBox;
             var message = new MimeMessage();
             message.From.Add(MailboxAddress.Parse(from));
-            message.To.Add(MailboxAddress.Parse(f.ServiceBox));
+            message.To.Add(MailboxAddress.Parse(box));
             message.Subject = subject;
             message.Body = new TextPart("plain") { Text = text };
             using (var smtp = new SmtpClient())
@@ -31,7 +36,7 @@ namespace Service.Tests
                 smtp.Send(message);
                 smtp.Disconnect(true);
             }
-            Assert.NotEmpty(ServiceFixture.Mails(f.ServiceBox));
+            Assert.NotEmpty(ServiceFixture.Mails(box));
         }
 
         static void RunPop3Pass()
@@ -61,6 +66,66 @@ namespace Service.Tests
             Assert.Contains("Curve attached, rev B.", forwarded.HtmlBody);
             Assert.Contains("[REF^", forwarded.HtmlBody);
             Assert.Empty(ServiceFixture.Mails(f.ServiceBox, 0));
+        }
+
+        /// <summary>A tender's correspondence as the site sends it (the vendor writes to the buyer's correspondence desk from the
+        /// heading's messenger); the desk answers the mail from its mail program, and the service's POP3 pass, run as the service
+        /// is set up (out/elreNoNotification.exe.config: the site's database), stores the answer in the heading's history.</summary>
+        [Fact]
+        public void AnswerToACorrespondenceMailFromTheSiteIsStoredInTheHeadingsHistory()
+        {
+            string tag = f.Tag;
+            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Pumpwerk " + tag));
+            int vendor = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Val', N'Vendor', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "pw" + tag, "@u", unit, "@m", f.Address("pw")));
+            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(vendor + "secret"))).Replace("-", ""), "@id", vendor);
+            try
+            {
+                // the tender as MessagingTests makes it: the vendor on it, a document with a heading, open; the correspondence desk (role 12)
+                var buyer = SiteClient.Admin();
+                buyer.Get("EditProject.aspx");
+                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                    { "TextRFTName", "Pump replies " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
+                    { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+                string project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
+                var pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
+                buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
+                pick["ProjectVendorRole1$ddlUsers"] = vendor.ToString();
+                buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
+                buyer.PostBack("LinkButtonAddDocument");
+                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
+                    { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
+                string document = Regex.Match(buyer.Url, @"DocumentID=(\d+)").Groups[1].Value;
+                buyer.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(buyer.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+                object heading = SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", document);
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", project);
+                object desk = SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag, "@m", f.Address("desk"));
+                SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", desk, "@p", project);
+
+                // the vendor writes to the desk from the heading's messenger (ShowMessenger and its compose frame)
+                var val = new SiteClient();
+                val.Login("pw" + tag, "secret");
+                string messenger = "ShowMessenger.aspx?ProjectID=" + project + "&HeadingID=" + heading;
+                val.Get(messenger);
+                val.Get(HttpUtility.HtmlDecode(Regex.Match(val.Html, "src=\"/?([^\"]*Messengerframe[^\"]*)\"").Groups[1].Value));
+                val.PostBack("btnPostMessage", new Dictionary<string, string> { { "dlReceiveList", desk.ToString() }, { "txtSubject", "Pump curve" }, { "RadEditor1", "<p>Which impeller?</p>" } });
+                string token = Regex.Match(ServiceFixture.Mails(f.Address("desk")).Single().HtmlBody, @"\[REF\^[^\]]*\^END\]").Value;
+                Assert.NotEmpty(token);
+
+                MailToService(f.Address("desk"), "RE: Pump curve", "Four inch, rev C.\r\n\r\n-----Original Message-----\r\n> " + token + "\r\n",
+                    SiteClient.Sql("SELECT VALUE_OF FROM SETTINGS WHERE NAME = N'POP_USERNAME'").ToString());
+                // (once used, Mono's System.Web reads the settings from System.Web.dll.config there: the build puts a copy of them)
+                string service = Path.Combine(ServiceFixture.Root, "out");
+                AppDomain domain = AppDomain.CreateDomain("service", null, new AppDomainSetup { ApplicationBase = service, PrivateBinPath = "tests/Service.Tests",
+                    ConfigurationFile = Path.Combine(service, "elreNoNotification.exe.config") });
+                domain.DoCallBack(RunPop3Pass);
+                AppDomain.Unload(domain);
+
+                Assert.Contains("Four inch, rev C.", val.Get(messenger));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", vendor); }
         }
 
         [Fact]
