@@ -75,42 +75,17 @@ namespace Service.Tests
         public void AnswerToACorrespondenceMailFromTheSiteIsStoredInTheHeadingsHistory()
         {
             string tag = f.Tag;
-            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
-            if (rfx == DBNull.Value)
-                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Pumpwerk " + tag));
-            int vendor = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Val', N'Vendor', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "pw" + tag, "@u", unit, "@m", f.Address("pw")));
-            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(vendor + "secret"))).Replace("-", ""), "@id", vendor);
+            // the tender as MessagingTests makes it: the vendor on it, a document with a heading, open; the correspondence desk (role 12)
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Pumpwerk " + tag, "pw" + tag, f.Address("pw"), f.Address("desk"));
             try
             {
-                // the tender as MessagingTests makes it: the vendor on it, a document with a heading, open; the correspondence desk (role 12)
-                var buyer = SiteClient.Admin();
-                buyer.Get("EditProject.aspx");
-                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
-                    { "TextRFTName", "Pump replies " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
-                    { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
-                string project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
-                var pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
-                buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
-                pick["ProjectVendorRole1$ddlUsers"] = vendor.ToString();
-                buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
-                buyer.PostBack("LinkButtonAddDocument");
-                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
-                    { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
-                string document = Regex.Match(buyer.Url, @"DocumentID=(\d+)").Groups[1].Value;
-                buyer.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(buyer.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
-                object heading = SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", document);
-                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", project);
-                object desk = SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag, "@m", f.Address("desk"));
-                SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", desk, "@p", project);
-
                 // the vendor writes to the desk from the heading's messenger (ShowMessenger and its compose frame)
                 var val = new SiteClient();
                 val.Login("pw" + tag, "secret");
-                string messenger = "ShowMessenger.aspx?ProjectID=" + project + "&HeadingID=" + heading;
+                string messenger = "ShowMessenger.aspx?ProjectID=" + t.Project + "&HeadingID=" + t.Heading;
                 val.Get(messenger);
                 val.Get(HttpUtility.HtmlDecode(Regex.Match(val.Html, "src=\"/?([^\"]*Messengerframe[^\"]*)\"").Groups[1].Value));
-                val.PostBack("btnPostMessage", new Dictionary<string, string> { { "dlReceiveList", desk.ToString() }, { "txtSubject", "Pump curve" }, { "RadEditor1", "<p>Which impeller?</p>" } });
+                val.PostBack("btnPostMessage", new Dictionary<string, string> { { "dlReceiveList", t.Desk }, { "txtSubject", "Pump curve" }, { "RadEditor1", "<p>Which impeller?</p>" } });
                 string token = Regex.Match(ServiceFixture.Mails(f.Address("desk")).Single().HtmlBody, @"\[REF\^[^\]]*\^END\]").Value;
                 Assert.NotEmpty(token);
 
@@ -125,7 +100,7 @@ namespace Service.Tests
 
                 Assert.Contains("Four inch, rev C.", val.Get(messenger));
             }
-            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", vendor); }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", t.Vendor); }
         }
 
         [Fact]

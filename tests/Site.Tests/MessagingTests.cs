@@ -186,35 +186,12 @@ namespace Site.Tests
         static void Correspondence()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-            object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
-            if (rfx == DBNull.Value)
-                rfx = SiteClient.Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Pen pal " + tag));
-            int vendor = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Paul', N'Pal', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "pal" + tag, "@u", unit, "@m", "pal" + tag + "@localhost"));
-            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(vendor + "secret"))).Replace("-", ""), "@id", vendor);
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Pen pal " + tag, "pal" + tag, "pal" + tag + "@localhost", null);
+            int unit = t.Unit, vendor = t.Vendor;
+            string project = t.Project, document = t.Document, heading = t.Heading, desk = t.Desk;
             try
             {
-                SiteClient buyer = SiteClient.Admin();
-                buyer.Get("EditProject.aspx");
-                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
-                    { "TextRFTName", "Letters " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
-                    { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
-                string project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
-                Dictionary<string, string> pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
-                buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
-                pick["ProjectVendorRole1$ddlUsers"] = vendor.ToString();
-                buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
-                buyer.Get("EditDocument.aspx?Key=" + buyer.Cookies.GetCookies(new Uri(SiteClient.Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + project);
-                buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
-                    { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
-                string document = Regex.Match(buyer.Url, @"DocumentID=(\d+)").Groups[1].Value;
-                buyer.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(buyer.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
-                object heading = SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", document);
-                // no page of this job opens a tender: open (6), and published (the vendor's role starts at publication);
-                // the buyer's correspondence team (role 12): an internal user, inactive because of the licence
-                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", project);
-                object desk = SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag);
-                SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", desk, "@p", project);
+                SiteClient buyer = t.Buyer;
                 string query = "ProjectID=" + project + "&HeadingID=" + heading;
 
                 Messenger(buyer, query + "&SelectedVendorID=" + unit);

@@ -157,6 +157,44 @@ namespace Site.Tests
             return Html;
         }
 
+        /// <summary>What <see cref="CorrespondenceTender"/> sets up.</summary>
+        public class Tender { public SiteClient Buyer; public int Unit, Vendor; public string Project, Document, Heading, Desk; }
+
+        /// <summary>A tender of the buyer (admin) on which a new vendor unit's user (password "secret") is invited, with a
+        /// document that holds one heading, open; and the buyer's correspondence team (role 12), given its mail address or none.</summary>
+        public static Tender CorrespondenceTender(string tag, string unitName, string vendorLogin, string vendorMail, string deskMail)
+        {
+            Tender t = new Tender();
+            object rfx = Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
+            if (rfx == DBNull.Value)
+                rfx = Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            t.Unit = Convert.ToInt32(Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", unitName));
+            t.Vendor = Convert.ToInt32(Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Paul', N'Pal', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", vendorLogin, "@u", t.Unit, "@m", vendorMail));
+            Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(t.Vendor + "secret"))).Replace("-", ""), "@id", t.Vendor);
+            SiteClient buyer = t.Buyer = Admin();
+            buyer.Get("EditProject.aspx");
+            buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
+                { "TextRFTName", "Letters " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
+                { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
+            t.Project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            Dictionary<string, string> pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", t.Unit.ToString() } };
+            buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
+            pick["ProjectVendorRole1$ddlUsers"] = t.Vendor.ToString();
+            buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
+            buyer.Get("EditDocument.aspx?Key=" + buyer.Cookies.GetCookies(new Uri(Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + t.Project);
+            buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
+                { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
+            t.Document = Regex.Match(buyer.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            buyer.PostBack("DocumentTree1$RadTreeView1", null, Regex.Match(buyer.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+            t.Heading = Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", t.Document).ToString();
+            // no page of this job opens a tender: open (6), and published (the vendor's role starts at publication);
+            // the buyer's correspondence team (role 12): an internal user, inactive because of the licence
+            Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", t.Project);
+            t.Desk = Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag, "@m", (object)deskMail ?? DBNull.Value).ToString();
+            Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", t.Desk, "@p", t.Project);
+            return t;
+        }
+
         /// <summary>Runs one statement against the site's database (setting up what the site has no page for).</summary>
         public static object Sql(string text, params object[] namesAndValues)
         {
