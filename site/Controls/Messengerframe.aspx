@@ -16,11 +16,13 @@ function OnSubmitMessage() {
     if (l && l.value == '0') { alert('<%= GetStringFromResource("LabelAlertMSG.ValidReceiver") %>'); return false; }
     return true;
 }
-function ShowUserList(fieldId) { radopen('UserSelectorPopup.aspx?ProjectID=' + document.getElementById('<%= hdProjectID.ClientID %>').value + '&Field=' + fieldId, 'UserListDialog'); return false; }
+var userListField;
+function ShowUserList(fieldId) { userListField = fieldId; radopen('UserSelectorPopup.aspx?ProjectID=' + document.getElementById('<%= hdProjectID.ClientID %>').value + '&Field=' + fieldId, 'UserListDialog'); return false; }
+function UserListClosed(sender, args) { var a = args.get_argument(); if (a != null) document.getElementById(userListField).value = a; }
 </script>
 </telerik:RadCodeBlock>
 <telerik:RadWindowManager ID="RadWindowManager1" runat="server">
-    <Windows><telerik:RadWindow ID="UserListDialog" runat="server" Width="500" Height="450" /></Windows>
+    <Windows><telerik:RadWindow ID="UserListDialog" runat="server" Width="500" Height="450" OnClientClose="UserListClosed" /></Windows>
 </telerik:RadWindowManager>
 <asp:Panel ID="PanelMain" runat="server">
 <asp:Label ID="Label1" runat="server" Text="To" /> <ucf:HelpControl ID="HelpControl1" runat="server" />

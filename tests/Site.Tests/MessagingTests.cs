@@ -46,6 +46,19 @@ namespace Site.Tests
             return Path.Combine(Environment.GetEnvironmentVariable("ELRENO_RUN") ?? Path.Combine(dir, "run"), "mail", "maildir", address, "new");
         }
 
+        /// <summary>The mail with the given subject in the address's mailbox, waiting up to 10 s for it; null when none came.</summary>
+        static string Mail(string address, string subject)
+        {
+            for (int i = 0; i < 40; i++)
+            {
+                if (Directory.Exists(Maildir(address)))
+                    foreach (string f in Directory.GetFiles(Maildir(address)))
+                        if (File.ReadAllText(f).Contains("Subject: " + subject)) return File.ReadAllText(f);
+                System.Threading.Thread.Sleep(250);
+            }
+            return null;
+        }
+
         [Fact]
         public void MailToAllUsersArrivesAtTheMailServerWithItsAttachment()
         {
@@ -62,14 +75,7 @@ namespace Site.Tests
                 { "GenericMail1$MailTo", "rdoAll" }, { "txtSubject", subject }, { "RadEditor1", "<p>The site is down on Sunday.</p>" } }, "file1", "plan.txt", "maintenance plan");
             Assert.Contains("E-mail sent", page);
 
-            string mail = null;
-            for (int i = 0; i < 40 && mail == null; i++)
-            {
-                if (Directory.Exists(Maildir(admin)))
-                    foreach (string f in Directory.GetFiles(Maildir(admin)))
-                        if (File.ReadAllText(f).Contains("Subject: " + subject)) mail = File.ReadAllText(f);
-                if (mail == null) System.Threading.Thread.Sleep(250);
-            }
+            string mail = Mail(admin, subject);
             Assert.NotNull(mail);
             Assert.Contains("filename=plan.txt", mail);
         }
@@ -221,6 +227,43 @@ namespace Site.Tests
                 Assert.Contains("Four inch.", buyer.Html);
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", vendor); }
+        }
+
+        [Fact]
+        public void CcPickerListsTheTendersUsersAndTheUserPickedGetsTheMessage()
+        {
+            SiteClient.Retry(CcPicker);
+        }
+
+        static void CcPicker()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6), subject = "Copy " + tag;
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Copied " + tag, "cc" + tag, "cc" + tag + "@localhost", "desk" + tag + "@localhost");
+            try
+            {
+                SiteClient buyer = t.Buyer;
+                string query = "ProjectID=" + t.Project + "&HeadingID=" + t.Heading + "&SelectedVendorID=" + t.Unit;
+                Messenger(buyer, query);
+                // the picker's window has a close handler that takes the addresses it hands back
+                Assert.Matches("__radWnd\\['UserListDialog'\\]=\\{[^}]*onclose:'\\w+'", buyer.Html);
+
+                // the picker lists the tender's team (the correspondence desk) and the invited vendor's user
+                buyer.Get("Controls/UserSelectorPopup.aspx?ProjectID=" + t.Project + "&Field=txtCC");
+                Assert.Contains("<option value=\"" + t.Vendor + "\">", buyer.Html);
+                Assert.Contains("<option value=\"" + t.Desk + "\">", buyer.Html);
+                Dictionary<string, string> pick = new Dictionary<string, string> { { "ListBoxUsers", t.Desk } };
+                buyer.PostBack("ListBoxUsers", pick);
+                buyer.PostBack("btnAdd", pick);
+                buyer.PostBack("ButtonOK");
+                string cc = Regex.Match(buyer.Html, @"PostBack\('([^']*)'\)").Groups[1].Value;
+                Assert.Equal("desk" + tag + "@localhost", cc);
+
+                Messenger(buyer, query);
+                buyer.PostBack("btnPostMessage", new Dictionary<string, string> {
+                    { "dlReceiveList", t.Vendor.ToString() }, { "txtCC", cc }, { "txtSubject", subject }, { "RadEditor1", "<p>For your files.</p>" } });
+                Assert.NotNull(Mail(cc, subject));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", t.Vendor); }
         }
     }
 }
