@@ -118,6 +118,46 @@ namespace Site.Tests
             Assert.DoesNotContain("Kept " + tag, site.Html);
         }
 
+        /// <summary>The left menu's In preparation (admin's own tenders) lists a tender admin makes: admin is on no team and
+        /// takes the tenders of its units.</summary>
+        [Fact]
+        public void AdminsNewTenderIsInItsPreparationList()
+        {
+            string name = "Mine " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
+
+            site.Get("Tenderlist.aspx?TenderType=2&MyItems=1");
+            site.PostBack("btnSearch", new Dictionary<string, string> { { "TextBoxSearch", name } });
+            Assert.Contains(">" + name + "</a>", site.Html);
+        }
+
+        /// <summary>A visitor's Published tenders (TenderType 21) lists an open published tender, not an invitation-only or a
+        /// deferred one (no page of this job publishes a tender: the phase is set as CorrespondenceTender does).</summary>
+        [Fact]
+        public void VisitorsPublishedListShowsOpenPublishedTendersOnly()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            foreach (string name in new[] { "Open " + tag, "Invited " + tag, "Deferred " + tag })
+            {
+                Dictionary<string, string> values = Tender(name, 1, 8);
+                values["DropDownListOpenClosed"] = name.StartsWith("Invited") ? "0" : "1";
+                site.Get("EditProject.aspx");
+                site.PostBack("LinkButtonSaveChanges", values);
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE NAME = @n", "@n", name);
+            }
+            site.PostBack("LinkButtonDefer");
+
+            SiteClient visitor = new SiteClient();
+            visitor.Get("Tenderlist.aspx?TenderType=21");
+            visitor.PostBack("btnSearch", new Dictionary<string, string> { { "TextBoxSearch", tag } });
+            Assert.Contains(">Open " + tag + "</a>", visitor.Html);
+            Assert.DoesNotContain("Invited " + tag, visitor.Html);
+            Assert.DoesNotContain("Deferred " + tag, visitor.Html);
+        }
+
         /// <summary>The left menu's New template entry (listed where the licence has templates) opens the template form.</summary>
         [Fact]
         public void MenusNewTemplateEntryOpensTheTemplateForm()

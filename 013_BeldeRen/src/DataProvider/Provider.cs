@@ -70,6 +70,9 @@ namespace BeldeRen.DataProvider
         /// </summary>
         private static string StatusCondition(TypeFilter Filter, ref bool isTemplate)
         {
+            // the public lists (19-23) hold the open tenders of the list whose heading they show (1-5)
+            if (Filter >= TypeFilter.ALL_PUBLIC && Filter <= TypeFilter.AWARDED_PUBLIC)
+                return StatusCondition(Filter - TypeFilter.ALL_PUBLIC + TypeFilter.ALL, ref isTemplate) + " AND ISNULL(PROJECT.OPEN_TENDER,0) = 1";
             switch (Filter)
             {
                 case TypeFilter.Preparation:
@@ -109,7 +112,8 @@ namespace BeldeRen.DataProvider
         }
 
         /// <summary>
-        /// As LoadTenders, limited to the projects the user has a role on and to one project type.
+        /// As LoadTenders, limited to the projects the user has a role on (user 1: the projects of its units) and to one
+        /// project type.
         /// </summary>
         public int LoadTendersByUser(TypeFilter Filter, string strSortColumn, int iPageSize, int iPageIndex, string strSearch, int iUserID, ProjectType eProjectType)
         {
@@ -128,7 +132,9 @@ namespace BeldeRen.DataProvider
                     strSQL += " AND (PROJECT.NAME LIKE @Search OR PROJECT.DESCRIPTION LIKE @Search OR PROJECT.TENDER_ID LIKE @Search)";
                     cmd.Parameters.AddWithValue("@Search", "%" + strSearch + "%");
                 }
-                if (iUserID != 0)
+                if (iUserID == 1)
+                    strSQL += new ProjectFilter(iUserID).BusinessUnitSQL;
+                else if (iUserID != 0)
                 {
                     strSQL += " AND PROJECT.PROJECT_ID IN (SELECT PROJECT_ID FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = @UserID)";
                     cmd.Parameters.AddWithValue("@UserID", iUserID);
