@@ -18,6 +18,10 @@ function AddAttachmentToRemove(id, listId, divId, text) {
     var d = document.getElementById(divId); if (d) d.style.textDecoration = 'line-through';
 }
 function AttachmentToRemove() { }
+// the upload frame (FileUploader1) calls ReminderProperties.FileUploaded() for a file it stored on the reminder, then
+// FileUploaded('name|file|id;...'): the reminder's attachment list is shown again with the file
+var ReminderProperties = { FileUploaded: function () { ReminderAction('REFRESHATTACHMENT'); } };
+function FileUploaded(files) { }
 function Close() { var w = window.GetRadWindow ? GetRadWindow() : null; if (w) w.close(); else window.close(); }
 </script>
 </telerik:RadCodeBlock>

@@ -168,6 +168,43 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void FileUploadedOnAReminderIsListedOnIt()
+        {
+            SiteClient.Retry(ReminderAttachment);
+        }
+
+        static void ReminderAttachment()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Reminded " + tag, "rem" + tag, null, null);
+            try
+            {
+                SiteClient site = t.Buyer;
+                site.Get("ShowReminder.aspx?projectid=" + t.Project);
+                site.PostBack("btnAddReminder");
+                string reminder = Regex.Match(site.Html, @"ReminderUIOpen\((\d+)\)").Groups[1].Value;
+                site.Get("ReminderUI.aspx?ModuleType=PAGE&ObjectType=Project&ObjectID=" + t.Project + "&UserContextID=1&reminderID=" + reminder);
+                Assert.DoesNotContain("att.txt", site.Html);
+
+                // the reminder's upload frame (in the same session) stores the file and calls the page around it
+                SiteClient frame = new SiteClient();
+                frame.Cookies.Add(site.Cookies.GetCookies(new Uri(SiteClient.Base)));
+                frame.Get(HttpUtility.HtmlDecode(Regex.Match(site.Html, "src=\"/?([^\"]*uploaderframe[^\"]*)\"").Groups[1].Value));
+                string answer = PostMultipart(frame, "btnUploadFile", new Dictionary<string, string>(), "RadUpload1$file0", "att.txt", "attached file for the reminder");
+                Assert.Contains("parent.ReminderProperties.FileUploaded();", answer);
+                Assert.Contains("parent.FileUploaded('att.txt|att.txt|", answer);
+                Assert.Contains("function FileUploaded(", site.Html);
+
+                // the page's ReminderProperties.FileUploaded posts its action: the list shows the file
+                Match refresh = Regex.Match(site.Html, @"ReminderProperties = \{ FileUploaded: function \(\) \{ ReminderAction\('(\w+)'\)");
+                Assert.True(refresh.Success, "the page defines no ReminderProperties.FileUploaded");
+                site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", refresh.Groups[1].Value } });
+                Assert.Contains(">att.txt</a>", site.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", t.Vendor); }
+        }
+
+        [Fact]
         public void BuyerAndVendorCorrespondOnAHeadingWithAttachments()
         {
             SiteClient.Retry(Correspondence);
