@@ -5,7 +5,6 @@
 <html>
 <head runat="server"><title>Heading</title>
 <script type="text/javascript" src="Scripts/elreNo.js"></script>
-<script type="text/javascript">function RadWindowCloseAfterSaved() { var w = window.radWindow || (window.frameElement && window.frameElement.radWindow); if (w) w.close(); else if (window.opener) window.close(); }</script>
 </head>
 <body>
 <form id="form1" runat="server">

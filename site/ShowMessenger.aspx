@@ -5,9 +5,6 @@
 <html>
 <head runat="server"><title>Correspondence</title>
 <script type="text/javascript" src="Scripts/elreNo.js"></script>
-<script type="text/javascript">
-function RadWindowCloseAfterSaved() { var w = window.GetRadWindow ? GetRadWindow() : null; if (w) w.close(); else window.close(); }
-</script>
 </head>
 <body>
 <form id="form1" runat="server">

@@ -24,7 +24,6 @@
         var div = document.getElementById(divId);
         if (div) div.innerHTML = div.innerHTML + ' ' + text;
     }
-    function RadWindowCloseAfterSaved() { if (window.opener && window.opener.AfterWindowClose) window.opener.AfterWindowClose(); window.close(); }
 </script></telerik:RadCodeBlock>
 <input type="hidden" id="ProjectID" runat="server" />
 <input type="hidden" id="hdHeadingID" runat="server" />

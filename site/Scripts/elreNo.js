@@ -84,6 +84,15 @@ function putElementFocus(id) {
     if (el) { try { el.focus(); } catch (e) { } }
 }
 
+// After a save with "close after saving" on (the session's SaveClose) the code writes RadWindowCloseAfterSaved(): it closes the
+// RadWindow the page is in, or the browser window another page opened (whose AfterWindowClose, where it has one, reloads it);
+// a page that is in no window stays.
+function RadWindowCloseAfterSaved() {
+    var w = window.radWindow || (window.frameElement && window.frameElement.radWindow);
+    if (w) w.close();
+    else if (window.opener) { if (window.opener.AfterWindowClose) window.opener.AfterWindowClose(); window.close(); }
+}
+
 // Login: the user is signed in elsewhere; on confirmation the login control takes that session over (btnForceLogout).
 function ForceLogout(userId) {
     var cfg = window.elreNoLogin;

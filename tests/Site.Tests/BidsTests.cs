@@ -72,6 +72,28 @@ namespace Site.Tests
             return vendor;
         }
 
+        /// <summary>The vendor signed in, in the Responses window (ShowNegotiation) of its response's heading, which a paragraph
+        /// makes ask for a response.</summary>
+        static SiteClient ResponsesWindow(string tag, int[] ids)
+        {
+            object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+            LinkParagraph(heading);
+            SiteClient vendor = new SiteClient();
+            vendor.Login("bidder" + tag, "secret");
+            vendor.Get("ShowNegotiation.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+            return vendor;
+        }
+
+        /// <summary>The client script the current page carries: its own and what its script tags load.</summary>
+        static string Scripts(SiteClient site)
+        {
+            string all = site.Html;
+            SiteClient files = new SiteClient();
+            foreach (Match m in Regex.Matches(site.Html, "<script[^>]*\\ssrc=\"([^\"]+)\""))
+                all += files.Get(System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value).TrimStart('/'));
+            return all;
+        }
+
         [Fact]
         public void VendorAnswersHeadingAndBuyerReadsReport()
         {
@@ -179,6 +201,24 @@ namespace Site.Tests
                 Assert.Contains(DateTime.Today.AddDays(20).ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture), buyer.Html);
                 buyer.Get("DeliveryProgress.aspx?ProjectID=" + ids[0]);
                 Assert.Contains("Del on time", buyer.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
+        public void VendorsSubmitInTheResponsesWindowClosesIt()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                SiteClient vendor = ResponsesWindow(tag, ids);
+                vendor.PostBack("btnEditSubmission");
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtComments", "<p>Pump P-100 offered.</p>" } });
+                Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1])));
+                // the answer closes the window (the sign-in turned "close after saving" on) with a function the page carries
+                Assert.Contains("RadWindowCloseAfterSaved();", vendor.Html);
+                Assert.Contains("function RadWindowCloseAfterSaved(", Scripts(vendor));
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
         }
