@@ -923,8 +923,8 @@ namespace SharedControls
                 if (current.UserID == iUserID)
                 {
                     // Both bounds are inclusive, so a link starting or ending exactly at
-                    // Globals.TimeZoneOffSet still grants visibility.
-                    if (current.StartDate <= Globals.TimeZoneOffSet && current.EndDate >= Globals.TimeZoneOffSet)
+                    // Globals.TimeZoneOffSet still grants visibility; a link with no end date is open-ended.
+                    if (current.StartDate <= Globals.TimeZoneOffSet && (current.EndDate == DateTime.MinValue || current.EndDate >= Globals.TimeZoneOffSet))
                         return true;
                 }
             }

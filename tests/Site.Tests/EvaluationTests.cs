@@ -11,10 +11,8 @@ namespace Site.Tests
     {
         const string Accepted = "SELECT COUNT(*) FROM RESPONSE WHERE HEADING_ID = @h AND VENDOR_ID = @v AND ACCEPT > 0";
 
-        /// <summary>A tender made on the site, its bids open (being evaluated); vendors Alpha and Beta and a document with two
-        /// priced headings are rows the bid pages would write: Alpha is cheaper on steel (10 to 20), Beta on concrete (15 to 30).
-        /// ids: tender, document, steel, concrete, Alpha, Beta.</summary>
-        static int[] EvaluatedTender(SiteClient site, string name)
+        /// <summary>A tender in preparation made on the site (EditProject's save); its id.</summary>
+        static int NewTender(SiteClient site, string name)
         {
             object rfx = SiteClient.Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
             if (rfx == DBNull.Value)
@@ -24,7 +22,15 @@ namespace Site.Tests
                 { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") },
                 { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } };
             site.AsAdmin(() => { site.Get("EditProject.aspx"); site.PostBack("LinkButtonSaveChanges", tender); });
-            int p = Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
+            return Convert.ToInt32(Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value);
+        }
+
+        /// <summary>A tender made on the site, its bids open (being evaluated); vendors Alpha and Beta and a document with two
+        /// priced headings are rows the bid pages would write: Alpha is cheaper on steel (10 to 20), Beta on concrete (15 to 30).
+        /// ids: tender, document, steel, concrete, Alpha, Beta.</summary>
+        static int[] EvaluatedTender(SiteClient site, string name)
+        {
+            int p = NewTender(site, name);
 
             const string unit = "INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)";
             int alpha = Convert.ToInt32(SiteClient.Sql(unit, "@n", "Alpha " + name));
@@ -173,6 +179,48 @@ namespace Site.Tests
             finally
             {
                 SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @u", "@u", user);
+            }
+        }
+        /// <summary>The Reports page's phase overview counts a team member's tenders per phase, one in preparation and one
+        /// awarded with "Select winning bid"; its preparation view lists the one in preparation. The team member is siteadmin, put
+        /// on both teams on the tenders' page (a role without an end date).</summary>
+        [Fact]
+        public void ReportsCountATeamMembersTendersPerPhase()
+        {
+            SiteClient site = SiteClient.Admin();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int prepared = NewTender(site, "Prepared " + tag);
+            int[] t = EvaluatedTender(site, "Won " + tag);
+            try
+            {
+                // published (no page of this job publishes it); Alpha alone shortlisted and given the cheapest prices, then picked as the winner
+                SiteClient.Sql("UPDATE PROJECT SET PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p; UPDATE UNIT_PROJECT_LINK SET SUBMISSION_STATUS = 2 WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", t[0], "@u", t[4]);
+                AwardCheapest(site, t[1], true, t[2], t[4]);
+                Dictionary<string, string> winner = new Dictionary<string, string> { { "DropDownListSelectWinningBid", t[4].ToString() }, { "TextBox1", "admin" } };
+                site.AsAdmin(() =>
+                {
+                    site.Get("ShowProject.aspx?ProjectID=" + t[0]);
+                    foreach (string step in new[] { "LinkButtonSelectWinningBid", "DropDownListSelectWinningBid", "LinkButtonSelectBidConfirm", "btnWinningBidConfirm" })
+                        site.PostBack(step, winner);
+                });
+                Assert.Equal(10, Convert.ToInt32(SiteClient.Sql("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p", "@p", t[0])));
+                foreach (int p in new[] { prepared, t[0] })
+                    site.AsAdmin(() => { site.Get("ShowProject.aspx?ProjectID=" + p); site.PostBack("ProjectUserRole1$ddlUsers", new Dictionary<string, string> { { "ProjectUserRole1$ddlUsers", "3" } }); });
+
+                SiteClient member = new SiteClient();
+                member.Login("siteadmin", "siteadmin");
+                member.Get("ProjectSummary.aspx?PStatus=ALL");
+                int from = member.Html.IndexOf("Tenders per phase");
+                string perPhase = member.Html.Substring(from, member.Html.IndexOf("Total value") - from);
+                Assert.Matches("In preparation</td><td[^>]*><div[^>]*><span[^>]*></span> 1</div>", perPhase);
+                Assert.Matches("Awarded</td><td[^>]*><div[^>]*><span[^>]*></span> 1</div>", perPhase);
+                member.Get("ProjectSummary.aspx?PStatus=PREPARATION");
+                Assert.Contains("Prepared " + tag, member.Html);
+                Assert.DoesNotContain("Won " + tag, member.Html);
+            }
+            finally
+            {
+                SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID IN (@a, @b)", "@a", prepared, "@b", t[0]);
             }
         }
     }
