@@ -1065,7 +1065,7 @@ namespace BeldeRen
 		Paragraph = 18,
 		ProjectAttachment = Project,
 		ReminderAttachment = Reminder,
-		Spec = Paragraph,
+		Spec = AttachmentLibrary, // the paragraph editor uploads with item 0 into the attachment library; its link button links them to the paragraph
 		StandardReport = 22
 	}
 

@@ -49,6 +49,13 @@ namespace Site.Tests
             return "EditDocument.aspx?Key=" + key + "&Action=add&ProjectID=" + project;
         }
 
+        /// <summary>Adds a document of type Document to the tender through EditDocument; the site then shows it.</summary>
+        static void AddDocument(SiteClient site, string project, string name)
+        {
+            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
+            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", name }, { "DropDownListDocumentType", type } });
+        }
+
         [Fact]
         public void DocumentIsAddedGivenHeadingsPreviewedAndPrinted()
         {
@@ -99,19 +106,25 @@ namespace Site.Tests
             Assert.Equal(3, Regex.Matches(site.Html, "LIGHTGREEN").Count);
         }
 
+        /// <summary>A new tender's document with a sub-heading, whose details (a click on it) get a new paragraph, open in the
+        /// paragraph editor; returns the tender's ID.</summary>
+        static string NewParagraph(SiteClient site, string documentName)
+        {
+            string project = NewTender(site);
+            AddDocument(site, project, documentName);
+            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            Post(site, page, "DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+            site.PostBack("DocumentTree1$RadTreeView1", null, "c:0_0");
+            site.PostBack("btnAddParagraph");
+            return project;
+        }
+
         [Fact]
         public void SelectedHeadingGetsAParagraphThatIsEditedSavedAndPrinted()
         {
-            SiteClient site = SiteClient.Admin();
-            string project = NewTender(site);
-            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
-            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Valve specification" }, { "DropDownListDocumentType", type } });
-            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
-            Post(site, page, "DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
-
             // a click on the new heading opens its details; add a paragraph, write its text and save it
-            site.PostBack("DocumentTree1$RadTreeView1", null, "c:0_0");
-            site.PostBack("btnAddParagraph");
+            SiteClient site = SiteClient.Admin();
+            string project = NewParagraph(site, "Valve specification");
             Assert.Contains("Write the paragraph text here.", site.Html);
             string text = "Seat leakage class " + Guid.NewGuid().ToString("N").Substring(0, 8);
             site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
@@ -211,6 +224,36 @@ namespace Site.Tests
 
 
         [Fact]
+        public void FileUploadedInTheParagraphEditorIsLinkedToTheParagraphAndDownloaded()
+        {
+            SiteClient.Retry(LinkUploadedFile);
+        }
+
+        static void LinkUploadedFile()
+        {
+            SiteClient site = SiteClient.Admin();
+            NewParagraph(site, "Gearbox specification");
+            string name = "drawing-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".bin";
+            byte[] file = new byte[256];
+            for (int i = 0; i < file.Length; i++) file[i] = (byte)(255 - i);
+            Assert.Contains("parent.FileUploaded('" + name + "|" + name + "|", Upload(site, name, file));
+
+            // the frame's call builds the editor's library tree again; the file chosen there is linked with the link button
+            site.PostBack("Uploader1$ButtonAction", new Dictionary<string, string> { { "Uploader1$hdButtonAction", "ONFILEUPLOADED|" + name } });
+            string node = Regex.Match(site.Html, "data-path=\"([^\"]+)\" data-text=\"" + name + "\"").Groups[1].Value;
+            site.PostBack("Uploader1$btnLink", new Dictionary<string, string> { { "FileManagerTree1$RadTreeView1$sel", node } });
+            string linked = Regex.Match(site.Html, "<option value=\"(\\d+)\">" + name + "</option>").Groups[1].Value;
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(SiteClient.Base + "Controls/GetFile.aspx?ATTACHMENTID=" + linked);
+            req.CookieContainer = site.Cookies;
+            using (WebResponse resp = req.GetResponse())
+            using (MemoryStream got = new MemoryStream())
+            {
+                resp.GetResponseStream().CopyTo(got);
+                Assert.Equal(file, got.ToArray());
+            }
+        }
+
+        [Fact]
         public void SheetImportedIntoADocumentBecomesItsHeadingsAndParagraphs()
         {
             SiteClient.Retry(ImportDocument);
@@ -220,8 +263,7 @@ namespace Site.Tests
         {
             SiteClient site = SiteClient.Admin();
             string project = NewTender(site);
-            string type = SiteClient.Sql("SELECT MIN(HEADING_TYPE_ID) FROM HEADING_TYPE WHERE NAME = N'Document'").ToString();
-            Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Plant specification" }, { "DropDownListDocumentType", type } });
+            AddDocument(site, project, "Plant specification");
             string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
             string page = "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
 
