@@ -3054,7 +3054,7 @@ namespace BeldeRen
             content.Append("<table border='0' class='DocGen_SettingsTable' width='100%'>");
             content.Append("<tr><td colspan='2' class='DocGen_SettingsHeading'>" + GetGlobalString("InternalSetting") + "</td>");
             content.Append("<td colspan='2' class='DocGen_SettingsHeading'>" + GetGlobalString("ExternalSetting") + "</td></tr>");
-            content.AppendFormat("<tr><td  class='DocGen_SettingsHeadingSmall'>" + GetGlobalString("UserEnterDeliveryDate") + "</td><td>{0}</td>", GetHeadingSettingStatus(oHeading.ReqDateShow));
+            content.AppendFormat("<tr><td  class='DocGen_SettingsHeadingSmall'>{1}</td><td>{0}</td>", GetHeadingSettingStatus(oHeading.ReqDateShow), GetGlobalString("UserEnterDeliveryDate"));
             content.AppendFormat("<td  class='DocGen_SettingsHeading{1}'>" + GetGlobalString("VendorResponseText") + "</td><td>{0}</td></tr>", GetHeadingSettingStatus(oHeading.ResponseRequired), (Doc.ResponseRequiredDefault == oHeading.ResponseRequired ? "Small" : "NotDefault"));//ResponseRequired
 
             content.AppendFormat("<tr><td  class='DocGen_SettingsHeadingSmall'>" + GetGlobalString("UserEnterComDate")+ "</td><td>{0}</td>", GetHeadingSettingStatus(oHeading.ReqComDateShow));

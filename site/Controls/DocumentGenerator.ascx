@@ -5,7 +5,15 @@
     function GetUrl(documentId, projectId, link, includeSub) {
         var lang = document.getElementById('<%= DropDownListLanguages.ClientID %>');
         // the language list is left out for tenders: then no LANG (PrintDocument takes its default); BINCLUDESUB is read with Convert.ToBoolean
-        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + (lang && lang.value ? '&LANG=' + lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 'true' : 'false'), '_blank');
+        // the options as SetAllOption reads them: a box as true/false, a list as its chosen value (0/1); a hidden one or a list without a choice is left out
+        var options = { INC_SUB: '<%= CheckBoxIncludeSubmissions.ClientID %>', INC_FC: '<%= CheckBoxIncludeFullyCompliant.ClientID %>', INC_NH: '<%= CheckBoxIncludeHistory.ClientID %>',
+            INC_IC: '<%= CheckBoxInternalCorrespondence.ClientID %>', INC_EC: '<%= CheckBoxExternalCorrespondence.ClientID %>', INC_HEADING_SETTINGS: '<%= CheckBoxIncludeHeadingSetting.ClientID %>',
+            INC_ADDENDUM: '<%= RadioButtonListIncludeOptions.ClientID %>', ADDENDUM_POS: '<%= RadioButtonListAddendumPosition.ClientID %>' }, query = '';
+        for (var name in options) {
+            var e = document.getElementById(options[name]), v = !e ? null : e.type == 'checkbox' ? e.checked : (e.querySelector('input:checked') || {}).value;
+            if (v != null) query += '&' + name + '=' + v;
+        }
+        window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=' + documentId + (lang && lang.value ? '&LANG=' + lang.value : '') + '&BINCLUDESUB=' + (includeSub ? 'true' : 'false') + query, '_blank');
         return false;
     }
     function GetMSProject(projectId, link) { window.open('PrintDocument.aspx?PROJID=' + projectId + '&DOCID=0&TYPE=MSP', '_blank'); return false; }

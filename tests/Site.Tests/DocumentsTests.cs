@@ -254,6 +254,32 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void PrintedDocumentHoldsTheHeadingSettingsOnlyWhenTicked()
+        {
+            SiteClient.Retry(PrintHeadingSettings);
+        }
+
+        static void PrintHeadingSettings()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Motor specification");
+
+            // the printable documents: GetUrl sends each box under the option name it pairs with the box's ID
+            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
+            string box = Regex.Match(site.Html, "id=\"([^\"]+)\" type=\"checkbox\"[^>]*/><label for=\"[^\"]+\">Include heading setting<").Groups[1].Value;
+            string option = Regex.Match(site.Html, "(\\w+): '" + box + "'").Groups[1].Value;
+            Match link = Regex.Match(site.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Motor specification<");
+            string print = "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&" + option + "=";
+            site.Get(print + "true");
+            Assert.Equal(200, site.Status);
+            Assert.Contains("class='DocGen_SettingsTable'", site.Html);
+            site.Get(print + "false");
+            Assert.Equal(200, site.Status);
+            Assert.DoesNotContain("DocGen_SettingsTable", site.Html);
+        }
+
+        [Fact]
         public void SheetImportedIntoADocumentBecomesItsHeadingsAndParagraphs()
         {
             SiteClient.Retry(ImportDocument);
