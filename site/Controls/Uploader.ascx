@@ -14,7 +14,7 @@ function ShowSelection(list) { var a = document.getElementById('<%= hlShowSelect
 <asp:ListBox ID="listLinked" runat="server" OnSelectedIndexChanged="listLinked_SelectedIndexChanged" />
 <asp:Panel ID="PanelActionButtons" runat="server"  />
 <asp:ImageButton ID="btnLink" runat="server" OnClick="btnLink_Click2" />
-<asp:ImageButton ID="btnUnlink" runat="server"  />
+<asp:ImageButton ID="btnUnlink" runat="server" OnClick="btnUnlink_Click1" />
 <asp:Panel ID="PanelFileManagerTree" runat="server"  />
 <a id="hlShowSelected" runat="server"></a>
 <asp:Label ID="Label2" runat="server"  />
