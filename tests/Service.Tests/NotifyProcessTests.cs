@@ -60,25 +60,44 @@ namespace Service.Tests
             }
         }
 
-        [Fact]
-        public void DailyPassClosesATenderPastItsClosingDateAndMailsTheClosedNotice()
+        /// <summary>The world's project as an open tender in the given phase and publication window, through one daily pass,
+        /// then the checks; deleted afterwards, so later runs on this database leave it alone.</summary>
+        void DailyPass(World w, ApprovalStatus phase, DateTime from, DateTime to, Action check)
         {
-            var w = new World(f, "close");
             w.SetStatus(ProjectStatusType.Open);
-            w.SetApprovalStatus(ApprovalStatus.Tender_open);
-            w.Project.Publication_from = Globals.TimeZoneOffSet.AddDays(-7);
-            w.Project.Publication_To = Globals.TimeZoneOffSet.AddHours(-1);     // closed an hour ago
+            w.SetApprovalStatus(phase);
+            w.Project.Publication_from = from;
+            w.Project.Publication_To = to;
             try
             {
                 new elreNoNotification.NotifyProcess().Start();
-
-                Assert.Equal(ApprovalStatus.Tender_closed, Project.GetApprovalStatus(w.Project.ID));
-                Assert.Contains(ServiceFixture.Mails(w.Manager.EmailAddress1), m => m.Subject == "Tender " + w.Project.Name + " closed on " + w.Project.Publication_ToString);
+                check();
             }
             finally
             {
                 w.SetStatus(ProjectStatusType.Deleted);
             }
+        }
+
+        [Fact]
+        public void DailyPassRemindsAnInvitedVendorThatHasNotSubmittedOfTheClosingDate()
+        {
+            var w = new World(f, "remind");
+            w.Project.VendorUnitID = 0;     // not awarded
+            DailyPass(w, ApprovalStatus.Tender_open, Globals.TimeZoneOffSet.AddDays(-7), Globals.TimeZoneOffSet.AddDays(2).AddHours(1), () =>
+                Assert.Contains(ServiceFixture.Mails(w.VendorUser.EmailAddress1), m => m.Subject == "Tender " + w.Project.Name + " closes in 2 days"));
+        }
+
+        [Fact]
+        public void DailyPassClosesATenderPastItsClosingDateAndMailsTheClosedNotice()
+        {
+            var w = new World(f, "close");
+            // closed an hour ago
+            DailyPass(w, ApprovalStatus.Tender_open, Globals.TimeZoneOffSet.AddDays(-7), Globals.TimeZoneOffSet.AddHours(-1), () =>
+            {
+                Assert.Equal(ApprovalStatus.Tender_closed, Project.GetApprovalStatus(w.Project.ID));
+                Assert.Contains(ServiceFixture.Mails(w.Manager.EmailAddress1), m => m.Subject == "Tender " + w.Project.Name + " closed on " + w.Project.Publication_ToString);
+            });
         }
     }
 }

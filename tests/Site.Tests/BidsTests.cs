@@ -152,6 +152,40 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void VendorsSubmitTenderAndNoBidAndTheBuyersSelectorTellsThemApart()
+        {
+            SiteClient.Retry(() =>
+            {
+                string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+                SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
+                int decliner, idler;
+                int declining = SiteClient.NewVendor("Decliner " + tag, "decliner" + tag, "decliner" + tag + "@localhost", out decliner);
+                int idle = SiteClient.NewVendor("Idler " + tag, "idler" + tag, "idler" + tag + "@localhost", out idler);
+                // the tender page's vendor picker shows while the tender is prepared (1): two more vendors invited there, then open again
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 1 WHERE PROJECT_ID = @p", "@p", t.Project);
+                t.Buyer.AsAdmin(() => t.Buyer.Get("ShowProject.aspx?ProjectID=" + t.Project));
+                t.Buyer.Invite(declining, decliner);
+                t.Buyer.Invite(idle, idler);
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6 WHERE PROJECT_ID = @p; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", t.Project);
+
+                // each vendor confirms on its tender page with its password: one its tender, one no bid; the third never comes
+                foreach (string[] vendor in new[] { new[] { "bidder", "btnSubmitTender" }, new[] { "decliner", "btnSubmitNoBid" } })
+                {
+                    SiteClient site = new SiteClient();
+                    site.Login(vendor[0] + tag, "secret");
+                    site.Get("ShowProject.aspx?ProjectID=" + t.Project);
+                    site.PostBack(vendor[1]);
+                    site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "secret" } });
+                }
+
+                t.Buyer.AsAdmin(() => t.Buyer.Get("ShowPricing.aspx?ProjectID=" + t.Project));
+                Assert.Contains(">Bidder " + tag + " (bid submitted)<", t.Buyer.Html);
+                Assert.Contains(">Decliner " + tag + " (no bid)<", t.Buyer.Html);
+                Assert.Contains(">Idler " + tag + " (no submission)<", t.Buyer.Html);
+            });
+        }
+
+        [Fact]
         public void BuyerRecordsDeliveryOfAHeading()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -168,19 +168,14 @@ namespace Site.Tests
             object rfx = Sql("SELECT MIN(RFX_TYPE_ID) FROM RFX_TYPE");
             if (rfx == DBNull.Value)
                 rfx = Sql("INSERT INTO RFX_TYPE (NAME, PROJECT_TYPE_ID) VALUES (N'Request for tender', 1); SELECT CAST(SCOPE_IDENTITY() AS int)");
-            t.Unit = Convert.ToInt32(Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", unitName));
-            t.Vendor = Convert.ToInt32(Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Paul', N'Pal', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", vendorLogin, "@u", t.Unit, "@m", vendorMail));
-            Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(t.Vendor + "secret"))).Replace("-", ""), "@id", t.Vendor);
+            t.Unit = NewVendor(unitName, vendorLogin, vendorMail, out t.Vendor);
             SiteClient buyer = t.Buyer = Admin();
             buyer.Get("EditProject.aspx");
             buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> {
                 { "TextRFTName", "Letters " + tag }, { "DropDownListRFTType", rfx.ToString() }, { "DropDownListCurrency", "1" },
                 { "CalPublicationDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 09:00") }, { "CalClosingDate", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd 17:00") } });
             t.Project = Regex.Match(buyer.Url, @"ProjectID=(\d+)").Groups[1].Value;
-            Dictionary<string, string> pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", t.Unit.ToString() } };
-            buyer.PostBack("ProjectVendorRole1$ddlUnits", pick);
-            pick["ProjectVendorRole1$ddlUsers"] = t.Vendor.ToString();
-            buyer.PostBack("ProjectVendorRole1$ddlUsers", pick);
+            buyer.Invite(t.Unit, t.Vendor);
             buyer.Get("EditDocument.aspx?Key=" + buyer.Cookies.GetCookies(new Uri(Base))["ASP.NET_SessionId"].Value + "&Action=add&ProjectID=" + t.Project);
             buyer.PostBack("LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", "Pump specification" },
                 { "DropDownListDocumentType", Regex.Match(buyer.Html, "<option value=\"([1-9]\\d*)\">Document</option>").Groups[1].Value } });
@@ -193,6 +188,24 @@ namespace Site.Tests
             t.Desk = Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Dana', N'Desk', 1, 3, 2, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "desk" + tag, "@m", (object)deskMail ?? DBNull.Value).ToString();
             Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING) VALUES (@u, @p, 12, DATEADD(hour, -1, GETDATE()))", "@u", t.Desk, "@p", t.Project);
             return t;
+        }
+
+        /// <summary>A new vendor unit and its user (password "secret"); returns the unit's ID.</summary>
+        public static int NewVendor(string unitName, string login, string mail, out int user)
+        {
+            int unit = Convert.ToInt32(Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", unitName));
+            user = Convert.ToInt32(Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID, EMAIL_ADDRESS1) VALUES (@l, N'Paul', N'Pal', @u, 4, 1, 0, @m); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", unit, "@m", mail));
+            Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(user + "secret"))).Replace("-", ""), "@id", user);
+            return unit;
+        }
+
+        /// <summary>On the tender's ShowProject page: invites a vendor unit's user (the page's vendor picker).</summary>
+        public void Invite(int unit, int user)
+        {
+            Dictionary<string, string> pick = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtUnit" }, { "ProjectVendorRole1$ddlUnits", unit.ToString() } };
+            PostBack("ProjectVendorRole1$ddlUnits", pick);
+            pick["ProjectVendorRole1$ddlUsers"] = user.ToString();
+            PostBack("ProjectVendorRole1$ddlUsers", pick);
         }
 
         /// <summary>Runs one statement against the site's database (setting up what the site has no page for).</summary>
