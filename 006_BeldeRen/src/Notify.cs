@@ -627,9 +627,8 @@ namespace BeldeRen
 			{
 				bool bExtended = false;
 				ArrayList arInvitationsSent = new ArrayList();
-				// Invitations go out only while the status is above Submitted and at most
-				// TenderClosed.
-				if ((oProject.ApprovalStatus > ApprovalStatus.Submitted) &&
+				// Invitations go out only from Tender_open up to TenderClosed.
+				if ((oProject.ApprovalStatus >= ApprovalStatus.Tender_open) &&
 				   (oProject.ApprovalStatus <= ApprovalStatus.TenderClosed))
 				{
 					//first update or set invitationfrom is date for new project teams

@@ -80,6 +80,20 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void DailyPassOpensATenderAndMailsTheInvitationAndTheTeamsOpeningNotice()
+        {
+            var w = new World(f, "open");
+            // published, from a minute ago; the purchasing approver (role 11) has approved the publication
+            new UserProjectRoleLinkList(w.Manager.ID, w.Project.ID, false, UserProjectRoleLinkOption.ClientProject).Add(w.Engineer.ID, 11).ApprovePublication = Globals.TimeZoneOffSet;
+            DailyPass(w, ApprovalStatus.Tender_published, Globals.TimeZoneOffSet.AddMinutes(-1), Globals.TimeZoneOffSet.AddDays(7), () =>
+            {
+                Assert.Equal(ApprovalStatus.Tender_open, Project.GetApprovalStatus(w.Project.ID));
+                Assert.Contains(ServiceFixture.Mails(w.VendorUser.EmailAddress1), m => m.Subject.Contains("Invitation To Tender for this " + w.Project.Name));
+                Assert.Contains(ServiceFixture.Mails(w.Manager.EmailAddress1), m => m.Subject == "Tender " + w.Project.Name + " is open to " + w.Vendor.Name + " from " + w.Project.Publication_FromString);
+            });
+        }
+
+        [Fact]
         public void DailyPassRemindsAnInvitedVendorThatHasNotSubmittedOfTheClosingDate()
         {
             var w = new World(f, "remind");
