@@ -970,7 +970,7 @@ namespace BeldeRen
 		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
 		AwardedVendor = Awarded,
 		BidNoSubmission = NoSubmission,
-		BidNotCompleted = 5,
+		BidNotCompleted = NoSubmission,
 		BidNotSubmitted = NoSubmission,
 		CONDITIONAL = 6,
 		DB_Complete = 7,
@@ -994,7 +994,7 @@ namespace BeldeRen
 		Submitted = BidSubmitted, // set when a shortlisted vendor is unticked; labelled "bid submitted" by the reports
 		UserValueChanged = 18,
 		VendorNotSelected = 19,
-		Accept = 20,
+		Accept = BidSubmitted,
 		AwardBidder = 21,
 		AwardedVendors = Awarded,
 		Bid = BidSubmitted,
@@ -1007,10 +1007,10 @@ namespace BeldeRen
 		InProgress = 29,
 		Modified = 30,
 		No = 31,
-		NoResponse = 32,
+		NoResponse = NoSubmission,
 		NoSubmit = 33,
 		NoSubmitted = NoBidSubmitted,
-		NonResponse = 35,
+		NonResponse = NoBidSubmitted,
 		None = 36,
 		NoneBid = NoSubmission,
 		NotStarted = 37,
@@ -1569,7 +1569,7 @@ namespace BeldeRen
 		ApprovalOfInviteesDone = Tender_committee_approving_winning_bid,
 		ApprovalOfInviteesRejected = Tender_closed,
 		ApprovalOfInviteesRequested = Tender_published, // VendorSelector lists every invited vendor while the bids are sealed (5-7), the bidders after opening (8-9), the awarded and unsuccessful ones after the award (10-12)
-		ApprovedForPublish = 67,
+		ApprovedForPublish = Tender_open,
 		ApprovedWOQualification = 68,
 		Apr = Approval_in_process, // ProjectOverviewSummary's approval block: both approval phases
 		AprAmd = AFE_in_process,
