@@ -6,7 +6,8 @@ var DocumentTree = {
     Action: function (a) { document.getElementById('<%= hdButtonAction.ClientID %>').value = a; __doPostBack('<%= ButtonAction.UniqueID %>', ''); },
     RefreshNode: function () { DocumentTree.Action('REFRESHNODE|0'); },
     RefreshNodeSegment: function () { DocumentTree.Action('REFRESHNODESEGMENT|0'); },
-    Revalidate: function () { DocumentTree.Action('REVALIDATE|0'); }
+    Revalidate: function () { DocumentTree.Action('REVALIDATE|0'); },
+    StartEdit: function () { var t = $find('<%= RadTreeView1.ClientID %>'); if (t) t.StartEdit(); }
 };
 </script>
 </telerik:RadCodeBlock>
