@@ -8,7 +8,7 @@
         document.getElementById('<%= hdButtonAction.ClientID %>').value = 'GRIDROWSELECTED|' + id;
         __doPostBack('<%= ButtonAction.UniqueID %>', '');
     }
-    var ResponseReport = {
+    var ResponseDocuments = {
         onHeadingItemClientClicking: function (projectId, headingId, vendorId, what) {
             var q = '?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId;
             var pages = { SUBMISSION: 'ShowNegotiation.aspx', DELIVERY: 'ShowDelivery.aspx', MESSENGER: 'ShowMessenger.aspx', PROPERTIES: 'ShowHeadingProperties.aspx', CONTENT: 'ShowContent.aspx' };
