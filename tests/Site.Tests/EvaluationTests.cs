@@ -181,6 +181,7 @@ namespace Site.Tests
                 SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @u", "@u", user);
             }
         }
+
         /// <summary>The Reports page's phase overview counts a team member's tenders per phase, one in preparation and one
         /// awarded with "Select winning bid"; its preparation view lists the one in preparation. The team member is siteadmin, put
         /// on both teams on the tenders' page (a role without an end date).</summary>
