@@ -49,7 +49,9 @@ namespace Site.Tests
             // the only unit of its tab stands expanded, without its expand button
             Match expand = Regex.Matches(site.Html.Substring(0, row.Index), "__doPostBack\\(&#39;([^&]*UsersHierarchy2[^&]*\\$exp)&#39;").Cast<Match>().LastOrDefault();
             if (expand != null) Post(site, expand.Groups[1].Value);
-            Post(site, Target(site, "UsersHierarchy2[^&]*Detail0\\$ctl00\\$add"));
+            // the new unit's users table, below its row (a unit that was its tab's only one stays expanded above it)
+            string below = site.Html.Substring(Regex.Match(site.Html, "<td>Unit " + stamp + "</td>").Index);
+            Post(site, Regex.Match(below, "__doPostBack\\(&#39;([^&]*UsersHierarchy2[^&]*Detail0\\$ctl00\\$add)&#39;").Groups[1].Value);
             Dictionary<string, string> user = new Dictionary<string, string>
             {
                 { Field(site, "Detail0[^\"]*txtLoginName"), "vendor" + stamp }, { Field(site, "Detail0[^\"]*txtFirstName"), "Vera" },
