@@ -133,27 +133,30 @@ namespace Site.Tests
             Assert.Contains(">" + name + "</a>", site.Html);
         }
 
-        /// <summary>A visitor's Published tenders (TenderType 21) lists an open published tender, not an invitation-only or a
-        /// deferred one (no page of this job publishes a tender: the phase is set as CorrespondenceTender does).</summary>
+        /// <summary>A visitor's Published tenders, opened from the menu, lists an open published tender, not an invitation-only, a
+        /// deferred one or one in preparation (no page of this job publishes a tender: the phase is set as CorrespondenceTender does).</summary>
         [Fact]
         public void VisitorsPublishedListShowsOpenPublishedTendersOnly()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteClient site = SiteClient.Admin();
-            foreach (string name in new[] { "Open " + tag, "Invited " + tag, "Deferred " + tag })
+            foreach (string name in new[] { "Preparation " + tag, "Open " + tag, "Invited " + tag, "Deferred " + tag })
             {
                 Dictionary<string, string> values = Tender(name, 1, 8);
                 values["DropDownListOpenClosed"] = name.StartsWith("Invited") ? "0" : "1";
                 site.Get("EditProject.aspx");
                 site.PostBack("LinkButtonSaveChanges", values);
-                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE NAME = @n", "@n", name);
+                if (!name.StartsWith("Preparation"))
+                    SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 6, PROJECT_STATUS_ID = 2 WHERE NAME = @n", "@n", name);
             }
             site.PostBack("LinkButtonDefer");
 
             SiteClient visitor = new SiteClient();
-            visitor.Get("Tenderlist.aspx?TenderType=21");
+            visitor.Get("Default.aspx");
+            visitor.Get(Regex.Match(visitor.Html, "<li id='liPublicTenders'><a href='([^']+)'").Groups[1].Value);
             visitor.PostBack("btnSearch", new Dictionary<string, string> { { "TextBoxSearch", tag } });
             Assert.Contains(">Open " + tag + "</a>", visitor.Html);
+            Assert.DoesNotContain("Preparation " + tag, visitor.Html);
             Assert.DoesNotContain("Invited " + tag, visitor.Html);
             Assert.DoesNotContain("Deferred " + tag, visitor.Html);
         }
