@@ -130,7 +130,7 @@ namespace BeldeRen
 		Roman = 2,
 		Character = 3,
 		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
-		Order = 4,
+		Order = Number,
 		Numbers = Number
 		
 	}

@@ -82,6 +82,24 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void HeadingsNumbered123ArePrintedWithTheirNumbers()
+        {
+            // the document's Content heading gets a sub-heading (its own menu), then the tree's numbering list is set to "1, 2, 3"
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Fan specification");
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + document;
+            Post(site, page, "DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0_0:SNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+            Post(site, page, "DocumentTree1$ddlFormatNumber", new Dictionary<string, string> { { "DocumentTree1$ddlFormatNumber", "1" } });
+            Assert.Contains("data-text=\"1. Content\"", site.Html);
+
+            site.Get("PrintDocument.aspx?DOCID=" + document + "&PROJID=" + project);
+            Assert.Contains(">1. Content<", site.Html);
+            Assert.Contains(">1.1. New heading<", site.Html);
+        }
+
+        [Fact]
         public void DocumentWithoutNameOrTypeIsRefused()
         {
             SiteClient site = SiteClient.Admin();
