@@ -558,9 +558,9 @@ namespace BeldeRen
 		Feedback = 512,
 		HeadingBlocked = 512,
 		HeadingIsLastLevel = 512,
-		IncludePriceValidation = 512,
-		IncludeRevisionFromAttachment = 512,
-		IncludeRevisionFromPriceChange = 512,
+		IncludePriceValidation = NO_SUBMISSION, // VendorProjectStatus refuses a bid whose required (priced) headings the vendor has not answered
+		IncludeRevisionFromAttachment = REVISION_ACCEPTED,
+		IncludeRevisionFromPriceChange = REVISION_ACCEPTED,
 		Initiation = 512,
 		Language = 512,
 		MISSING_CONFIRMS = 512,
@@ -1017,7 +1017,7 @@ namespace BeldeRen
 		NotSubmit = 38,
 		NotSubmitted = NoSubmission,
 		NotSubmittedAndNotShortlisted = NoSubmission,
-		Null = 40,
+		Null = NoSubmission, // MyNormeLin lists an open tender under "Bid submission required" while its unit has not submitted
 		PartialBidSubmission = 41,
 		Pending = 42,
 		Quotee = Shortlisted,
@@ -1272,7 +1272,7 @@ namespace BeldeRen
 		Placed = 14,
 		Priced = 15,
 		READY = 16,
-		RELEASED_AWAITING_FINAL_RELEASE_COMPLETE = 17,
+		RELEASED_AWAITING_FINAL_RELEASE_COMPLETE = Deferred, // compared with the stored approval status: the tender open (6), from which Project.HasAccess lets a vendor in
 		Ready = READY,
 		ReadyToClose = 18,
 		Reserved = 19,
@@ -1702,7 +1702,7 @@ namespace BeldeRen
 		Pub = Tender_published, // ProjectOverviewSummary's published block: published, open, closed (expired)
 		PubAmd = Tender_open,
 		PubExp = Tender_closed,
-		PublishForVendor = 193,
+		PublishForVendor = Tender_committee_approving_winning_bid, // VendorProjectStatus shows the contract date once the award is known (10 on)
 		Published = Tender_published,
 		Purchaser_Awarded = 194,
 		QuotationReceived = 195,

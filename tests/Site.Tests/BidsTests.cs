@@ -208,6 +208,40 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void VendorIsToldToSubmitAndAnUnansweredBidIsRefused()
+        {
+            SiteClient.Retry(() =>
+            {
+                string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+                SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
+                // the heading asks for a priced response, 10 units; the vendor's response is still empty
+                SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1, VENDOR_PRICE_REQ = 1, UNIT = 10 WHERE HEADING_ID = @h", "@h", t.Heading);
+                SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT, UNITS) VALUES (@h, @p, @u, N'Default', N'', 0, 10)", "@h", t.Heading, "@p", t.Project, "@u", t.Unit);
+                LinkParagraph(t.Heading);
+                string status = "SELECT SUBMISSION_STATUS FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u";
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                vendor.Get("MyNormeLin.aspx");
+                Assert.Matches("Bid submission required</span></h3>\\s*<ul><li><a href=\"ShowProject.aspx\\?ProjectID=" + t.Project + "\">Letters " + tag + "<", vendor.Html);
+
+                vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
+                vendor.PostBack("btnSubmitTender");
+                Assert.Contains("alert('The bid is not ready for submission.')", vendor.Html);
+                Assert.DoesNotContain("txtBPassword", vendor.Html);
+                Assert.Equal(-1, SiteClient.Sql(status, "@p", t.Project, "@u", t.Unit));
+
+                // answered and priced in the Responses window, the bid goes
+                vendor.Get("ShowNegotiation.aspx?ProjectID=" + t.Project + "&HeadingID=" + t.Heading + "&SelectedVendorID=" + t.Unit);
+                vendor.PostBack("btnEditSubmission");
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>Pump P-100 offered.</p>" }, { "txtLocalComponent", "120" } });
+                vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
+                vendor.PostBack("btnSubmitTender");
+                vendor.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "secret" } });
+                Assert.Equal(0, SiteClient.Sql(status, "@p", t.Project, "@u", t.Unit));
+            });
+        }
+
+        [Fact]
         public void BuyerRecordsDeliveryOfAHeading()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
