@@ -1272,7 +1272,7 @@ namespace BeldeRen
 		Placed = 14,
 		Priced = 15,
 		READY = 16,
-		RELEASED_AWAITING_FINAL_RELEASE_COMPLETE = Deferred, // compared with the stored approval status: the tender open (6), from which Project.HasAccess lets a vendor in
+		RELEASED_AWAITING_FINAL_RELEASE_COMPLETE = (int)ApprovalStatus.Tender_open, // compared with the stored approval status: Project.HasAccess lets a vendor in once the tender is open
 		Ready = READY,
 		ReadyToClose = 18,
 		Reserved = 19,
