@@ -1584,7 +1584,7 @@ namespace BeldeRen
 		AwardedTender = Awarded,
 		AwardingVendor = Awarded, // ProjectStatusManager: contract dates and the supplementary AFE follow the award (CompleteAwardApproval stores 10)
 		AwardingVendorApproval = Tender_committee_approving_winning_bid,
-		BasicInfo = 80,
+		BasicInfo = Tender_preparation, // ProjectSummaryChart.IsPreparation: the phases before publication, the overview's preparation block
 		BeingConfigured = 81,
 		BidAward = Tender_committee_approving_winning_bid,
 		BidOpening = Bids_open_Evaluating_Negotiating,
@@ -1601,10 +1601,10 @@ namespace BeldeRen
 		BudgetRequest = 94,
 		CONTRACT_AWARDED = Awarded,
 		Cancelled = 96,
-		ChangedItems = 97,
-		ChangedVendors = 98,
+		ChangedItems = Tender_open, // ProjectSummaryChart.IsPublished, with Published and Approved: published, open, closed, the overview's published block
+		ChangedVendors = Tender_closed,
 		Clarification = Bids_open_Evaluating_Negotiating,
-		Clarifificaiton = 100,
+		Clarifificaiton = Bids_open_Evaluating_Negotiating, // ProjectSummaryChart.IsNegotiation, with TimeUp: the overview's negotiating block
 		CloseRequest = 101,
 		Closed = Tender_closed,
 		Closed1 = 102,
@@ -1620,7 +1620,7 @@ namespace BeldeRen
 		Contract = 111,
 		ContractClaim = 112,
 		ContractReceiveTimeRegistry = 113,
-		Correspondence = 114,
+		Correspondence = AFE_in_process,
 		CorrespondenceGenerated = Tender_published, // ShowCorrespondence: the buyer picks the vendor from publication on, as VendorSelector lists them
 		Dadatbao = Tender_open,
 		Dadonghomr = Tender_closed,
@@ -1629,7 +1629,7 @@ namespace BeldeRen
 		Dadonghoth2 = 120,
 		Dapheduyet = Bids_open_Evaluating_Negotiating,
 		DeliveryDateReceived = 122,
-		Descriptions = 123,
+		Descriptions = Approval_in_process,
 		Discarded = 124,
 		DocumentApproved = 125,
 		Draft = 126,
@@ -1721,7 +1721,7 @@ namespace BeldeRen
 		Rejected = 207,
 		Released = 208,
 		Reopened = Tender_open,
-		Responsibilities = 210,
+		Responsibilities = Awaiting_publication,
 		Retracted = 211,
 		Returned = 212,
 		Review = 213,
@@ -1770,7 +1770,7 @@ namespace BeldeRen
 		TenderSubmitted_LATE = 253,
 		TenderSubmitted_LATE_TPI = 254,
 		Tendering = Tender_open,
-		TimeUp = 256,
+		TimeUp = Tender_committee_approving_winning_bid,
 		Tinar = 257,
 		UnderApproval = 258,
 		UnderPricingAnalysis = 259,

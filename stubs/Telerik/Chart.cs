@@ -348,11 +348,13 @@ namespace Telerik.Web.UI
 
         private void BindSeries(ChartSeries s, List<object> rows, string labels)
         {
+            // the columns as bound: what an ItemDataBound handler sets on the series (ProjectSummaryChart sets DataXColumn and
+            // DataYColumn to a point's value) does not change the columns the other points are read from
+            string y = s.DataYColumn, x = s.DataXColumn, labelColumn = !string.IsNullOrEmpty(s.DataLabelsColumn) ? s.DataLabelsColumn : labels;
             foreach (object row in rows)
             {
-                ChartSeriesItem item = new ChartSeriesItem(Number(Value(row, s.DataYColumn)));
-                if (!string.IsNullOrEmpty(s.DataXColumn)) item.XValue = Number(Value(row, s.DataXColumn));
-                string labelColumn = !string.IsNullOrEmpty(s.DataLabelsColumn) ? s.DataLabelsColumn : labels;
+                ChartSeriesItem item = new ChartSeriesItem(Number(Value(row, y)));
+                if (!string.IsNullOrEmpty(x)) item.XValue = Number(Value(row, x));
                 if (!string.IsNullOrEmpty(labelColumn)) item.Name = Convert.ToString(Value(row, labelColumn));
                 s.Items.Add(item);
                 if (ItemDataBound != null) ItemDataBound(this, new ChartItemDataBoundEventArgs(s, item, row));
