@@ -166,9 +166,10 @@ namespace SharedControls
             oProjects.SortOrder = (SortOrder) Convert.ToInt32(SortOrder.Value);
             oProjects.Sort();
 
-            // The cost panel shows only for COMPLETED and AWARDED, and only when at least one
-            // project loaded.
-            if (oProjects.Count > 0 && isComplete != false)
+            // The cost panel shows for COMPLETED and AWARDED (awarded costs) and for PREPARATION, PUBLISHED and
+            // NEGOTIATION (estimated costs, the tenders IsPreparation, IsPublished, IsNegotiation pick), and only
+            // when at least one project loaded.
+            if (oProjects.Count > 0 && (isComplete != false || strStatus == "PREPARATION" || strStatus == "PUBLISHED" || strStatus == "NEGOTIATION"))
                 PanelCostSummary.Visible = true;
             else
                 PanelCostSummary.Visible = false;

@@ -224,5 +224,21 @@ namespace Site.Tests
                 SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID IN (@a, @b)", "@a", prepared, "@b", t[0]);
             }
         }
+
+        /// <summary>A tender in preparation given an item type, units ordered and an estimated cost on its edit page adds that
+        /// cost to the Reports page's PREPARATION view's costs by item type.</summary>
+        [Fact]
+        public void PreparationViewChartsTheCostOfATenderInPreparation()
+        {
+            SiteClient site = SiteClient.Admin();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            object type = SiteClient.Sql("INSERT INTO ITEM_TYPE (NAME) VALUES (@n); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Pumps " + tag);
+            int p = NewTender(site, "Costed " + tag);
+            Dictionary<string, string> cost = new Dictionary<string, string> {
+                { "DropDownListItemType", type.ToString() }, { "TextBoxEstimatedCost", "1234.50" }, { "TextBoxUnitsOrdered", "3" } };
+            site.AsAdmin(() => { site.Get("EditProject.aspx?ProjectID=" + p); site.PostBack("LinkButtonShowHideCost"); site.PostBack("LinkButtonSaveChanges", cost); });
+            site.AsAdmin(() => site.Get("ProjectSummary.aspx?PStatus=PREPARATION"));
+            Assert.Matches("Pumps " + tag + "</td><td[^>]*><div[^>]*><span[^>]*></span> USD1,234.50</div>", site.Html);
+        }
     }
 }
