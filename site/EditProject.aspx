@@ -52,7 +52,7 @@
             <asp:CheckBox ID="CheckBoxCurrency" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBoxCurrency_CheckedChanged" />
             <asp:Panel ID="PanelAdditionalCurrencies" runat="server" style="display:inline"><asp:Label ID="LabelRate" runat="server" /> <asp:TextBox ID="TextBoxExchangeRate" runat="server" Columns="10" /> <asp:Label ID="LabelBaseCurrency" runat="server" /></asp:Panel>
         </div></ItemTemplate></asp:Repeater></td></tr>
-<tr id="RowShowHideCosting" runat="server"><td colspan="2"><asp:LinkButton ID="LinkButtonShowHideCost" runat="server" OnClick="LinkButtonShowHideCost_Click" CausesValidation="false" /> <asp:Label ID="Cost" runat="server" /></td></tr>
+<tr id="RowShowHideCosting" runat="server"><td colspan="2"><asp:LinkButton ID="LinkButtonShowHideCost" runat="server" OnClick="LinkButtonShowHideCost_Click" CausesValidation="false" Text="Show costs" /> <asp:Label ID="Cost" runat="server" /></td></tr>
 </table>
 <asp:Panel ID="PanelCost" runat="server">
 <table class="Form">
