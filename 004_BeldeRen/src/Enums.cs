@@ -1532,7 +1532,7 @@ namespace BeldeRen
 		PROGRESS_TENDERED = Tender_published,
 		PendingBIDAccepted = 30,
 		PendingPostBIDProcessing = 31,
-		PostWarningApproved = 32,
+		PostWarningApproved = Bids_open_Evaluating_Negotiating, // Response.Text: encrypted while the bids are sealed; CompleteBidOpeningApproval decrypts the texts as it opens them (8)
 		ProjectApproved = 33,
 		RFTApproved = 34,
 		RFTEvaluationApproved = Bids_open_Evaluating_Negotiating,
@@ -1574,8 +1574,8 @@ namespace BeldeRen
 		Apr = Approval_in_process, // ProjectOverviewSummary's approval block: both approval phases
 		AprAmd = AFE_in_process,
 		Archived = 71,
-		AssessingDetailed = 72,
-		AssessingFinal = 73,
+		AssessingDetailed = Tender_open, // DocumentGenerator: the vendor selector and options from the open tender, when vendors answer
+		AssessingFinal = Bids_open_Evaluating_Negotiating, // DocumentGenerator: the bids are sealed below it, so a buyer includes a vendor's submissions from the opening
 		AwaitingBidAcceptance = 74,
 		AwaitingConfirmation = 75,
 		AwaitingDocumentApproval = 76,

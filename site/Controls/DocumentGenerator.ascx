@@ -36,14 +36,14 @@
     <asp:CheckBox ID="CheckBoxExternalCorrespondence" runat="server" Text="External correspondence" />
     <asp:CheckBox ID="CheckBoxCostingInformation" runat="server" Text="Costing information" />
     <asp:CheckBox ID="CheckBoxIncludeHeadingSetting" runat="server" Text="Include heading setting" />
-    <asp:RadioButtonList ID="RadioButtonListIncludeOptions" runat="server" OnSelectedIndexChanged="RadioButtonListIncludeOptions_SelectedIndexChanged" AutoPostBack="true" />
+    <asp:RadioButtonList ID="RadioButtonListIncludeOptions" runat="server" OnSelectedIndexChanged="RadioButtonListIncludeOptions_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="0" Text="Inline" Selected="True" /><asp:ListItem Value="1" Text="As an addendum" /></asp:RadioButtonList>
   </asp:Panel>
-  <asp:Panel ID="PanelAddendumOptions" runat="server">
-    <asp:RadioButtonList ID="RadioButtonListAddendumPosition" runat="server" />
-    <telerik:RadGrid ID="RadGridDocumentList" runat="server" AutoGenerateColumns="false" OnItemDataBound="RadGridDocumentList_ItemDataBound"><MasterTableView DataKeyNames="ID"><Columns><telerik:GridTemplateColumn HeaderText="Document"><ItemTemplate><asp:Image ID="Image1" runat="server" /> <asp:HyperLink ID="HLDocument" runat="server" Target="_blank" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %>' /></ItemTemplate></telerik:GridTemplateColumn></Columns></MasterTableView></telerik:RadGrid>
-    <asp:Image ID="ImageAllDocuments" runat="server" />
-    <asp:HyperLink ID="HLFullDocument" runat="server" Text="Full document" />
+  <asp:Panel ID="PanelAddendumOptions" runat="server" Visible="false">
+    <asp:RadioButtonList ID="RadioButtonListAddendumPosition" runat="server"><asp:ListItem Value="0" Text="After the document" Selected="True" /><asp:ListItem Value="1" Text="On top" /></asp:RadioButtonList>
   </asp:Panel>
+  <telerik:RadGrid ID="RadGridDocumentList" runat="server" AutoGenerateColumns="false" OnItemDataBound="RadGridDocumentList_ItemDataBound"><MasterTableView DataKeyNames="ID"><Columns><telerik:GridTemplateColumn HeaderText="Document"><ItemTemplate><asp:Image ID="Image1" runat="server" /> <asp:HyperLink ID="HLDocument" runat="server" Target="_blank" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %>' /></ItemTemplate></telerik:GridTemplateColumn></Columns></MasterTableView></telerik:RadGrid>
+  <asp:Image ID="ImageAllDocuments" runat="server" />
+  <asp:HyperLink ID="HLFullDocument" runat="server" Text="Full document" />
   <asp:Panel ID="PanelSubTender" runat="server">
     <asp:Label ID="Label66" runat="server" Text="" />
     <asp:Repeater ID="rptSubTender" runat="server" OnItemDataBound="rptSubTender_ItemDataBound"><ItemTemplate><div><asp:Label ID="lblSubTenderName" runat="server" /> <asp:Image ID="ImageAllDocuments" runat="server" /> <asp:HyperLink ID="HLFullDocument" runat="server" Target="_blank" Text="All documents" /><telerik:RadGrid ID="RadGridSubDocumentList" runat="server" AutoGenerateColumns="false" OnItemDataBound="RadGridDocumentList_ItemDataBound"><MasterTableView DataKeyNames="ID"><Columns><telerik:GridTemplateColumn HeaderText="Document"><ItemTemplate><asp:Image ID="Image1" runat="server" /> <asp:HyperLink ID="HLDocument" runat="server" Target="_blank" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %>' /></ItemTemplate></telerik:GridTemplateColumn></Columns></MasterTableView></telerik:RadGrid></div></ItemTemplate></asp:Repeater>

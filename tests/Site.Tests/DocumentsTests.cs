@@ -280,6 +280,51 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void BuyerPrintsAVendorsAnswerWithTheDocumentOnceTheBidsAreOpen()
+        {
+            SiteClient.Retry(PrintVendorAnswer);
+        }
+
+        static void PrintVendorAnswer()
+        {
+            // an open tender whose heading asks for a response (a paragraph to answer on); the vendor answers it on its submission editor
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6), answer = "Pump P-" + tag + " offered.";
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
+            SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h; INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", t.Heading,
+                "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
+            object response = SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT) VALUES (@h, @p, @u, N'Default', N'', 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@h", t.Heading, "@p", t.Project, "@u", t.Unit);
+            SiteClient vendor = new SiteClient();
+            vendor.Login("bidder" + tag, "secret");
+            vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+            vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>" + answer + "</p>" } });
+            vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
+            vendor.PostBack("btnSubmitTender");
+            vendor.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "secret" } });
+
+            // closed at its closing date (no page of this job closes it), then the buyer opens the bids on the tender's page with its password
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 7, PUBLICATION_TO = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", t.Project);
+            SiteClient buyer = t.Buyer;
+            buyer.AsAdmin(() => { buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); buyer.PostBack("LinkButtonOpenBids"); });
+            buyer.PostBack("LinkButtonOpenBidsPassword", new Dictionary<string, string> { { "TextBoxOpenBidsPassword", "admin" } });
+            Assert.Equal(8, Convert.ToInt32(SiteClient.Sql("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p", "@p", t.Project)));
+
+            // the printable documents offer the vendor and its submissions, inline or as an addendum: printed inline, then as an addendum on top
+            buyer.AsAdmin(() => { buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); buyer.PostBack("LinkButtonGeneratePrintableDocument"); });
+            buyer.PostBack("dlVendor", new Dictionary<string, string> { { "dlVendor", t.Unit.ToString() } });
+            Assert.Contains(">Include submissions<", buyer.Html);
+            buyer.PostBack("RadioButtonListIncludeOptions", new Dictionary<string, string> { { "RadioButtonListIncludeOptions", "1" } });
+            Assert.Contains(">On top<", buyer.Html);
+            Match link = Regex.Match(buyer.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Pump specification<");
+            string print = "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&INC_SUB=true";
+            buyer.Get(print + "&INC_ADDENDUM=0");
+            Assert.True(buyer.Html.IndexOf(">New heading<") < buyer.Html.IndexOf(answer));
+            Assert.DoesNotContain("DocGen_DocumentAddendumHeading", buyer.Html);
+            buyer.Get(print + "&INC_ADDENDUM=1&ADDENDUM_POS=1");
+            Assert.InRange(buyer.Html.IndexOf("DocGen_DocumentAddendumHeading"), 0, buyer.Html.IndexOf(answer));
+            Assert.True(buyer.Html.IndexOf(answer) < buyer.Html.IndexOf(">New heading<"));
+        }
+
+        [Fact]
         public void SheetImportedIntoADocumentBecomesItsHeadingsAndParagraphs()
         {
             SiteClient.Retry(ImportDocument);
