@@ -49,7 +49,7 @@
     <asp:Repeater ID="rptSubTender" runat="server" OnItemDataBound="rptSubTender_ItemDataBound"><ItemTemplate><div><asp:Label ID="lblSubTenderName" runat="server" /> <asp:Image ID="ImageAllDocuments" runat="server" /> <asp:HyperLink ID="HLFullDocument" runat="server" Target="_blank" Text="All documents" /><telerik:RadGrid ID="RadGridSubDocumentList" runat="server" AutoGenerateColumns="false" OnItemDataBound="RadGridDocumentList_ItemDataBound"><MasterTableView DataKeyNames="ID"><Columns><telerik:GridTemplateColumn HeaderText="Document"><ItemTemplate><asp:Image ID="Image1" runat="server" /> <asp:HyperLink ID="HLDocument" runat="server" Target="_blank" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("Name"))) %>' /></ItemTemplate></telerik:GridTemplateColumn></Columns></MasterTableView></telerik:RadGrid></div></ItemTemplate></asp:Repeater>
     <asp:Image ID="ImageAll" runat="server" />
     <asp:HyperLink ID="HyperlinkAll" runat="server" Text="All documents" />
-    <asp:LinkButton ID="LinkButtonClose" runat="server" CausesValidation="false" OnClick="LinkButtonClose_Click" Text="Close" />
   </asp:Panel>
+  <asp:LinkButton ID="LinkButtonClose" runat="server" CausesValidation="false" OnClick="LinkButtonClose_Click" Text="Close" />
 </asp:Panel>
 <asp:HiddenField ID="HiddenFieldProjectID" runat="server" />
