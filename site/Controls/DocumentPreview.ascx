@@ -11,7 +11,15 @@
         CompliantChecking: function (responseId, list) {
             document.getElementById('<%= hdButtonAction.ClientID %>').value = 'UPDATECOMPLIANT|' + responseId + '|COMPLIANCE|' + list.value;
             __doPostBack('<%= ButtonAction.UniqueID %>', ''); return false;
-        }
+        },
+        // a price, units or days typed, a currency chosen, a response accepted: ButtonAction_Click reads ACTION|responseID|FIELD|value|the field's id
+        send: function (action, responseId, field, value, elementId) {
+            document.getElementById('<%= hdButtonAction.ClientID %>').value = action + '|' + responseId + '|' + field + '|' + value + '|' + elementId;
+            __doPostBack('<%= ButtonAction.UniqueID %>', ''); return false;
+        },
+        ResponseItemEditing: function (responseId, field, input) { return this.send('SAVERESPONSE', responseId, field, input.value, input.id); },
+        ResponseCurrencyUpdated: function (responseId, list) { return this.send('UPDATECURRENCY', responseId, 'CURRENCY', list.value, list.id); },
+        AcceptResponse: function (responseId, how, box) { return this.send('ACCEPTRESPONSE', responseId, how, box.checked, box.id); }
     };
     function EditSubmission(responseId, headingId) { window.open('SubmissionEditor.aspx?SubmissionID=' + responseId, 'SUBMISSION', 'width=900,height=700,resizable=yes,scrollbars=yes'); }
 </script></telerik:RadCodeBlock>

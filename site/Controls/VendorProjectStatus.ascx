@@ -6,9 +6,9 @@
   <uc:HelpControl ID="HelpControl1" runat="server" />
   <uc:VendorSubProjectsStatus ID="VendorSubProjectsStatus1" runat="server" />
   <asp:Label ID="lblSubmittedDate" runat="server" Text="" />
+  <asp:Label ID="lblProjSubmitDate" runat="server" Text="" />
   <asp:Label ID="lblProjStartingDate" runat="server" Text="" />
   <asp:Label ID="lblProjClosingDate" runat="server" Text="" />
-  <asp:Label ID="lblProjSubmitDate" runat="server" Text="" />
   <asp:LinkButton ID="btnSubmitTender" runat="server" CausesValidation="false" OnClick="btnSubmitTender_Click" Text="Submit tender" />
   <asp:LinkButton ID="btnSubmitNoBid" runat="server" CausesValidation="false" OnClick="btnSubmitNoBid_Click" Text="Submit no bid" />
 </asp:Panel>
