@@ -5,10 +5,8 @@
 <telerik:RadCodeBlock ID="RadCodeBlock1" runat="server"></telerik:RadCodeBlock>
 <telerik:RadNotification ID="ntfSetting" runat="server"  />
 <asp:Panel ID="PanelMain" runat="server"  />
-<asp:Panel ID="PanelParagraphProperties" runat="server"  />
-<uc:ParagraphProperties ID="ParagraphProperties1" runat="server" OnItemSaved="ParagraphProperties1_ItemSaved" />
-<asp:Panel ID="PanelParagraphDetailProperties" runat="server"  />
-<uc:ParagraphDetailProperties ID="ParagraphDetailProperties1" runat="server" OnItemSaved="ParagraphDetailProperties1_ItemSaved" />
+<asp:Panel ID="PanelParagraphProperties" runat="server"><uc:ParagraphProperties ID="ParagraphProperties1" runat="server" OnItemSaved="ParagraphProperties1_ItemSaved" /></asp:Panel>
+<asp:Panel ID="PanelParagraphDetailProperties" runat="server"><uc:ParagraphDetailProperties ID="ParagraphDetailProperties1" runat="server" OnItemSaved="ParagraphDetailProperties1_ItemSaved" /></asp:Panel>
 <asp:Panel ID="PanelEditor" runat="server"  />
 <asp:Label ID="Label1" runat="server"  />
 <asp:LinkButton ID="LinkButtonEditLayout" runat="server" Text="Switch layout" OnClick="LinkButtonEditLayout_Click" />

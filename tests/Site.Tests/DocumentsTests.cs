@@ -157,6 +157,17 @@ namespace Site.Tests
             Assert.Contains(text, site.Html);
         }
 
+        [Fact]
+        public void TendersNewParagraphHasNoLibraryPropertiesForm()
+        {
+            // a tender's paragraph has no library settings (review frequency, specialist, status): HeadingSetting hides their panels
+            SiteClient site = SiteClient.Admin();
+            NewParagraph(site, "Gasket specification");
+            Assert.Contains("Write the paragraph text here.", site.Html);
+            Assert.DoesNotContain("btnSaveParagraph", site.Html);
+            Assert.DoesNotContain("btnEditParaDetailSave1", site.Html);
+        }
+
         /// <summary>Sheet1 of a small .xlsx workbook (cells as inline text), as a spreadsheet program saves it.</summary>
         static byte[] Workbook(params string[][] rows)
         {
