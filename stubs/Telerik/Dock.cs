@@ -240,12 +240,14 @@ namespace Telerik.Web.UI
             get { List<RadDockZone> z = new List<RadDockZone>(); CollectZones(this, z); return z; }
         }
 
+        // Not into a dock's content: this runs before the view state is loaded, and reading a Repeater's Controls there
+        // builds its items from a count not yet restored, so the postback that follows finds none of them.
         private static void CollectZones(Control c, List<RadDockZone> zones)
         {
             foreach (Control child in c.Controls)
             {
                 if (child is RadDockZone) zones.Add((RadDockZone)child);
-                CollectZones(child, zones);
+                if (!(child is RadDock)) CollectZones(child, zones);
             }
         }
 

@@ -290,5 +290,27 @@ namespace Site.Tests
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
         }
+
+        [Fact]
+        public void VendorAnswersThroughTheDocumentsResponsesEdit()
+        {
+            SiteClient.Retry(() =>
+            {
+                string tag = Guid.NewGuid().ToString("N").Substring(0, 6), answer = "Pump P-" + tag + " offered.";
+                SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
+                SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", t.Heading);
+                LinkParagraph(t.Heading);
+                // the document page makes the vendor's empty response; the heading picked in the tree, its Responses' Edit opens the editor
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                vendor.Get("ShowDocument.aspx?ProjectID=" + t.Project + "&DocumentID=" + t.Document);
+                vendor.PostBack("DocumentTree1$RadTreeView1", null, "c:" + Regex.Match(vendor.Html, "c:(0_\\d+)&#39;\\)\" data-path=\"[^\"]*\" data-text=\"[^\"]*\" data-value=\"" + t.Heading + "\"").Groups[1].Value);
+                vendor.PostBack("btnEditSubmission");
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>" + answer + "</p>" } });
+                // the text is sealed in the database until the bids are opened: the vendor's own editor reads it back
+                vendor.Get("SubmissionEditor.aspx?SubmissionID=" + SiteClient.Sql("SELECT RESPONSE_ID FROM RESPONSE WHERE HEADING_ID = @h AND VENDOR_ID = @u", "@h", t.Heading, "@u", t.Unit));
+                Assert.Contains(answer, vendor.Html);
+            });
+        }
     }
 }
