@@ -8,11 +8,8 @@
             if (pages[what]) window.open(pages[what] + '?ProjectID=' + projectId + '&HeadingID=' + headingId + '&SelectedVendorID=' + vendorId, what, 'width=900,height=700,resizable=yes,scrollbars=yes');
         },
         AddResponse: function (headingId) { $find('<%= RadAjaxPanel2.ClientID %>').ajaxRequest('ADDRESPONSE|' + document.getElementById('<%= hdDocumentID.ClientID %>').value + '|' + headingId); return false; },
-        CompliantChecking: function (responseId, list) {
-            document.getElementById('<%= hdButtonAction.ClientID %>').value = 'UPDATECOMPLIANT|' + responseId + '|COMPLIANCE|' + list.value;
-            __doPostBack('<%= ButtonAction.UniqueID %>', ''); return false;
-        },
-        // a price, units or days typed, a currency chosen, a response accepted: ButtonAction_Click reads ACTION|responseID|FIELD|value|the field's id
+        CompliantChecking: function (responseId, list) { return this.send('UPDATECOMPLIANT', responseId, 'COMPLIANCE', list.value, list.id); },
+        // a compliance, price, units or days, a currency chosen, a response accepted: ButtonAction_Click reads ACTION|responseID|FIELD|value|the field's id
         send: function (action, responseId, field, value, elementId) {
             document.getElementById('<%= hdButtonAction.ClientID %>').value = action + '|' + responseId + '|' + field + '|' + value + '|' + elementId;
             __doPostBack('<%= ButtonAction.UniqueID %>', ''); return false;

@@ -57,13 +57,6 @@ namespace Site.Tests
             return new[] { project, response, user };
         }
 
-        /// <summary>A heading with nothing to answer on asks for no response: link it a paragraph.</summary>
-        static void LinkParagraph(object heading)
-        {
-            SiteClient.Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", heading,
-                "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
-        }
-
         static SiteClient Vendor(string tag, int response)
         {
             SiteClient vendor = new SiteClient();
@@ -77,7 +70,7 @@ namespace Site.Tests
         static SiteClient ResponsesWindow(string tag, int[] ids)
         {
             object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
-            LinkParagraph(heading);
+            SiteClient.LinkParagraph(heading);
             SiteClient vendor = new SiteClient();
             vendor.Login("bidder" + tag, "secret");
             vendor.Get("ShowNegotiation.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
@@ -144,7 +137,7 @@ namespace Site.Tests
             try
             {
                 object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
-                LinkParagraph(heading);
+                SiteClient.LinkParagraph(heading);
                 SiteClient vendor = new SiteClient();
                 vendor.Login("bidder" + tag, "secret");
                 string page = "ShowNegotiation.aspx?ProjectID=" + ids[0] + "&HeadingID=" + heading + "&SelectedVendorID=" + SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
@@ -217,7 +210,7 @@ namespace Site.Tests
                 // the heading asks for a priced response, 10 units; the vendor's response is still empty
                 SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1, VENDOR_PRICE_REQ = 1, UNIT = 10 WHERE HEADING_ID = @h", "@h", t.Heading);
                 SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT, UNITS) VALUES (@h, @p, @u, N'Default', N'', 0, 10)", "@h", t.Heading, "@p", t.Project, "@u", t.Unit);
-                LinkParagraph(t.Heading);
+                SiteClient.LinkParagraph(t.Heading);
                 string status = "SELECT SUBMISSION_STATUS FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u";
                 SiteClient vendor = new SiteClient();
                 vendor.Login("bidder" + tag, "secret");
@@ -250,7 +243,7 @@ namespace Site.Tests
             {
                 object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
                 object unit = SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
-                LinkParagraph(heading);
+                SiteClient.LinkParagraph(heading);
                 // the vendor promised delivery on an accepted response to a heading that asks for a date; the tender is awarded (10) to it
                 SiteClient.Sql("UPDATE HEADING SET REQ_DATE_SHOW = 1, REQ_DATE = @d WHERE HEADING_ID = @h", "@d", DateTime.Today.AddDays(30), "@h", heading);
                 SiteClient.Sql("UPDATE RESPONSE SET ACCEPT = 1, PROM_DATE = @d WHERE RESPONSE_ID = @r", "@d", DateTime.Today.AddDays(20), "@r", ids[1]);
@@ -299,7 +292,7 @@ namespace Site.Tests
                 string tag = Guid.NewGuid().ToString("N").Substring(0, 6), answer = "Pump P-" + tag + " offered.";
                 SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
                 SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", t.Heading);
-                LinkParagraph(t.Heading);
+                SiteClient.LinkParagraph(t.Heading);
                 // the document page makes the vendor's empty response; the heading picked in the tree, its Responses' Edit opens the editor
                 SiteClient vendor = new SiteClient();
                 vendor.Login("bidder" + tag, "secret");

@@ -319,8 +319,8 @@ namespace Site.Tests
             // an open tender whose heading asks for a response (a paragraph to answer on); the vendor answers it on its submission editor
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6), answer = "Pump P-" + tag + " offered.";
             SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
-            SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h; INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", t.Heading,
-                "@n", SiteClient.Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
+            SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", t.Heading);
+            SiteClient.LinkParagraph(t.Heading);
             object response = SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT) VALUES (@h, @p, @u, N'Default', N'', 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@h", t.Heading, "@p", t.Project, "@u", t.Unit);
             SiteClient vendor = new SiteClient();
             vendor.Login("bidder" + tag, "secret");

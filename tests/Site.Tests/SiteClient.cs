@@ -199,6 +199,13 @@ namespace Site.Tests
             return unit;
         }
 
+        /// <summary>A heading with nothing to answer on asks for no response: link it a paragraph.</summary>
+        public static void LinkParagraph(object heading)
+        {
+            Sql("INSERT INTO PARAGRAPH_HEADING_LINK (HEADING_ID, PARAGRAPH_ID, SORT_ORDER) VALUES (@h, @n, 1)", "@h", heading,
+                "@n", Sql("INSERT INTO PARAGRAPH (NAME) VALUES (N'Pump'); SELECT CAST(SCOPE_IDENTITY() AS int)"));
+        }
+
         /// <summary>On the tender's ShowProject page: invites a vendor unit's user (the page's vendor picker).</summary>
         public void Invite(int unit, int user)
         {
