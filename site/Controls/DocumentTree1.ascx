@@ -14,7 +14,7 @@ var DocumentTree = {
 <asp:Panel ID="PanelMain" runat="server">
 <div>
 <asp:DropDownList ID="ddlFormatNumber" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlFormatNumber_SelectedIndexChanged">
-  <asp:ListItem Value="0" Text="No numbering" /><asp:ListItem Value="1" Text="1, 2, 3" /><asp:ListItem Value="2" Text="I, II, III" /><asp:ListItem Value="3" Text="A, B, C" />
+  <asp:ListItem Value="0" Text="No numbering" /><asp:ListItem Value="1" Text="1, 2, 3" /><asp:ListItem Value="2" Text="I, II, III" />
 </asp:DropDownList>
 <asp:LinkButton ID="LinkButtonRefresh" runat="server" Text="Refresh" OnClick="LinkButtonRefresh_Click" />
 <asp:LinkButton ID="LinkButtonPreview" runat="server" Text="Preview" OnClick="LinkButtonPreview_Click" />

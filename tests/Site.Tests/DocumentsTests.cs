@@ -321,21 +321,9 @@ namespace Site.Tests
             SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Bidder " + tag, "bidder" + tag, "bidder" + tag + "@localhost", null);
             SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h", "@h", t.Heading);
             SiteClient.LinkParagraph(t.Heading);
-            object response = SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT) VALUES (@h, @p, @u, N'Default', N'', 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@h", t.Heading, "@p", t.Project, "@u", t.Unit);
-            SiteClient vendor = new SiteClient();
-            vendor.Login("bidder" + tag, "secret");
-            vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
-            vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>" + answer + "</p>" } });
-            vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
-            vendor.PostBack("btnSubmitTender");
-            vendor.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "secret" } });
-
-            // closed at its closing date (no page of this job closes it), then the buyer opens the bids on the tender's page with its password
-            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 7, PUBLICATION_TO = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", t.Project);
+            AnswerAndSubmit(t, t.Unit, "bidder" + tag, answer);
+            OpenBids(t);
             SiteClient buyer = t.Buyer;
-            buyer.AsAdmin(() => { buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); buyer.PostBack("LinkButtonOpenBids"); });
-            buyer.PostBack("LinkButtonOpenBidsPassword", new Dictionary<string, string> { { "TextBoxOpenBidsPassword", "admin" } });
-            Assert.Equal(8, Convert.ToInt32(SiteClient.Sql("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p", "@p", t.Project)));
 
             // the printable documents offer the vendor and its submissions, inline or as an addendum: printed inline, then as an addendum on top
             buyer.AsAdmin(() => { buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); buyer.PostBack("LinkButtonGeneratePrintableDocument"); });
@@ -351,6 +339,65 @@ namespace Site.Tests
             buyer.Get(print + "&INC_ADDENDUM=1&ADDENDUM_POS=1");
             Assert.InRange(buyer.Html.IndexOf("DocGen_DocumentAddendumHeading"), 0, buyer.Html.IndexOf(answer));
             Assert.True(buyer.Html.IndexOf(answer) < buyer.Html.IndexOf(">New heading<"));
+        }
+
+        /// <summary>The vendor unit's user answers the tender's heading on its submission editor and submits the bid with its password.</summary>
+        static SiteClient AnswerAndSubmit(SiteClient.Tender t, int unit, string login, string answer)
+        {
+            object response = SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT) VALUES (@h, @p, @u, N'Default', N'', 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@h", t.Heading, "@p", t.Project, "@u", unit);
+            SiteClient vendor = new SiteClient();
+            vendor.Login(login, "secret");
+            vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+            vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtComments", "<p>" + answer + "</p>" } });
+            vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
+            vendor.PostBack("btnSubmitTender");
+            vendor.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "secret" } });
+            return vendor;
+        }
+
+        /// <summary>Closed at its closing date (no page of this job closes it), then the buyer opens the bids on the tender's page with its password.</summary>
+        static void OpenBids(SiteClient.Tender t)
+        {
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 7, PUBLICATION_TO = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@p", t.Project);
+            SiteClient buyer = t.Buyer;
+            buyer.AsAdmin(() => { buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); buyer.PostBack("LinkButtonOpenBids"); });
+            buyer.PostBack("LinkButtonOpenBidsPassword", new Dictionary<string, string> { { "TextBoxOpenBidsPassword", "admin" } });
+            Assert.Equal(8, Convert.ToInt32(SiteClient.Sql("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p", "@p", t.Project)));
+        }
+
+        // "Generate Tender Documents", given to the vendors' role on the User roles page, lets a vendor print the document with its own answer, not a rival's
+        [Fact]
+        public void VendorGivenGenerateTenderDocumentsPrintsItsOwnAnswer()
+        {
+            SiteClient.Retry(PrintOwnAnswer);
+        }
+
+        static void PrintOwnAnswer()
+        {
+            SiteClient admin = SiteClient.Admin();
+            admin.Get("ShowManageRoles.aspx");
+            admin.PostBack("ctl00$Content$RolesTree1$tvwRole", null, Regex.Match(admin.Html, "&#39;(c:[0-9_]+)&#39;\\)\" data-path=\"[0-9_]+\" data-text=\"Vendor Tender Manager\"").Groups[1].Value);
+            Match right = Regex.Match(admin.Html, ">Generate Tender Documents</td><td><input[^>]*AjaxPostBack\\(this,&#39;([^&]*)&#39;\\)");
+            Assert.True(right.Success);
+            admin.PostBack("hdButton1", new Dictionary<string, string> { { "hdAction", "ITEM|" + right.Groups[1].Value + "|true" } });
+
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6), mine = "Pump P-" + tag + " offered.", theirs = "Pump R-" + tag + " offered.";
+            SiteClient.Tender t = SiteClient.CorrespondenceTender(tag, "Printer " + tag, "printer" + tag, "printer" + tag + "@localhost", null);
+            int rival = SiteClient.NewVendor("Rival " + tag, "rival" + tag, "rival" + tag + "@localhost", out int rivalUser);
+            t.Buyer.AsAdmin(() => { t.Buyer.Get("ShowProject.aspx?ProjectID=" + t.Project); t.Buyer.Invite(rival, rivalUser); });
+            SiteClient.Sql("UPDATE HEADING SET RESPONSE_REQUIRED = 1 WHERE HEADING_ID = @h; UPDATE USER_PROJECT_ROLE_LINK SET STARTING = DATEADD(hour, -1, GETDATE()) WHERE PROJECT_ID = @p", "@h", t.Heading, "@p", t.Project);
+            SiteClient.LinkParagraph(t.Heading);
+            SiteClient vendor = AnswerAndSubmit(t, t.Unit, "printer" + tag, mine);
+            AnswerAndSubmit(t, rival, "rival" + tag, theirs);
+            OpenBids(t);
+
+            vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
+            vendor.PostBack("LinkButtonGeneratePrintableDocument");
+            Assert.Contains(">Include submissions<", vendor.Html);
+            Match link = Regex.Match(vendor.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Pump specification<");
+            vendor.Get("PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&INC_SUB=true");
+            Assert.Contains(mine, vendor.Html);
+            Assert.DoesNotContain(theirs, vendor.Html);
         }
 
         [Fact]
