@@ -56,6 +56,13 @@ namespace Site.Tests
             Post(site, AddDocumentUrl(site, project), "LinkButtonSaveChanges", new Dictionary<string, string> { { "TextDocumentName", name }, { "DropDownListDocumentType", type } });
         }
 
+        /// <summary>The print panel's link to the named document (its GetUrl call, sub-tenders left out), without the options.</summary>
+        static string PrintUrl(SiteClient site, string document)
+        {
+            Match link = Regex.Match(site.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>" + document + "<");
+            return "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false";
+        }
+
         [Fact]
         public void DocumentIsAddedGivenHeadingsPreviewedAndPrinted()
         {
@@ -151,8 +158,7 @@ namespace Site.Tests
 
             // the tender page's printable documents: the document's link opens PrintDocument as GetUrl does (a tender's page has no language list: no LANG)
             Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
-            Match link = Regex.Match(site.Html, @"GetUrl\((\d+), (\d+), this, (false)\)""[^>]*>Valve specification<");
-            site.Get("PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=" + link.Groups[3].Value);
+            site.Get(PrintUrl(site, "Valve specification"));
             Assert.Equal(200, site.Status);
             Assert.Contains(text, site.Html);
         }
@@ -298,8 +304,7 @@ namespace Site.Tests
             Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
             string box = Regex.Match(site.Html, "id=\"([^\"]+)\" type=\"checkbox\"[^>]*/><label for=\"[^\"]+\">Include heading setting<").Groups[1].Value;
             string option = Regex.Match(site.Html, "(\\w+): '" + box + "'").Groups[1].Value;
-            Match link = Regex.Match(site.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Motor specification<");
-            string print = "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&" + option + "=";
+            string print = PrintUrl(site, "Motor specification") + "&" + option + "=";
             site.Get(print + "true");
             Assert.Equal(200, site.Status);
             Assert.Contains("class='DocGen_SettingsTable'", site.Html);
@@ -331,8 +336,7 @@ namespace Site.Tests
             Assert.Contains(">Include submissions<", buyer.Html);
             buyer.PostBack("RadioButtonListIncludeOptions", new Dictionary<string, string> { { "RadioButtonListIncludeOptions", "1" } });
             Assert.Contains(">On top<", buyer.Html);
-            Match link = Regex.Match(buyer.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Pump specification<");
-            string print = "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&INC_SUB=true";
+            string print = PrintUrl(buyer, "Pump specification") + "&INC_SUB=true";
             buyer.Get(print + "&INC_ADDENDUM=0");
             Assert.True(buyer.Html.IndexOf(">New heading<") < buyer.Html.IndexOf(answer));
             Assert.DoesNotContain("DocGen_DocumentAddendumHeading", buyer.Html);
@@ -376,7 +380,7 @@ namespace Site.Tests
         {
             SiteClient admin = SiteClient.Admin();
             admin.Get("ShowManageRoles.aspx");
-            admin.PostBack("ctl00$Content$RolesTree1$tvwRole", null, Regex.Match(admin.Html, "&#39;(c:[0-9_]+)&#39;\\)\" data-path=\"[0-9_]+\" data-text=\"Vendor Tender Manager\"").Groups[1].Value);
+            admin.SelectRole("Vendor Tender Manager");
             Match right = Regex.Match(admin.Html, ">Generate Tender Documents</td><td><input[^>]*AjaxPostBack\\(this,&#39;([^&]*)&#39;\\)");
             Assert.True(right.Success);
             admin.PostBack("hdButton1", new Dictionary<string, string> { { "hdAction", "ITEM|" + right.Groups[1].Value + "|true" } });
@@ -394,8 +398,7 @@ namespace Site.Tests
             vendor.Get("ShowProject.aspx?ProjectID=" + t.Project);
             vendor.PostBack("LinkButtonGeneratePrintableDocument");
             Assert.Contains(">Include submissions<", vendor.Html);
-            Match link = Regex.Match(vendor.Html, @"GetUrl\((\d+), (\d+), this, false\)""[^>]*>Pump specification<");
-            vendor.Get("PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false&INC_SUB=true");
+            vendor.Get(PrintUrl(vendor, "Pump specification") + "&INC_SUB=true");
             Assert.Contains(mine, vendor.Html);
             Assert.DoesNotContain(theirs, vendor.Html);
         }

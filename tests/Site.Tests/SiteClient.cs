@@ -215,6 +215,12 @@ namespace Site.Tests
             PostBack("ProjectVendorRole1$ddlUsers", pick);
         }
 
+        /// <summary>On the User roles page (ShowManageRoles.aspx): selects the named role in the roles tree.</summary>
+        public void SelectRole(string role)
+        {
+            PostBack("ctl00$Content$RolesTree1$tvwRole", null, Regex.Match(Html, "&#39;(c:[0-9_]+)&#39;\\)\" data-path=\"[0-9_]+\" data-text=\"" + role + "\"").Groups[1].Value);
+        }
+
         /// <summary>Runs one statement against the site's database (setting up what the site has no page for).</summary>
         public static object Sql(string text, params object[] namesAndValues)
         {

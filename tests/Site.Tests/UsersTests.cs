@@ -133,7 +133,7 @@ namespace Site.Tests
             SiteClient site = new SiteClient();
             site.Login("admin", "admin");
             site.Get("ShowManageRoles.aspx");
-            Post(site, "ctl00$Content$RolesTree1$tvwRole", null, Regex.Match(site.Html, "&#39;(c:[0-9_]+)&#39;\\)\" data-path=\"[0-9_]+\" data-text=\"Project Team\"").Groups[1].Value);
+            site.SelectRole("Project Team");
             Match edit = Regex.Match(site.Html, "__doPostBack\\(&#39;([^&]*RadGridDocumentPermission[^&]*)&#39;,\\s*&#39;([^&]*)&#39;\\)[^>]*>Rights by phase");
             Post(site, edit.Groups[1].Value, null, edit.Groups[2].Value);
             Assert.Equal(200, site.Status);
