@@ -131,7 +131,7 @@ namespace elreNoNotification
 								if(n==-1) n= strBody2.IndexOf(NotificationServiceResource.From);
 								if(n==-1) n= strBody2.IndexOf("[REF^");
 								StringBuilder sb = new StringBuilder();
-								sb.AppendFormat("<U><B>{0} {2}: </U></B><BR> {1}<BR>", System.Net.WebUtility.HtmlEncode(strSender), strBody2.Substring(0,n), NotificationServiceResource.Wrote);
+								sb.AppendFormat("<U><B>{0} {2}: </U></B><BR> {1}<BR>", System.Net.WebUtility.HtmlEncode(strSender), System.Net.WebUtility.HtmlEncode(strBody2.Substring(0,n)), NotificationServiceResource.Wrote);
 								sb.AppendFormat("<br><U><B>{2} {0}:</U></B><UL> {1}</UL>", corr.UpdateTimeString, corr.Text, NotificationServiceResource.InReplyTo);
 								CorrespondDraft.Text = sb.ToString();
 								CorrespondDraft.UpdateTime =  Globals.TimeZoneOffSet;
@@ -163,7 +163,7 @@ namespace elreNoNotification
 								string strTo2="";
 								if(!newUser.isVendor || !user.isVendor)
 								{
-									strTo2 = TSMail.GetUsersToCCMailString(proj.ID, head.ID, user, newUser);
+									strTo2 = TSMail.GetUsersToCCMailString(proj.ID, head != null ? head.ID : insp.HeadingID, user, newUser);
 								}
 								if(head!=null)
 								{
