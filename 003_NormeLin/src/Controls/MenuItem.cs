@@ -31,7 +31,7 @@ namespace NormeLin.Controls
         {
             try
             {
-                if (this.m_DataRow[string.Format("text-{0}", strLocale)] != null)
+                if (this.m_DataRow[string.Format("text-{0}", strLocale)] != null && this.m_DataRow[string.Format("text-{0}", strLocale)] != System.DBNull.Value)
                 {
                     return this.m_DataRow[string.Format("text-{0}", strLocale)].ToString();
                 }
