@@ -825,7 +825,7 @@ namespace NormeLin
                     Notify.SendTenderClosedNotification(oProject1);
 
                 }
-                if (oProject1.Status == ProjectStatusType.PUBLISHED && oProject1.ApprovalStatus == ApprovalStatus.Status4Advertisement && oProject1.Publication_from <= Globals.TimeZoneOffSet && oProject1.Publication_To <= Globals.TimeZoneOffSet)
+                if (oProject1.Status == ProjectStatusType.PUBLISHED && oProject1.ApprovalStatus == ApprovalStatus.Status4Advertisement && oProject1.Publication_from <= Globals.TimeZoneOffSet && oProject1.Publication_To > Globals.TimeZoneOffSet)
                 {
                     oProject1.StatusManager.PublishProject();
                 }
@@ -975,15 +975,17 @@ namespace NormeLin
                                 oProject.Publication_To = CalClosingDate.SelectedDate.Value;
                             }
                             catch (Exception ex) { }
-                            publishedDateIsModified = true;
                         }
                     }
-                    try
+                    else
                     {
-                        oProject.Publication_To = CalClosingDate.SelectedDate.Value;
+                        try
+                        {
+                            oProject.Publication_To = CalClosingDate.SelectedDate.Value;
+                        }
+                        catch (Exception ex) { }
+                        publishedDateIsModified = true;
                     }
-                    catch (Exception ex) { }
-                    publishedDateIsModified = true;
                 }
                 else
                 {
