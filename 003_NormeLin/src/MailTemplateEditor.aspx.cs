@@ -396,6 +396,11 @@ namespace NormeLin
 
         protected void LinkButtonRestore_Click(object sender, EventArgs e)
         {
+            if (!BeldeRen.GroupManager.IsEnable(UserID, (int)BeldeRen.Function.EditMailTemplates, (int)BeldeRen.Permisson.Update))
+            {
+                return;
+            }
+
             SqlCommand m_SQLCommand = new SqlCommand();
 
             try
