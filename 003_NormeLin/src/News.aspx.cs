@@ -118,7 +118,7 @@ namespace NormeLin
             {
                 if (m_NewsItem.GeneralNews != "")
                 {
-                    LabelGeneralNews.Text = String.Format("<p>{0}</p>", m_NewsItem.GeneralNews);
+                    LabelGeneralNews.Text = String.Format("<p>{0}</p>", HttpUtility.HtmlEncode(m_NewsItem.GeneralNews));
                     result = true;
                 }
                 PanelGeneralNews.Visible = result;
@@ -136,15 +136,17 @@ namespace NormeLin
                 int currentbuild = Assembly.GetExecutingAssembly().GetName().Version.Build;
                 foreach (Version ver in m_NewsItem.Versions)
                 {
-                    if (currentMajor == ver.Majorversion && currentMinor <= ver.MinorVersion && currentbuild < ver.Build)
+                    if (currentMajor == ver.Majorversion && (currentMinor < ver.MinorVersion || (currentMinor == ver.MinorVersion && currentbuild < ver.Build)))
                     {
                         PanelUpdateAvailable.Visible = true;
                         LabelVersion.Text = String.Format("{0}.{1}.{2}", ver.Majorversion, ver.MinorVersion, ver.Build);
-                        LabelReleaseDate.Text = ver.ReleaseDate;
+                        LabelReleaseDate.Text = HttpUtility.HtmlEncode(ver.ReleaseDate);
                         foreach (VersionDetail detail in ver.VersionDetails)
                         {
-                            LabelDescription.Text = detail.Description;
-                            HyperLinkDownloadURL.NavigateUrl = detail.DownloadURL;
+                            LabelDescription.Text = HttpUtility.HtmlEncode(detail.Description);
+                            Uri downloadUri;
+                            if (Uri.TryCreate(detail.DownloadURL, UriKind.Absolute, out downloadUri) && (downloadUri.Scheme == Uri.UriSchemeHttp || downloadUri.Scheme == Uri.UriSchemeHttps))
+                                HyperLinkDownloadURL.NavigateUrl = detail.DownloadURL;
                         }
                         break;
                     }
