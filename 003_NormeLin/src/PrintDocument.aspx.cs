@@ -10,10 +10,7 @@ namespace NormeLin
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-			if (!this.Page.IsPostBack)
-			{
-				RequireLogin();
-            }
+			RequireLogin();
 
             if (Request.QueryString["DOCID"] != null && Request.QueryString["PROJID"] != null)
 			{
@@ -55,9 +52,11 @@ namespace NormeLin
                     UTF8Encoding encoding = new UTF8Encoding();
                     byte[] byteData = encoding.GetBytes(oGenerateDoc.GenerateSingleDocument(Convert.ToInt32(Request.QueryString["DOCID"]),UserID));
 
+                    HttpContext.Current.Response.Clear();
                     HttpContext.Current.Response.ContentType = "application/msword";
                     HttpContext.Current.Response.AddHeader("content-disposition", String.Format("attachment;filename={0}.doc", oDocument.Name));
                     HttpContext.Current.Response.OutputStream.Write(byteData, 0, byteData.Length);
+                    HttpContext.Current.Response.End();
                 }
                 else
                 {
@@ -68,9 +67,11 @@ namespace NormeLin
                         {
                             //Only Project!!
                             byte[] byteMSP = BeldeRen.GenerateMSProject.GetProjectFile(Convert.ToInt32(Request.QueryString["PROJID"]), UserID);
+                            HttpContext.Current.Response.Clear();
                             HttpContext.Current.Response.ContentType = "application/vnd.ms-project";
                             HttpContext.Current.Response.AddHeader("content-disposition", String.Format("attachment;filename={0}.mpx", BeldeRen.Project.GetName(Convert.ToInt32(Request.QueryString["PROJID"])).Replace('/', '_')));
                             HttpContext.Current.Response.OutputStream.Write(byteMSP, 0, byteMSP.Length);
+                            HttpContext.Current.Response.End();
                         }
 						else
 						{
@@ -94,9 +95,11 @@ namespace NormeLin
 								byteData = encoding.GetBytes(oGenerateDoc.GenerateAllProjectDocuments(Convert.ToInt32(Request.QueryString["PROJID"]), UserID));
 							}
 
+							HttpContext.Current.Response.Clear();
 							HttpContext.Current.Response.ContentType = "application/msword";
 							HttpContext.Current.Response.AddHeader("content-disposition", String.Format("attachment;filename={0}.doc", BeldeRen.Project.GetName(Convert.ToInt32(Request.QueryString["PROJID"])).Replace('/', '_')));
 							HttpContext.Current.Response.OutputStream.Write(byteData, 0, byteData.Length);
+							HttpContext.Current.Response.End();
 						}
                     }
                     #endregion
