@@ -126,6 +126,7 @@ namespace NormeLin
             {
                 System.Web.HttpContext.Current.Trace.Write(ex.Message.ToString());
             }
+            System.Web.HttpContext.Current.Response.End();
         }
     }
 }
