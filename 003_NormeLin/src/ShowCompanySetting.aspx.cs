@@ -304,14 +304,19 @@ namespace NormeLin
             Globals.PriceEvaluationFactor = Convert.ToBoolean(Convert.ToInt32(ddlEvaluateFactor.SelectedValue));
             Globals.AdditionalCostReport = Convert.ToBoolean(Convert.ToInt32(ddlAdditionAlCostReport.SelectedValue));
             Globals.ShowHistory = Convert.ToBoolean(Convert.ToInt32(DropDownListShowHistory.SelectedValue));
-            if (Convert.ToInt32(TextBoxMaxFileUploadSize.Text) > 1000)
+            int maxFileUploadSize;
+            if (!int.TryParse(TextBoxMaxFileUploadSize.Text, out maxFileUploadSize))
+            {
+                maxFileUploadSize = Globals.MaxFileUploadSize;
+            }
+            if (maxFileUploadSize > 1000)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "SizeLimit", string.Format("alert('{0}'); ", GetLocalResourceObject("SizeLimit").ToString()), true);
                 TextBoxMaxFileUploadSize.Text = "1000";
             }
             else
             {                
-                Globals.MaxFileUploadSize = Convert.ToInt32(TextBoxMaxFileUploadSize.Text);
+                Globals.MaxFileUploadSize = maxFileUploadSize;
             }
             Globals.ExcludeAdminPasswordExpiry = CheckBoxExcludeAdmin.Checked;
             Globals.LicenseKey = TextBoxLicenseKey.Text;            
