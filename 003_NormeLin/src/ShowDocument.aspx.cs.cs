@@ -53,6 +53,8 @@ namespace NormeLin
                 {
                 }
 
+                LoadPage();
+
                 if (Session["GridView"] != null)
                 {
                     if (LinkButtonGridView.Visible)
@@ -75,8 +77,6 @@ namespace NormeLin
                     this.Response.Redirect(this.Request.RawUrl);
                 }
             }
-
-            LoadPage();
         }
 
         private void LoadPage()
