@@ -25,7 +25,7 @@ namespace NormeLin
 
                 this.lblHeadingName.Text = head.Name;
 
-                if (head.Paragraphs.Count>0 && BeldeRen.Project.GetApprovalStatus(projectID) < BeldeRen.ProjectApprovalProcessStatus.InProgress)
+                if (head.Paragraphs.Count>0 && BeldeRen.Project.GetApprovalStatus(head.ProjectID) < BeldeRen.ProjectApprovalProcessStatus.InProgress)
                 {
                     this.HeadingProperties1.Initialize(headingID, head.DocumentID, head.ProjectID, BeldeRen.WorkingMode.Editor, true);
                 }
