@@ -213,6 +213,9 @@ namespace NormeLin {
 						}
 					}
 					
+					if(!RNTBParameterValue.Value.HasValue || !RNTBQty.Value.HasValue)
+						return;
+
 					JobEquipment anAddedItem = aJEList.Add(int.Parse(Request.QueryString["JobID"].ToString()), int.Parse(DDLEquipmentList.SelectedValue));
 					hdAddNew.Value = "0";
 					if(anAddedItem != null)
@@ -280,6 +283,9 @@ namespace NormeLin {
 			HiddenField aEquipmentItemID = (HiddenField)aRow.FindControl("HFEquipmentItemID");
 
 			EquipmentItem anEquipmentItem = new EquipmentItem(int.Parse(aEquipmentItemID.Value), UserID);
+
+			if(!aQty.Value.HasValue || !aUnitPrice.Value.HasValue)
+				return;
 
 			anEquipmentItem.CopyToHistory();
 
