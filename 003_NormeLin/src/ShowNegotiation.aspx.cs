@@ -106,7 +106,11 @@ namespace NormeLin
 
                 this.InitializeControls();
             }
-            catch { ;}
+            catch
+            {
+                this.chkExclude.Checked = !this.chkExclude.Checked;
+                this.lblExclude.Text += " (the change could not be saved)";
+            }
         }
     }
 }
