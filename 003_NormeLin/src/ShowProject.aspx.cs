@@ -367,7 +367,7 @@ namespace NormeLin
 
                     if (oProject.Status == BeldeRen.ProjectStatusType.Active && oProject.ApprovalStatus == BeldeRen.ApprovalStatus.DocumentApproved)
                     {
-                        if (oProject.Publication_from <= Globals.TimeZoneOffSet && oProject.Publication_To <= Globals.TimeZoneOffSet)
+                        if (oProject.Publication_from <= Globals.TimeZoneOffSet && oProject.Publication_To > Globals.TimeZoneOffSet)
                         {
                             oProject.StatusManager.PublishProject();
                         }
@@ -1509,7 +1509,7 @@ namespace NormeLin
                 oNewUserProjectRoleLink.StartDate = oProject.Publication_from;
                 oNewUserProjectRoleLink.EndDate = DateTime.MinValue;
             }
-            RegisterJavaScript(String.Format("alert('{0}'); window.location.href='{1}';" ,GetLocalResourceObject("AlertMSG.Registered").ToString().Replace ("'","\\'"), Page .Request.RawUrl));
+            RegisterJavaScript(String.Format("alert('{0}'); window.location.href='{1}';" ,GetLocalResourceObject("AlertMSG.Registered").ToString().Replace ("'","\\'"), System.Web.HttpUtility.JavaScriptStringEncode(Page .Request.RawUrl)));
         }
         protected void LinkButtonDeleteProject_Click(Object sender, EventArgs e)
         {
