@@ -28,6 +28,7 @@ namespace NormeLin
         protected void Page_Load(object sender, EventArgs e)
         {
             this.Level = 3;
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 if (Request.QueryString["ProjectID"] != null)
