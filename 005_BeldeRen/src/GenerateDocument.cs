@@ -126,7 +126,7 @@ namespace BeldeRen
             Project oProject = new Project(iProjectID, m_UserContextID);
             FileInfo outFile = new FileInfo(path + "\\" +iProjectID.ToString() + "pricing_" + m_UserContextID + ".htm");
             oStringBuilder.Append(" <H1 align=\"center\">" + oProject.Name + "- </H1> ");
-            oSBPricing.Append(generatePricing(iProjectID, oProject.CurrencyID));
+            oSBPricing.Append(generatePricing(iProjectID, iVendorUnitID, oProject.CurrencyID));
 
             oStringBuilder.Append(oSBPricing.ToString());
 
@@ -470,7 +470,7 @@ namespace BeldeRen
                   
                    break;
                case ApprovalStatus.RFTRequestPosted: // vendor has been invited to tender
-                   if (User.isVendorUser(m_VendorContextID))
+                   if (User.isVendorUser(m_UserContextID))
                    {
                        strShowSubmissionHint = GetGlobalString("EditSubmission");
                        if (Heading.GetSubmissionCount(iHeadingID, m_VendorContextID) > 0)
@@ -2301,7 +2301,7 @@ namespace BeldeRen
                             Response1.Append("<span class='DocGen_InfoText'>");
                             if (r.WCScore > 0)
                             {
-                                Response1.AppendFormat(GetGlobalString("AverageCommercialScore"), r.AvgScore, oHeading.TechnicalMaxScore, r.WCScore);
+                                Response1.AppendFormat(GetGlobalString("AverageCommercialScore"), r.AvgScore, oHeading.Points, r.WCScore);
 
                             }
                             else
@@ -2320,7 +2320,7 @@ namespace BeldeRen
                             Response1.Append("<span class='DocGen_InfoText'>");
                             if (r.WTScore > 0)
                             {
-                                Response1.AppendFormat(GetGlobalString("AverageTechnicalScore"), r.AvgTScore, oHeading.Points, r.WTScore);
+                                Response1.AppendFormat(GetGlobalString("AverageTechnicalScore"), r.AvgTScore, oHeading.TechnicalMaxScore, r.WTScore);
                             }
                             else
                             {
@@ -3179,7 +3179,7 @@ namespace BeldeRen
                         content.Append("<p> " + GetGlobalString("Attachments") + " <br /> \n");
 
                         for (int k = 0; k < Details[j].Attachments.Count; k++)
-                            content.Append("<A href='" + BeldeRen.Utils.Globals.ApplicationFullPath + "/controls/" + Details[j].Attachments[k].Url + "' target=\"_blank\">" + Details[j].Attachments[k].Name + "</A><BR />\n");
+                            content.Append("<A href='" + BeldeRen.Utils.Globals.ApplicationFullPath + "/controls/" + HttpUtility.HtmlAttributeEncode(Details[j].Attachments[k].Url) + "' target=\"_blank\">" + HttpUtility.HtmlEncode(Details[j].Attachments[k].Name) + "</A><BR />\n");
                         content.Append("</p>\n");
                     }
 
