@@ -130,11 +130,9 @@ namespace BeldeRen
 			}
 
 			//Create the MPX file
-			Random   random = new Random((int)Globals.TimeZoneOffSet.Ticks);
-			// GetTempPath ends with a separator, so the name joins directly, giving for example
-			// ~12345.tmp inside the temp folder. The seed casts Ticks to int, which in an
-			// unchecked context keeps only the low 32 bits.
-			java.io.File out_file = new java.io.File( string.Format("{0}~{1}.tmp", System.IO.Path.GetTempPath(), random.Next()));
+			// GetTempPath ends with a separator, so the name joins directly, giving ~ followed by
+			// a new Guid's 32 hex digits and .tmp inside the temp folder, one name per call.
+			java.io.File out_file = new java.io.File( string.Format("{0}~{1}.tmp", System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 			writer.write(project_file, out_file);
 
 			//Populate the filestream 
