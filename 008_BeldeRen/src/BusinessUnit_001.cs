@@ -255,9 +255,9 @@ namespace BeldeRen
 
         public bool IsParent(int iParentUnitID)//父单位方法
         {
-            // Walks up from iParentUnitID, not from this unit. It is true when this unit's
-            // ParentID equals iParentUnitID or one of its ancestors. Example: ParentID 5, argument
-            // 9 whose parent is 5, gives true. A walk that reaches 0 gives false.
+            // Walks up from this unit. It is true when iParentUnitID is this unit's ParentID or
+            // one of that parent's ancestors. Example: ParentID 5, and 5 has parent 3, so
+            // argument 3 gives true. A walk that reaches 0 gives false.
             if (iParentUnitID == 0)
             {
                 return false;
@@ -268,8 +268,13 @@ namespace BeldeRen
             }
             else
             {
-                BusinessUnit downUnit = new BusinessUnit(iParentUnitID, "");
-                return IsParent(downUnit.ParentID);
+                int iUpUnitID = this.ParentID;
+                if (iUpUnitID == 0)
+                {
+                    return false;
+                }
+                BusinessUnit upUnit = new BusinessUnit(iUpUnitID, "");
+                return upUnit.IsParent(iParentUnitID);
             }
         }
 
