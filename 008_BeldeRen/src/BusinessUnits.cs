@@ -534,11 +534,8 @@ namespace BeldeRen
                     cmd.CommandText = String.Format("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID,STATUS_ID) VALUES('UNTITLED',{0},{1},1)",ParentUnitID,iChildUnitID);
                 }
             
-                cmd.ExecuteNonQuery();
-
-                // The new ID is read back as the largest UNIT_ID, so this relies on the insert
-                // just made holding the highest ID.
-                cmd.CommandText = "SELECT MAX(UNIT_ID) AS MAXVAL FROM UNIT";
+                // The new ID is read back in the same batch as the insert.
+                cmd.CommandText += "; SELECT SCOPE_IDENTITY() AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 m_Items.Add(new BusinessUnit(iID,""));
@@ -583,9 +580,7 @@ namespace BeldeRen
                 {
                     cmd.CommandText = String.Format("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID,STATUS_ID) VALUES('A New BusinessUnit',{0},{1},1)",user.BusinessUnit.ID,this.UnitType);
                 }
-                cmd.ExecuteNonQuery();
-
-                cmd.CommandText = "SELECT MAX(UNIT_ID) AS MAXVAL FROM UNIT";
+                cmd.CommandText += "; SELECT SCOPE_IDENTITY() AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 m_Items.Add(new BusinessUnit(iID,"A New BusinessUnit"));
