@@ -196,7 +196,7 @@ WHERE (dbo.UNIT_PROJECT_LINK.INSPECT = 1) AND (dbo.UNIT_PROJECT_LINK.PROJECT_ID 
             get
             {
                 string strURL = "UserProperty.aspx?from=1&UserID=" + ID + "&ReadOnly=false&Category=USER&Added=false";
-                return "<a href=\"" + strURL + "\">" + this.LoginName + "</a>";
+                return "<a href=\"" + strURL + "\">" + HttpUtility.HtmlEncode(this.LoginName) + "</a>";
             }
         }
 
