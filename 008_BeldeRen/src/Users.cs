@@ -230,8 +230,8 @@ namespace BeldeRen
 
         /// <summary>
         /// Returns true only when none of the listed tables refers to the user in any of the
-        /// checked columns. If a query throws, the result is the value reached so far, and
-        /// StatusMessage holds the error and the failing SQL.
+        /// checked columns. If a query throws, the result is false, and StatusMessage holds the
+        /// error and the failing SQL.
         /// </summary>
         public bool isRemovable(int iID)
         {
@@ -536,6 +536,7 @@ namespace BeldeRen
             }
             catch (Exception ex)
             {
+                isRemove = false;
                 this.StatusMessage = ex.Message + " " + command.CommandText;
             }
             connection.Close();
