@@ -4010,7 +4010,7 @@ namespace BeldeRen.Utils
 
             foreach (byte b in arrBTResultWithLength)
             {
-                temp1 += System.Convert.ToInt64(b).ToString();
+                temp1 += (char)b;
             }
 
             oMS.Close();
