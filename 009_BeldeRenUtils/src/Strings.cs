@@ -12,10 +12,10 @@ namespace BeldeRen.Utils
 			string szRet;
 			szRet = strString;
 
-			// This runs before tag escaping, so with bEscapeTags true "a\r\nb" becomes
-			// "a&lt;BR&gt;b". Only CR LF pairs are converted, not a lone "\n". A null strString
+			// Line breaks are converted after tag escaping, so "a\r\nb" becomes
+			// "a<BR>b". Only CR LF pairs are converted, not a lone "\n". A null strString
 			// throws.
-			szRet = strString.Replace("\r\n", "<BR>");
+			szRet = strString.Replace("&", "&amp;");
 			szRet = szRet.Replace(@"\", "&bsol;");
 			szRet = szRet.Replace("+", "&plus;");
 			szRet = szRet.Replace("*", "&ast;");
@@ -28,6 +28,7 @@ namespace BeldeRen.Utils
 				szRet = szRet.Replace(">", "&gt;");
 				szRet = szRet.Replace("/", "&sol;");
 			}
+			szRet = szRet.Replace("\r\n", "<BR>");
 			return szRet;
 		}
 
