@@ -199,9 +199,8 @@ namespace SharedControls
         protected void Radgrid1_SortCommand(object sender, GridSortCommandEventArgs e)
         {
             SortField.Value = e.SortExpression;
+            SortOrder.Value = ((int)e.NewSortOrder).ToString();
             BindDatatoGrid(Convert.ToInt32(hdSelectedVendorID.Value));
-
-            SortOrder.Value = ((int)e.OldSortOrder).ToString();
         }
         
         protected void Radgrid1_ItemDataBound(object sender, GridItemEventArgs e)
@@ -389,6 +388,10 @@ namespace SharedControls
                     BindProjectAttachmentsGrid();
                     break;
                 case "ATTACHMENTDELETING":
+                    if (!RoleManager.IsEnable(UserID, Convert.ToInt32(hdProjectID.Value), BeldeRen.Function.Attachment, BeldeRen.Permisson.UPDATE))
+                    {
+                        break;
+                    }
                     attachs = new Attachments(false);
                     attachs.Remove(Convert.ToInt32(Convert.ToInt32(sValue[1])));
 
