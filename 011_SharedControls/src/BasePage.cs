@@ -42,7 +42,7 @@ namespace SharedControls
             }
             catch
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), Globals.TimeZoneOffSet.Ticks.ToString(),
+                Page.ClientScript.RegisterStartupScript(GetType(), Guid.NewGuid().ToString(),
                                                         strScript,
                                                         true);
             }

@@ -48,7 +48,7 @@ namespace NormeLin.App_Data
             }
             catch
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), Globals.TimeZoneOffSet.Ticks.ToString(), strScript, true);
+                Page.ClientScript.RegisterStartupScript(GetType(), Guid.NewGuid().ToString(), strScript, true);
             }
         }
 
