@@ -75,7 +75,7 @@ namespace SharedControls
             }
             catch
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), Globals.TimeZoneOffSet.Ticks.ToString(), strScript, true);
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), Guid.NewGuid().ToString(), strScript, true);
             }
         }
         #endregion

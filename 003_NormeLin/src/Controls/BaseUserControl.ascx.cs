@@ -49,7 +49,7 @@ namespace NormeLin.Controls
             catch
             {
             
-             this.Page.ClientScript.RegisterStartupScript(this.GetType(), Globals.TimeZoneOffSet.Ticks.ToString(), strScript, true);
+             this.Page.ClientScript.RegisterStartupScript(this.GetType(), Guid.NewGuid().ToString(), strScript, true);
             }
         }
 
