@@ -115,7 +115,7 @@ namespace SharedControls
         public void Initialize(int UnitType, int UserContextID, ShowOrder showOrder, int Status, bool ReadOnly, bool bShowMenu, bool bShowInternal, bool bCanDrag)
         {
             _ShowMenu = bShowMenu;
-            hdCanDrag.Value = "1";
+            hdCanDrag.Value = bCanDrag ? "1" : "0";
             _ShowInternal = bShowInternal;
             if (this.Page.Theme != null)
             {
@@ -178,7 +178,7 @@ namespace SharedControls
             Un2.Items[2].Value = "ACTIVE_UNIT"; Un2.Items[2].ImageUrl = string.Format("{0}Unit16.gif", m_strImagePath);
             Un2.Items.Add(new RadMenuItem(GetLocalResourceObject("Un2Resource.SetInactiveUnit").ToString())); Un2.Items[Un2.Items.Count - 1].Enabled = IsVendorEdit;
             Un2.Items[3].Value = "INACTIVE_UNIT"; Un2.Items[3].ImageUrl = string.Format("{0}UnitInactive16.gif", m_strImagePath);
-            Un2.Items.Add(new RadMenuItem(GetLocalResourceObject("LabelEdit").ToString())); Un2.Items[Un2.Items.Count - 1].Enabled = IsUserEdit;
+            Un2.Items.Add(new RadMenuItem(GetLocalResourceObject("LabelEdit").ToString())); Un2.Items[Un2.Items.Count - 1].Enabled = IsVendorEdit;
             Un2.Items[4].Value = "EDIT"; Un2.Items[4].ImageUrl = string.Format("{0}ToEdit16.gif", m_strImagePath);
             Un2.Items.Add(new RadMenuItem(GetLocalResourceObject("Un2Resource.ExpandAll").ToString())); Un2.Items[5].Value = "EXPAND_ALL";
             Un2.Items[5].ImageUrl = string.Format("{0}Expand16.gif", m_strImagePath);
@@ -532,10 +532,9 @@ namespace SharedControls
 
         private RadTreeNode FindRootUnitNode(RadTreeNode node)
         {
-            if (node.ParentNode.Category != "BUSINESSUNITTREE")
-            { return node.ParentNode; }
-            else
-            { return node; }
+            while (node.ParentNode.Category != "BUSINESSUNITTREE")
+            { node = node.ParentNode; }
+            return node;
         }
 
         //call this function to remove the context menus from all nodes
@@ -937,6 +936,7 @@ namespace SharedControls
             {
                 case "UNIT":
                     {
+                        if (e.DestDragNode == null) break;
                         BusinessUnit b = new BusinessUnit(Convert.ToInt32(e.DestDragNode.Value));
                         BusinessUnit sb = new BusinessUnit(Convert.ToInt32(e.SourceDragNode.Value));
                         if (b.UnitTypeID == sb.UnitTypeID)
@@ -954,12 +954,13 @@ namespace SharedControls
                         if (e.DestDragNode != null)
                         {
                             User u = new User(Convert.ToInt32(e.SourceDragNode.Value));
-                            BusinessUnit ssu = new BusinessUnit(Convert.ToInt32(e.DestDragNode.Value));
+                            RadTreeNode destNode = e.DestDragNode.Category == "USER" ? e.DestDragNode.ParentNode : e.DestDragNode;
+                            BusinessUnit ssu = new BusinessUnit(Convert.ToInt32(destNode.Value));
                             BusinessUnit ssu1 = new BusinessUnit(u.UnitID);
 
                             if (ssu.UnitTypeID == ssu1.UnitTypeID)
                             {
-                                PastNode(Convert.ToInt32(e.SourceDragNode.Value), e.DestDragNode, "USER");
+                                PastNode(Convert.ToInt32(e.SourceDragNode.Value), destNode, "USER");
                             }
                             else
                             {
