@@ -203,8 +203,7 @@ namespace SharedControls
                     RadChart1.PlotArea.XAxis.DataLabelsColumn = "MonthYear";
                     RadChart1.Legend.Appearance.GroupNameFormat = "#VALUE";
                     RadChart1.DataManager.ValuesYColumns = new string[] { "Total" };
-                    RadChart1.PlotArea.XAxis.AutoScale = false;
-                    RadChart1.PlotArea.XAxis.AddRange(new DateTime(2007, 10, 23).ToOADate(), new DateTime(2007, 10, 29).ToOADate(), 6);
+                    RadChart1.PlotArea.XAxis.AutoScale = true;
 
 
                     RadChart1.DataSource = oCommoditySales;
