@@ -82,8 +82,12 @@ public class DiffToolPage :SharedControls.BasePage
         }
         catch (Exception ex)
         {
-            string.Format("{0}{1}{1}***{3}***{1}{2}", ex.Message, Environment.NewLine,
+            string details = string.Format("{0}{1}{1}***{3}***{1}{2}", ex.Message, Environment.NewLine,
                         ex.StackTrace, GetLocalResourceObject("LabelMsg.STACK").ToString());
+            Trace.Warn("DiffTool", details);
+            string script = String.Format("<SCRIPT>alert('{0}')</SCRIPT>",
+                HttpUtility.JavaScriptStringEncode(ex.Message));
+            ClientScript.RegisterStartupScript(this.GetType(), "diffErr", script);
         }
     }
     protected override void OnInit(EventArgs e)
