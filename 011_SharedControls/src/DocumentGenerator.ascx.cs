@@ -104,7 +104,7 @@ namespace SharedControls
 
         private void BindQuoteFields(Project oProject)
         {
-            if (this.Request.QueryString["VendorID"] != null)
+            if (this.Request.QueryString["VendorID"] != null && !User.isVendorUser(UserID))
             {
                 this.Session["SelectedVendorID"] = this.Request.QueryString["VendorID"];
             }
