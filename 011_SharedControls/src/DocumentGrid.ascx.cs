@@ -313,7 +313,10 @@ namespace SharedControls
                 || e.Item.ItemType == GridItemType.SelectedItem)
             {
                 Document = new Document((int)DataBinder.Eval(e.Item.DataItem, "ID"), this.UserID);
-                Document.LanguageContextID = System.Convert.ToInt32(Request.QueryString["ProjectID"]);
+                if(!string.IsNullOrEmpty(this.hdLanguageID.Value))
+                {
+                    Document.LanguageContextID = System.Convert.ToInt32(this.hdLanguageID.Value);
+                }
                 Project = new Project(Document.ProjectID, this.UserID);
 
                 #region Spare Lists Access
