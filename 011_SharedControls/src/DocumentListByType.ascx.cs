@@ -352,7 +352,7 @@ namespace SharedControls
 
                         if (hlOpenDocument != null)
                         {
-                            hlOpenDocument.Text = oDoc.Name;
+                            hlOpenDocument.Text = HttpUtility.HtmlEncode(oDoc.Name);
 
 
                             if (oPrj.Status == ProjectStatusType.Read_Only)
@@ -546,6 +546,8 @@ namespace SharedControls
                 foreach (Telerik.Web.UI.GridDataItem dataitem in grdDocumentList.Items)
                 {
                     TextBox txtPercent = (TextBox)dataitem.FindControl("txtPercent");
+                    if (txtPercent.Text.Trim().Length == 0)
+                        continue;
 
                     Document oDoc = new Document(Convert.ToInt32(dataitem["ID"].Text), UserID);
                     oDoc.CompletedPercent = Convert.ToDecimal(txtPercent.Text);
