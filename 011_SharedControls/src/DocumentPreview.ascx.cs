@@ -120,11 +120,6 @@ namespace SharedControls
                             break;
 
                         case "DELIVERYDAYS":
-                            if (oResponseOrig.CommissionDays != 0 && oResponseOrig.CommissionDays < Convert.ToInt32(selValue))
-                            {
-                                oResponseOrig.CommissionDays = Convert.ToInt32(selValue);
-                                RegisterJavaScript(string.Format("document.getElementById('CommissioningDays_{0}').value = '{1}'; ", oResponseOrig.ID, selValue));
-                            }
                             if (oResponseOrig.DeliveryDays != Convert.ToInt32(selValue))
                             {
                                 if (oResponseOrig.ComplianceID == (int)BeldeRen.ComplianceStatusType.Compliant)
@@ -148,6 +143,11 @@ namespace SharedControls
                                 oResponseOrig.DeliveryDays = Convert.ToInt32(selValue);
                                 oResponseOrig.PromDate = DateTime.MinValue;
                                 RegisterJavaScript(string.Format("document.getElementById('DeliveryContent_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, this.GetDeliveryDateString(oResponseOrig)));
+                            }
+                            if (oResponseOrig.CommissionDays != 0 && oResponseOrig.CommissionDays < Convert.ToInt32(selValue))
+                            {
+                                oResponseOrig.CommissionDays = Convert.ToInt32(selValue);
+                                RegisterJavaScript(string.Format("document.getElementById('CommissioningDays_{0}').value = '{1}'; ", oResponseOrig.ID, selValue));
                             }
                             break;
 
@@ -238,6 +238,7 @@ namespace SharedControls
 
                             if (bCompliance)
                             {
+                                oResponseOrig.ComplianceID = oldcompliant;
                                 this.AlertDeliveryDateValidation();
                                 return;
                             }
@@ -263,11 +264,6 @@ namespace SharedControls
                         Alert(this.GetLocalResourceObject("DeliveryDateNotinPast").ToString());
                     else
                     {
-                        if (oResponseOrig.PromComDate != DateTime.MinValue && RadCalendar1.SelectedDate.Date < oResponseOrig.PromComDate)
-                        {
-                            oResponseOrig.PromComDate = RadCalendar1.SelectedDate.Date;
-                            RegisterJavaScript(string.Format("document.getElementById('CommissioningContent_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, oResponseOrig.PromComDateString));
-                        }
                         if (heading.ComplianceSelectRequired && oResponseOrig.ComplianceID == 1)
                         {
                             //validate that the offered date is still contained within the constraint dates if the previous compliance setting was non compliant
@@ -287,6 +283,11 @@ namespace SharedControls
                             }
                         }
 
+                        if (oResponseOrig.PromComDate != DateTime.MinValue && oResponseOrig.PromComDate < RadCalendar1.SelectedDate.Date)
+                        {
+                            oResponseOrig.PromComDate = RadCalendar1.SelectedDate.Date;
+                            RegisterJavaScript(string.Format("document.getElementById('CommissioningContent_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, oResponseOrig.PromComDateString));
+                        }
                         oResponseOrig.PromDate = RadCalendar1.SelectedDate.Date;
                         RegisterJavaScript(string.Format("document.getElementById('DeliveryContent_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, oResponseOrig.PromDateString));
                         oResponseOrig.DeliveryDays = 0;
@@ -523,8 +524,10 @@ namespace SharedControls
                      Initialize(Convert.ToInt32(hdDocumentID.Value), Convert.ToInt32(hdProjectID.Value), Convert.ToBoolean(hdShowSettings.Value), Convert.ToBoolean(hdShowExclusion.Value));
                      break;
                  case "ADDRESPONSE":
-                     //if the vendor does not have permission to add then they will not know of it if it is not shown
+                     //the same condition that shows the add-response link (Initialize): a vendor on an open tender
                      Heading heading = new Heading(Convert.ToInt32(sData[2]), this.UserID);
+                     if (!User.isVendorUser(this.UserID) || Project.GetApprovalStatus(heading.ProjectID) != BeldeRen.ApprovalStatus.VendorReview)
+                         break;
                      Responses responses = new Responses(heading.ProjectID, heading.ID, Convert.ToInt32(Session["SelectedVendorID"]), true, this.UserID);
                      Response newResponse = responses.Add();
                      Project oProject = new Project(newResponse.ProjectID, UserID);
