@@ -45,6 +45,8 @@ namespace SharedControls
 
         protected void btnSaveSetting_Click(object sender, EventArgs e)
         {
+            if (!CanConfigureDocument())
+                return;
             DocumentEx oDocument = new DocumentEx(Convert.ToInt32(hdDocumentID.Value), UserID, Convert.ToInt32(this.hdProjectID.Value), Convert.ToInt32(hdSelectedVendorID.Value));
 
             //Add History First            
@@ -98,8 +100,24 @@ namespace SharedControls
             }
             return oHeadings;
         }
+        private bool CanConfigureDocument()
+        {
+            User oUser = new User(UserID, "");
+            if (oUser.isVendor)
+                return false;
+            Project oProject = new Project(Convert.ToInt32(hdProjectID.Value), "");
+            if (oProject.ApprovalStatus > SubmittedApprovalStatus.Retracted)
+                return false;
+            int iDocumentID = Convert.ToInt32(hdDocumentID.Value);
+            if (!RoleManager.IsEnable(UserID, iDocumentID, Permisson.ConfigureBOQ))
+                return false;
+            return UserID == 1 || !RoleManager.EditableItemsOnlyPermission(UserID, iDocumentID);
+        }
+
         protected void btnSaveDefault_Click(object sender, EventArgs e)
         {
+            if (!CanConfigureDocument())
+                return;
             //Save As Templete
             Document oDocument = new Document(Convert.ToInt32(hdDocumentID.Value), UserID);
             oDocument.ResponseAllowedDefault = this.ckResponseAllow.Checked;
