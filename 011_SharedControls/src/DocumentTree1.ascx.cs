@@ -790,10 +790,15 @@ namespace SharedControls {
                 bUpdated = CurrentHeading.SubHeadings.Add(CutHeading);
             }
             if (bUpdated) {
-                NodeCut.Remove();
-                NodeClicked.Nodes.Add(NodeCut);
-                RadTreeView1.UnselectAllNodes();
-                NodeCut.Selected = true;
+                if (NodeCut != null) {
+                    NodeCut.Remove();
+                    NodeClicked.Nodes.Add(NodeCut);
+                    RadTreeView1.UnselectAllNodes();
+                    NodeCut.Selected = true;
+                } else {
+                    AddChildNodes(NodeClicked, false);
+                    NodeClicked.Expanded = true;
+                }
             }
             Session["CopyIndex"] = "-1";
             CopyIndex.Value = "-1";
