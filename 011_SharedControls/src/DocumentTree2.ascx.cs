@@ -161,14 +161,14 @@ namespace SharedControls
                                                     Language.SetAvailable(lang.ID, oProject.ID, false);
                                                     // "\\n" puts a backslash-n into the script text, so
                                                     // the browser alert shows a line break.
-                                                    sbMissingTranslations.AppendFormat("{0}({1})\\n", oProject.Name, lang.Name);
+                                                    sbMissingTranslations.AppendFormat("{0}({1})\\n", EscapeForScript(oProject.Name), EscapeForScript(lang.Name));
                                                 }
                                             }
                                         }
                                         if (!hasTranslation && Language.isAvailable(lang.ID, oProject.ID))
                                         {   //missing translation to an available language
                                             Language.SetAvailable(lang.ID, oProject.ID, false);
-                                            sbMissingTranslations.AppendFormat("{0}({1})\\n", oProject.Name, lang.Name);
+                                            sbMissingTranslations.AppendFormat("{0}({1})\\n", EscapeForScript(oProject.Name), EscapeForScript(lang.Name));
                                         }
                                     }
                                     if (sbMissingTranslations.Length > 0)
@@ -685,6 +685,14 @@ namespace SharedControls
             
 
             
+        }
+        private static string EscapeForScript(string value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+            return value.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("<", "\\x3C").Replace(">", "\\x3E").Replace("\r", "\\r").Replace("\n", "\\n");
         }
         private void ValidateNode(Project oProject, Telerik.Web.UI.RadTreeNode oTreeNode, Heading oHeading)
         {
