@@ -123,6 +123,7 @@ namespace SharedControls
         {
             this.btnClose.Click += new System.Web.UI.ImageClickEventHandler(this.btnClose_Click);
             this.btnDelete.Click += new System.Web.UI.ImageClickEventHandler(this.btnDelete_Click);
+            this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
         }
         #endregion
 
