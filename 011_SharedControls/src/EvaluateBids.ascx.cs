@@ -56,7 +56,7 @@ namespace SharedControls
                     {
                         if (oDoc.TypeID != 5 && oDoc.TypeID != 9)
                         {
-                            bool canView = BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, (int)oDoc.TypeID, BeldeRen.Permisson.View);
+                            bool canView = BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, (int)oDoc.TypeID, BeldeRen.Permisson.View) || this.UserID == 1 || p.Status == BeldeRen.ProjectStatusType.Awarded;
 
                             if (canView)
                             {
