@@ -67,7 +67,7 @@ namespace NormeLin
                 if (iVendorID > 0 && !BeldeRen.User.isVendorUser(UserID) && !Project.GetHasSubProjects(oHeading.ProjectID) && oProject.ApprovalStatus == ApprovalStatus.Closed)
                 {
                     this.PanelExclude.Visible = true;
-                    this.lblExclude.Text = string.Format("Award this item to: {0}", BusinessUnit.GetBusinessName(iVendorID));
+                    this.lblExclude.Text = string.Format("Award this item to: {0}", HttpUtility.HtmlEncode(BusinessUnit.GetBusinessName(iVendorID)));
                     this.chkExclude.Enabled = RoleManager.IsEnable(UserID, oHeading.ProjectID, Function.EvaluationExclude, Permisson.Update);
                     this.chkExclude.Checked = oHeading.Exclude == iVendorID ? true : false;
                 }

@@ -373,7 +373,7 @@ namespace SharedControls
                 {
                     cell1 = new TableCell();
                     cell1.HorizontalAlign = HorizontalAlign.Center;
-                    cell1.Text = oLink.BusinessName;
+                    cell1.Text = System.Web.HttpUtility.HtmlEncode(oLink.BusinessName);
                     cell1.Width = Unit.Pixel(200);
                     row1.Cells.Add(cell1);
                 }
