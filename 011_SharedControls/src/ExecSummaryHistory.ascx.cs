@@ -146,7 +146,7 @@ public partial class ExecSummaryHistory : BaseUserControl
         oHistories.SortField = "ID";
         oHistories.SortOrder = BeldeRen.SortOrder.DESC;
         oHistories.Sort();
-        BeldeRen.ExecSummaryHistory oHistory = oHistories[Convert.ToInt32(this.hdSelectedIndex.Value)];
+        BeldeRen.ExecSummaryHistory oHistory = oHistories[Convert.ToInt32(this.hdSelectedIndex.Value) + dgExecSummaryHistory.CurrentPageIndex * dgExecSummaryHistory.PageSize];
         this.hdHistoryID.Value = oExecSummary.ID.ToString();
         txtDescription.Text = HttpUtility.HtmlEncode(oHistory.Description).Replace("\r\n", "<br/>");
         txtTenderProcess.Text = HttpUtility.HtmlEncode(oHistory.TenderProcess).Replace("\r\n", "<br/>");        
