@@ -186,14 +186,22 @@ public partial class FileManagerTree : BaseUserControl
     {
         RadTreeNode oOldNode;
         oOldNode = GetNodeByAttribute(RadTreeView1, "stringID", iCutNodeStringID);
-        AttachmentLibrary oAA = new AttachmentLibrary(System.Convert.ToInt32(oOldNode.Value));
+        int iCutFileID = oOldNode != null ? System.Convert.ToInt32(oOldNode.Value) : System.Convert.ToInt32(iCutNodeStringID.Substring(iCutNodeStringID.IndexOf('_') + 1));
+        AttachmentLibrary oAA = new AttachmentLibrary(iCutFileID);
         oAA.FolderID = System.Convert.ToInt32(NodeClicked.Value);
 
-        RadTreeNode oOldParentNode;
-        oOldParentNode = oOldNode.ParentNode;
-        oOldParentNode.Nodes.Remove(oOldNode);
+        if (oOldNode != null)
+        {
+            RadTreeNode oOldParentNode;
+            oOldParentNode = oOldNode.ParentNode;
+            oOldParentNode.Nodes.Remove(oOldNode);
 
-        NodeClicked.Nodes.Add(oOldNode);
+            NodeClicked.Nodes.Add(oOldNode);
+        }
+        else if (NodeClicked.Expanded)
+        {
+            Expand(NodeClicked, false);
+        }
         if (!NodeClicked.Expanded)
         {
             NodeClicked.Nodes.Clear();
@@ -208,7 +216,8 @@ public partial class FileManagerTree : BaseUserControl
     {
         RadTreeNode oOldNode;
         oOldNode = GetNodeByAttribute(RadTreeView1, "stringID", iCopyNodeStringID);
-        AttachmentLibrary oAA = new AttachmentLibrary(System.Convert.ToInt32(oOldNode.Value));
+        int iCopyFileID = oOldNode != null ? System.Convert.ToInt32(oOldNode.Value) : System.Convert.ToInt32(iCopyNodeStringID.Substring(iCopyNodeStringID.IndexOf('_') + 1));
+        AttachmentLibrary oAA = new AttachmentLibrary(iCopyFileID);
         AttachmentLibrary oNewAA = oAA.Copy();
         oNewAA.FolderID = System.Convert.ToInt32(NodeClicked.Value);        
         RadTreeNode oNewNode = new RadTreeNode();
