@@ -94,6 +94,8 @@ namespace SharedControls
             }
             catch (Exception ex)
             { 
+                this.ntfGenericMail.Text = "E-mail could not be sent";
+                this.ntfGenericMail.Show();
             }
         }
 
