@@ -164,7 +164,7 @@ public class GroupsPermissions : BaseUserControl
                 }
             }
 
-            if (this.RadPanelbar1.FindItemByValue("REPORTS") != null)
+            if (!this.HideReport && this.RadPanelbar1.FindItemByValue("REPORTS") != null)
             {
                 this.RadPanelbar1.FindItemByValue("REPORTS").Visible = true;
             }
