@@ -667,7 +667,7 @@ namespace SharedControls
 
                     }
                 }
-                if (!bALLPARAGRAPHDETAILENTRIED)
+                if (!bALLPARAGRAPHDETAILENTRIED && this.dlLanguage.Items.Count > 0)
                 {
                     BeldeRen.ParagraphDetail objParagraphDetail = objParagraph.ParagraphDetails.Add(Convert.ToInt32(this.dlLanguage.SelectedValue));
                     objParagraphDetail.DetailHtml = string.Format (GetLocalResourceObject("LabelToTranslate").ToString(),BeldeRen.Language.GetName(Convert.ToInt32(this.dlLanguage.SelectedValue)));
