@@ -192,6 +192,7 @@ namespace SharedControls
         public event OnChangeEventHandler PropertiesSaved;
         protected IList<RadTreeNode> mSelectedNodes;
         protected string m_strImagePath;
+        private bool m_bFieldsSaved;
 
         protected virtual void OnPropertiesSaved(ChangeEventArgs e)
         {
@@ -1214,6 +1215,7 @@ namespace SharedControls
 
         private void SaveTenderFields(Project oProject, Heading oHeading)
         {
+            m_bFieldsSaved = false;
 
             if (chkReqDateShow.Checked && chkReqComDate.Checked)
             {
@@ -1310,6 +1312,7 @@ namespace SharedControls
             }
 
 
+            m_bFieldsSaved = true;
             oHeading.AddToHistory();
 
             oHeading.Description = txtHeadingDescription1.Text;
@@ -1369,12 +1372,12 @@ namespace SharedControls
             }
 
             oHeading.AllowVendorUnitEdit = chkVendorMayEditUnits.Checked;
-            oHeading.Unit = Convert.ToDecimal(txtUnit.Text);
+            oHeading.Unit = ((txtUnit.Text == "") ? 0 : Convert.ToDecimal(txtUnit.Text));
             oHeading.UomID = Convert.ToInt32(ddlUOM.SelectedValue);
             Responses oResponses = new Responses(oHeading.ID, true);
             foreach (Response oResponse in oResponses)
             {
-                oResponse.Units = Convert.ToDecimal(txtUnit.Text);
+                oResponse.Units = ((txtUnit.Text == "") ? 0 : Convert.ToDecimal(txtUnit.Text));
             }
 
 
@@ -1723,12 +1726,20 @@ namespace SharedControls
 
             Project wProject = new Project(Convert.ToInt32(ProjectID.Value), UserID);
             Heading wHeading = new Heading(Convert.ToInt32(HeadingID.Value), "");
+            if (!RoleManager.IsEnable(UserID, Convert.ToInt32(HeadingID.Value), Permisson.Manager))
+            {
+                return;
+            }
 
 
             switch ((ProjectType)Project.GetProjectTypeID(Convert.ToInt32(ProjectID.Value)))
             {
                 case (ProjectType.Tender):
                     SaveTenderFields(wProject, wHeading);
+                    if (!m_bFieldsSaved)
+                    {
+                        return;
+                    }
                     BindTenderFields(wProject, wHeading);
                     break;
                 case (ProjectType.Contract):
@@ -1804,6 +1815,7 @@ namespace SharedControls
 
 
             // Rebind the screen.
+            oHeading = new Heading(Convert.ToInt32(HeadingID.Value), "");
             Project oProject = new Project(Convert.ToInt32(ProjectID.Value), "");
 
             switch ((ProjectType)Project.GetProjectTypeID(Convert.ToInt32(ProjectID.Value)))
@@ -2467,7 +2479,7 @@ namespace SharedControls
 
             oDocument.VendorPriceReqDefault = chkVendorPricing.Checked;
             oDocument.AllowVendorUnitEditDefault = chkVendorMayEditUnits.Checked;
-            oDocument.UnitDefault = Convert.ToInt32(txtUnit.Text);
+            oDocument.UnitDefault = ((txtUnit.Text == "") ? 0 : Convert.ToInt32(txtUnit.Text));
             oDocument.UomIDDefault = Convert.ToInt32(ddlUOM.SelectedValue);
 
 
@@ -2479,7 +2491,7 @@ namespace SharedControls
                 Responses oResponses = new Responses(oSubHeading.ID, true);
                 foreach(Response oResponse in oResponses)
                 {
-                    oResponse.Units = Convert.ToDecimal(txtUnit.Text);
+                    oResponse.Units = ((txtUnit.Text == "") ? 0 : Convert.ToDecimal(txtUnit.Text));
                 }
                 Headings oHeadings = new Headings();
                 oHeadings = GetHeadingChildrenList(oSubHeading, oHeadings);
@@ -2488,7 +2500,7 @@ namespace SharedControls
                     Responses oResponses1 = new Responses(oChildHeading.ID, true);
                     foreach (Response oResponse in oResponses1)
                     {
-                        oResponse.Units = Convert.ToDecimal(txtUnit.Text);
+                        oResponse.Units = ((txtUnit.Text == "") ? 0 : Convert.ToDecimal(txtUnit.Text));
                     }
 
                 }
