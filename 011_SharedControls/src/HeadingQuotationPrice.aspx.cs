@@ -254,7 +254,7 @@ namespace SharedControls
             TableCell NewCell = new TableCell();
             NewCell.ColumnSpan = 5;
             NewCell.CssClass = "elreNo_PricingHighlight";
-            NewCell.Text = this.GetLocalResourceObject("LabelDocument").ToString() + " " + oDocument.Name;
+            NewCell.Text = this.GetLocalResourceObject("LabelDocument").ToString() + " " + HttpUtility.HtmlEncode(oDocument.Name);
             NewRow.Cells.Add(NewCell);
             Table1.Rows.Add(NewRow);
 
@@ -352,11 +352,11 @@ namespace SharedControls
 
                     if (pgDetails.Length>0)
                     {
-                        NewCell.Text = gap + pgDetails[0].Name;
+                        NewCell.Text = gap + HttpUtility.HtmlEncode(pgDetails[0].Name);
                     }
                     else
                     {
-                        NewCell.Text = gap + pgs[i].Name;
+                        NewCell.Text = gap + HttpUtility.HtmlEncode(pgs[i].Name);
                     }
 
                     NewRow.Cells.Add(NewCell);
@@ -401,7 +401,7 @@ namespace SharedControls
                     if (oHeading.HasParagraphPricing)
                     {
                         TableCell NewCell = new TableCell();
-                        NewCell.Text = sHeadingActions + oHeading.Name;
+                        NewCell.Text = sHeadingActions + HttpUtility.HtmlEncode(oHeading.Name);
                         NewRow.Cells.Add(NewCell);
                         NewCell = new TableCell();
                         NewCell.ColumnSpan = 4;
@@ -412,7 +412,7 @@ namespace SharedControls
                     else
                     {
                         TableCell NewCell = new TableCell();
-                        NewCell.Text = sHeadingActions + oHeading.Name;
+                        NewCell.Text = sHeadingActions + HttpUtility.HtmlEncode(oHeading.Name);
                         NewRow.Cells.Add(NewCell);
 
                         NewCell = new TableCell();
@@ -453,7 +453,7 @@ namespace SharedControls
                     if (oSubheading.HasParagraphPricing)
                     {
                         NewCell = new TableCell();
-                        NewCell.Text = sHeadingActions + strGap + "- " + oSubheading.Name;
+                        NewCell.Text = sHeadingActions + strGap + "- " + HttpUtility.HtmlEncode(oSubheading.Name);
                         NewRow.Cells.Add(NewCell);
 
                         NewCell = new TableCell();
@@ -466,7 +466,7 @@ namespace SharedControls
                     else
                     {
                         NewCell = new TableCell();
-                        NewCell.Text = sHeadingActions + strGap + "- " + oSubheading.Name;
+                        NewCell.Text = sHeadingActions + strGap + "- " + HttpUtility.HtmlEncode(oSubheading.Name);
                         NewCell.ColumnSpan = 5;
                         NewRow.Cells.Add(NewCell);
                         Table1.Rows.Add(NewRow);
