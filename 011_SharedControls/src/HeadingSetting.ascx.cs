@@ -620,6 +620,10 @@ namespace SharedControls
             strOutput = strOutput.Replace("&#x002C;", ",");
             return strOutput;
         }
+        private static string EscapeForScript(string strValue)
+        {
+            return strValue.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\u003C").Replace(">", "\\u003E");
+        }
         private string SetElementValue(string strName, string strValue)
         {
             return "try{document.getElementById('" + strName + "').value ='" + strValue.Trim() + "'}catch(er){}\n";
@@ -629,9 +633,9 @@ namespace SharedControls
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             for (int i = 1; i < 11; i++)
-                sb.Append(SetElementValue(string.Format("Input{0}", i), Unescape(oParagraphDetail.GetInputFieldValue(i))));
+                sb.Append(SetElementValue(string.Format("Input{0}", i), Unescape(EscapeForScript(oParagraphDetail.GetInputFieldValue(i)))));
             for (int i = 1; i < 11; i++)
-                sb.Append(SetElementValue(string.Format("TextArea{0}", i), Unescape(oParagraphDetail.GetTextAreaValue(i))));
+                sb.Append(SetElementValue(string.Format("TextArea{0}", i), Unescape(EscapeForScript(oParagraphDetail.GetTextAreaValue(i)))));
             for (int i = 1; i < 6; i++)
                 sb.Append(SetElementValue(string.Format("Decimal{0}", i), oParagraphDetail.GetDecimalValue(i).ToString()));
             for (int i = 1; i < 11; i++)
