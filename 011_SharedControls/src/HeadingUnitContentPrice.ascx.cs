@@ -182,6 +182,9 @@ namespace SharedControls
         protected void LinkButton1_Click(object sender, System.EventArgs e)
         {
             Paragraph oParagraph = new Paragraph(Convert.ToInt32(ParagraphID.Value), "");
+            if (Project.GetApprovalStatus(oParagraph.ProjectID) >= BeldeRen.ApprovalStatus.UnderApproval
+                || !RoleManager.IsEnable(this.UserID, oParagraph.ProjectID, Function.UnitPriceList, Permisson.FullControl))
+                return;
 
             decimal itemPrice;
             itemPrice = Convert.ToDecimal(this.txtUnitPrice.Text);
