@@ -45,7 +45,11 @@ namespace SharedControls
 		protected LinkButton LinkButtonUpdate;
 		protected AttachmentsList AttachmentsList1;
 
-        private static int Job_ID;
+        private int Job_ID
+        {
+            get { return ViewState["Job_ID"] == null ? 0 : (int)ViewState["Job_ID"]; }
+            set { ViewState["Job_ID"] = value; }
+        }
         protected void Page_Load(object sender, EventArgs e)
 		{
 			this.RDPDatePurchase.Skin = Skin(false , false);
