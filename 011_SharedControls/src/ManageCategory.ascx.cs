@@ -164,7 +164,7 @@ namespace SharedControls
 
             switch (sType)
             {
-                case"DELETE": Delete();
+                case"DELETE": if (!GroupManager.IsEnable(UserID, Function.ManageSetting, Permisson.Deleteable)) break; Delete();
                     pEditor.Visible = false; gdCategory.SelectedIndexes.Clear();
                     bindGrid();
                     break;
