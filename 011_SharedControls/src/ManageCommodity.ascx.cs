@@ -114,8 +114,9 @@ namespace SharedControls {
             return "-1";
         }
         protected void SetGridsRowSelected() {
-            if(Convert.ToInt32(hdGridSelected.Value) != -1) {
-                this.RadGrid1.Items[Convert.ToInt32(this.hdGridSelected.Value)].Selected = true;
+            int iRow = Convert.ToInt32(hdGridSelected.Value) - this.RadGrid1.CurrentPageIndex * this.RadGrid1.PageSize;
+            if(Convert.ToInt32(hdGridSelected.Value) != -1 && iRow >= 0 && iRow < this.RadGrid1.Items.Count) {
+                this.RadGrid1.Items[iRow].Selected = true;
             }
         }
         protected void btnSaveChanges_Click(object sender, System.EventArgs e) {
@@ -164,6 +165,7 @@ namespace SharedControls {
             switch(Action) {
                 case "COMMODITYGRID":
                     if(sArray[1].ToString() == "0") {
+                        sArray[1] = oCommodityList[0].ID.ToString();
                         this.Edit(oCommodityList[0].ID);
                     }
                     else {
@@ -175,6 +177,7 @@ namespace SharedControls {
                     break;
 
                 case "DELETE":
+                    if(!GroupManager.IsEnable(this.UserID, BeldeRen.Function.CommodityLibrary, BeldeRen.Permisson.ItemDelete)) break;
                     Delete();
                     // after delete fill the grid again 
                     oCommodityList = new CommodityList();
