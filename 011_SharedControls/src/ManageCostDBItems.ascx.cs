@@ -56,7 +56,7 @@ namespace SharedControls
 
             CheckPermission();
 
-            if ( base.UserID != 0 )
+            if ( base.UserID != 0 && GroupManager.IsEnable( UserID, Function.ManageCostDBItems, Permisson.View ) )
             {
                 // Build the tree
                 BuildTree();
@@ -89,6 +89,8 @@ namespace SharedControls
                 string[] ids = Action[ 1 ].Split( ',' );
 
                 string strAction = Action[ 0 ];
+                if ( strAction.StartsWith( "DELETE" ) && !GroupManager.IsEnable( UserID, Function.ManageCostDBItems, Permisson.Delete ) )
+                    return;
                 RadTreeNode oNode = null;
                 switch ( strAction )
                 {
@@ -486,6 +488,9 @@ namespace SharedControls
             PanelEditProperties.Visible = false;
             RadTreeNode oNodeClicked = e.Node;
             if ( oNodeClicked == null ) return;
+            string strMenuValue = e.MenuItem.Value ?? "";
+            if ( strMenuValue.StartsWith( "ADD" ) && !GroupManager.IsEnable( UserID, Function.ManageCostDBItems, Permisson.Add ) ) return;
+            if ( strMenuValue.StartsWith( "DELETE" ) && !GroupManager.IsEnable( UserID, Function.ManageCostDBItems, Permisson.Delete ) ) return;
             switch ( e.MenuItem.Value )
             {                
                 case "EXPANDALL":
@@ -536,6 +541,7 @@ namespace SharedControls
 
         protected void TreeView1_NodeEdit( object sender, RadTreeNodeEditEventArgs e )
         {
+            if ( !GroupManager.IsEnable( UserID, Function.ManageCostDBItems, Permisson.Edit ) ) return;
             RadTreeNode node = e.Node;
             string text = e.Text;
             node.Text = text;
