@@ -192,6 +192,8 @@ namespace SharedControls
 
                 case ("DELETE"):
 
+                    if (!GroupManager.IsEnable(UserID, Function.FrmBC_BL_Currency, Permisson.Delete))
+                        break;
                     this.Delete();
                     oCurrencies = new CurrencyList();
                     oCurrencies.SortOrder = SortOrder.Ascending;
