@@ -186,8 +186,8 @@ namespace SharedControls
                     {
                         this.Edit(Convert.ToInt32(Properties[1]));
                     }
-                    this.Selected_ID.Value = Properties[1];
-                    hdGridSelected.Value = ReturnSelectedRow(Convert.ToInt32(Properties[1]), oFrequencies);
+                    this.Selected_ID.Value = Properties[1].ToString() == "0" ? this.oFrequencies[0].ID.ToString() : Properties[1];
+                    hdGridSelected.Value = ReturnSelectedRow(Convert.ToInt32(this.Selected_ID.Value), oFrequencies);
                     SetGridsRowSelected();
                     break;
 
