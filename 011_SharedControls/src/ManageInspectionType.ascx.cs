@@ -110,9 +110,8 @@ namespace SharedControls
                     FromWhere.Value = "-1";
                     EditIndex.Value = "-1";
                     if (strButtonAction[1].ToString() == "0")
-                        Edit(oInspectionProtocols[0].ID);
-                    else
-                        Edit(Convert.ToInt32(strButtonAction[1]));
+                        strButtonAction[1] = oInspectionProtocols[0].ID.ToString();
+                    Edit(Convert.ToInt32(strButtonAction[1]));
 
                     // set the highlight row 
                     this.Selected_ID.Value = strButtonAction[1];
@@ -122,6 +121,8 @@ namespace SharedControls
 
                     break;
                 case "DELETE":
+                    if (!GroupManager.IsEnable(this.UserID, Function.ManageInspectionType, Permisson.Delete))
+                        break;
                     Delete();
                     oInspectionProtocols = new InspectionProtocolList();
                     oInspectionProtocols.SortOrder = SortOrder.Ascending;
