@@ -124,6 +124,11 @@ namespace SharedControls
 
         protected void btnSaveChanges_Click(object sender, System.EventArgs e)
         {
+            if (!GroupManager.IsEnable(UserID, Function.ManageItemParameters, Permisson.Change))
+            {
+                return;
+            }
+
             ntfItemParameters.Text = GetLocalResourceObject("ChangesSaved").ToString();
             ntfItemParameters.Show();
 
@@ -190,6 +195,10 @@ namespace SharedControls
                     this.SetGridsRowSelected();
                     break;
                 case "DELETE":
+                    if (!GroupManager.IsEnable(UserID, Function.ManageItemParameters, Permisson.Delete))
+                    {
+                        break;
+                    }
                     this.Delete();
                     oItemParameterList = new ItemParameterList();
                     oItemParameterList.SortOrder = SortOrder.Ascending;
