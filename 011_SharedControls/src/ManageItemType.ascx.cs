@@ -152,7 +152,7 @@ namespace SharedControls
                     {
                         this.Edit(Convert.ToInt32(strSplitValue[1]));
                     }
-                    this.Selected_ID.Value = strSplitValue[1];
+                    strSplitValue[1] = this.Selected_ID.Value;
 
                     this.hdGridSelected.Value = this.ReturnSelectedRow(Convert.ToInt32(strSplitValue[1]), this.oItemTypes);
                     this.SetGridsRowSelected();
