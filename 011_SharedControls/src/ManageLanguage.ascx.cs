@@ -228,6 +228,8 @@ namespace SharedControls
                     break;
 
                 case "DELETE":
+                    if (!GroupManager.IsEnable(this.UserID, 10005, 4))
+                        break;
                     Delete();
                     lang = new Languages(true);
                     lang.SortOrder = SortOrder.ASCENDING;
