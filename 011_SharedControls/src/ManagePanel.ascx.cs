@@ -316,6 +316,10 @@ namespace SharedControls
                     this.SetGridsRowSelected();
                     break;
                 case "DELETE":
+                    if (!_canDelete)
+                    {
+                        break;
+                    }
                     this.Delete();
                     this.BindPanels();
                     this.DeleteIndex.Value = "-1";
@@ -327,6 +331,10 @@ namespace SharedControls
                     this.PanelEdit1.Visible = false;
                     break;
                 case "DROPVENDOR":
+                    if (!GroupManager.IsEnable(this.UserID, Function.ManagePanel, Permisson.EditPermisson))
+                    {
+                        break;
+                    }
                     VendorPanelLinkList vendorReportLinkList;
                     vendorReportLinkList = new VendorPanelLinkList(this.UserID, Convert.ToInt32(this.Hidden1.Value), Convert.ToInt32(parms[1]));
                     if ((!vendorReportLinkList.isExist(Convert.ToInt32(this.Hidden1.Value), Convert.ToInt32(parms[1]))))
@@ -349,6 +357,10 @@ namespace SharedControls
                     }
                     break;
                 case "UNLINK":
+                    if (!GroupManager.IsEnable(this.UserID, Function.ManagePanel, Permisson.EditPermisson))
+                    {
+                        break;
+                    }
                     strRows = parms[1];
                     strSel = strRows.Split(',');
                     VendorPanelLinkList.Delete(Convert.ToInt32(strSel[1]), Convert.ToInt32(strSel[0]));
