@@ -332,6 +332,7 @@ namespace SharedControls
 
                     if (arValues[1].ToString() == "0")
                     {
+                        arValues[1] = lang[0].ID.ToString();
                         Edit(lang[0].ID, false, (ModuleType)Convert.ToInt32(hdModuleType.Value));
                     }
                     else
@@ -346,6 +347,10 @@ namespace SharedControls
 
 
                 case "DELETE":
+                    if (!GroupManager.IsEnable(this.UserID, 10095, 4))
+                    {
+                        break;
+                    }
                     this.Delete();
                     lang = new RFxTypeList();
                     lang.SortOrder = SortOrder.Ascending;
