@@ -35,6 +35,8 @@ namespace SharedControls
             this.hdProjectID.Value = iProjectID.ToString();
             this.hdUserID.Value = iUserID.ToString();
             this.hdUnitID.Value = iUnitID.ToString();
+            ViewState["UserID"] = iUserID;
+            ViewState["UnitID"] = iUnitID;
             this.hdWorkingMode.Value= ((int) workingMode).ToString();
 
             if (iProjectID != 0)
@@ -191,8 +193,8 @@ namespace SharedControls
 
         private void BindData()
         {
-            Correspondences correspondences = new Correspondences(Convert.ToInt32(this.hdUserID.Value),
-                                                                  Convert.ToInt32(this.hdUnitID.Value),
+            Correspondences correspondences = new Correspondences(Convert.ToInt32(ViewState["UserID"]),
+                                                                  Convert.ToInt32(ViewState["UnitID"]),
                                                                   Convert.ToInt32(this.hdHeadingID.Value),
                                                                   Convert.ToInt32(this.hdInspectionID.Value),
                                                                   Convert.ToInt32(this.hdProjectID.Value), true);
