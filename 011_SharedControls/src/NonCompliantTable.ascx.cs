@@ -173,7 +173,10 @@ namespace SharedControls
                         BeldeRen.Responses Responses = new Responses(H.ProjectID, H.ID, UPRL[0].UnitID, false, this.UserID);
                         Responses.LoadNonComplianceHeadingByVendor();
                         if (Responses.Count == 0)
+                        {
+                            CreateHeadingDetail(H, 1);
                             continue;
+                        }
                     }
                     CreateResponseDetail(H);
                 }
@@ -316,7 +319,10 @@ namespace SharedControls
                         BeldeRen.Responses Responses = new Responses(h.ProjectID, h.ID, UPRL[0].UnitID, false, this.UserID);
                         Responses.LoadNonComplianceHeadingByVendor();
                         if (Responses.Count == 0)
+                        {
+                            CreateHeadingDetail(h, iLevel);
                             continue;
+                        }
                     }
                     CreateResponseDetail(h);
 
@@ -455,7 +461,7 @@ namespace SharedControls
                         BeldeRen.DocumentEx Subheadings = new DocumentEx(doc.ID, this.UserID, doc.ProjectID, this.iVendorUnitID);
                         foreach (BeldeRen.Heading Subheading in Subheadings.Subheadings)
                         {
-                            if (Subheading.ComplianceSelectRequired || HasNonCompliance(Subheading) || Subheading.HasNonComplianceResponses(ckOnlySHortlist.Checked))
+                            if ((Subheading.ComplianceSelectRequired && Subheading.HasNonComplianceResponses(ckOnlySHortlist.Checked)) || HasNonCompliance(Subheading))
                             {
                                 DocHasNonCompliantHeading = true;
                                 break;
