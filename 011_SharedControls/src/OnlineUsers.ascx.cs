@@ -17,10 +17,18 @@ namespace SharedControls
 
         public void Initialize(bool IsShowMsg)
         {
-            BindTable();
-            Table1.Visible = IsShowMsg;
-            if (!IsShowMsg)
-                ShowMessage();
+            Application.Lock();
+            try
+            {
+                BindTable();
+                Table1.Visible = IsShowMsg;
+                if (!IsShowMsg)
+                    ShowMessage();
+            }
+            finally
+            {
+                Application.UnLock();
+            }
         }
 
         private void ShowMessage()
@@ -133,10 +141,18 @@ namespace SharedControls
 
         protected void btnSendMsg_Click(object sender, EventArgs e)
         {
-            if (hdIsShowMsg.Value == "yes")
-                ResponseToSender();
-            else
-                SendAllOnlineUser();
+            Application.Lock();
+            try
+            {
+                if (hdIsShowMsg.Value == "yes")
+                    ResponseToSender();
+                else
+                    SendAllOnlineUser();
+            }
+            finally
+            {
+                Application.UnLock();
+            }
             txtMessage.Text = "";
 
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Confirm", string.Format("alert('{0}')", this.GetLocalResourceObject("LabelMsg.MessageSent").ToString()), true);
