@@ -51,7 +51,8 @@ namespace SharedControls
             catch (Exception e)
             {
                 // Display a simple message if the whole thing blew up
-                string err = string.Format("{0}{1}{1}***{3}***{1}{2}", e.Message, Environment.NewLine, e.StackTrace, "STACK");
+                System.Diagnostics.Trace.TraceError(string.Format("{0}{1}{1}***{3}***{1}{2}", e.Message, Environment.NewLine, e.StackTrace, "STACK"));
+                string err = string.Empty;
                 string alert = "<SCRIPT>alert(" + GetLocalResourceObject("LabelMsg.CompareError").ToString()+" '" + err + "')</SCRIPT>";
                 ClientScript.RegisterStartupScript(GetType(), "err", alert);
             }
