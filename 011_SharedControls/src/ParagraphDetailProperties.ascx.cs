@@ -180,6 +180,10 @@ namespace SharedControls
             {
                 MakeParagraphDetailUnavailable(oParagraphDetail);
             }
+            else if (oParagraphDetail.StatusID != rStatusID)
+            {
+                oParagraphDetail.StatusID = rStatusID;
+            }
 
             BindStatusList(oParagraphDetail);
             OnItemSaved(new ChangeEventArgs());         
@@ -225,7 +229,7 @@ namespace SharedControls
             {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 foreach (string message in pList)
-                    sb.AppendFormat("{0}\\n", message);
+                    sb.AppendFormat("{0}\\n", HttpUtility.JavaScriptStringEncode(message));
                 RegisterJavaScript(string.Format("alert('" + GetLocalResourceObject("LabelMsg.TemplateNotAvailable").ToString().Replace("'", "\\'") + "'); ", sb.ToString()));
             }
 
@@ -265,7 +269,7 @@ namespace SharedControls
                         }
                         catch (System.Exception err)
                         {
-                            this.RegisterJavaScript(string.Format("alert('" + GetLocalResourceObject("LabelMsg.NoInfomationSent").ToString().Replace("'", "\\'") + "'); ", oUser.fullName, err.Message));
+                            this.RegisterJavaScript(string.Format("alert('" + GetLocalResourceObject("LabelMsg.NoInfomationSent").ToString().Replace("'", "\\'") + "'); ", HttpUtility.JavaScriptStringEncode(oUser.fullName), HttpUtility.JavaScriptStringEncode(err.Message)));
                         } 
                     }
                     else
