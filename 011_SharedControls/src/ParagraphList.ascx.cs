@@ -96,6 +96,23 @@ namespace SharedControls
             RadGrid1.DataBind();
         }
 
+        private string GetLinkBlockMessageKey(Paragraph oP, Project oProj)
+        {
+            if (oP.StatusID != (int)EntityStatusType.Available)
+                return "LabelCanBeLinked";
+            bool hasBaseLanguage = false;
+            foreach (ParagraphDetail oDetail in oP.ParagraphDetails)
+            {
+                if (oProj.BaseLanguageID == oDetail.LanguageID)
+                {
+                    hasBaseLanguage = true;
+                    if (oDetail.StatusID != (int)EntityStatusType.Available)
+                        return "LabelCanBeLinked";
+                }
+            }
+            return hasBaseLanguage ? null : "LabelNoSupport";
+        }
+
         protected void RadGrid1_ItemDataBound(object sender, GridItemEventArgs e)
         {
             if (e.Item.ItemType != GridItemType.AlternatingItem && e.Item.ItemType != GridItemType.Item) 
@@ -184,6 +201,15 @@ namespace SharedControls
                     // column order in the grid markup. Reordering the columns changes which value
                     // is parsed here.
                     Paragraph oP = new Paragraph(Convert.ToInt32(oItem.Cells[2].Text), UserID);                                        
+                    if (!oProj.isMaster)
+                    {
+                        string sBlockKey = GetLinkBlockMessageKey(oP, oProj);
+                        if (sBlockKey != null)
+                        {
+                            RegisterJavaScript(string.Format("alert('{0}');", GetLocalResourceObject(sBlockKey).ToString()));
+                            continue;
+                        }
+                    }
                     Heading oNewH = oHeading.AddChild(UserID);
                     oNewH.Name = oP.Name;                                        
                     Document oDoc = new Document(oNewH.DocumentID, UserID);
@@ -298,9 +324,8 @@ namespace SharedControls
                         }
                         else
                         {
-                            // Each return here leaves the whole click handler, not just this row.
-                            // Later checked rows are not processed and ParagraphsLinked is not
-                            // raised. The child heading has already been created by this point.
+                            // Rows failing these checks are skipped before the child heading is
+                            // created, so these returns are not reached for them.
                             if (oP.StatusID != (int)EntityStatusType.Available)
                             {
                                 RegisterJavaScript(string.Format("alert('{0}');", GetLocalResourceObject("LabelCanBeLinked").ToString()));
