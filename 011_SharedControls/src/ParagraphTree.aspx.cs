@@ -1264,15 +1264,16 @@ namespace SharedControls
                         bool bFinished = paragraphsSource.Add(paragraph);
                         if (bFinished)
                         {
-                            cutNode.Remove();
-                            if (!e.Node.Expanded)
+                            if (cutNode != null)
+                                cutNode.Remove();
+                            if (!e.Node.Expanded || cutNode == null)
                                 AddParagraphNodes(e.Node);
                             else
                                 e.Node.Nodes.Add(cutNode);
                     
                             e.Node.Expanded = true;
                             this.treeViewSCPT.UncheckAllNodes();
-                            RadTreeNode pointer = GetNodeByAttribute(this.treeViewSCPT, "stringID", cutNode.Attributes["stringID"]);
+                            RadTreeNode pointer = GetNodeByAttribute(this.treeViewSCPT, "stringID", "PARAGRAPH" + paragraphID);
                             if (pointer != null)
                                 pointer.Selected = true;
                         }
@@ -1494,6 +1495,9 @@ namespace SharedControls
         {
             switch (e.Node.Category)
             {
+                case "ParagraphTree_GROUP":
+                    AddParentTypes(e.Node);
+                    break;
                 case "ParagraphTree_TYPE":
                     AddParagraphNodes(e.Node);
                     break;
