@@ -841,17 +841,20 @@ namespace SharedControls
             {
                 case "ADDPARTTYPE":
                     {
+                        if (!RoleManager.IsSpareEnable(UserID, Convert.ToInt32(ProjectID.Value), Permisson.CanAdd)) break;
                         AddSparePartType(e.Node);
                         RegisterJavaScript("setTimeout('PartTree.StartEdit()', 1000); ");
                         break;
                     }
                 case "DELETEPARTTYPE":
                     {
+                        if (!RoleManager.IsSpareEnable(UserID, Convert.ToInt32(ProjectID.Value), Permisson.CanDelete)) break;
                         DeletePartType(e.Node);
                         break;
                     }
                 case "ADDPART":
                     {
+                        if (!RoleManager.IsSpareEnable(UserID, Convert.ToInt32(ProjectID.Value), Permisson.CanAdd)) break;
                         AddSparePart(e.Node);
                         RegisterJavaScript("PartTree.AfterAdded();");
                         RegisterJavaScript("setTimeout('PartTree.StartEdit()', 1000); ");
@@ -860,6 +863,7 @@ namespace SharedControls
                     }
                 case "DELETEPART":
                     {
+                        if (!RoleManager.IsSpareEnable(UserID, Convert.ToInt32(ProjectID.Value), Permisson.CanDelete)) break;
                         DeletePart(e.Node);
                         break;
                     }
