@@ -18,10 +18,14 @@ namespace SharedControls
             oLogin.UserName = oUser.LoginName;
             oLogin.Password = txtPassword.Text;
             oLogin.DoLogin(Request);
-            // A user ID of 0 means the login failed. Success sets nothing here.
+            // A user ID of 0 means the login failed. Success clears any earlier error.
             if (oLogin.User.ID == 0)
             {
                 lblLoginError.Text = GetLocalResourceObject ("LabelMsg.IncorrectPassword").ToString();
+            }
+            else
+            {
+                lblLoginError.Text = "";
             }
         }
         
