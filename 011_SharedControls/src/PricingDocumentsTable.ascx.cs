@@ -726,11 +726,11 @@ namespace SharedControls
                     tc = new TableCell();
                     if (Convert.ToBoolean(oResponse.Accept))
                     {
-                        tc.Text = "* " + oResponse.TranslatedName;
+                        tc.Text = "* " + HttpUtility.HtmlEncode(oResponse.TranslatedName);
                     }
                     else
                     {
-                        tc.Text = oResponse.TranslatedName;
+                        tc.Text = HttpUtility.HtmlEncode(oResponse.TranslatedName);
                     }
                     BeldeRen.GenerateDocument genDoc = new BeldeRen.GenerateDocument(this.UserID, oResponse.VendorID);
                     genDoc.GenerateOptions.ClientID = "PricingDocument";
@@ -1864,7 +1864,7 @@ namespace SharedControls
             BeldeRen.Project oProject = new BeldeRen.Project(oDocument.ProjectID, this.UserID);
 
             // Get the ID's
-            string[] arrIDs = arrAction[1].Split(',');
+            string[] arrIDs = arrAction[1].Split(new char[] { ',' }, 3);
             string strTableColumn = arrIDs[0];
             int iExtCostID = Convert.ToInt32(arrIDs[1]);
             string strInput = arrIDs[2];
