@@ -122,8 +122,8 @@ namespace SharedControls
             lblPricingDetail.Text = String.Format(GetLocalResourceObject("LabelItemPrice").ToString(), heading.Name);
             Responses oResponses = new Responses(iHeadingID, true);
 
-            oResponses.SortField = "Price";
-            oResponses.SortOrder = BeldeRen.SortOrder.Ascending;
+            oResponses.SortField = SortField.Value;
+            oResponses.SortOrder = SortOrder.Value == ((int)Telerik.Web.UI.GridSortOrder.Descending).ToString() ? BeldeRen.SortOrder.Descending : BeldeRen.SortOrder.Ascending;
             oResponses.Sort();
             RadGrid2.DataSource = oResponses;
             RadGrid2.DataBind();
@@ -138,8 +138,8 @@ namespace SharedControls
         protected void Radgrid2_SortCommand(object sender, Telerik.Web.UI.GridSortCommandEventArgs e)
         {
             SortField.Value = e.SortExpression;
+            SortOrder.Value = ((int)e.NewSortOrder).ToString();
             BindItemVendors(Convert.ToInt32(hdHeadingID.Value));
-            SortOrder.Value = ((int)e.OldSortOrder).ToString();
         }
 
     }
