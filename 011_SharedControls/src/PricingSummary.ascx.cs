@@ -48,7 +48,7 @@ namespace SharedControls
             }
             else
             {
-                Session["SelectedVendorID"] = oUser.ID.ToString();
+                Session["SelectedVendorID"] = oUser.UnitID.ToString();
                 if (Session["SelectedVendorID"] != null)
                 {
                     hdSelectedVendorID.Value = Session["SelectedVendorID"].ToString();
@@ -497,6 +497,10 @@ namespace SharedControls
 
                 case "SAVEUNIT":
                     BeldeRen.Response oResponseTemp = new BeldeRen.Response(Convert.ToInt32(sSubArg[0]));
+                    if (!CanEditResponse(oResponseTemp))
+                    {
+                        break;
+                    }
                     oResponseTemp.copyToHistory();
                     oResponseTemp.Units = sSubArg[1] == "" ? 0 : Convert.ToDecimal(sSubArg[1]);
                     oResponseTemp.FinUpdateTime = Globals.TimeZoneOffSet;
@@ -513,6 +517,17 @@ namespace SharedControls
             }
 
             TotalReloaded();
+        }
+
+        private bool CanEditResponse(BeldeRen.Response oResponse)
+        {
+            BeldeRen.User oUser = new BeldeRen.User(UserID);
+            int iDocID = Heading.GetDocumentID(oResponse.HeadingID);
+            if (oUser.isVendor)
+            {
+                return oResponse.VendorID == oUser.UnitID && Project.GetApprovalStatus(oResponse.ProjectID) == BeldeRen.ApprovalStatus.ApprovedWOQualification && RoleManager.IsEnable(this.UserID, iDocID, Permisson.Read);
+            }
+            return RoleManager.IsEnable(this.UserID, iDocID, Permisson.Create);
         }
 
         protected int ReturnDocumentID(int iHeadingID)
