@@ -46,6 +46,7 @@ namespace SharedControls
             }
             if ((int)oProject.ApprovalStatus > 9)
             {
+                Session["SelectedVendorID"] = oProject.VendorUnitID.ToString();
                 CreateTable(iProjectID, oProject.VendorUnitID, iCurrencyID, ref Table1);
                 tempfunction(iProjectID, iCurrencyID);
                 return;
@@ -605,8 +606,11 @@ namespace SharedControls
             {
                 case "REFRESH":
                     Response oResponse = new Response(Convert.ToInt32(sIDs[0]));
-                    Responses oResponses = new Responses(oResponse.ProjectID, oResponse.HeadingID, oResponse.VendorID, true, UserID);
                     Project oProject = new Project(oResponse.ProjectID);
+                    // the table lists the project's and its sub-tenders' responses of the vendor in the session
+                    if ((oResponse.ProjectID != Convert.ToInt32(hdProjectID.Value) && oProject.ParentID != Convert.ToInt32(hdProjectID.Value)) || oResponse.VendorID != Convert.ToInt32(Session["SelectedVendorID"]))
+                        break;
+                    Responses oResponses = new Responses(oResponse.ProjectID, oResponse.HeadingID, oResponse.VendorID, true, UserID);
 
                     foreach (Response oResp in oResponses)
                     {
