@@ -461,8 +461,8 @@ namespace SharedControls
             {
 
                 // Whether a heading is priced is decided from the first vendor's entry only, so
-                // UPRL needs at least one vendor here.
-                if (oHeadingInLoop.IncludeInPricing(UPRL[0].ID, oProject.CurrencyID, true))
+                // no heading is shown when UPRL has no vendor.
+                if (UPRL.Count > 0 && oHeadingInLoop.IncludeInPricing(UPRL[0].ID, oProject.CurrencyID, true))
                 {
                     TableRow tr = new TableRow();
                     TableCell td = new TableCell();
