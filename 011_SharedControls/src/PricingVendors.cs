@@ -419,7 +419,7 @@ namespace SharedControls
 
                 foreach (Response oResponse in oResponses)
                 {
-                    if (oResponse.Accept > 0 & (oHeading.Exclude == 0 | oHeading.Exclude == iVendorUnitID) | !bHaveOpen && oResponse.Include & (oHeading.Exclude == 0 | oHeading.Exclude == iVendorUnitID))
+                    if ((oResponse.Accept > 0 & (oHeading.Exclude == 0 | oHeading.Exclude == iVendorUnitID)) | (!bHaveOpen && oResponse.Include & (oHeading.Exclude == 0 | oHeading.Exclude == iVendorUnitID)))
                     {
                         dTotal = dTotal + oResponse.Price * oResponse.Units;
                     }
@@ -574,7 +574,7 @@ namespace SharedControls
 
             foreach (Response oResponse in oResponses)
             {
-                if (oResponse.Accept > 0 & (Heading.GetExclude(oResponse.HeadingID) == 0 | Heading.GetExclude(oResponse.HeadingID) == iVendorUnit) | !bHaveOpen && oResponse.Include & (Heading.GetExclude(oResponse.HeadingID) == 0 | Heading.GetExclude(oResponse.HeadingID) == iVendorUnit))
+                if ((oResponse.Accept > 0 & (Heading.GetExclude(oResponse.HeadingID) == 0 | Heading.GetExclude(oResponse.HeadingID) == iVendorUnit)) | (!bHaveOpen && oResponse.Include & (Heading.GetExclude(oResponse.HeadingID) == 0 | Heading.GetExclude(oResponse.HeadingID) == iVendorUnit)))
                 {
                     dTotal += oResponse.Price * oResponse.Units;
                 }
