@@ -250,7 +250,11 @@ namespace SharedControls
             // session and would otherwise restore the old one over the new selection. Only the
             // operator is stored here; the dates are stored only by Search.
             Session["DropdownListPublicationDate"] = DropDownListPublicationDate.SelectedValue;
+            DateTime? typedFrom = RadDatePickerPublicationDate.SelectedDate;
+            DateTime? typedTo = RadDatePickerPublicationDateTo.SelectedDate;
             BindPublicationDate();
+            RadDatePickerPublicationDate.SelectedDate = typedFrom;
+            RadDatePickerPublicationDateTo.SelectedDate = typedTo;
         }
 
         /// <summary>
@@ -622,7 +626,11 @@ namespace SharedControls
             // The operator is stored before BindCloseDate reads it back; the dates wait for
             // Search.
             Session["DropdownListCloseDate"] = DropDownListCloseDate.SelectedValue;
+            DateTime? typedFrom = RadDatePickerCloseDate.SelectedDate;
+            DateTime? typedTo = RadDatePickerCloseDateTo.SelectedDate;
             BindCloseDate();
+            RadDatePickerCloseDate.SelectedDate = typedFrom;
+            RadDatePickerCloseDateTo.SelectedDate = typedTo;
         }
 
         private void SaveSubmitByDate()
@@ -687,7 +695,11 @@ namespace SharedControls
         {
             // The operator is stored before BindSubmitByDate reads it back.
             Session["DropdownListSubmitByDate"] = DropDownListSubmitByDate.SelectedValue;
+            DateTime? typedFrom = RadDatePickerSubmitByDate.SelectedDate;
+            DateTime? typedTo = RadDatePickerSubmitByDateTo.SelectedDate;
             BindSubmitByDate();
+            RadDatePickerSubmitByDate.SelectedDate = typedFrom;
+            RadDatePickerSubmitByDateTo.SelectedDate = typedTo;
         }
 
         private void SaveSubmittedDate()
@@ -752,7 +764,11 @@ namespace SharedControls
         {
             // The operator is stored before BindSubmittedDate reads it back.
             Session["DropdownListSubmittedDate"] = DropDownListSubmittedDate.SelectedValue;
+            DateTime? typedFrom = RadDatePickerSubmittedDate.SelectedDate;
+            DateTime? typedTo = RadDatePickerSubmittedDateTo.SelectedDate;
             BindSubmittedDate();
+            RadDatePickerSubmittedDate.SelectedDate = typedFrom;
+            RadDatePickerSubmittedDateTo.SelectedDate = typedTo;
         }
 
         private void SaveResultByDate()
@@ -817,7 +833,11 @@ namespace SharedControls
         {
             // The operator is stored before BindResultByDate reads it back.
             Session["DropdownListResultByDate"] = DropDownListResultByDate.SelectedValue;
+            DateTime? typedFrom = RadDatePickerResultByDate.SelectedDate;
+            DateTime? typedTo = RadDatePickerResultByDateTo.SelectedDate;
             BindResultByDate();
+            RadDatePickerResultByDate.SelectedDate = typedFrom;
+            RadDatePickerResultByDateTo.SelectedDate = typedTo;
         }
 
         private void SaveResultReceived()
@@ -882,7 +902,11 @@ namespace SharedControls
         {
             // The operator is stored before BindResultReceived reads it back.
             Session["DropdownListResultReceived"] = DropDownListResultReceived.SelectedValue;
+            DateTime? typedFrom = RadDatePickerResultReceived.SelectedDate;
+            DateTime? typedTo = RadDatePickerResultReceivedTo.SelectedDate;
             BindResultReceived();
+            RadDatePickerResultReceived.SelectedDate = typedFrom;
+            RadDatePickerResultReceivedTo.SelectedDate = typedTo;
         }
     }
 }
