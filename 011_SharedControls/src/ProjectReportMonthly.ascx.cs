@@ -179,15 +179,8 @@ namespace SharedControls
                 RadChart1.DataManager.ValuesYColumns = new string[]{"Total"};
                 
                
-                RadChart1.PlotArea.XAxis.AutoScale = false;
+                RadChart1.PlotArea.XAxis.AutoScale = true;
 
-
-
-                RadChart1.PlotArea.XAxis.AddRange(((DateTime)new DateTime(2007,10, 23)).ToOADate(),
-                     ((DateTime)  new DateTime (2007,10, 29)).ToOADate(),
-                     6);
-
-                
                 this.RadChart1.DataSource = oUnitSales;
                 RadChart1.DataBind();
                 RadChart1.PlotArea.YAxis.Appearance.CustomFormat  = CurrencyList.GetDefaultCurrencyFormat();
