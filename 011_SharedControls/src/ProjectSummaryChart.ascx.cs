@@ -414,17 +414,17 @@ namespace SharedControls
             // Store the sort expression
             SortField.Value = e.SortExpression;
 
+            // Store the requested sort order before the list is loaded and sorted
+            SortOrder.Value = ((int) e.NewSortOrder).ToString();
+
             // _projects is an instance field and does not survive the postback, so it is normally
             // reloaded here from the status kept in hdPStatus.
             if (_projects == null)
                 _projects = GetProjectList(hdPStatus.Value);
 
-            // The list is loaded and bound before SortOrder.Value changes, so this bind uses the
-            // order from before the click.
+            // The list is loaded and bound after SortOrder.Value changes, so this bind uses the
+            // order requested by the click.
             CreateGridTable(_projects);
-
-            // Reverse our sort order
-            SortOrder.Value = ((int) e.OldSortOrder).ToString();
         }
 
         private String[] GetHideCollumns()
