@@ -141,7 +141,7 @@ namespace SharedControls
                     TableCell oCellBusinessAccessEndDate = new TableCell();
                     TableCell oCellProjectDateDiff = new TableCell();
 
-                    oCell.Text = Link.ProjectName;
+                    oCell.Text = HttpUtility.HtmlEncode(Link.ProjectName);
                     oCellSubmissionStatus.Text = Link.SubmissionStatusString;
                     oCellProjectDateLock.Text = Link.ProjectDateClosed.ToString("dd MMM yyyy");
                     oCellBusinessAccessEndDate.Text = "-";
