@@ -329,7 +329,7 @@ namespace SharedControls
         }
         protected void RadTreeView1_NodeEdit(object sender, RadTreeNodeEditEventArgs e)
         {
-            if (e.Text != "" && e.Text != e.Node.Text)
+            if (e.Text != "" && e.Text != e.Node.Text && e.Node.AllowEdit) // edit right, or a role just added
             {
                 UpdateNodeText(e.Node, e.Text.Replace("!", ",")); //Update the Role name
                 OnTreeNodeSelectionChanged(new ChangeEventArgs(e.Node)); 
@@ -340,13 +340,16 @@ namespace SharedControls
             switch (e.MenuItem.Value)
             {
                 case "ADDROLE":
-                    AddRole(e.Node);
+                    if (GroupManager.IsEnable(this.UserID, 10004, 2))
+                        AddRole(e.Node);
                     break;
                 case "DELETE":
-                    DeleteRole(e.Node);
+                    if (GroupManager.IsEnable(this.UserID, 10004, 4))
+                        DeleteRole(e.Node);
                     break;
                 case "CREATECOPY":
-                    CreateCopyRole(e.Node);
+                    if (GroupManager.IsEnable(this.UserID, 10004, 2))
+                        CreateCopyRole(e.Node);
                     break;
             }
         }
