@@ -111,8 +111,8 @@ namespace SharedControls
         protected void RadGrid1_SortCommand(object sender, GridSortCommandEventArgs e)
         {
             SortField.Value = e.SortExpression;
+            SortOrder.Value = ((int)(e.NewSortOrder == GridSortOrder.Descending ? BeldeRen.SortOrder.Descending : BeldeRen.SortOrder.Ascending)).ToString();
             start(Convert.ToInt32(hdProjectID.Value), UserID);
-            SortOrder.Value = ((int)e.OldSortOrder).ToString();
         }
         #endregion
         protected void btnAddReminder_Click(object sender, EventArgs e)
