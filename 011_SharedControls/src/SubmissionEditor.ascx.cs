@@ -317,7 +317,7 @@ namespace SharedControls
                 RowPanelPrice.Visible = true;
                 RowPanelPriceHeading.Visible = true;
                 RowLocalComponent.Visible = true;
-                LabelDefaultComponent.Text = String.Format(GetLocalResourceObject("LabelDefaultComponentResource1.Text"), oProjnew.CurrencyName);
+                LabelDefaultComponent.Text = String.Format(GetLocalResourceObject("LabelDefaultComponentResource1.Text").ToString(), oProjnew.CurrencyName);
 
                 if (DropDownListCurrency.Items.Count == 0)
                 {
@@ -439,7 +439,7 @@ namespace SharedControls
             Project oProject = new Project(Convert.ToInt32(ProjectID.Value), UserID);
             if (oProject.ApprovalStatus == BeldeRen.ApprovalStatus.Tendering && oProject.Publication_To <= Globals.TimeZoneOffSet)
             {//update bid submissions records
-                string script = GetLocalResourceObject("LabelProjectClosed").ToString().Replace("'", "\\'");
+                string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelProjectClosed").ToString().Replace("'", "\\'"));
                 RegisterJavaScript(script);
                 oProject.StatusManager.CloseProject();
                 Notify.SetBidSubmissions(oProject);
@@ -540,7 +540,7 @@ namespace SharedControls
                     }
                 }
 
-                if (txtDelDays.Text != "" && txtComDays.Text == "0")
+                if (txtDelDays.Text != "" && txtComDays.Text != "" && txtComDays.Text != "0")
                 {
                     if (txtComDays.Text == "" || Convert.ToInt32(txtComDays.Text) < Convert.ToInt32(txtDelDays.Text))
                     {
@@ -709,6 +709,9 @@ namespace SharedControls
                     }
                     catch
                     {
+                        string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.PriceRequired").ToString().Replace("'", "\\'"));
+                        RegisterJavaScript(script);
+                        return;
                     }
                 }
 
