@@ -143,6 +143,11 @@ namespace SharedControls
                                     break;
                                 case AttachmentType.MapMergeDocument:
                                     string strSaveLocation = Globals.PathOnDisk(Page.ResolveUrl("~/temp"));
+                                    fileName = System.IO.Path.GetFileName(fileName.Replace("\\", "/"));
+                                    if (IsServerScriptFile(fileName))
+                                    {
+                                        throw new InvalidOperationException("File type is not allowed.");
+                                    }
                                     string strFullPath = strSaveLocation + "\\" + fileName;
                                     Request.Files[itemcount].SaveAs(strFullPath.Replace(@"\", "/").Replace("//", "/"));
 
@@ -223,6 +228,20 @@ namespace SharedControls
                 string strClickScript = string.Format("alert('{1} {0}'); ", ex.Message.Replace("\\", "/").Replace("'", "\\'"), GetLocalResourceObject("LabelMsg.ErrorUploading").ToString());
                 RegisterJavaScript(strClickScript);
             }
+        }
+
+        private static bool IsServerScriptFile(string name)
+        {
+            string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml", ".config", ".master", ".shtml", ".stm", ".shtm", ".php", ".cer", ".cdx", ".asa", ".soap", ".rem", ".cs", ".vb", ".exe", ".dll", ".bat", ".cmd" };
+            string ext = System.IO.Path.GetExtension(name.TrimEnd('.', ' '));
+            foreach (string b in blocked)
+            {
+                if (string.Equals(ext, b, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         #endregion
