@@ -265,7 +265,7 @@ namespace SharedControls
         protected void btnExpand_Click(object sender, EventArgs e)
         {
             Session["UserDetail"] = "true";
-            Initialize(UnitID);
+            LoadUserList(new Provider());
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace SharedControls
         protected void btnCollapse_Click(object sender, EventArgs e)
         {
             Session["UserDetail"] = "false";
-            Initialize(UnitID);
+            LoadUserList(new Provider());
         }
     }
 }
