@@ -170,14 +170,17 @@ namespace SharedControls
 
         protected void RadGridUserLog_PageIndexChanged(object source, GridPageChangedEventArgs e)
         {
-            UserLogList userLog = new UserLogList();
+            UserLogList userLog = Convert.ToInt32(this.UnitID.Value) > 0 ? new UserLogList(Convert.ToInt32(this.UnitID.Value)) : new UserLogList();
             userLog.SetAction(chkListAction.Items[0].Selected, 
                 chkListAction.Items[1].Selected, 
                 chkListAction.Items[2].Selected, 
                 chkListAction.Items[3].Selected,
                 chkListAction.Items[4].Selected,
                 chkListAction.Items[5].Selected);
-            userLog.Load(Convert.ToInt32(this.UserID.Value), CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
+            if (Convert.ToInt32(this.UnitID.Value) > 0)
+                userLog.Load(CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
+            else
+                userLog.Load(Convert.ToInt32(this.UserID.Value), CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
 
             this.RadGridUserLog.DataSource = userLog;
             this.RadGridUserLog.DataBind();
@@ -185,14 +188,17 @@ namespace SharedControls
 
         protected void RadGridUserLog_PageSizeChanged(object source, GridPageSizeChangedEventArgs e)
         {
-            UserLogList userLog = new UserLogList();
+            UserLogList userLog = Convert.ToInt32(this.UnitID.Value) > 0 ? new UserLogList(Convert.ToInt32(this.UnitID.Value)) : new UserLogList();
             userLog.SetAction(chkListAction.Items[0].Selected, 
                 chkListAction.Items[1].Selected, 
                 chkListAction.Items[2].Selected,
                 chkListAction.Items[3].Selected,
                 chkListAction.Items[4].Selected,
                 chkListAction.Items[5].Selected);
-            userLog.Load(Convert.ToInt32(this.UserID.Value), CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
+            if (Convert.ToInt32(this.UnitID.Value) > 0)
+                userLog.Load(CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
+            else
+                userLog.Load(Convert.ToInt32(this.UserID.Value), CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
 
             this.RadGridUserLog.DataSource = userLog;
             this.RadGridUserLog.DataBind();
