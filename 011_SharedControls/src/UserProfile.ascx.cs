@@ -825,6 +825,11 @@ namespace SharedControls {
 					break;
 
 				case "ADDROLE":
+					int roleUserID = Convert.ToInt32(pa[1]);
+					if(!GroupManager.IsEnable(UserID,User.isVendorUser(roleUserID)?Function.UserPropertyEditInVendor:Function.UserPropertyEditInOrg,Permisson.Edit))
+					{
+						break;
+					}
 					UserRoleLinkList f = new UserRoleLinkList(Convert.ToInt32(pa[1]),Convert.ToInt32(pa[0]),true);
 				
 					if(Convert.ToBoolean(Convert.ToInt32(pa[2])))
