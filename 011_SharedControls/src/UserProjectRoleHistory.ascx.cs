@@ -98,8 +98,8 @@ namespace SharedControls
         protected void RadGrid1_SortCommand(object source, GridSortCommandEventArgs e)
         {
             SortField.Value = e.SortExpression;
+            SortOrder.Value = ((int)e.NewSortOrder).ToString();
             BindHistory();
-            SortOrder.Value = ((int)e.OldSortOrder).ToString();
         }
         protected void Hidden2_ServerChange(object sender, EventArgs e)
         {
