@@ -54,7 +54,7 @@ namespace SharedControls
         }
         protected void RadTreeView1_NodeEdit(object sender, RadTreeNodeEditEventArgs e)
         {
-            if (e.Text != "" && e.Text != e.Node.Text)
+            if (e.Text != "" && e.Text != e.Node.Text && e.Node.AllowEdit) // edit right, or a user type just added
             {
                 this.UpdateNodeText(e.Node, e.Text.Replace("!", ","));
             }
@@ -66,11 +66,13 @@ namespace SharedControls
             switch (e.MenuItem.Value)
             {
                 case "ADDUSERTYPE":
-                    AddUserType(oNode);
+                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.Write))
+                        AddUserType(oNode);
                     break;
 
                 case "DELETE":
-                    DeleteUserType(oNode);
+                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.ExecuteOrApprove))
+                        DeleteUserType(oNode);
                     break;
 
                 default:
@@ -242,15 +244,18 @@ namespace SharedControls
             switch (strAction)
             {
                 case "ADDUSERTYPE":
-                    AddUserType(oNodeClicked);
+                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.Write))
+                        AddUserType(oNodeClicked);
                     break;
 
                 case "UPDATENODE":
-                    this.UpdateNodeText(oNodeClicked, arrPara[1].Replace("!", ","));
+                    if (oNodeClicked.AllowEdit)
+                        this.UpdateNodeText(oNodeClicked, arrPara[1].Replace("!", ","));
                     break;
 
                 case "DELETE":
-                    DeleteUserType(oNodeClicked);
+                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.ExecuteOrApprove))
+                        DeleteUserType(oNodeClicked);
                     break;
 
                 case "EDIT":
