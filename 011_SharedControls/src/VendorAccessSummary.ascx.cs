@@ -86,7 +86,7 @@ namespace SharedControls
 
         protected void dgTendersVendor_ItemDataBound(object sender, GridItemEventArgs e)
         {
-            if (e.Item.ItemType == GridItemType.AlternatingItem || e.Item.ItemType == GridItemType.Item || e.Item.ItemType == GridItemType.Header)
+            if (e.Item.ItemType == GridItemType.AlternatingItem || e.Item.ItemType == GridItemType.Item)
             {
                 // A Project is loaded for every bound item.
                 Project theProject = new Project(Convert.ToInt32(hdProjectID.Value), 1);
