@@ -254,9 +254,9 @@ namespace SharedControls
                         string strScript = string.Format(
                             "alert('{0}'); ",
                             string.Format(GetLocalResourceObject("LabelNotReadyForSubmission").ToString(),
-                            oProject.Name,
+                            JsEncode(oProject.Name),
                             BeldeRen.Application.GetValidationMessage(iError).Replace("\n", "\\n"),
-                            oDoc.Name));
+                            JsEncode(oDoc.Name)));
                         RegisterJavaScript(strScript);
                         return false;
                     }
@@ -268,6 +268,14 @@ namespace SharedControls
                 Alert(GetLocalResourceObject("WarningZeroInPrice").ToString());
 
             return true;
+        }
+
+        private static string JsEncode(string s)
+        {
+            if (s == null)
+                return string.Empty;
+            return s.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"")
+                .Replace("\r", "\\r").Replace("\n", "\\n").Replace("<", "\\x3c").Replace(">", "\\x3e");
         }
 
 
