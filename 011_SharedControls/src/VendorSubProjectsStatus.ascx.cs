@@ -342,7 +342,7 @@ namespace SharedControls
 
                     if (HypOpenProject != null)
                     {
-                         HypOpenProject.Text = oProject.Name;
+                         HypOpenProject.Text = HttpUtility.HtmlEncode(oProject.Name);
                          if (oProject.HasAccess(this.UserID))
                          {
                               HypOpenProject.NavigateUrl = string.Format("~/ShowProject.aspx?ProjectID={0}", oProject.ID);
@@ -475,7 +475,7 @@ namespace SharedControls
                          ErrorCode = oDoc.GetValidation(ValidateOption.BOQ | ValidateOption.Drawings | ValidateOption.QuotedBOQ);
                          if (ErrorCode != ValidateError.Ok)
                          {
-                              RegisterJavaScript("alert('" + string.Format(GetLocalResourceObject("LabelNotReadyForSubmission").ToString(), oProject.Name, BeldeRen.Application.GetValidationMessage(ErrorCode), oDoc.Name) + "'); ");
+                              RegisterJavaScript("alert('" + HttpUtility.JavaScriptStringEncode(string.Format(GetLocalResourceObject("LabelNotReadyForSubmission").ToString(), oProject.Name, BeldeRen.Application.GetValidationMessage(ErrorCode), oDoc.Name)) + "'); ");
                               return false;    
                          }
 
