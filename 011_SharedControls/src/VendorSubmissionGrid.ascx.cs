@@ -247,7 +247,7 @@ namespace SharedControls
                     RadGrid1.MasterTableView.GetColumn("ForeignComponent").Visible = false;
                 }
 
-                RadGrid1.MasterTableView.GetColumn("LocalComponent").HeaderText = string.Format(GetLocalResourceObject("GridTemplateColumnResource5.HeaderText"), Project.GetCurrencySymbol(Document.GetProjectID(Convert.ToInt32(Request.QueryString["DocumentID"]))));
+                RadGrid1.MasterTableView.GetColumn("LocalComponent").HeaderText = string.Format(GetLocalResourceObject("GridTemplateColumnResource5.HeaderText").ToString(), Project.GetCurrencySymbol(Document.GetProjectID(Convert.ToInt32(Request.QueryString["DocumentID"]))));
             }
         }
 
@@ -603,7 +603,7 @@ namespace SharedControls
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             foreach (Attachment oAttachment in oPD.Attachments)
             {
-                sb.AppendFormat("<br /><a href=\"{0}\" target=\"_blank\">{1}</a>", oAttachment.Url, oAttachment.Name);
+                sb.AppendFormat("<br /><a href=\"{0}\" target=\"_blank\">{1}</a>", HttpUtility.HtmlAttributeEncode(oAttachment.Url), HttpUtility.HtmlEncode(oAttachment.Name));
             }
             return sb.ToString();
         }
@@ -768,14 +768,6 @@ namespace SharedControls
                         Alert(GetLocalResourceObject("DeliveryDateMayNotInPast").ToString());
                         break;
                     }
-                    if (r.PromComDate != DateTime.MinValue)
-                    {
-                        if (RadCalendar1.SelectedDate.Date < r.PromComDate)
-                        {
-                            r.PromComDate = RadCalendar1.SelectedDate.Date;
-                            RegisterJavaScript(string.Format("document.getElementById('CommissioningContent_{0}').innerHTML = '{1}'; ", r.ID, r.PromComDateString));
-                        }
-                    }
                     if (h.ComplianceSelectRequired == true && r.ComplianceID == (int)Constants.CompliantType.Compliant)       // check the validity of the number
                     {
                         bool wasError = false;
@@ -795,6 +787,14 @@ namespace SharedControls
                             RegisterJavaScript(string.Format("document.getElementById('DeliveryContent_{0}').innerHTML = '{1}'; ", r.ID, r.PromDateString));
                             AlertDeliveryDateValidation();
                             return;
+                        }
+                    }
+                    if (r.PromComDate != DateTime.MinValue)
+                    {
+                        if (RadCalendar1.SelectedDate.Date > r.PromComDate)
+                        {
+                            r.PromComDate = RadCalendar1.SelectedDate.Date;
+                            RegisterJavaScript(string.Format("document.getElementById('CommissioningContent_{0}').innerHTML = '{1}'; ", r.ID, r.PromComDateString));
                         }
                     }
                     r.PromDate = RadCalendar1.SelectedDate.Date;
