@@ -100,8 +100,9 @@ namespace SharedControls
             {
                 Globals.CompanyDefaultTax = Convert.ToDecimal(txtCompanyDefaultTax.Text);
             }
-            catch 
+            catch (Exception ex)
             {
+                ntfCompanySettings.Text = ex.Message;
             }
             
 
