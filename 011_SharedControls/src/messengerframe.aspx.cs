@@ -116,7 +116,7 @@ namespace SharedControls
 				hdDocumentID.Value = Request.QueryString["DocumentID"];
 				hdWorkingMode.Value = Request.QueryString["WorkingMode"];
 				hdModuleType.Value = Request.QueryString["ModuleType"];
-				hdUserID.Value = Request.QueryString["UserID"];
+				hdUserID.Value = Convert.ToString(this.UserID);
 				User oUser = new User(Convert.ToInt32(hdUserID.Value), string.Empty);
 				hdUnitID.Value = Request.QueryString["UnitID"];
 				if (Request.QueryString["isPopup"] != null)
@@ -617,7 +617,8 @@ namespace SharedControls
 							strSubject += string.Format(" ({0})", this.dlVendorSelector.SelectedItem.Text);
 						}
 					}
-					string strMessage = string.Format(this.GetLocalResourceObject("LabelMailMessage").ToString(), sPostMsg, this.txtCC.Text, strSubject, this.RadEditor1.Html);
+					this.hdUserID.Value = Convert.ToString(this.UserID);
+					string strMessage = string.Format(this.GetLocalResourceObject("LabelMailMessage").ToString(), sPostMsg, HttpUtility.HtmlEncode(this.txtCC.Text), HttpUtility.HtmlEncode(strSubject), this.RadEditor1.Html);
 
 					//send  correspondence to user
 					string[] strUserList = this.dlReceiveList.SelectedValue.Split (',');
