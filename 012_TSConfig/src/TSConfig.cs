@@ -198,6 +198,7 @@ namespace TSConfig
 				SqlCommand cmd = new SqlCommand();
 				SqlConnection conn = new SqlConnection(conf.ConnectionString);
 				cmd.Connection = conn;
+				string singleUserDb = null;
 				try
 				{
 					// Opened first so that Database names the database actually connected to.
@@ -212,6 +213,7 @@ namespace TSConfig
 					// Disconnects other sessions and rolls back their open transactions.
 					cmd.CommandText = string.Format("ALTER DATABASE {0} SET SINGLE_USER WITH ROLLBACK IMMEDIATE",QuoteName(databaseName));
 					cmd.ExecuteNonQuery();
+					singleUserDb = databaseName;
 
 					// REPLACE lets the restore overwrite the existing database even if the backup
 					// came from a differently named one.
@@ -224,6 +226,7 @@ namespace TSConfig
 
 					cmd.CommandText = string.Format("ALTER DATABASE {0} SET MULTI_USER",QuoteName(databaseName));
 					cmd.ExecuteNonQuery();
+					singleUserDb = null;
 
 					cmd.Connection.Close();
 					MessageBox.Show("Database restored successfully");
@@ -231,6 +234,23 @@ namespace TSConfig
 				}
 				catch (Exception ex)
 				{
+					if (singleUserDb != null)
+					{
+						try
+						{
+							if (conn.State != System.Data.ConnectionState.Open)
+							{
+								conn.Close();
+								conn.Open();
+							}
+							cmd.Parameters.Clear();
+							cmd.CommandText = string.Format("ALTER DATABASE {0} SET MULTI_USER",QuoteName(singleUserDb));
+							cmd.ExecuteNonQuery();
+						}
+						catch (Exception)
+						{
+						}
+					}
 					MessageBox.Show(ex.Message);
 				}
 				finally
