@@ -377,7 +377,7 @@ namespace BeldeRen
                 // only when absent and a rerun creates nothing.
                 sb.Append(@"IF NOT EXISTS (SELECT 1 FROM SYS.SYMMETRIC_KEYS WHERE NAME = 'SecureSymmetricKey')");
                 sb.Append(@"CREATE SYMMETRIC KEY SecureSymmetricKey" + Environment.NewLine +
-                "	                        WITH ALGORITHM = RC2" + Environment.NewLine +
+                "	                        WITH ALGORITHM = AES_256" + Environment.NewLine +
 	                                        "ENCRYPTION BY PASSWORD = N'<SYMMETRIC_KEY_PASSWORD>';" + Environment.NewLine +
                                                                     "GO");
                 //define batch splitter for execute
@@ -610,7 +610,7 @@ namespace BeldeRen
         private void Upgrade(string strSQLFile)
         {
             SqlCommand sqlComm = new SqlCommand();
-            sqlComm.Connection.ConnectionString = Globals.ConnectionString;
+            sqlComm.Connection = new SqlConnection(Globals.ConnectionString);
 
 
             try
@@ -623,8 +623,8 @@ namespace BeldeRen
 
                 // Both upper- and lower-case markers become '^', and line breaks become spaces, so
                 // each batch is sent as a single line.
-                strFile = strFile.Replace("GO", "^");
-                strFile = strFile.Replace("go", "^");
+                strFile = Regex.Replace(strFile, @"^[ \t]*GO[ \t]*\r?$", "^", RegexOptions.Multiline);
+                strFile = Regex.Replace(strFile, @"^[ \t]*go[ \t]*\r?$", "^", RegexOptions.Multiline);
                 strFile = strFile.Replace("\r\n", " ");
                 strFile = strFile.Replace("\t", " ");
 
@@ -901,7 +901,7 @@ namespace BeldeRen
 
             if (isOnlyLegalChs)
             {
-                return new string(buf);
+                return new string(buf, 0, bufIdx);
             }
             else
             {
@@ -996,7 +996,7 @@ namespace BeldeRen
 
             if (isOnlyLegalChs)
             {
-                return new string(buf);
+                return new string(buf, 0, bufIdx);
 
             }
             else
@@ -1026,13 +1026,13 @@ namespace BeldeRen
 
         private void Convert(int v)
         {
-            while (v > 1)
+            while (v > 0 && idx < bits.Length)
             {
                 bits[idx] = v % 2;
                 v = v / 2;
                 idx++;
 
-                if (v == 1)
+                if (v == 1 && idx < bits.Length)
                 {
                     bits[idx] = v;
                 }
