@@ -88,16 +88,16 @@ namespace BeldeRen
                 while (dr.Read())
                 {
                     // Reader positions 0 to 8 must match the select column order. A NULL date
-                    // column makes its .Value throw, which ends the load early.
+                    // column becomes DateTime.MinValue.
                     m_Items.Add(new ApprovalProgress(
                                     0,
                                     dr.GetSqlInt32(0).Value,
                                     dr.GetSqlInt32(1).Value,
                                     dr.GetSqlInt32(2).Value,
-                                    dr.GetSqlDateTime(3).Value,
-                                    dr.GetSqlDateTime(4).Value,
-                                    dr.GetSqlDateTime(5).Value,
-                                    dr.GetSqlDateTime(6).Value,
+                                    dr.IsDBNull(3) ? DateTime.MinValue : dr.GetDateTime(3),
+                                    dr.IsDBNull(4) ? DateTime.MinValue : dr.GetDateTime(4),
+                                    dr.IsDBNull(5) ? DateTime.MinValue : dr.GetDateTime(5),
+                                    dr.IsDBNull(6) ? DateTime.MinValue : dr.GetDateTime(6),
                                     dr.GetSqlBoolean(7).Value,
                                     dr.GetSqlString(8).Value
                                     ));
