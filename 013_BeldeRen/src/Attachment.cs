@@ -62,7 +62,7 @@ namespace BeldeRen
 		
 		public int ProjectID
 		{
-			get{return base.GetIntProperty("PARAGRAPH_DETAIL_ID", "ATTACHMENT");}
+			get{return base.GetIntProperty("PROJECT_ID", "ATTACHMENT");}
 		}
 
 		public int ParagraphDetailID
