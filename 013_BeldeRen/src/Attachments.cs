@@ -735,10 +735,8 @@ namespace BeldeRen
                     {
                         cmd.CommandText = String.Format("INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, NAME, PATH, ATTACHMENT_LIBRARY_ID) SELECT {0} AS PARAGRAPH_DETAIL_ID, NAME, NAME AS PATH, ATTACHMENT_LIBRARY_ID FROM ATTACHMENT_LIBRARY WHERE ATTACHMENT_LIBRARY_ID = {1}", this.m_ParagraphDetailID, iLibraryID);
                     }
-                    cmd.ExecuteNonQuery();
-                    // The new row's ID is read as the highest ATTACHMENT_ID in the whole table,
-                    // not from the insert itself.
-                    cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+                    // The new row's ID is read from the insert itself, in the same batch.
+                    cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
                     Int32 iAttachment = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                     // The name is left empty here, unlike the file-based add methods, which pass
                     // fileName.
@@ -845,11 +843,9 @@ namespace BeldeRen
                     // so a null name or path is stored as an empty string instead.
                     cmd.Parameters.AddWithValue("@NAME", fileName ?? "");
                     cmd.Parameters.AddWithValue("@PATH", serverPath ?? "");
-                    cmd.CommandText = String.Format("INSERT INTO ATTACHMENT (PROJECT_ID, NAME, PATH) VALUES ({0}, @NAME, @PATH)", m_Project.ID);
-                    cmd.ExecuteNonQuery();
-                    cmd.Parameters.Clear();
-                    cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+                    cmd.CommandText = String.Format("INSERT INTO ATTACHMENT (PROJECT_ID, NAME, PATH) VALUES ({0}, @NAME, @PATH); SELECT SCOPE_IDENTITY()", m_Project.ID);
                     Int32 nAttachmentID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                    cmd.Parameters.Clear();
                     Attachment oAttachment = new Attachment(nAttachmentID, fileName, this);
                     m_Items.Add(oAttachment);
                 }
@@ -858,6 +854,7 @@ namespace BeldeRen
             {
                 Debug.Trace(cmd.CommandText);
                 Debug.Trace(e.Message);
+                throw;
             }
             finally
             {
@@ -910,12 +907,11 @@ namespace BeldeRen
                     {
                         cmd.CommandText = String.Format("INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, NAME, PATH) VALUES ({0}, @NAME, @PATH)", this.m_ParagraphDetailID);
                     }
-                    cmd.ExecuteNonQuery();
-                    // The name and path parameters are not needed by the MAX query that follows,
-                    // and the command is reused afterwards.
-                    cmd.Parameters.Clear();
-                    cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+                    // The new row's ID is read from the insert itself, in the same batch.
+                    cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
                     Int32 iAttachment = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                    // The command is reused afterwards, so the name and path parameters go.
+                    cmd.Parameters.Clear();
                     Attachment oAttachment = new Attachment(iAttachment, fileName, this);
                     m_Items.Add(oAttachment);
                 }
@@ -928,6 +924,7 @@ namespace BeldeRen
             {
                 Debug.Trace(cmd.CommandText);
                 Debug.Trace(e.Message);
+                throw;
             }
             finally
             {
@@ -978,10 +975,9 @@ namespace BeldeRen
                     {
                         cmd.CommandText = String.Format("INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, NAME, PATH) VALUES ({0}, @NAME, @NAME)", this.m_ParagraphDetailID);
                     }
-                    cmd.ExecuteNonQuery();
-                    cmd.Parameters.Clear();
-                    cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+                    cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
                     Int32 iAttachment = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                    cmd.Parameters.Clear();
                     Attachment oAttachment = new Attachment(iAttachment, fileName, this);
                     m_Items.Add(oAttachment);
                 }
@@ -994,6 +990,7 @@ namespace BeldeRen
             {
                 Debug.Trace(cmd.CommandText);
                 Debug.Trace(e.Message);
+                throw;
             }
             finally
             {
