@@ -99,7 +99,7 @@ namespace BeldeRen
 		}
 
         /// <summary>
-        /// Inserts a placeholder row with QTY 0 and takes the new ID as the table's largest key. On
+        /// Inserts a placeholder row with QTY 0 and takes the new ID from the identity it generated. On
         /// failure the message and SQL go to m_StatusMessage, and the last existing item is
         /// returned, or null when the list is empty.
         /// </summary>
@@ -115,10 +115,7 @@ namespace BeldeRen
 
             try
             {
-                objCommand.CommandText = string.Format("INSERT INTO CDB_JOB_EQUIPMENT (NAME, CDB_JOB_ID, QTY) VALUES('New Job Equipment Item', {0}, 0)", JobID);
-                objCommand.ExecuteNonQuery();
-
-                objCommand.CommandText = "SELECT MAX(CDB_JOB_EQUIPMENT_ID) AS MAXVAL FROM CDB_JOB_EQUIPMENT";
+                objCommand.CommandText = string.Format("INSERT INTO CDB_JOB_EQUIPMENT (NAME, CDB_JOB_ID, QTY) VALUES('New Job Equipment Item', {0}, 0); SELECT SCOPE_IDENTITY() AS MAXVAL", JobID);
                 int iNewID = Convert.ToInt32(objCommand.ExecuteScalar().ToString());
 
                 m_Items.Add(new JobEquipmentItem(iNewID, m_UserContextID));
