@@ -185,8 +185,7 @@ namespace BeldeRen
         /// <summary>
         /// Runs one insert and returns the new key, or 0 after logging the error against rowNo;
         /// callers treat 0 as failure. cDB must name a table whose key column is cDB + "_ID". The
-        /// key is read as the table's largest ID, so this relies on the new row holding the highest
-        /// key.
+        /// key is the identity value the insert generated, read in the same batch.
         /// </summary>
         protected int InsertRecord(string SQLCommand, string cDB, IDbCommand comm, IDbTransaction trans, IDbDataParameter[] dbParams, int rowNo)
         {
@@ -194,7 +193,7 @@ namespace BeldeRen
 
             try
             {
-                comm.CommandText = SQLCommand;
+                comm.CommandText = SQLCommand + "; SELECT SCOPE_IDENTITY()";
                 // The same command object is reused for lookups and for every insert of a row, so
                 // parameters from the previous statement must be dropped.
                 comm.Parameters.Clear();
@@ -203,9 +202,6 @@ namespace BeldeRen
                     comm.Parameters.Add(param);
                 }
 
-                comm.ExecuteNonQuery();
-
-                comm.CommandText = "SELECT MAX(" + cDB + "_ID) FROM " + cDB;
                 iReturn = Convert.ToInt32(comm.ExecuteScalar());
 
                 if (cDB != "PARAGRAPH_HEADING_LINK")
@@ -593,6 +589,7 @@ namespace BeldeRen
                     if (!bTopLevel2)
                     {
                         //no group column - fail the import
+                        errorList.Add(new ParagraphImporterExcept("The sheet has no GROUP column.", 0));
                         bError = true;
                         break;
                     }
@@ -789,9 +786,7 @@ namespace BeldeRen
                 int iPG = Convert.ToInt32(dbComm.ExecuteScalar());
 
                 // The group ID is an int formatted into the SQL, while the names stay parameters.
-                dbComm.CommandText = string.Format("INSERT INTO PARAGRAPH_TYPE(NAME,DELIVER,PARAGRAPH_GROUP_ID) VALUES (@TYPE_NAME,0,{0})", iPG);
-                dbComm.ExecuteNonQuery();
-                dbComm.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE";
+                dbComm.CommandText = string.Format("INSERT INTO PARAGRAPH_TYPE(NAME,DELIVER,PARAGRAPH_GROUP_ID) VALUES (@TYPE_NAME,0,{0}); SELECT SCOPE_IDENTITY()", iPG);
                 return Convert.ToInt32(dbComm.ExecuteScalar());
             }
         }
