@@ -65,9 +65,9 @@ namespace BeldeRen
                     "VALUES({0}, {1}, {2}, {3})",
                     this.ComponentID, PartID, EquipmentID, ClassID);
                 MyCommand.ExecuteNonQuery();
-                // The new row's ID is taken as the largest link ID in the whole table, read on the
-                // same open connection.
-                MyCommand.CommandText = "SELECT MAX(COMPONENT_PART_EQUIPMENT_LINK_ID) AS MAXVAL FROM COMPONENT_PART_EQUIPMENT_LINK";
+                // The new row's ID is the last identity value generated in this session, read on
+                // the same open connection.
+                MyCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                 int ID = Convert.ToInt32(MyCommand.ExecuteScalar().ToString());
                 m_Items.Add(new ComponentPartEquipmentLink(ID));
