@@ -145,10 +145,8 @@ namespace BeldeRen
 			try
 			{
 				//Insert a category record in CAT
-				cmd.CommandText = "INSERT INTO CAT(NAME) VALUES(@NAME)";
+				cmd.CommandText = "INSERT INTO CAT(NAME) VALUES(@NAME); SELECT SCOPE_IDENTITY() AS MAXVAL";
 				cmd.Parameters.AddWithValue("@NAME", HttpContext.GetGlobalResourceObject("BasePage", "Category.New").ToString());
-				cmd.ExecuteNonQuery();
-				cmd.CommandText = "SELECT MAX(CAT_ID) AS MAXVAL FROM CAT";
 				int iID= Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				//Add new object(s) to collection
 				m_Items.Add(new Category(iID, (HttpContext.GetGlobalResourceObject("BasePage", "Category.New").ToString().Replace("'", "''"))));
