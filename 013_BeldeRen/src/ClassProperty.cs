@@ -51,8 +51,8 @@ namespace BeldeRen
 						{
 							myCommand.CommandText = "INSERT INTO DATA ([TEXT]) VALUES('')";
 							myCommand.ExecuteNonQuery();
-							myCommand.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
-							// The highest DATA_ID is taken as the row inserted just above.
+							myCommand.CommandText = "SELECT @@IDENTITY";
+							// The identity last generated on this connection is the row inserted just above.
 							int iData = Convert.ToInt32(myCommand.ExecuteScalar());
 							myCommand.CommandText = string.Format("UPDATE ITEM_PROPERTY_DATA_LINK SET DATA_ID = {0} WHERE CLASS_PROPERTY_LINK_ID = {1}",iData,this.ID);
 							myCommand.ExecuteNonQuery();
@@ -81,7 +81,7 @@ namespace BeldeRen
 							{
 								myCommand.CommandText = string.Format("INSERT INTO DATA (TEXT, DECIMAL, MONEY, DATE, ATTACHMENT, BOOLEAN) SELECT TEXT, DECIMAL, MONEY, DATE, ATTACHMENT, BOOLEAN FROM DATA WHERE DATA_ID = {0}",dataID);
 								myCommand.ExecuteNonQuery();
-								myCommand.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+								myCommand.CommandText = "SELECT @@IDENTITY";
 								int newDataID = Convert.ToInt32(myCommand.ExecuteScalar());
 								myCommand.CommandText = string.Format("UPDATE ITEM_PROPERTY_DATA_LINK SET DATA_ID = {0} WHERE ITEM_PROPERTY_DATA_LINK_ID = {1}",newDataID,iLink);
 								myCommand.ExecuteNonQuery();
