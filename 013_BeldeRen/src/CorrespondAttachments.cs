@@ -115,12 +115,9 @@ namespace BeldeRen
                 if (iCount == 0)
                 {
                     myCommand.CommandText = String.Format(
-                    "INSERT INTO ATTACHMENT (CORRESPOND_ID, NAME, PATH) VALUES ({0}, @Name, @Path)",
+                    "INSERT INTO ATTACHMENT (CORRESPOND_ID, NAME, PATH) VALUES ({0}, @Name, @Path); SELECT SCOPE_IDENTITY()",
                     m_Correspond.ID);
 
-                    myCommand.ExecuteNonQuery();
-
-                    myCommand.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
                     int iID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
                     Attachment myHolder = new Attachment(iID, fileName, this);
                     m_Items.Add(myHolder);
