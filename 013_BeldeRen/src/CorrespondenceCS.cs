@@ -88,10 +88,8 @@ namespace BeldeRen
 				
 				// Copies the listed columns of this row into a new row. ACTION_USER_ID and
 				// ACTION_UPDATE_TIME are not in the list and are not copied.
-				oSQLCmd.CommandText = string.Format("INSERT INTO dbo.CORRESPOND(HEADING_ID,[TEXT],ATTACHMENT,PUBLICVIEW,UPDATE_USER_ID ,UPDATE_TIME,VENDOR_ID,DONE,RELEVANT_BUSINESSUNIT_ID,INSPECTION_ID) SELECT HEADING_ID,[TEXT],ATTACHMENT,PUBLICVIEW,UPDATE_USER_ID ,UPDATE_TIME,VENDOR_ID,DONE,RELEVANT_BUSINESSUNIT_ID,INSPECTION_ID FROM CORRESPOND WHERE CORRESPOND_ID={0}",this.ID);
-				oSQLCmd.ExecuteNonQuery();
+				oSQLCmd.CommandText = string.Format("INSERT INTO dbo.CORRESPOND(HEADING_ID,[TEXT],ATTACHMENT,PUBLICVIEW,UPDATE_USER_ID ,UPDATE_TIME,VENDOR_ID,DONE,RELEVANT_BUSINESSUNIT_ID,INSPECTION_ID) SELECT HEADING_ID,[TEXT],ATTACHMENT,PUBLICVIEW,UPDATE_USER_ID ,UPDATE_TIME,VENDOR_ID,DONE,RELEVANT_BUSINESSUNIT_ID,INSPECTION_ID FROM CORRESPOND WHERE CORRESPOND_ID={0}; SELECT SCOPE_IDENTITY() AS MAXVAL",this.ID);
 
-				oSQLCmd.CommandText = "SELECT MAX(CORRESPOND_ID) AS MAXVAL FROM CORRESPOND";
 				int iNewCorrespondID = Convert.ToInt32(oSQLCmd.ExecuteScalar().ToString());
 				// The copy carries no user or cached values, so all its reads go to the database.
 				// Any failure is traced and the method returns null.
@@ -223,7 +221,7 @@ namespace BeldeRen
 					// later expects for this viewer.
 					if(oUser.isVendor && (oUser.UnitID == this.ToUnitID && oUser.UnitID == oResponder.UnitID))
 					{
-						EncryptField("TEXT","RESPONSE",value,false);
+						EncryptField("TEXT","CORRESPOND",value,false);
 					}
 					else
 					{
