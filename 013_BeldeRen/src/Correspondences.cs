@@ -9,6 +9,7 @@ namespace BeldeRen
     using BeldeRen.BaseClasses;
     using BeldeRen.Utils;
     using System.Text;
+    using System.Text.RegularExpressions;
 	
 	public class Correspondences : BeldeRen.BaseClasses.JalroRio 
 	{
@@ -516,7 +517,10 @@ namespace BeldeRen
 				}
 
 				User u = new User(m_UserContextID, "");
-				string strMessage = strText.Replace("<script>", "&lt;script&gt;").Replace("</script>", "&lt;/script&gt;").Replace("<SCRIPT>", "&lt;SCRIPT&gt;").Replace("</SCRIPT>", "&lt;/SCRIPT&gt;");
+				// The text stays HTML, since the <br> lines of its head are parsed back. Script tags in any
+				// letter case become text, and event-handler attributes inside a tag are renamed.
+				string strMessage = Regex.Replace(strText, @"<(/?\s*script)", "&lt;$1", RegexOptions.IgnoreCase);
+				strMessage = Regex.Replace(strMessage, @"(?<=<[a-z][^>""']*(?:(?:""[^""]*""|'[^']*')[^>""']*)*)(?<=[\s/""'])on(?=[a-z]+\s*=)", "data-on", RegexOptions.IgnoreCase);
 				for (int i=0;i<target.Count;i++)
 				{
 					BusinessUnit b = new BusinessUnit((int)target[i],"");
@@ -527,17 +531,13 @@ namespace BeldeRen
                     cmd.Parameters.AddWithValue("@Text", finalString);
                     cmd.Parameters.AddWithValue("@Attachment", AttachmentFilename);
                     cmd.CommandText = String.Format("INSERT INTO CORRESPOND (HEADING_ID, [TEXT], PUBLICVIEW, UPDATE_USER_ID, UPDATE_TIME, VENDOR_ID, ATTACHMENT, RELEVANT_BUSINESSUNIT_ID, INSPECTION_ID) " +
-                                                                             "VALUES({0},@Text,{3},{1}," + Globals.SqlTimeZoneOffset + ",{2},@Attachment,{4},{5})",
+                                                                             "VALUES({0},@Text,{3},{1}," + Globals.SqlTimeZoneOffset + ",{2},@Attachment,{4},{5}); SELECT SCOPE_IDENTITY()",
                                                                              iHeadingID,
                                                                              m_UserContextID,
                                                                              target[i],
                                                                              isPublicView ? 1 : 0,
                                                                              iSelectedVendorID,
                                                                              iInspectionID);
-
-					cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "SELECT MAX(CORRESPOND_ID) FROM CORRESPOND";
 
 					int CorrespondID = System.Convert.ToInt32(cmd.ExecuteScalar());
 					UpdatedCorrespondenceIDList.Add(new NameValue((int)target[i], CorrespondID));
