@@ -119,6 +119,7 @@ namespace BeldeRen
             {
                 string strSQL = "";
                 SqlParameter prmValue = null;
+                int iID = 0;
                 switch (iDataTypeOf)
                 {
                     case (int)DataTypeOf.TEXT:
@@ -134,13 +135,13 @@ namespace BeldeRen
                             // Null counts as zero. Any other text must parse as a decimal, or
                             // Convert throws.
                             if (strValue == null) strValue = "0";
-                            strSQL = string.Format("INSERT INTO DATA ([DECIMAL]) VALUES ({0})", System.Convert.ToDecimal(strValue));
+                            strSQL = string.Format(System.Globalization.CultureInfo.InvariantCulture, "INSERT INTO DATA ([DECIMAL]) VALUES ({0})", System.Convert.ToDecimal(strValue));
                             break;
                         }
                     case (int)DataTypeOf.MONEY:
                         {
                             if (strValue == null) strValue = "0";
-                            strSQL = string.Format("INSERT INTO DATA ([MONEY]) VALUES ({0})", System.Convert.ToDecimal(strValue));
+                            strSQL = string.Format(System.Globalization.CultureInfo.InvariantCulture, "INSERT INTO DATA ([MONEY]) VALUES ({0})", System.Convert.ToDecimal(strValue));
                             break;
                         }
                     case (int)DataTypeOf.DATE:
@@ -186,23 +187,20 @@ namespace BeldeRen
              }
                 if (strSQL != "")
                 {
-                    cmd.CommandText = strSQL;
+                    cmd.CommandText = strSQL + "; SELECT SCOPE_IDENTITY() AS MAXVAL";
                     // The command is shared by every statement in the transaction. Parameters are
                     // cleared before and after so a @Value does not carry over into the next
                     // statement.
                     cmd.Parameters.Clear();
                     if (prmValue != null) cmd.Parameters.Add(prmValue);
-                    cmd.ExecuteNonQuery();
+                    iID = System.Convert.ToInt32(cmd.ExecuteScalar().ToString());
                     cmd.Parameters.Clear();
                 }
                 else
                 {
                     return null;
                 }
-                // The new row is taken to be the one with the highest DATA_ID, so this must run
-                // right after the INSERT on the same command and transaction.
-                cmd.CommandText = "SELECT MAX(DATA_ID) AS MAXVAL FROM DATA";
-                int iID = System.Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                // The new row's DATA_ID is the identity returned by the INSERT batch above.
                 Data eData = new Data(iID, this.m_UserContextID);
                 m_Items.Add(eData);
             }
@@ -344,10 +342,7 @@ namespace BeldeRen
                 sb.Append("INSERT INTO [DATA]([TEXT],[DECIMAL],[MONEY],[DATE],[ATTACHMENT],[BOOLEAN])");
                 sb.Append(" SELECT [TEXT],[DECIMAL],[MONEY],[DATE],[ATTACHMENT],[BOOLEAN]");
                 sb.Append("FROM [DATA] WHERE DATA_ID=" + this.ID.ToString());
-                cmd.CommandText = sb.ToString();
-                cmd.ExecuteNonQuery();
-
-                cmd.CommandText = "\tSELECT MAX(DATA_ID) AS MAXVAL FROM [DATA]";
+                cmd.CommandText = sb.ToString() + "; SELECT SCOPE_IDENTITY() AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 // The copy is built through the name constructor with an empty name, not with a
                 // user context.
