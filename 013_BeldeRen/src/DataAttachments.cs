@@ -171,14 +171,11 @@ namespace BeldeRen
 
 					cmd.CommandText = string.Format(cmd.CommandText, m_DataLinkID);
 					cmd.Parameters.AddWithValue("@PATH", fileName ?? string.Empty);
+					cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
 
-					cmd.ExecuteNonQuery();
-					cmd.Parameters.Clear();
-
-					// The new row's ID is taken as the highest ATTACHMENT_ID in the table after
-					// the insert.
-					cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+					// The new row's ID is read in the same batch as the insert.
 					int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+					cmd.Parameters.Clear();
 					Attachment psb = new Attachment(iID, fileName, this);
 					m_Items.Add(psb);
 				}
@@ -226,10 +223,8 @@ namespace BeldeRen
 
 					cmd.CommandText = string.Format(cmd.CommandText, m_DataLinkID);
 					cmd.Parameters.AddWithValue("@PATH", serverFileName ?? string.Empty);
+					cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
 
-					cmd.ExecuteNonQuery();
-
-					cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
 					int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 					Attachment psb = new Attachment(iID, fileName, this);
 					m_Items.Add(psb);
@@ -296,10 +291,7 @@ namespace BeldeRen
 							cmd.CommandText = string.Format(cmd.CommandText, m_DataLinkID);
 							// PATH holds the folder only. The file name is kept in NAME.
 							cmd.Parameters.AddWithValue("@PATH", serverPath ?? string.Empty);
-
-							cmd.ExecuteNonQuery();
-
-							cmd.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+							cmd.CommandText += "; SELECT SCOPE_IDENTITY()";
 							int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 							Attachment psb = new Attachment(iID, strFileName, this);
 							m_Items.Add(psb);
