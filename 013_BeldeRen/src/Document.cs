@@ -143,6 +143,7 @@ namespace BeldeRen
             : base(ID, "", iUserContextID)
         {
             m_ProjectID = iProjectID;
+            m_Headings = new Headings(iUserContextID);
             d = new Headings(iUserContextID);
         }
         public Document(int ID, int iUserContextID)
@@ -578,7 +579,7 @@ END;", ID);
         {
             // Slashes and colons in the name become underscores. For example "Pump A/B" gives
             // "Pump A_B_<ticks>.xml", where ticks come from Globals.TimeZoneOffSet.
-            string sName = Name.Replace("/", "_").Replace(":", "_");
+            string sName = Name.Replace("/", "_").Replace("\\", "_").Replace(":", "_");
             string sFileName = string.Format("{0}_{1}.xml", sName, Globals.TimeZoneOffSet.Ticks);
 
             SqlCommand cmd = new SqlCommand();
@@ -617,7 +618,7 @@ END;", ID);
             sBuilder = new StringBuilder();
             sBuilder.Append(" SELECT dbo.HEADING.HEADING_ID AS MODEL_ID, dbo.HEADING.NAME, ISNULL(dbo.EQUIPMENT.EQUIPMENT_ID, 0) AS INSTANCE_ID, ISNULL(dbo.EQUIPMENT.NAME,'Default') AS INSTANCENAME, dbo.PROJECT.PROJECT_ID, dbo.PROJECT.NAME AS PROJECTNAME, ");
 
-            sBuilder.Append(" ISNULL(dbo.EQUIPMENT.USERDEF1, '') AS USERDEFINED1,ISNULL(dbo.EQUIPMENT.USERDEF2, '') AS USERDEFINED2,ISNULL(dbo.EQUIPMENT.USERDEF3, '') AS USERDEFINED3,ISNULL(dbo.EQUIPMENT.USERDEF4, '') AS USERDEFINED4,ISNULL(dbo.EQUIPMENT.USERDEF5, '') AS USERDEFINED5,ISNULL(dbo.EQUIPMENT.USERDEF6, '') AS USERDEFINED6,ISNULL(dbo.EQUIPMENT.USERDEF7, '') AS USERDEFINED7,ISNULL(dbo.EQUIPMENT.USERDEF8, '') AS USERDEFINED8,ISNULL(dbo.EQUIPMENT.USERDEF19, '') AS USERDEFINED9,ISNULL(dbo.EQUIPMENT.USERDEF10, '') AS USERDEFINED10, ");
+            sBuilder.Append(" ISNULL(dbo.EQUIPMENT.USERDEF1, '') AS USERDEFINED1,ISNULL(dbo.EQUIPMENT.USERDEF2, '') AS USERDEFINED2,ISNULL(dbo.EQUIPMENT.USERDEF3, '') AS USERDEFINED3,ISNULL(dbo.EQUIPMENT.USERDEF4, '') AS USERDEFINED4,ISNULL(dbo.EQUIPMENT.USERDEF5, '') AS USERDEFINED5,ISNULL(dbo.EQUIPMENT.USERDEF6, '') AS USERDEFINED6,ISNULL(dbo.EQUIPMENT.USERDEF7, '') AS USERDEFINED7,ISNULL(dbo.EQUIPMENT.USERDEF8, '') AS USERDEFINED8,ISNULL(dbo.EQUIPMENT.USERDEF9, '') AS USERDEFINED9,ISNULL(dbo.EQUIPMENT.USERDEF10, '') AS USERDEFINED10, ");
             sBuilder.Append(" ISNULL(dbo.EQUIPMENT.USERDEF11, '') AS USERDEFINED11,ISNULL(dbo.EQUIPMENT.USERDEF12, '') AS USERDEFINED12,ISNULL(dbo.EQUIPMENT.USERDEF13, '') AS USERDEFINED13,ISNULL(dbo.EQUIPMENT.USERDEF14, '') AS USERDEFINED14,ISNULL(dbo.EQUIPMENT.USERDEF15, '') AS USERDEFINED15,ISNULL(dbo.EQUIPMENT.USERDEF16, '') AS USERDEFINED16,ISNULL(dbo.EQUIPMENT.USERDEF17, '') AS USERDEFINED17,ISNULL(dbo.EQUIPMENT.USERDEF18, '') AS USERDEFINED18,ISNULL(dbo.EQUIPMENT.USERDEF19, '') AS USERDEFINED19,ISNULL(dbo.EQUIPMENT.USERDEF20, '') AS USERDEFINED20");
             sBuilder.Append(" FROM dbo.HEADING INNER JOIN");
             sBuilder.Append(" dbo.PROJECT ON dbo.HEADING.PROJECT_ID = dbo.PROJECT.PROJECT_ID LEFT OUTER JOIN");
@@ -984,12 +985,10 @@ END;", ID);
                 // The inserted row still carries the source's PARENT_ID and PROJECT_ID. PROJECT_ID
                 // is moved to the target project further down.
                 cmd.CommandText = String.Format(@"INSERT INTO HEADING (VERSION_ID, NAME, DESCRIPTION, SORT_ORDER, PART_ID, HEADING_TYPE_ID, PARENT_ID, PROJECT_ID, FUNCTION_OF, TRACKID, HEADING_SELECTION_ID, REQ_DATE, REQ_DATE_SHOW, PENALTY_DAYRATE, PENALTY_START, DEL_DATE, WEIGHTING, EDIT_WEIGHTING, SHOW_VENDOR_WEIGHT, VENDOR_PRICE_REQ,DELIVERY_DATE_REQ, POINTS, UPDATE_TIME, UPDATE_USER_ID, MASTER, CLASS_ID,COMPLIANCE_SELECT_REQUIRED_DEFAULT,RESPONSE_ALLOWED_DEFAULT,RESPONSE_REQUIRED_DEFAULT, ALLOW_UNIT_CHANGE_VENDOR_DEFAULT,DOC_PREFIX_TYPE,VENDOR_PRICE_REQ_DEFAULT)SELECT VERSION_ID, NAME, DESCRIPTION, SORT_ORDER, PART_ID, HEADING_TYPE_ID, PARENT_ID, PROJECT_ID, FUNCTION_OF, TRACKID, HEADING_SELECTION_ID, REQ_DATE, REQ_DATE_SHOW, PENALTY_DAYRATE, PENALTY_START, DEL_DATE, WEIGHTING, EDIT_WEIGHTING, SHOW_VENDOR_WEIGHT, VENDOR_PRICE_REQ,DELIVERY_DATE_REQ, POINTS, UPDATE_TIME, UPDATE_USER_ID, MASTER, CLASS_ID, COMPLIANCE_SELECT_REQUIRED_DEFAULT,RESPONSE_ALLOWED_DEFAULT,RESPONSE_REQUIRED_DEFAULT, ALLOW_UNIT_CHANGE_VENDOR_DEFAULT,DOC_PREFIX_TYPE,VENDOR_PRICE_REQ_DEFAULT FROM HEADING WHERE HEADING_ID = {0} ", ID);
-                cmd.ExecuteNonQuery();
-
-                // The new heading's ID is read back as the largest HEADING_ID in the table. This
-                // has to run right after the insert, on the same command and transaction.
-                cmd.CommandText = "SELECT MAX(HEADING_ID) AS MAXVAL FROM HEADING";
-                Int32 NewDocumentID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                // The new heading's ID is read back with SCOPE_IDENTITY in the same batch as the
+                // insert, on the same command and transaction.
+                cmd.CommandText += "; SELECT SCOPE_IDENTITY() AS NEWVAL";
+                Int32 NewDocumentID = Convert.ToInt32(cmd.ExecuteScalar());
 
                 NewDoc = new Document(NewDocumentID, m_UserContextID, iProjectID, m_SelectedVendorID);
                 NewDoc.m_ProjectID = iProjectID;
