@@ -48,6 +48,7 @@ namespace BeldeRen
             {
                 if (pRSubHeading.Name == pRHeading.Name)
                 {
+                    bAre = true;
                     // Counts must agree before the nested subheadings are compared recursively.
                     if (pRHeading.SubHeadings.Count == pRSubHeading.SubHeadings.Count)
                     {
@@ -63,6 +64,8 @@ namespace BeldeRen
                       return false;
                     Paragraphs par = new Paragraphs(pRSubHeading.ID, true);
                     Paragraphs par1 = new Paragraphs(pRHeading.ID, true);
+                    if (par.Count != par1.Count)
+                        return false;
                     for (int iP = 0; iP < par.Count; iP++)
                     {
                         ParagraphDetails l = new ParagraphDetails(1, par[iP].ID, true);
@@ -85,7 +88,7 @@ namespace BeldeRen
                                     {
                                         if (l[iPD].Attachments[iA].Name == r[iPD].Attachments[iA].Name)
                                         {
-                                            return true;
+                                            continue;
                                         }
                                         else
                                             return false;
@@ -140,7 +143,7 @@ namespace BeldeRen
                                         for (int iA = 0; iA < l[iPD].Attachments.Count; iA++)
                                         {
                                             if (l[iPD].Attachments[iA].Name == r[iPD].Attachments[iA].Name)
-                                                return true;
+                                                continue;
                                             else
                                                 return false;
                                         }
@@ -207,7 +210,7 @@ namespace BeldeRen
                                             {
                                                 if (l[iPD].Attachments[iA].Name == r[iPD].Attachments[iA].Name)
                                                 {
-                                                    return Globals.GetBasePageString("DocumentEx.NoDiff").ToString();
+                                                    continue;
                                                 }
                                                 else
                                                 {
