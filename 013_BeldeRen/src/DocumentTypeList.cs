@@ -59,28 +59,22 @@ namespace BeldeRen
 
             try
             {
-                pCmd.CommandText = "INSERT INTO HEADING_TYPE (NAME) VALUES(@Name)";
+                pCmd.CommandText = "INSERT INTO HEADING_TYPE (NAME) VALUES(@Name); SELECT SCOPE_IDENTITY() AS MAXVAL";
                 // Falls back to an empty string when the lookup gives null, because a parameter
                 // with a null value is treated as not supplied and the insert would fail.
                 pCmd.Parameters.AddWithValue("@Name", Globals.GetBasePageString("NewDocumentType") ?? "");
-                pCmd.ExecuteNonQuery();
-
-                pCmd.CommandText = "SELECT MAX(HEADING_TYPE_ID) AS MAXVAL FROM HEADING_TYPE";
                 int l_intNewItemID = Convert.ToInt32(pCmd.ExecuteScalar().ToString());
 
-                // Example: if the insert makes the highest ID 9, that row stays and a second row
-                // is inserted under the same still-bound @Name. The item is then reported as ID
-                // 10, which assumes the next ID follows 9.
+                // Example: if the insert gets ID 9, that row stays and a second row is inserted
+                // under the same still-bound @Name. The item is then reported with that second
+                // row's ID.
                 if (l_intNewItemID == 9)  // Avoid ID clash for document sequencing (Document type ID for Spare sections).
                 {
-                    pCmd.CommandText = "INSERT INTO HEADING_TYPE (NAME) VALUES(@Name)";
-                    pCmd.ExecuteNonQuery();
-                    l_intNewItemID = 10;
+                    l_intNewItemID = Convert.ToInt32(pCmd.ExecuteScalar().ToString());
                 }
 
-                // Built with the two-argument constructor, so the new item's role is 0 whatever
-                // setRole set.
-                m_Items.Add(new DocumentType(l_intNewItemID, Globals.GetBasePageString("NewDocumentType")));
+                // Built with the role that setRole set.
+                m_Items.Add(new DocumentType(l_intNewItemID, Globals.GetBasePageString("NewDocumentType"), this.roleID));
             }
             catch (Exception ex)
             {
