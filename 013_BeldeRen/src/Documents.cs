@@ -68,7 +68,7 @@ namespace BeldeRen
             List<Document> Docs = new List<Document>();
 
             m_ProjectID = iProjectID;
-            Documents documents = new Documents();
+            Documents documents = new Documents(iProjectID, iUserContextID, Preload);
 
 
             foreach (Document doc in documents)
@@ -200,8 +200,7 @@ namespace BeldeRen
             cmd.Connection = Conn;
 
             Conn.Open();
-            // Serializable isolation holds the ranges read by the COUNT and MAX(HEADING_ID)
-            // queries until commit.
+            // Serializable isolation holds the range read by the COUNT query until commit.
             SqlTransaction transaction = cmd.Connection.BeginTransaction(IsolationLevel.Serializable);
             cmd.Transaction = transaction;
 
@@ -273,12 +272,12 @@ namespace BeldeRen
                         "INSERT INTO HEADING (NAME, PARENT_ID, SORT_ORDER, HEADING_TYPE_ID, TRACKID,HEADING_SELECTION_ID,UPDATE_TIME, PROJECT_ID, UPDATE_USER_ID) VALUES('New Model', 0, {4}, {3}, {0}, 1, {5}, {1}, {2})",
                         iTrackID, this.m_ProjectID, this.ContextUserID, iTypeID, iSortOrder, Globals.SqlTimeZoneOffset);
                 }
-                cmd.ExecuteNonQuery();
+                cmd.CommandText += "; SELECT SCOPE_IDENTITY() AS MAXVAL";
+                object oNewHeadingID = cmd.ExecuteScalar();
 
-                // The new ID is the table-wide MAX(HEADING_ID). This depends on no other HEADING
-                // insert landing in between, which the caller's transaction has to cover.
-                cmd.CommandText = "SELECT MAX(HEADING_ID) AS MAXVAL FROM HEADING";
-                int iNewHeadingID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                // The new ID is the identity value of the insert above, read in the same batch,
+                // so HEADING inserts by other sessions do not change it.
+                int iNewHeadingID = Convert.ToInt32(oNewHeadingID.ToString());
                 Document doc = new Document(iNewHeadingID, this.ContextUserID, this.m_ProjectID, this.m_SelectedVendorID);
                 // One name row per language in PROJECT_LANGUAGE for this project. A project with
                 // no languages gets no rows.
@@ -314,7 +313,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Reloads through the caller's command, so the read sees uncommitted changes in the
-        /// caller's transaction. Remove relies on this after deleting. Errors are only traced, and
+        /// caller's transaction. Callers inside a transaction can rely on this. Errors are only traced, and
         /// the count of rows read before the error is returned.
         /// </summary>
         internal int Load(int iID, SqlCommand cmd)
@@ -774,19 +773,25 @@ namespace BeldeRen
 
             SqlTransaction transaction = cmd.Connection.BeginTransaction(IsolationLevel.Serializable);
             cmd.Transaction = transaction;
-            bool blnSuccessful = this.Remove(iID, cmd);
-
-            if (blnSuccessful == true)
+            bool blnSuccessful;
+            try
             {
-                cmd.Transaction.Commit();
-            }
-            else
-            {
-                cmd.Transaction.Rollback();
-            }
+                blnSuccessful = this.Remove(iID, cmd);
 
-            cmd.Connection.Close();
-            cmd.Dispose();
+                if (blnSuccessful == true)
+                {
+                    cmd.Transaction.Commit();
+                }
+                else
+                {
+                    cmd.Transaction.Rollback();
+                }
+            }
+            finally
+            {
+                cmd.Connection.Close();
+                cmd.Dispose();
+            }
             return blnSuccessful;
         }
 
@@ -832,12 +837,12 @@ namespace BeldeRen
                     iCount = cmd.ExecuteNonQuery();
 
                     // Any other count, such as 0 when the row was already gone, leaves the result
-                    // false. The caller then rolls back, and the collection is not reloaded.
+                    // false. The caller then rolls back, and the collection is not changed.
                     if (iCount == 1)
                     {
-                        // Reloading through cmd makes the collection reflect the deletion inside
-                        // the still-open transaction.
-                        this.Load(this.m_ProjectID, cmd);
+                        // Dropping the document from memory keeps any type or role filter the
+                        // collection was loaded with.
+                        m_Items.Remove(this.ItemByID(iID));
                         blnSuccessful = true;
                     }
                     else
