@@ -128,12 +128,10 @@ namespace BeldeRen
             try
             {
                 com.CommandText = "INSERT INTO TEMPLATE (NAME, LANGUAGE_ID, UPDATE_TIME, UPDATE_USER_ID, HTML) " +
-                    "VALUES('A NEW TEMPLATE', 1, " + Globals.SqlTimeZoneOffset + "," + m_UserContextID + ", '../TSTemplates/Generic.htm')";
-                com.ExecuteNonQuery();
+                    "VALUES('A NEW TEMPLATE', 1, " + Globals.SqlTimeZoneOffset + "," + m_UserContextID + ", '../TSTemplates/Generic.htm'); SELECT SCOPE_IDENTITY() AS MAXVAL";
 
                 // NEW ID
-                com.CommandText = "SELECT MAX(TEMPLATE_ID) AS MAXVAL FROM TEMPLATE";
-                // The new row's ID is read back as the highest TEMPLATE_ID in the table after the
+                // The new row's ID is read back with SCOPE_IDENTITY() in the same batch as the
                 // insert.
                 int iNewID = System.Convert.ToInt32(com.ExecuteScalar().ToString());
                 // The in-memory name must match the literal inserted above, because the list item
@@ -425,12 +423,10 @@ namespace BeldeRen
                 // or "failed".
                 if (value == 0)
                 {
-                    com.CommandText = string.Format("INSERT INTO FAILURESET_COMPONENT_LINK (FAILURESET_ID, COMPONENT_ID, UPDATE_TIME, USER_ID) VALUES({0}, {1}, " + Globals.SqlTimeZoneOffset + ", {2})", m_RuleID, iNodeID, m_UserContextID);
-                    com.ExecuteNonQuery();
+                    com.CommandText = string.Format("INSERT INTO FAILURESET_COMPONENT_LINK (FAILURESET_ID, COMPONENT_ID, UPDATE_TIME, USER_ID) VALUES({0}, {1}, " + Globals.SqlTimeZoneOffset + ", {2}); SELECT SCOPE_IDENTITY()", m_RuleID, iNodeID, m_UserContextID);
 
-                    com.CommandText = "SELECT MAX(FAILURESET_COMPONENT_LINK_ID) FROM FAILURESET_COMPONENT_LINK";
-                    // The new link's ID is read back as the highest FAILURESET_COMPONENT_LINK_ID
-                    // in the table after the insert.
+                    // The new link's ID is read back with SCOPE_IDENTITY() in the same batch as
+                    // the insert.
                     int iNewID = System.Convert.ToInt32(com.ExecuteScalar());
                     l = new RuleNode((int)iNewID, "", m_UserContextID);
                     m_Items.Add(l);
@@ -785,11 +781,9 @@ namespace BeldeRen
             {
                 com.CommandText =
                     "INSERT INTO RFX_TYPE (NAME)" +
-                    " VALUES('" + Globals.GetBasePageString("WorkFlow.New").Replace("'", "''") + "')";
-                com.ExecuteNonQuery();
+                    " VALUES('" + Globals.GetBasePageString("WorkFlow.New").Replace("'", "''") + "'); SELECT SCOPE_IDENTITY() AS MAXVAL";
 
-                com.CommandText = "SELECT MAX(RFX_TYPE_ID) AS MAXVAL FROM RFX_TYPE";
-                // The new type's ID is read back as the highest RFX_TYPE_ID after the insert.
+                // The new type's ID is read back with SCOPE_IDENTITY() in the same batch as the insert.
                 int iNewID = System.Convert.ToInt32(com.ExecuteScalar().ToString());
                 // The in-memory item keeps the unescaped text, which matches what the database
                 // stores after SQL reads the doubled quotes back as one.
