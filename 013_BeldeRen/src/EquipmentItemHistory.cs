@@ -26,10 +26,10 @@ namespace BeldeRen
 		/// </summary>
 		public int EquipmentItemID
 		{
-			get{ return GetIntProperty("CDB_JOB_EQUIPMENT_ID", "CDB_EQUIPMENT_ITEM_HISTORY" ); }
+			get{ return GetIntProperty("CDB_EQUIPMENT_ITEM_ID", "CDB_EQUIPMENT_ITEM_HISTORY" ); }
 			set
 			{
-				base.UpdateField("CDB_JOB_EQUIPMENT_ID", "CDB_EQUIPMENT_ITEM_HISTORY", value ); 
+				base.UpdateField("CDB_EQUIPMENT_ITEM_ID", "CDB_EQUIPMENT_ITEM_HISTORY", value ); 
 			}
 		}
 		public string Description
