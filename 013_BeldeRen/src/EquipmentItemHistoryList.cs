@@ -64,7 +64,7 @@ namespace BeldeRen
 				comm.Connection = new SqlConnection();
 				comm.Connection.ConnectionString = Globals.ConnectionString;
 				comm.Connection.Open();                  
-				comm.CommandText = string.Format("SELECT CDB_EQUIPMENT_ITEM_ID FROM CDB_EQUIPMENT_ITEM_HISTORY WHERE CDB_EQUIPMENT_ITEM_ID = {0}",  EquipmentItemID);
+				comm.CommandText = string.Format("SELECT CDB_EQUIPMENT_ITEM_HISTORY_ID FROM CDB_EQUIPMENT_ITEM_HISTORY WHERE CDB_EQUIPMENT_ITEM_ID = {0}",  EquipmentItemID);
 
 				SqlDataReader reader = comm.ExecuteReader();
 				
