@@ -121,7 +121,7 @@ namespace BeldeRen
 
 		/// <summary>
 		/// Inserts a named item with SHARED = 1 on the caller's open command. It returns the
-		/// highest EQUIPMENT_ID in the whole table as the new id. A null name is stored as an empty
+		/// identity of that insert as the new id. A null name is stored as an empty
 		/// string.
 		/// </summary>
 		internal int Add(string strName, SqlCommand cmd)
@@ -138,7 +138,7 @@ namespace BeldeRen
 				// reused without a second @NAME.
 				cmd.Parameters.Remove(nameParameter);
 			}
-			cmd.CommandText = "SELECT MAX(EQUIPMENT_ID) AS MAXVAL FROM EQUIPMENT";
+			cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 			return Convert.ToInt32(cmd.ExecuteScalar().ToString());
 		}
 
@@ -182,7 +182,7 @@ namespace BeldeRen
 				catch {}
 
 				// should insert a duplicate value as identified by iEquipmentIDToCopy
-				if (iEquipmentIDTemp > 0)
+				if (iEquipmentIDTemp > 0 && iEquipmentIDToCopy > 0)
 				{
 					cmd.CommandText = string.Format(" INSERT INTO EQUIPMENT(NAME, DESCRIPTION, ASSET_NUMBER, USER_ID, UPDATE_DATE, CLASS_ID, PROJECT_ID, Shared, USERDEF1, \r\n                      USERDEF2, USERDEF3, USERDEF4, USERDEF5, USERDEF6, USERDEF7, USERDEF8, USERDEF9, USERDEF10, USERDEF11, USERDEF12, \r\n                      USERDEF13, USERDEF14, USERDEF15, USERDEF16, USERDEF17, USERDEF18, USERDEF19, USERDEF20)\r\n                            SELECT NAME, DESCRIPTION, ASSET_NUMBER, USER_ID, UPDATE_DATE, CLASS_ID, PROJECT_ID, Shared, USERDEF1, \r\n                            USERDEF2, USERDEF3, USERDEF4, USERDEF5, USERDEF6, USERDEF7, USERDEF8, USERDEF9, USERDEF10, USERDEF11, USERDEF12, \r\n                            USERDEF13, USERDEF14, USERDEF15, USERDEF16, USERDEF17, USERDEF18, USERDEF19, USERDEF20\r\n                            FROM  EQUIPMENT WHERE EQUIPMENT_ID = {0}", iEquipmentIDToCopy);
 				}
@@ -192,7 +192,7 @@ namespace BeldeRen
 	
 				}
 				cmd.ExecuteNonQuery();
-				cmd.CommandText = "SELECT MAX(EQUIPMENT_ID) AS MAXVAL FROM EQUIPMENT";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iEquipmentID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				
 				// should we copy the class link id and property links for the part
@@ -222,6 +222,7 @@ namespace BeldeRen
 			catch (Exception exp)
 			{
 				m_StatusMessage = cmd.CommandText + " " + exp;
+				return null;
 			}
 			finally
 			{
@@ -229,8 +230,8 @@ namespace BeldeRen
 				cnn.Dispose();
 			}
 			
-			// After a failure this returns whatever was already last in the list; it returns null
-			// only when the list is empty.
+			// After a failure this returns null; otherwise it returns the last item in the list,
+			// or null when the list is empty.
 			if (m_Items.Count > 0)
 			{
 				return (Equipment)m_Items[m_Items.Count-1];
@@ -280,9 +281,9 @@ namespace BeldeRen
 					cmd.CommandText = string.Format("INSERT INTO COMPONENT_EQUIPMENT_LINK (COMPONENT_ID, EQUIPMENT_ID, CLASS_ID) VALUES({0},{1},{2})",
 						iNodeID,iEquipmentID, iClassID);
 					cmd.ExecuteNonQuery();
-					// The new link id is the table-wide maximum read right after the insert; the
-					// property-value rows below hang off it.
-					cmd.CommandText = "SELECT MAX(COMPONENT_EQUIPMENT_LINK_ID) FROM COMPONENT_EQUIPMENT_LINK";
+					// The new link id is the identity of the insert, read right after it on this
+					// connection; the property-value rows below hang off it.
+					cmd.CommandText = "SELECT @@IDENTITY";
 					int iComponentEquipmentLinkID = Convert.ToInt32(cmd.ExecuteScalar());
 					
 					ArrayList arCL = new ArrayList();
@@ -323,7 +324,7 @@ namespace BeldeRen
 					cmd.CommandText = string.Format("INSERT INTO COMPONENT_EQUIPMENT_LINK (COMPONENT_ID, EQUIPMENT_ID, CLASS_ID) VALUES({0},{1},{2})",
 						iNodeID, iEquipmentID, iClassID);
 					cmd.ExecuteNonQuery();
-					cmd.CommandText = "SELECT MAX(COMPONENT_EQUIPMENT_LINK_ID) FROM COMPONENT_EQUIPMENT_LINK";
+					cmd.CommandText = "SELECT @@IDENTITY";
 					int iComponentEquipmentLinkID = Convert.ToInt32(cmd.ExecuteScalar());
 					
 					ArrayList arCL = new ArrayList();
@@ -355,8 +356,8 @@ namespace BeldeRen
 		/// <summary>
 		/// Returns the DATA_ID to use for a copied property value. A shared property keeps pointing
 		/// at the same DATA row. Otherwise a new DATA row is made, a copy of iDataID when bCopy is
-		/// set or an empty TEXT row when not. The highest DATA_ID is then returned as the new row's
-		/// id.
+		/// set or an empty TEXT row when not. The identity of that insert is then returned as the new
+		/// row's id.
 		/// </summary>
 		internal int GetDataID(int iDataID, SqlCommand cmd, bool bCopy)
 		{
@@ -386,7 +387,7 @@ namespace BeldeRen
 					cmd.CommandText = "INSERT INTO DATA (TEXT) VALUES ('')";
 					cmd.ExecuteNonQuery();
 				}
-				cmd.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+				cmd.CommandText = "SELECT @@IDENTITY";
 				int iReturnDataID = Convert.ToInt32(cmd.ExecuteScalar());
 				return iReturnDataID;
 			}
