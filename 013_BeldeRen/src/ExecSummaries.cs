@@ -132,6 +132,7 @@ namespace BeldeRen
             }
             finally
             {
+                oSqlCmd.Connection.Close();
                 oSqlCmd.Dispose();
             }
 
@@ -298,11 +299,11 @@ namespace BeldeRen
             try
             {
                 // TRACKID and HEADING_ID start at 0 and VERSION_ID at 1. The database assigns the
-                // ID, which is then read back as the table maximum.
+                // ID, which is then read back as the last identity value of this connection.
                 sqlCmd.CommandText = string.Format(@"INSERT INTO EXEC_SUMMARY (PROJECT_ID, TRACKID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID) VALUES({0},0, 0,1," + Globals.SqlTimeZoneOffset + ", {1})", m_ProjectID, m_UserContextID);
                 sqlCmd.ExecuteNonQuery();
 
-                sqlCmd.CommandText = "SELECT MAX(EXEC_SUMMARY_ID) AS MAXVAL FROM EXEC_SUMMARY";
+                sqlCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(sqlCmd.ExecuteScalar().ToString());
                 oExec = new BeldeRen.ExecSummary(iID, "", m_UserContextID);
                 // TrackID is then set to the new row's own ID through the property, which is a
@@ -315,6 +316,10 @@ namespace BeldeRen
                 // Unlike the other methods this one rethrows, with the SQL text as the message and
                 // the original exception inside.
                 throw new Exception(sqlCmd.CommandText, ex);
+            }
+            finally
+            {
+                sqlCon.Close();
             }
             return oExec;
         }
@@ -337,7 +342,7 @@ namespace BeldeRen
                 sqlCmd.CommandText = string.Format(@"INSERT INTO EXEC_SUMMARY (PROJECT_ID, TRACKID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID) VALUES({0},0, {2},1," + Globals.SqlTimeZoneOffset + ", {1})", m_ProjectID, m_UserContextID, iHeading);
                 sqlCmd.ExecuteNonQuery();
 
-                sqlCmd.CommandText = "SELECT MAX(EXEC_SUMMARY_ID) AS MAXVAL FROM EXEC_SUMMARY";
+                sqlCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(sqlCmd.ExecuteScalar().ToString());
                 oExec = new BeldeRen.ExecSummary(iID, "", m_UserContextID);
                 oExec.TrackID = iID;
@@ -346,6 +351,10 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 throw new Exception(sqlCmd.CommandText, ex);
+            }
+            finally
+            {
+                sqlCon.Close();
             }
 
             return oExec;
