@@ -55,9 +55,9 @@ namespace BeldeRen
 				command.CommandText = String.Format("INSERT INTO EXEC_SUMMARY_HISTORY (TRACKID, PROJECT_ID, HEADING_ID, VERSION_ID,UPDATE_TIME,UPDATE_USER_ID, DESCRIPTION, TENDER_PROCESS, REVIEW, CLARIFIED, FINAL_RESULT, RECOMMENDATION) " +
 					" SELECT TRACKID , PROJECT_ID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID, DESCRIPTION, TENDER_PROCESS, REVIEW, CLARIFIED, FINAL_RESULT, RECOMMENDATION FROM EXEC_SUMMARY WHERE EXEC_SUMMARY_ID = {0}", oExecSummary.ID);
 				command.ExecuteNonQuery();
-				// The highest history id in the whole table is taken as the id of the row just
+				// The last identity value generated on this connection is taken as the id of the row just
 				// inserted.
-				command.CommandText = "SELECT MAX(EXEC_SUMMARY_HISTORY_ID) AS MAXVAL FROM EXEC_SUMMARY_HISTORY";
+				command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
   
 				m_Items.Add(new ExecSummaryHistory(iID,oExecSummary.Name,this));
@@ -95,7 +95,7 @@ namespace BeldeRen
 				command.CommandText = String.Format("INSERT INTO EXEC_SUMMARY_HISTORY (TRACKID, PROJECT_ID, VERSION_ID,UPDATE_TIME,UPDATE_USER_ID, TENDER_PROCESS, REVIEW, CLARIFIED, FINAL_RESULT, RECOMMENDATION) " +
 					" SELECT TRACKID , PROJECT_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID, TENDER_PROCESS, REVIEW, CLARIFIED, FINAL_RESULT, RECOMMENDATION FROM EXEC_SUMMARY WHERE EXEC_SUMMARY_ID = {0}", TrackID);
 				command.ExecuteNonQuery();
-				command.CommandText = "SELECT MAX(EXEC_SUMMARY_HISTORY_ID) AS MAXVAL FROM EXEC_SUMMARY_HISTORY";
+				command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
   
 				// This item gets no owning collection and an empty name. RollBack reads
