@@ -91,7 +91,7 @@ namespace BeldeRen
 				cmd.CommandText = "INSERT INTO FREQUENCY (NAME) VALUES('" + Globals.GetBasePageString("Frequency.New").ToString().Replace("'","''") + "')";
 				cmd.ExecuteNonQuery();
 
-				cmd.CommandText = "SELECT MAX(FREQUENCY_ID) AS MAXVAL FROM FREQUENCY";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
 				m_Items.Add(new Frequency(iID, Globals.GetBasePageString("Frequency.New").ToString()));
@@ -132,7 +132,10 @@ namespace BeldeRen
 
                 // IDs below 7 are never removable, whatever uses them.
                 if (iID < 7)
+                {
+                    cnn.Close();
                     return false;
+                }
 
 				cmd.CommandText = string.Format("SELECT COUNT(PARAGRAPH_ID) FROM PARAGRAPH WHERE FREQUENCY_ID = {0}",iID.ToString());
 				iCountParagraph = Convert.ToInt32(cmd.ExecuteScalar());
