@@ -250,10 +250,9 @@ namespace BeldeRen
 
                 comm.ExecuteNonQuery();
 
-                // The new id is taken as the highest key in the table, for example "SELECT
-                // MAX(HEADING_ID) FROM HEADING". This assumes the row just inserted holds the
-                // highest id.
-                comm.CommandText = "SELECT MAX(" + cDB + "_ID) FROM " + cDB;
+                // The new id is the identity of the row just inserted, read on the same
+                // connection.
+                comm.CommandText = "SELECT @@IDENTITY";
                 nInsertID = Convert.ToInt32(comm.ExecuteScalar());
                 // Rows are inserted with TRACKID 0 and then set to their own id.
                 // PARAGRAPH_HEADING_LINK is excluded because its insert has no TRACKID column.
@@ -465,7 +464,7 @@ namespace BeldeRen
                     // Per-row defaults. xlsQuantity and xlsUOM are reset inside their own column
                     // handlers instead.
                     importHeader = true;
-                    for (i = 0; i == LEVELS - 1; i++)
+                    for (i = 0; i < LEVELS; i++)
                     {
                         xlsLevel[i] = "";
                     }
@@ -675,6 +674,10 @@ namespace BeldeRen
                             if (xlsLevel[i] != "" && xlsLevel[i] != lastLevel[i])
                             {
                                 lastLevel[i] = xlsLevel[i];
+                                for (int j = i + 1; j < LEVELS; j++)
+                                {
+                                    lastLevel[j] = "";
+                                }
 
                                 // get the parent - the first running through is the top going down
                                 int iGetParent = 0;
