@@ -116,8 +116,7 @@ namespace BeldeRen
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat("SELECT * FROM FUNCTION_ROLE_RIGHTS WHERE ");
                 sb.Append(" PERMISSION=1 AND FUNCTION_ID>=100");
-                // With no roles the ROLE_ID filter is left out, so rows for every role are loaded
-                // rather than none.
+                // With no roles a condition that never holds is added, so no rows are loaded.
                 if (roleList.Count > 0)
                 {
                     sb.Append(" AND ROLE_ID IN (");
@@ -132,6 +131,10 @@ namespace BeldeRen
                         }
                     }
                     sb.Append(")");
+                }
+                else
+                {
+                    sb.Append(" AND 1=0");
                 }
                 cmd.CommandText = sb.ToString();
                 SqlDataReader dr = cmd.ExecuteReader();
