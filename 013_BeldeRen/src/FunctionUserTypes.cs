@@ -129,9 +129,12 @@ namespace BeldeRen
 				throw new Exception(cmdT.CommandText,e);
 			}
 
-			connT.Close();
-			cmdT = null;
-			connT = null;
+			finally
+			{
+				connT.Close();
+				cmdT = null;
+				connT = null;
+			}
 
 			return true;
 		}
@@ -175,9 +178,12 @@ namespace BeldeRen
 				throw new Exception(cmdT.CommandText,e);
 			}
 
-			connT.Close();
-			cmdT = null;
-			connT = null;
+			finally
+			{
+				connT.Close();
+				cmdT = null;
+				connT = null;
+			}
 
 			return bResult;
 		}
