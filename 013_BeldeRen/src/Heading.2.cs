@@ -361,17 +361,20 @@ ELSE
 				// The inserted row still carries the source heading's PROJECT_ID and TRACKID. The
 				// UPDATE further down repoints both of them at the new row.
 				cmd.ExecuteNonQuery();
-				// The highest HEADING_ID is taken as the new heading's id. The exclusions,
+				// The identity of this insert is the new heading's id. The exclusions,
 				// translations, paragraphs and subheadings that follow all hang off this id.
-				cmd.CommandText = "SELECT MAX(HEADING_ID) AS MAXVAL FROM HEADING";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iHeadingID = 0;
 
 				iHeadingID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				ret = new Heading(iHeadingID, this.m_UserContextID);
 
                 //Vendors excluded are copied also
-                cmd.CommandText = string.Format("INSERT INTO HEADING_EXCLUDE(HEADING_ID, VENDOR_ID, ACCEPTED, ACCEPTED_DATE) SELECT {0} AS HEADING_ID, VENDOR_ID, ACCEPTED, ACCEPTED_DATE FROM HEADING_EXCLUDE WHERE HEADING_ID = {1}", iHeadingID, this.ID);
-                cmd.ExecuteNonQuery();
+                if (copyType != CopyType.CopyProject)
+                {
+                    cmd.CommandText = string.Format("INSERT INTO HEADING_EXCLUDE(HEADING_ID, VENDOR_ID, ACCEPTED, ACCEPTED_DATE) SELECT {0} AS HEADING_ID, VENDOR_ID, ACCEPTED, ACCEPTED_DATE FROM HEADING_EXCLUDE WHERE HEADING_ID = {1}", iHeadingID, this.ID);
+                    cmd.ExecuteNonQuery();
+                }
 
                 // The name is overwritten only when exactly one translation exists for the
                 // language. With none, the copy keeps the source name.
@@ -437,7 +440,7 @@ ELSE
                                 //Project Paragraph Group doesn't exist : Create it!
                                 cmd.CommandText = string.Format(@"INSERT INTO [PARAGRAPH_GROUP]([NAME],[PROJECT_ID]) VALUES ('{0}',0)", sProjectName.Replace("'", "''"));
                                 cmd.ExecuteNonQuery();
-                                cmd.CommandText = string.Format(@"SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP");
+                                cmd.CommandText = "SELECT @@IDENTITY";
                                 iParagraphGroupID = Convert.ToInt32(cmd.ExecuteScalar());
                             }
                             else
@@ -460,7 +463,7 @@ ELSE
                                 cmd.CommandText = string.Format(@"INSERT INTO [PARAGRAPH_TYPE]([NAME],[DELIVER],[PARAGRAPH_GROUP_ID],[PM_TASK])
                                                                 VALUES('{0}', 0, {1}, 0)", sTSName.Replace("'", "''"), iParagraphGroupID);
                                 cmd.ExecuteNonQuery();
-                                cmd.CommandText = string.Format(@"SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE");
+                                cmd.CommandText = "SELECT @@IDENTITY";
                                 iParagraphTypeID = Convert.ToInt32(cmd.ExecuteScalar());
                             }
                             else
@@ -603,7 +606,7 @@ ELSE
                     iNewHeadingID, iCorresponedId);
                 cmd.ExecuteNonQuery();
 //Get new correspond ID
-                cmd.CommandText = @"SELECT MAX(CORRESPOND_ID) FROM CORRESPOND";
+                cmd.CommandText = "SELECT @@IDENTITY";
                 iNewCorrespondID = Convert.ToInt32(cmd.ExecuteScalar());
 //correspondence_Attachment  COPY
                 cmd.CommandText = string.Format(@"INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, RESPONSE_ID, NAME, PATH, RESPONSE_HISTORY_ID, ITEM_PROPERTY_DATA_LINK_ID, HEADING_ID, 
