@@ -48,13 +48,10 @@ namespace BeldeRen
                 cmd.CommandText = String.Format("INSERT INTO RESPONSE(PROJECT_ID, HEADING_ID, PROM_DATE, PRICE, SCORE, COMPLIANCE_ID, TEXT, ATTACHMENT, UPDATE_TIME, UPDATE_USER_ID, \r\n                                  VENDOR_ID, ACCEPT, RESPONSE_OPTION, DATE_ACCEPTED, PROM_COM_DATE, PROM_DATE_DAYS, PROM_COM_DATE_DAYS, AMENDMENT, \r\n                                  CLASS_ID, INCLUDE, UNITS, FIN_USER_ID, FIN_UPDATE_TIME, VENDOR_FIN_ACCEPT_ID, VENDOR_FIN_UPDATE_TIME,CURRENCY_ID,LOCAL_PRICE,EVALUATE_FACTOR,BASECURRENCY_ID,LOCAL_COMPONENT_COST,COMMENTS) SELECT {0} AS PROJECTID, {1} AS HEADINGID, PROM_DATE, PRICE, SCORE, COMPLIANCE_ID, TEXT, ATTACHMENT, UPDATE_TIME, UPDATE_USER_ID, \r\n                                  VENDOR_ID, ACCEPT, RESPONSE_OPTION, DATE_ACCEPTED, PROM_COM_DATE, PROM_DATE_DAYS, PROM_COM_DATE_DAYS, AMENDMENT, \r\n                                  CLASS_ID, INCLUDE, UNITS, FIN_USER_ID, FIN_UPDATE_TIME, VENDOR_FIN_ACCEPT_ID, VENDOR_FIN_UPDATE_TIME,CURRENCY_ID,LOCAL_PRICE,EVALUATE_FACTOR,BASECURRENCY_ID,LOCAL_COMPONENT_COST,COMMENTS FROM RESPONSE WHERE RESPONSE_ID = {2}"
                     , iProjectID
                     , iNewHeadingID
-                    , iRespID);
-                cmd.ExecuteNonQuery();
+                    , iRespID) + "; SELECT SCOPE_IDENTITY()";
 
-                // This takes the highest RESPONSE_ID as the row just inserted above. The
-                // attachment copy below links to that ID, so the two statements must stay in this
-                // order and run back to back on the same command.
-                cmd.CommandText = "SELECT MAX(RESPONSE_ID) FROM RESPONSE";
+                // The same batch returns the RESPONSE_ID of the row just inserted above. The
+                // attachment copy below links to that ID.
                 iID = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // Only RESPONSE_ID is redirected to the new response. Every other column is copied
@@ -87,12 +84,10 @@ namespace BeldeRen
                 cmd.CommandText = String.Format("INSERT INTO RESPONSE_HISTORY(PROJECT_ID, HEADING_ID, PROM_DATE, PRICE, SCORE, COMPLIANCE_ID, TEXT, ATTACHMENT, UPDATE_TIME, UPDATE_USER_ID, \r\n                                  VENDOR_ID, ACCEPT, RESPONSE_OPTION, DATE_ACCEPTED, PROM_COM_DATE, PROM_DATE_DAYS, PROM_COM_DATE_DAYS, AMENDMENT, \r\n                                  CLASS_ID, INCLUDE, UNITS, FIN_UPDATE_ID, FIN_UPDATE_TIME, VENDOR_FIN_ACCEPT_ID, VENDOR_FIN_UPDATE_TIME,CURRENCY_ID,LOCAL_PRICE,EVALUATE_FACTOR,BASECURRENCY_ID,LOCAL_COMPONENT_COST,COMMENTS) SELECT {0} AS PROJECTID, {1} AS HEADINGID, PROM_DATE, PRICE, SCORE, COMPLIANCE_ID, TEXT, ATTACHMENT, UPDATE_TIME, UPDATE_USER_ID, \r\n                                  VENDOR_ID, ACCEPT, RESPONSE_OPTION, DATE_ACCEPTED, PROM_COM_DATE, PROM_DATE_DAYS, PROM_COM_DATE_DAYS, AMENDMENT, \r\n                                  CLASS_ID, INCLUDE, UNITS, FIN_UPDATE_ID, FIN_UPDATE_TIME, VENDOR_FIN_ACCEPT_ID, VENDOR_FIN_UPDATE_TIME,CURRENCY_ID,LOCAL_PRICE,EVALUATE_FACTOR,BASECURRENCY_ID,LOCAL_COMPONENT_COST,COMMENTS FROM RESPONSE_HISTORY WHERE RESPONSE_HISTORY_ID = {2}",
                     iProjectID
                     , iNewHeadingID
-                    , iRespHistID);
-                cmd.ExecuteNonQuery();
+                    , iRespHistID) + "; SELECT SCOPE_IDENTITY()";
 
-                // This takes the highest RESPONSE_HISTORY_ID as the history row just inserted. The
-                // attachment copy below links to it, so the order of the two statements matters.
-                cmd.CommandText = "SELECT MAX(RESPONSE_HISTORY_ID) FROM RESPONSE_HISTORY";
+                // The same batch returns the RESPONSE_HISTORY_ID of the history row just inserted.
+                // The attachment copy below links to it.
                 l_iID = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // Only RESPONSE_HISTORY_ID is redirected here. RESPONSE_ID is kept from the source
@@ -775,6 +770,7 @@ namespace BeldeRen
                     }
                     catch
                     {
+                        throw;
                     }
                     finally
                     {
