@@ -37,10 +37,9 @@ namespace BeldeRen
                     // An incomplete heading is measured up to Globals.TimeZoneOffset instead of a
                     // completion date.
                     DateTime compDate = (CompletedDate != DateTime.MinValue ? CompletedDate : Globals.TimeZoneOffSet);
-                    // Counts each year as 365 days plus the day-of-year difference. For example, a
-                    // start on day 350 and completion on day 10 of the next year gives 365 + (10 -
-                    // 350) = 25 days.
-                    int days = ((compDate.Year - penaltyStart.Year) * 365) + (compDate.DayOfYear - penaltyStart.DayOfYear);
+                    // Counts the calendar days between the two dates, leap days included, ignoring
+                    // the time of day.
+                    int days = (compDate.Date - penaltyStart.Date).Days;
                     decimal amount = (days * PenaltyDayRate);
                     // Completion on or before the start date yields zero or a negative amount,
                     // which is reported as 0.
@@ -652,7 +651,7 @@ END;";
                     AND ((PROM_DATE IS NOT NULL) AND ({0} >= PROM_DATE)))OR
                     (HEADING.COM_DATE IS NULL AND RESPONSE.VENDOR_ID = @pVendorID  
                     AND ISNULL(RESPONSE.ACCEPT,0) > 0	
-                    AND ((PROM_COM_DATE IS NOT NULL) AND (" + Globals.SqlTimeZoneOffset + " >= PROM_COM_DATE)))",
+                    AND ((PROM_COM_DATE IS NOT NULL) AND (" + Globals.SqlTimeZoneOffset + " >= PROM_COM_DATE))))",
                     Globals.SqlTimeZoneOffset);
                 }
 
