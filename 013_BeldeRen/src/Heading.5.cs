@@ -19,7 +19,8 @@ namespace BeldeRen
         internal bool ValidateLateDeilveryRequire(int iVendorID, bool bRecursive)
         {
             // If the query throws, the exception is swallowed and this initial true is returned.
-            // The same holds in the other checks below. An exception from Open propagates, because
+            // The same holds in the other checks below, except ValidateNoSubmission, which returns
+            // false. An exception from Open propagates, because
             // Open runs before the try.
             bool bResult = true;
             SqlCommand cmd = new SqlCommand();
@@ -312,6 +313,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
