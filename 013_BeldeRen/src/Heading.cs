@@ -196,6 +196,7 @@ namespace BeldeRen
 			m_SubHeadings		= new Headings(this.m_UserContextID);
 			// Uses this.ID, which the base constructor has already set by this point.
 			m_Paragraphs		= new Paragraphs(this.ID);
+			m_Responses			= new Responses(this.m_UserContextID);
 			m_InspectionList	= new InspectionList();
 		}
 
@@ -648,6 +649,7 @@ namespace BeldeRen
 		//used to generate text in email to help manufacturer pages
 		public bool HasUnreadCorrespondence(User oUser, ref System.Text.StringBuilder sb, int iLevel, bool isVendor, SqlCommand sqlCMD)
 		{
+			int iStart					= sb.Length;
 			if (isVendor)
 			{
 				sqlCMD.CommandText		= String.Format("SELECT count(CORRESPOND_ID) FROM dbo.CORRESPOND WHERE DONE=0 AND HEADING_ID={0}  AND VENDOR_ID=(SELECT UNIT_ID FROM [USER] WHERE USER_ID={1})", ID , oUser.ID ); 
@@ -684,11 +686,10 @@ namespace BeldeRen
 						return true;
 					}
 				}
-				// Because sb is passed by ref, this swaps the caller's builder for an empty one.
-				// So when no heading in this branch has unread messages, every outline line
-				// written before this point is dropped, the ancestors' lines included.
+				// When no heading in this branch has unread messages, the outline lines this
+				// branch wrote are removed; lines written before it, the ancestors' included, stay.
 				// HasOptionsToAccept has no such reset.
-				sb	= new StringBuilder();
+				sb.Length	= iStart;
 				return false;
 
 			}
