@@ -39,6 +39,7 @@ namespace BeldeRen
         {
             m_ProjectID = iProjectID;
             m_UserContextID = iUserContextID;
+            m_UnitID = iUnitID;
 
             if (Preload)
             {
@@ -176,7 +177,7 @@ namespace BeldeRen
                         INNER JOIN DBO.UNIT ON DBO.UNIT.UNIT_ID = DBO.RESPONSE.VENDOR_ID 
                         WHERE (HEADING.HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings(@DocumentID))) 
                         AND (HEADING.EXCLUDE = 0 OR HEADING.EXCLUDE =@UnitID)
-                        AND (((((REQ_DATE IS NOT NULL)OR(ISNULL(REQ_DATE_DAYS,0)<> 0) AND REQ_DATE_SHOW = 1))OR ((((REQ_COM_DATE IS NOT NULL)OR(ISNULL(REQ_COM_DATE_DAYS, 0) <> 0)) AND REQ_COM_DATE_SHOW = 1)))) AND (DBO.RESPONSE.VENDOR_ID = @UnitID)";
+                        AND (((((REQ_DATE IS NOT NULL)OR(ISNULL(REQ_DATE_DAYS,0)<> 0)) AND REQ_DATE_SHOW = 1)OR ((((REQ_COM_DATE IS NOT NULL)OR(ISNULL(REQ_COM_DATE_DAYS, 0) <> 0)) AND REQ_COM_DATE_SHOW = 1)))) AND (DBO.RESPONSE.VENDOR_ID = @UnitID)";
                         SqlDataReader reader = cmd.ExecuteReader();
                         while (reader.Read())
                         {
