@@ -58,6 +58,7 @@ namespace BeldeRen
         private int iDoneRows;
         private IDbCommand dbCommandSQL;
         private int iParagraphLink;
+        private int iHeadingLink;
         private int iSortOrder;
         /// <summary>
         /// Indexed by level 0 to 3: acLevelPrevious holds the previous row's text, and arHeadingID
@@ -311,10 +312,9 @@ namespace BeldeRen
 
                 commandDB.ExecuteNonQuery();
 
-                // The new row's ID is read back as the highest ID in the table, so this assumes
-                // IDs only grow and that no other row lands between the insert and this read.
+                // The new row's ID is read back as the identity of the insert on this connection.
                 // Callers treat the returned value as the key of the row just written.
-                commandDB.CommandText = "SELECT MAX(" + cTableName + "_ID) FROM " + cTableName;
+                commandDB.CommandText = "SELECT @@IDENTITY";
                 iNewId = Convert.ToInt32(commandDB.ExecuteScalar());
 
                 // PARAGRAPH_HEADING_LINK has no TRACKID column in InsertLinkSQL, so that table
@@ -479,7 +479,8 @@ namespace BeldeRen
             }
 
             // Do the insert
-            if (InsertRecord(InsertHeaderSQL, "HEADING", dbCommandSQL, (IDbDataParameter[])dbParameters.ToArray(typeof(IDbDataParameter))) == 0)
+            iHeadingLink = InsertRecord(InsertHeaderSQL, "HEADING", dbCommandSQL, (IDbDataParameter[])dbParameters.ToArray(typeof(IDbDataParameter)));
+            if (iHeadingLink == 0)
                 bResult = false;
 
             return bResult;
@@ -1098,7 +1099,8 @@ namespace BeldeRen
                             }
 
                             int iThisTop = iHeadingID;
-                            // Each level is compared only with the same level on the previous row.
+                            // Each level is compared with the same level on the previous row, and
+                            // a change at one level clears the remembered values below it.
                             // A heading is inserted only when its text differs from that previous
                             // value. For example, rows (A,B) then (A,C) create A, then B under A,
                             // then C under A, while A is inserted once.
@@ -1110,6 +1112,8 @@ namespace BeldeRen
                                     {
                                         // New entry, change prev value to Now value
                                         acLevelPrevious[iDummy] = acLevelNow[iDummy];
+                                        for (int iLower = iDummy + 1; iLower < acLevelPrevious.Length; iLower++)
+                                            acLevelPrevious[iLower] = "";
                                         // The parent is the heading most recently created one
                                         // level up. For level 1, or when nothing has been created
                                         // at the level above, the parent is the heading given by
@@ -1160,8 +1164,8 @@ namespace BeldeRen
                                                 // Link only if Paragraph was uploaded as well
                                                 if (bUseParagraph)
                                                 {
-                                                    // MAX(PARAGRAPH_ID) here is the paragraph inserted
-                                                    // just above, the same value as iParagraphLink.
+                                                    // iParagraphLink here is the paragraph inserted
+                                                    // just above.
                                                     if (!InsertParagraphHeadingLink(GetLastParagraphID(), arHeadingID[iDummy]))
                                                     {
                                                         bIsError = true;
@@ -1226,14 +1230,12 @@ namespace BeldeRen
 
         private int GetLastHeadingID()
         {
-            dbCommandSQL.CommandText = "SELECT MAX(HEADING_ID) FROM HEADING";
-            return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
+            return iHeadingLink;
         }
 
         private int GetLastParagraphID()
         {
-            dbCommandSQL.CommandText = "SELECT MAX(PARAGRAPH_ID) FROM PARAGRAPH";
-            return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
+            return iParagraphLink;
         }
 
 
@@ -1388,9 +1390,9 @@ namespace BeldeRen
                 // Add  the type
                 dbCommandSQL.CommandText = string.Format(@"INSERT INTO PARAGRAPH_TYPE(NAME,DELIVER,PARAGRAPH_GROUP_ID) VALUES (@TYPE_NAME,0,{0})", paragraphgroup);
                 dbCommandSQL.ExecuteNonQuery();
-                // The new type's ID is read back as the highest ID, as InsertRecord does for other
-                // tables.
-                dbCommandSQL.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE";
+                // The new type's ID is read back as the identity of the insert, as InsertRecord
+                // does for other tables.
+                dbCommandSQL.CommandText = "SELECT @@IDENTITY";
                 int paragraphtype = Convert.ToInt32(dbCommandSQL.ExecuteScalar());
                 return paragraphtype;
             }
