@@ -257,9 +257,9 @@ namespace BeldeRen
 					comm.Parameters.Add(dbParam);
 				}
 				comm.ExecuteNonQuery();
-                // The new row is taken to be the one with the highest PARAGRAPH_ID, and its
+                // The new row is the identity of the insert, and its
                 // TRACKID is set to its own ID. This replaces the @TRACK_ID value passed in.
-                comm.CommandText = "SELECT MAX( PARAGRAPH_ID) FROM PARAGRAPH";
+                comm.CommandText = "SELECT @@IDENTITY";
                 int ID = Convert.ToInt32(comm.ExecuteScalar());
                 comm.CommandText = string.Format("UPDATE PARAGRAPH SET TRACKID = {0} WHERE PARAGRAPH_ID = {0}", ID);
                 comm.ExecuteNonQuery();
@@ -541,6 +541,7 @@ namespace BeldeRen
                     // when the sheet has no GROUP column.
                     if (!bGroupType)
                     {
+                        errorList.Add(new ParagraphImporterException("The sheet has no GROUP column.", rowNo));
                         returnResult = false;
                         break;
                     }
@@ -572,9 +573,9 @@ namespace BeldeRen
                                 break;
                             }
 
-                            // The detail is linked to the highest PARAGRAPH_ID, which is read
+                            // The detail is linked to the paragraph's identity, which is read
                             // inside the same transaction right after the paragraph insert.
-                            comm.CommandText = "SELECT MAX( PARAGRAPH_ID) FROM PARAGRAPH";
+                            comm.CommandText = "SELECT @@IDENTITY";
                             int ID = Convert.ToInt32(comm.ExecuteScalar());
 
 
@@ -619,7 +620,7 @@ namespace BeldeRen
 				{
 					trans.Commit();
 				}
-				return true;
+				return returnResult;
 			}
 			catch(Exception ex)
 			{
@@ -714,8 +715,8 @@ namespace BeldeRen
                 // directly.
                 dbComm.CommandText = string.Format(@"INSERT INTO PARAGRAPH_TYPE(NAME, DELIVER, PARAGRAPH_GROUP_ID) VALUES (@TYPE_NAME, 0, {0})", iParGrouID);
                 dbComm.ExecuteNonQuery();
-                // The new type is taken to be the one with the highest PARAGRAPH_TYPE_ID.
-                dbComm.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE";
+                // The new type's ID is the identity of the insert.
+                dbComm.CommandText = "SELECT @@IDENTITY";
                 return Convert.ToInt32(dbComm.ExecuteScalar());
             }
 
