@@ -1063,11 +1063,9 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
 
                 sb.Append("WHERE INSPECTION_ID=" + this.ID.ToString());
 
+                // The id of the row just inserted is read in the same batch as the insert.
+                sb.Append("; SELECT SCOPE_IDENTITY()");
                 cmd.CommandText = sb.ToString();
-                cmd.ExecuteNonQuery();
-
-                // The highest INSPECTION_HISTORY_ID is taken as the id of the row just inserted.
-                cmd.CommandText = @"	SELECT MAX(INSPECTION_HISTORY_ID) AS MAXVAL FROM INSPECTION_HISTORY";
                 int NewID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 // The returned object is bound to INSPECTION_HISTORY, so its setters change the
                 // history row, not the live one.
