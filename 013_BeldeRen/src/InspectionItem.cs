@@ -129,10 +129,8 @@ namespace BeldeRen
                 cmd.ExecuteNonQuery();
 
 
-                // The new id is taken as the highest history id after the insert. On an empty
-                // history table, MAX gives NULL, ToString yields "" and Convert.ToInt32 throws a
-                // FormatException.
-                cmd.CommandText = @"	SELECT MAX(INSPECTION_ITEM_HISTORY_ID) AS MAXVAL FROM INSPECTION_ITEM_HISTORY";
+                // The new id is the identity of the insert, read on the same connection.
+                cmd.CommandText = @"	SELECT @@IDENTITY AS MAXVAL";
                 int iNewID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 oNewItem = new InspectionItem(iNewID, "", true);
                 #endregion
