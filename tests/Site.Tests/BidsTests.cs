@@ -114,6 +114,21 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void SignedOutVisitorOfTheResponseReportIsSentToSignIn()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                SiteClient visitor = new SiteClient();
+                visitor.Get("ShowResponseReport.aspx?ProjectID=" + ids[0]);
+                Assert.Contains("Login.aspx", visitor.Url);
+                Assert.DoesNotContain("Bidder " + tag, visitor.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
         public void ResponseWithoutRequiredComplianceIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
