@@ -89,6 +89,21 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void PreviewChosenForADocumentIsShownWhenItIsOpenedAgain()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Valve specification");
+            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            Post(site, page, "LinkButtonPreview");
+            Assert.Matches("id=\"[^\"]*PanelPreview\"", site.Html);
+
+            site.Get(page);
+            Assert.Equal(200, site.Status);
+            Assert.Matches("id=\"[^\"]*PanelPreview\"", site.Html);
+        }
+
+        [Fact]
         public void HeadingsNumbered123ArePrintedWithTheirNumbers()
         {
             // the document's Content heading gets a sub-heading (its own menu), then the tree's numbering list is set to "1, 2, 3"
