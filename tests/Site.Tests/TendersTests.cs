@@ -67,6 +67,23 @@ namespace Site.Tests
             Assert.Contains("Tender created", site.Html);
         }
 
+        /// <summary>A tender through its approvals (awaiting publication, 4) whose publication day has come is opened (6) when saved.</summary>
+        [Fact]
+        public void AwaitingTenderInsideItsPublicationWindowIsOpenedOnSave()
+        {
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditProject.aspx");
+            Dictionary<string, string> tender = Tender("Tender " + Guid.NewGuid().ToString("N").Substring(0, 8), 0, 8);
+            tender["CalPublicationDate"] = DateTime.Today.ToString("yyyy-MM-dd 00:00");
+            site.PostBack("LinkButtonSaveChanges", tender);
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            SiteClient.Sql("UPDATE PROJECT SET PROJECT_STATUS_ID = 2, APPROVAL_STATUS_ID = 4, PA_STATUS = 3 WHERE PROJECT_ID = @p", "@p", project);
+
+            site.Get("EditProject.aspx?ProjectID=" + project);
+            site.PostBack("LinkButtonSaveChanges");
+            Assert.Equal(6, Convert.ToInt32(SiteClient.Sql("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p", "@p", project)));
+        }
+
         [Fact]
         public void TenderWithoutNameOrWithClosingBeforePublicationIsRefused()
         {
