@@ -215,9 +215,8 @@ namespace BeldeRen
             return m_Items.Count;
         }
         /// <summary>
-        /// Inserts a 'New Folder' under m_ParentID. The new ID is taken as the highest
-        /// ATTACHMENT_GROUP_ID, which is right only if no other insert lands between the two
-        /// statements.
+        /// Inserts a 'New Folder' under m_ParentID. The new ID is the identity of this insert,
+        /// read back as @@IDENTITY on the same connection.
         /// </summary>
         public AttachmentGroup Add()
         {
@@ -230,7 +229,7 @@ namespace BeldeRen
             {
                 objCmd.CommandText = string.Format("INSERT INTO ATTACHMENT_GROUP (NAME, PARENT_ATTACHMENT_GROUP_ID) VALUES('New Folder', {0})", m_ParentID);
                 objCmd.ExecuteNonQuery();
-                objCmd.CommandText = "SELECT MAX(ATTACHMENT_GROUP_ID) AS MAXVAL FROM ATTACHMENT_GROUP";
+                objCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(objCmd.ExecuteScalar().ToString());
                 m_Items.Add(new AttachmentGroup(iID, "New Folder"));
             }

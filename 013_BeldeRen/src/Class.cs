@@ -300,9 +300,9 @@ namespace BeldeRen
 
                 cmd.ExecuteNonQuery();
 
-                // The new ID is taken as the largest CLASS_ID, read inside the caller's
+                // The new ID is this insert's identity, read on the caller's connection and
                 // transaction.
-                cmd.CommandText = "SELECT MAX(CLASS_ID) AS MAXVAL FROM CLASS";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 Class c = new Class(iID, HttpContext.GetGlobalResourceObject("BasePage", "Class.New").ToString());

@@ -222,8 +222,8 @@ namespace BeldeRen
 
 
         /// <summary>
-        /// Inserts a row with the localized NewCostEquipment name and takes the table's highest id
-        /// as the new row. On failure it still returns the list's last item, which may be a
+        /// Inserts a row with the localized NewCostEquipment name and takes the insert's identity
+        /// as the new row's id. On failure it still returns the list's last item, which may be a
         /// previously loaded one, or null if the list is empty.
         /// </summary>
         public CostEquipment Add()
@@ -239,7 +239,7 @@ namespace BeldeRen
                 cmd.Parameters.AddWithValue("@Name", Convert.ToString(HttpContext.GetGlobalResourceObject("BasePage", "NewCostEquipment")));
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = @"SELECT MAX(CDB_EQUIPMENT_ID) AS MAXVAL FROM CDB_EQUIPMENT";
+                cmd.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iNewID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 m_Items.Add(new CostEquipment(iNewID, ""));
             }

@@ -137,7 +137,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a row with the localized NewCostItem name under the equipment and takes the
-        /// table's highest id as the new row. On failure it returns the list's last item or null.
+        /// insert's identity as the new row's id. On failure it returns the list's last item or null.
         /// </summary>
         public CostItem Add()
         {
@@ -153,7 +153,7 @@ namespace BeldeRen
                 cmd.Parameters.AddWithValue("@EquipmentID", m_EquipmentID);
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = @"SELECT MAX(CDB_ITEM_ID) AS MAXVAL FROM CDB_ITEM";
+                cmd.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iNewID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 m_Items.Add(new CostItem(iNewID, ""));
             }

@@ -261,9 +261,9 @@ namespace BeldeRen
                     iVendorID, iCurrencyID, iDocumentID);
                 sqlCmd.ExecuteNonQuery();
 
-                // The new row's ID is read back as the largest ID in the table. This relies on
-                // each insert getting a higher ID than every existing row.
-                sqlCmd.CommandText = "SELECT MAX(DOCUMENT_EXTENDED_COST_ID)  AS MAXVAL FROM DOCUMENT_EXTENDED_COST";
+                // The new row's ID is read back as this insert's identity (@@IDENTITY on the same
+                // connection).
+                sqlCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                 int iID = Convert.ToInt32(sqlCmd.ExecuteScalar().ToString());
                 m_Items.Add(new DocumentExtendedCost(iID, ""));

@@ -863,7 +863,7 @@ namespace BeldeRen
                     oCmd.ExecuteNonQuery();
 
 
-                    oCmd.CommandText = "SELECT MAX(HEADING_ID) AS MAXVAL FROM HEADING";
+                    oCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                     int ihid = System.Convert.ToInt32(oCmd.ExecuteScalar().ToString());
 

@@ -873,9 +873,9 @@ namespace BeldeRen
 
                 oSqlCmnd.ExecuteNonQuery();
 
-                // The insert returns no key, so the new ID is read back as the highest
-                // INSPECTION_ID on the same connection.
-                oSqlCmnd.CommandText = "SELECT MAX(INSPECTION_ID) AS MAXVAL FROM INSPECTION";
+                // The insert returns no key, so the new ID is read back as @@IDENTITY on the same
+                // connection.
+                oSqlCmnd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 
                 int iMax = Convert.ToInt32(oSqlCmnd.ExecuteScalar().ToString());
 
@@ -885,14 +885,14 @@ namespace BeldeRen
                 clsPrps.LoadForInspection(inspecTypeID, 1);
                 
                 // Each class property of the type gets one empty DATA row and one link to it. The
-                // DATA_ID is again read back as the current maximum.
+                // DATA_ID is again read back as the insert's identity.
                 foreach (ClassProperty clsTemp in clsPrps)
                 {
 
                     oSqlCmnd.CommandText = "INSERT INTO DATA (TEXT) VALUES('')";
                     oSqlCmnd.ExecuteNonQuery();
 
-                    oSqlCmnd.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+                    oSqlCmnd.CommandText = "SELECT @@IDENTITY";
                     int iMaxDataID = Convert.ToInt32(oSqlCmnd.ExecuteScalar());
 
                     oSqlCmnd.CommandText = string.Format("INSERT INTO ITEM_PROPERTY_DATA_LINK (INSPECTION_ID, CLASS_PROPERTY_LINK_ID, DATA_ID) VALUES({0},{1},{2})", iMax, clsTemp.ID, iMaxDataID);
@@ -937,7 +937,7 @@ namespace BeldeRen
 
                 oSqlCmnd.ExecuteNonQuery();
 
-                oSqlCmnd.CommandText = "SELECT MAX(INSPECTION_ID) AS MAXVAL FROM INSPECTION";
+                oSqlCmnd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 
                 int iMax = Convert.ToInt32(oSqlCmnd.ExecuteScalar().ToString());
 
@@ -952,7 +952,7 @@ namespace BeldeRen
                     oSqlCmnd.CommandText = "INSERT INTO DATA (TEXT) VALUES('')";
                     oSqlCmnd.ExecuteNonQuery();
 
-                    oSqlCmnd.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+                    oSqlCmnd.CommandText = "SELECT @@IDENTITY";
                     int iMaxDataID = Convert.ToInt32(oSqlCmnd.ExecuteScalar());
 
                     oSqlCmnd.CommandText = string.Format("INSERT INTO ITEM_PROPERTY_DATA_LINK (INSPECTION_ID, CLASS_PROPERTY_LINK_ID, DATA_ID) VALUES({0},{1},{2})", iMax, clsTemp.ID, iMaxDataID);

@@ -81,9 +81,9 @@ namespace BeldeRen
 				cmd.CommandText = "INSERT INTO INSPECTION_PROTOCOL (NAME) VALUES('" + Globals.GetBasePageString("InspectionProtocol.New").Replace("'", "''") + "')";
 				cmd.ExecuteNonQuery();
 
-				// The new protocol's ID is taken as the highest ID in the table right after the
-				// insert.
-				cmd.CommandText = "SELECT MAX(INSPECTION_PROTOCOL_ID) AS MAXVAL FROM INSPECTION_PROTOCOL";
+				// The new protocol's ID is the identity of the insert, read right after it on the
+				// same connection.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				Int32 iMax = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
 				m_Items.Add(new InspectionProtocol(iMax));

@@ -76,8 +76,8 @@ namespace BeldeRen
                 myCommand.Parameters.AddWithValue("@NAME", Globals.GetBasePageString("InspectionProtocol.New"));
                 myCommand.ExecuteNonQuery();
 
-                // The new row's ID is taken as the highest ID in the table after the insert.
-                myCommand.CommandText = "SELECT MAX(INSPECTION_TYPE_id) AS MAXVAL FROM INSPECTION_TYPE";
+                // The new row's ID is the insert's identity, read on the same connection.
+                myCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 
                 // The in-memory item gets the same localized default name that was inserted, or an

@@ -194,8 +194,8 @@ namespace BeldeRen
                 cmd.ExecuteNonQuery();
                 cmd.Parameters.Clear();
 
-                cmd.CommandText = "SELECT MAX(CDB_PARAMETER_ID) AS MAXVAL FROM CDB_PARAMETER";
-                // The highest ID in the table is taken as the new row's ID.
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+                // The insert's identity is taken as the new row's ID.
                 int id = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 m_Items.Add(new ItemParameter(id, ""));

@@ -132,7 +132,7 @@ namespace BeldeRen
 
         /// <summary>
         /// The insert sets only CLASS_PROPERTY_LINK_ID and DATA_ID, with no element column. The new
-        /// row's ID is taken as MAX(ITEM_PROPERTY_DATA_LINK_ID), read on the same connection right
+        /// row's ID is the insert's identity, read as @@IDENTITY on the same connection right
         /// after the insert.
         /// </summary>
         public ItemPropertyDataLink Add(int iClassPropID, int iDataID)
@@ -150,7 +150,7 @@ namespace BeldeRen
                 sqlCMD.CommandText = string.Format("INSERT INTO ITEM_PROPERTY_DATA_LINK(CLASS_PROPERTY_LINK_ID,DATA_ID) VALUES({0},{1})", iClassPropID, iDataID);
                 sqlCMD.ExecuteNonQuery();
 
-                sqlCMD.CommandText = "SELECT MAX(ITEM_PROPERTY_DATA_LINK_ID) AS MAXVAL FROM ITEM_PROPERTY_DATA_LINK";
+                sqlCMD.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(sqlCMD.ExecuteScalar().ToString());
 
                 pidl = new ItemPropertyDataLink(iID, "");
@@ -435,14 +435,14 @@ namespace BeldeRen
 			try
 			{
 				// The element kind names the column. For example, EQUIPMENT with element value 7
-				// inserts EQUIPMENT_ID = 7. The following MAX read runs inside the same
+				// inserts EQUIPMENT_ID = 7. The following @@IDENTITY read runs inside the same
 				// serializable transaction.
 				cmd.CommandText = string.Format("INSERT INTO ITEM_PROPERTY_DATA_LINK ({0}_ID, CLASS_PROPERTY_LINK_ID, DATA_ID) VALUES({1},{2},{3})",m_ItemElement.ToString(),m_ElementValue,iClassPropertyLinkID,iDataID);
 				int i = cmd.ExecuteNonQuery();				 
 
 				if(i > 0)
 				{
-					cmd.CommandText = "SELECT MAX (ITEM_PROPERTY_DATA_LINK_ID) AS MAXVAL FROM ITEM_PROPERTY_DATA_LINK";
+					cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 					int ID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
 					m_Items.Add(new ItemPropertyDataLink(ID, m_UserContextID));

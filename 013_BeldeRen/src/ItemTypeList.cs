@@ -72,8 +72,8 @@ namespace BeldeRen
 		}
 
 		/// <summary>
-		/// Inserts a row named with the localized default text. The new ID is taken as the highest
-		/// ITEM_TYPE_ID right after the insert. If the insert fails while the list has items, the
+		/// Inserts a row named with the localized default text. The new ID is the insert's identity,
+		/// read right after the insert. If the insert fails while the list has items, the
 		/// last existing item is returned instead of null.
 		/// </summary>
 		public ItemType Add()
@@ -90,7 +90,7 @@ namespace BeldeRen
 			{
                 dbCommand.CommandText = "INSERT INTO ITEM_TYPE (NAME) VALUES('" + Globals.GetBasePageString("ItemType.New").Replace("'", "''")+ "')";
 				dbCommand.ExecuteNonQuery();
-				dbCommand.CommandText = "SELECT MAX(ITEM_TYPE_ID) AS MAXVAL FROM ITEM_TYPE";
+				dbCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iNewID = Convert.ToInt32(dbCommand.ExecuteScalar().ToString());
                 m_Items.Add(new ItemType(iNewID, Globals.GetBasePageString("ItemType.New")));
 			}

@@ -156,7 +156,7 @@ namespace BeldeRen {
             WHERE (dbo.PROJECT.PROJECT_ID = {2}) AND (dbo.UNIT.UNIT_TYPE_ID = 1)", dExchangeRate, base.ContextUserID, iiSpecProjectID, strDescription, iLocationID, Globals.SqlTimeZoneOffset);
 
       cmd.ExecuteNonQuery();
-      cmd.CommandText = "SELECT MAX(CDB_JOB_ID) FROM CDB_JOB";
+      cmd.CommandText = "SELECT @@IDENTITY";
       int iJobID = Convert.ToInt32(cmd.ExecuteScalar());
 
       // The pairs are distinct on equipment and parent heading. The same equipment under two
@@ -181,7 +181,7 @@ namespace BeldeRen {
         cmd.ExecuteNonQuery();
 
         // Get the equipment items we just inserted
-        cmd.CommandText = "SELECT MAX(CDB_JOB_EQUIPMENT_ID) FROM CDB_JOB_EQUIPMENT";
+        cmd.CommandText = "SELECT @@IDENTITY";
         int iEquipmentID = Convert.ToInt32(cmd.ExecuteScalar());
 
         // Save all the non-dry hopper items as pink items in the Job Equipment Items panel
@@ -294,7 +294,7 @@ namespace BeldeRen {
         // UPDATE_DATE and JOBDATE.
         cmd.CommandText = string.Format("INSERT INTO CDB_JOB (NAME, UPDATE_DATE, JOBDATE, CURRENCY_ID, EXCHANGERATE, UPDATE_USER_ID) VALUES('NEW JOB'," + Globals.SqlTimeZoneOffset + ", " + Globals.SqlTimeZoneOffset + ", 0, 0, {0})", m_UserContextID);
         cmd.ExecuteNonQuery();
-        cmd.CommandText = "SELECT MAX(CDB_JOB_ID) AS MAXVAL FROM CDB_JOB";
+        cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
         int ID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
         m_Items.Add(new Job(ID, m_UserContextID));
       }

@@ -165,7 +165,7 @@ namespace BeldeRen
 					mySqlCommand.ExecuteNonQuery() ;
 				
 				/* Get last inserted record Identity value */
-				mySqlCommand.CommandText = "SELECT MAX(CDB_JOB_EQUIPMENT_ID) AS MAXVAL FROM CDB_JOB_EQUIPMENT";
+				mySqlCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iMaxVal = Convert.ToInt32(mySqlCommand.ExecuteScalar().ToString()) ;
 				m_Items.Add(new JobEquipment(iMaxVal, m_UserContextID)) ;
 			}

@@ -375,7 +375,7 @@ OR LANGUAGE_ID = (SELECT BASE_LANGUAGE_ID FROM PROJECT WHERE PROJECT_ID = @Templ
 
                 int RowCount = (int)dbCmd.ExecuteNonQuery();
 
-                dbCmd.CommandText = "SELECT MAX(LANGUAGE_ID) AS MAXVAL FROM LANGUAGE";
+                dbCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(dbCmd.ExecuteScalar().ToString());
 
                 m_Items.Add(

@@ -146,7 +146,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a link with the localized default name and text, doubling quotes for the SQL
-        /// literal, then takes the new ID as the largest LINK_ID. Errors are dropped; if the insert
+        /// literal, then takes the new ID as the insert's identity. Errors are dropped; if the insert
         /// fails nothing is added, and the last existing item, or null for an empty collection, is
         /// returned.
         /// </summary>
@@ -166,7 +166,7 @@ namespace BeldeRen
                 cmd.CommandText = "INSERT INTO LINK(NAME, [TEXT]) VALUES('" + Utils.Globals.GetBasePageString("Links.New").Replace("'", "''") + "', '" + Utils.Globals.GetBasePageString("Links.NewText").Replace("'", "''") + "')";
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT MAX(LINK_ID) AS MAXVAL FROM LINK";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 this.m_Items.Add(new Link(iID, Utils.Globals.GetBasePageString("Links.New")));

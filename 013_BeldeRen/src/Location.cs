@@ -190,7 +190,7 @@ namespace BeldeRen
         }
 
         /// <summary>
-        /// The new ID is taken as the largest location ID after the insert. A failure is recorded
+        /// The new ID is the identity of the insert. A failure is recorded
         /// in the status message, and the last existing item, or null, is returned.
         /// </summary>
         public Location Add()
@@ -209,7 +209,7 @@ namespace BeldeRen
                 cmd.CommandText = string.Format("INSERT INTO CDB_EQUIPMENT_LOCATION (NAME) VALUES('{0}')", Convert.ToString(System.Web.HttpContext.GetGlobalResourceObject("BasePage", "NewLocation")).Replace("'", "''"));
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT MAX(CDB_EQUIPMENT_LOCATION_ID) AS MAXVAL FROM CDB_EQUIPMENT_LOCATION";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 // The cached name is empty, but Name always reads the table, so the stored default

@@ -171,7 +171,7 @@ namespace BeldeRen
             { 
                 command.CommandText = @"INSERT INTO MENU(NAME, TEXT) VALUES('A NEW MENU NAME', 'A NEW TEXT')";        
                 command.ExecuteNonQuery();
-                command.CommandText = @"SELECT MAX(MENU_ID) AS MAXVAL FROM MENU";
+                command.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(command.ExecuteScalar().ToString());
                 m_Items.Add( new Menu(iID, "A NEW MENU NAME"));
             }

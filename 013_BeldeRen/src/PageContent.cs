@@ -29,7 +29,7 @@ namespace BeldeRen
 					dbCommand.CommandText = "INSERT INTO CMS_PAGECONTENT (PAGE, LOCALE, CONTENT, UPDATE_USER_ID, UPDATE_TIME) VALUES (@PAGE, @LOCALE, '', 1, " + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ")";
 					dbCommand.ExecuteNonQuery();
 
-					dbCommand.CommandText = "SELECT MAX(CMS_PAGECONTENT_ID) FROM CMS_PAGECONTENT";
+					dbCommand.CommandText = "SELECT @@IDENTITY";
 					this.m_ID = System.Convert.ToInt32(dbCommand.ExecuteScalar());
 				}
 				else

@@ -81,7 +81,7 @@ namespace BeldeRen
         }
 
         /// <summary>
-        /// Inserts a panel with the localized default name and takes the highest PANEL_ID as its
+        /// Inserts a panel with the localized default name and takes the insert's identity as its
         /// ID. Returns the last list item, which after a failure is the previous last item or null.
         /// Failures show only in m_StatusMessage.
         /// </summary>
@@ -98,7 +98,7 @@ namespace BeldeRen
             {
                 SQLCmd.CommandText = string.Format("INSERT INTO PANEL (NAME) VALUES('{0}')", Globals.GetBasePageString("Panel.New").Replace("'", "''"));
                 SQLCmd.ExecuteNonQuery();
-                SQLCmd.CommandText = "SELECT MAX(PANEL_ID) AS MAXVAL FROM PANEL";
+                SQLCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iNewID = Convert.ToInt32(SQLCmd.ExecuteScalar().ToString());
                 m_Items.Add(new Panels(iNewID, Globals.GetBasePageString("Panel.New")));
             }

@@ -621,7 +621,7 @@ namespace BeldeRen
 				// unchanged.
 				cmd.ExecuteNonQuery();
 				// find the auto numbered ID
-				cmd.CommandText = "SELECT MAX(PARAGRAPH_ID) AS MAXVAL FROM PARAGRAPH";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iMaxID = Convert.ToInt32(cmd.ExecuteScalar());
 				oParagraph = new Paragraph(iMaxID, this.m_UserContextID);
 
@@ -717,7 +717,7 @@ namespace BeldeRen
 				cmd.ExecuteNonQuery();
 
 				// find the auto numbered ID
-				cmd.CommandText = "SELECT MAX(PARAGRAPH_ID) AS MAXVAL FROM PARAGRAPH";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iMaxID = Convert.ToInt32(cmd.ExecuteScalar());
 
 

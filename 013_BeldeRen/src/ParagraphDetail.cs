@@ -198,8 +198,8 @@ namespace BeldeRen
                     this.ID);
                 cmd.ExecuteNonQuery();
 
-                // The new row's ID is taken as the highest PARAGRAPH_DETAIL_ID in the table.
-                cmd.CommandText = @"SELECT MAX(PARAGRAPH_DETAIL_ID) AS MAXVAL FROM PARAGRAPH_DETAIL";
+                // The new row's ID is the identity of this insert.
+                cmd.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int intID = System.Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 // The copy gets its own TRACKID, equal to its new ID, so it starts a separate
                 // history track. Its Edited stays false until history rows are added under that
@@ -262,8 +262,8 @@ namespace BeldeRen
                     this.ID);
                 _command.ExecuteNonQuery();
 
-                // The returned history ID is the highest PARAGRAPH_DETAIL_HISTORY_ID in the table.
-                _command.CommandText = @"SELECT MAX(PARAGRAPH_DETAIL_HISTORY_ID) FROM PARAGRAPH_DETAIL_HISTORY";
+                // The returned history ID is the identity of this insert.
+                _command.CommandText = @"SELECT @@IDENTITY";
                 retval = System.Convert.ToInt32(_command.ExecuteScalar());
             }
             catch (System.Exception ex)

@@ -62,10 +62,10 @@ namespace BeldeRen
                  
                 command.ExecuteNonQuery();
                                 
-                // The new entry's ID is read back as the highest PARAGRAPH_DETAIL_HISTORY_ID. On
-                // an empty table MAX yields DBNull, whose ToString is empty, so Convert.ToInt32
-                // throws and the catch below rewraps it.
-                command.CommandText = @"SELECT MAX(PARAGRAPH_DETAIL_HISTORY_ID) AS MAXVAL FROM PARAGRAPH_DETAIL_HISTORY";
+                // The new entry's ID is read back as this insert's identity. When nothing has
+                // been inserted on the connection, @@IDENTITY yields DBNull, whose ToString is
+                // empty, so Convert.ToInt32 throws and the catch below rewraps it.
+                command.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(command.ExecuteScalar().ToString());
 
                 m_Items.Add( new ParagraphDetailHistory(iID, ContextUserID));
@@ -103,7 +103,7 @@ namespace BeldeRen
                  
                 command.ExecuteNonQuery();
                                 
-                command.CommandText = @"SELECT MAX(PARAGRAPH_DETAIL_HISTORY_ID) AS MAXVAL FROM PARAGRAPH_DETAIL_HISTORY";
+                command.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(command.ExecuteScalar().ToString());
 
                 m_Items.Add( new ParagraphDetailHistory(iID, ContextUserID));

@@ -207,7 +207,7 @@ namespace BeldeRen
 					// Note !! we need to retost the trackid after the record creation as after insert is not yet available
 					sqlcommand.ExecuteNonQuery();
 					// Get the new ID
-                    sqlcommand.CommandText = "SELECT MAX(PARAGRAPH_DETAIL_ID) AS MAXVAL FROM PARAGRAPH_DETAIL";
+                    sqlcommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
 					// [B] Convert Result of ExecureScalar to Int32, the PARAGRAPH ID
 					int iParagraph_ID = Convert.ToInt32(sqlcommand.ExecuteScalar().ToString());
@@ -265,7 +265,7 @@ namespace BeldeRen
                     // Note !! we need to retost the trackid after the record creation as after insert is not yet available
                     sqlcommand.ExecuteNonQuery();
                     // Get the new ID
-                    sqlcommand.CommandText = "SELECT MAX(PARAGRAPH_DETAIL_ID) AS MAXVAL FROM PARAGRAPH_DETAIL";
+                    sqlcommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                     // [B] Convert Result of ExecureScalar to Int32, the PARAGRAPH ID
                     int iParagraph_ID = Convert.ToInt32(sqlcommand.ExecuteScalar().ToString());

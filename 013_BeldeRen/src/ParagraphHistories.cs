@@ -42,9 +42,8 @@ namespace BeldeRen
 					cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_HISTORY (TRACKID, NAME, PARAGRAPH_TYPE_ID, SPECIALIST_USER_ID, UPDATE_USER_ID, VERSION_ID, FREQUENCY_ID, EDITABLE, PROJECT_ID, PARAGRAPH_STATUS_ID, UPDATE_TIME, COST_TO, TIME_TO, CUSTOM1,CUSTOM2, CUSTOM3, CUSTOM4, CUSTOM5, CUSTOM6, CUSTOM7, CLASS_ID, UNIT_PRICE, QTY, ISPRICING, CURRENCY_ID, COMMODITY_ID, UOM_ID) SELECT TRACKID, NAME, PARAGRAPH_TYPE_ID, SPECIALIST_USER_ID, UPDATE_USER_ID, VERSION_ID, FREQUENCY_ID, EDITABLE, PROJECT_ID, PARAGRAPH_STATUS_ID, UPDATE_TIME, COST_TO, TIME_TO, CUSTOM1,CUSTOM2, CUSTOM3, CUSTOM4, CUSTOM5, CUSTOM6, CUSTOM7, CLASS_ID, UNIT_PRICE, QTY, ISPRICING, CURRENCY_ID, COMMODITY_ID, UOM_ID FROM PARAGRAPH WHERE PARAGRAPH_ID = {0}", TrackID);
 					cmd.ExecuteNonQuery();
 
-                    // If no paragraph matched, nothing was inserted, yet this still returns the
-                    // newest existing history ID.
-                    cmd.CommandText = "SELECT MAX(PARAGRAPH_HISTORY_ID) AS MAXVAL FROM PARAGRAPH_HISTORY";
+                    // The new history ID is this insert's identity, read on the same connection.
+                    cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 					int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 					// Added without a back reference to this collection, unlike loaded items.
 					m_Items.Add(new ParagraphHistory(iID,""));

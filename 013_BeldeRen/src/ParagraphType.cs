@@ -232,8 +232,8 @@ namespace BeldeRen
 					string.Format("INSERT INTO PARAGRAPH_TYPE (NAME, DELIVER, PARAGRAPH_GROUP_ID, PM_TASK, CLASS_ID) SELECT NAME, DELIVER, PARAGRAPH_GROUP_ID, PM_TASK, CLASS_ID FROM PARAGRAPH_TYPE WHERE PARAGRAPH_TYPE_ID = {0};",
 					base.ID );
 				cmd.ExecuteNonQuery();
-				// The new row is taken to be the one with the highest PARAGRAPH_TYPE_ID.
-				cmd.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) AS MAXVAL FROM PARAGRAPH_TYPE";
+				// The new row's ID is the insert's identity, read on the caller's connection.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iNewPType = Convert.ToInt32(cmd.ExecuteScalar());
 				cmd.CommandText =
 					string.Format("UPDATE PARAGRAPH_TYPE SET PARAGRAPH_GROUP_ID = {0} WHERE PARAGRAPH_TYPE_ID = {1}",

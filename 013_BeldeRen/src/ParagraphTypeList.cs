@@ -229,9 +229,8 @@ namespace BeldeRen
 				// item below keeps the name as looked up.
 				cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_TYPE (NAME, DELIVER, PARAGRAPH_GROUP_ID) VALUES('" + Globals.GetBasePageString("ParagraphType.New").Replace("'", "''") + "', {0},{1} )",deliver, m_GroupID);
 				cmd.ExecuteNonQuery();
-				// The new row's ID is taken as the highest PARAGRAPH_TYPE_ID in the table once the
-				// insert has run.
-				cmd.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) AS MAXVAL FROM PARAGRAPH_TYPE";
+				// The new row's ID is the insert's identity, read once the insert has run.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iParagraphTypeID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				m_Items.Add(new ParagraphType(iParagraphTypeID, Globals.GetBasePageString("ParagraphType.New")));
 
@@ -272,7 +271,7 @@ namespace BeldeRen
 				// Unlike Add(), DELIVER is always 1 here, whatever m_ProjectID holds.
 				cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_TYPE (NAME, DELIVER, PARAGRAPH_GROUP_ID) VALUES('{0}', 1,{1})", Globals.GetBasePageString("ParagraphType.New").Replace("'", "''"), m_GroupID );
 				cmd.ExecuteNonQuery();
-				cmd.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) AS MAXVAL FROM PARAGRAPH_TYPE";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iParagraphTypeID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				
 

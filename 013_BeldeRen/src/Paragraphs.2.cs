@@ -472,7 +472,7 @@ namespace BeldeRen
 
 					cmd.ExecuteNonQuery();
 
-					cmd.CommandText = "SELECT MAX(PARAGRAPH_ID) AS MAXVAL FROM PARAGRAPH"; 
+					cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL"; 
 
 					int iParagraphID = System.Convert.ToInt32(cmd.ExecuteScalar().ToString());
                     Paragraph newPara = new Paragraph(iParagraphID, ContextUserID);

@@ -104,8 +104,8 @@ namespace BeldeRen {
                 // the SQL string literal.
                 cmdSql.CommandText = string.Format("INSERT INTO PARAGRAPH_GROUP (NAME, PROJECT_ID) VALUES ('" + Globals.GetBasePageString("ParagraphGroup.New").Replace("'", "''") + "', {0})", m_ProjectID);
                 cmdSql.ExecuteNonQuery();
-                // The new group's ID is taken as the highest PARAGRAPH_GROUP_ID in the table.
-                cmdSql.CommandText = "SELECT MAX (PARAGRAPH_GROUP_ID) AS MAXVAL FROM PARAGRAPH_GROUP";
+                // The new group's ID is the identity of this insert.
+                cmdSql.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                 int iID = Convert.ToInt32(cmdSql.ExecuteScalar().ToString());
                 

@@ -93,8 +93,8 @@ namespace BeldeRen
                 comm.CommandText = string.Format("insert into PART (NUMBER, COST, NAME, PART_TYPE_ID, UPDATE_TIME, UPDATE_USER_ID, MAN_PARTNO, MARK_DWG, SPEC_SIZE, LOCATIONS, ORIG_MANUF, ORIG_MAN_NO, DELIVERY_PERIOD, QTY_UNIT, QTY_CRANE, QTY_TOTAL, REC_SPARE_QTY, REPLACE_INT_MONTH, REPLACE_INT_COUNT, REPLACE_COST, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, NUMBER_1, NUMBER_2, NUMBER_3, NUMBER_4, NUMBER_5, NUMBER_6, NUMBER_7, NUMBER_8, NUMBER_9, NUMBER_10, MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, PROJECT_ID) select NUMBER, COST, NAME, PART_TYPE_ID, UPDATE_TIME, UPDATE_USER_ID, MAN_PARTNO, MARK_DWG, SPEC_SIZE, LOCATIONS, ORIG_MANUF, ORIG_MAN_NO, DELIVERY_PERIOD, QTY_UNIT, QTY_CRANE, QTY_TOTAL, REC_SPARE_QTY, REPLACE_INT_MONTH, REPLACE_INT_COUNT, REPLACE_COST, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, NUMBER_1, NUMBER_2, NUMBER_3, NUMBER_4, NUMBER_5, NUMBER_6, NUMBER_7, NUMBER_8, NUMBER_9, NUMBER_10, MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, PROJECT_ID from PART where PART_ID={0} ", ID);
                 comm.ExecuteNonQuery();
 
-                // The highest PART_ID is taken as the row just inserted.
-                comm.CommandText = "SELECT MAX(PART_ID) AS MAXVAL FROM PART";
+                // The insert's identity is taken as the row just inserted.
+                comm.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int lastPartID = Convert.ToInt32(comm.ExecuteScalar().ToString());
 
                 insertedPart = new Part(lastPartID, m_UserContextID);
@@ -186,7 +186,7 @@ namespace BeldeRen
             SqlCommand Command = new SqlCommand();
             Command.Connection = new SqlConnection(Globals.ConnectionString);
             Command.Connection.Open();
-            // The lookup, any insert, and the MAX read all run in one serializable transaction. It
+            // The lookup, any insert, and the ID read all run in one serializable transaction. It
             // is committed only after the ID has been read.
             SqlTransaction sqlTran = Command.Connection.BeginTransaction(IsolationLevel.Serializable);
             Command.Transaction = sqlTran;
@@ -214,8 +214,8 @@ namespace BeldeRen
                 // The empty text only reserves a row. Its DATA_ID is what later updates write to.
                 cmd.CommandText = "INSERT INTO DATA (TEXT) VALUES('')";
                 cmd.ExecuteNonQuery();
-                // The highest DATA_ID is taken as the id of the row just inserted.
-                cmd.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+                // The insert's identity is taken as the id of the row just inserted.
+                cmd.CommandText = "SELECT @@IDENTITY";
                 iDataID = Convert.ToInt32(cmd.ExecuteScalar());
 
             }
@@ -246,7 +246,7 @@ namespace BeldeRen
                 {
                     cmd.CommandText = "INSERT INTO DATA (TEXT) VALUES('')";
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = "SELECT MAX(DATA_ID) FROM DATA";
+                    cmd.CommandText = "SELECT @@IDENTITY";
                     iDataID = Convert.ToInt32(cmd.ExecuteScalar());
                 }
             }

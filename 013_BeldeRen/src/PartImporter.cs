@@ -350,9 +350,9 @@ namespace BeldeRen
                         }
                         else
                         {
-                            // Reuses the same command after the insert and takes the highest
-                            // PART_ID as the new row's ID.
-                            command.CommandText = "SELECT MAX (PART_ID) AS MAXVAL FROM PART";
+                            // Reuses the same command after the insert and takes the insert's
+                            // identity as the new row's ID.
+                            command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                             insertedParts.Add(Convert.ToInt32(command.ExecuteScalar()));
                         }
                     }
@@ -412,7 +412,7 @@ namespace BeldeRen
                 dbComm.CommandText = String.Format("INSERT INTO PART_TYPE ([NAME], UPDATE_TIME, USER_ID) VALUES(@TYPE_NAME, {1}, {0})", updateUserID, BeldeRen.Utils.Globals.SqlTimeZoneOffset);
                 dbComm.ExecuteNonQuery();
 
-                dbComm.CommandText = "SELECT MAX(PART_TYPE_ID) FROM PART_TYPE";
+                dbComm.CommandText = "SELECT @@IDENTITY";
                 result = Convert.ToInt32(dbComm.ExecuteScalar());
             }
             dbComm.Parameters.Clear();
@@ -507,7 +507,7 @@ namespace BeldeRen
                     }
                     else
                     {
-                        comm.CommandText = "SELECT MAX (PART_ID) AS MAXVAL FROM PART";
+                        comm.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                         insertedParts.Add(Convert.ToInt32(comm.ExecuteScalar()));
 
                     }

@@ -108,7 +108,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a part type (named by the caller afterwards) and adds it to the list; the new
-        /// id is the table's highest. Returns null when the insert fails.
+        /// id is the insert's identity. Returns null when the insert fails.
         /// </summary>
         public PartType Add()
         {
@@ -122,7 +122,7 @@ namespace BeldeRen
                     cmd.CommandText = "INSERT INTO PART_TYPE ([NAME], UPDATE_TIME, USER_ID) VALUES ('', " + Globals.SqlTimeZoneOffset + ", @UserID)";
                     cmd.Parameters.AddWithValue("@UserID", m_UserContextID);
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = "SELECT MAX(PART_TYPE_ID) FROM PART_TYPE";
+                    cmd.CommandText = "SELECT @@IDENTITY";
                     PartType item = new PartType(Convert.ToInt32(cmd.ExecuteScalar()), m_UserContextID);
                     m_Items.Add(item);
                     return item;

@@ -377,8 +377,8 @@ SELECT [NUMBER] ,[COST],[NAME],[PART_TYPE_ID],[UPDATE_TIME],[UPDATE_USER_ID],[MA
 
                     cmd.ExecuteNonQuery();
 
-                    // The new row's id is taken as the largest PART_ID in the whole table.
-                    cmd.CommandText = "SELECT MAX (PART_ID) AS MAXVAL FROM PART";
+                    // The new row's id is the identity of this insert.
+                    cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                     int iMax = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 

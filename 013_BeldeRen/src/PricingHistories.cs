@@ -92,12 +92,10 @@ namespace BeldeRen
 
                 cmd.ExecuteNonQuery();
 
-                // The new entry's id is the largest PRICING_HISTORY_ID in the whole table at this
-                // moment. If no PRICING row matched, nothing was inserted and this still returns
-                // the latest existing id.
-                cmd.CommandText = "SELECT MAX(PRICING_HISTORY_ID) AS MAXVAL FROM PRICING_HISTORY";
-                // On an empty table MAX yields DBNull, whose text is empty, so Convert.ToInt32
-                // throws and the catch below wraps the error.
+                // The new entry's id is this insert's identity, read on the same connection.
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+                // With no identity yet on the connection, @@IDENTITY yields DBNull, whose text is empty,
+                // so Convert.ToInt32 throws and the catch below wraps the error.
                 int iMax = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 // The entry takes the pricing's Name and is given this collection.
@@ -174,7 +172,7 @@ namespace BeldeRen
 
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT MAX(PRICING_HISTORY_ID) AS MAXVAL FROM PRICING_HISTORY";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iMax = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 // This entry gets an empty name and is not given this collection.
                 m_Items.Add(new PricingHistory(iMax, ""));

@@ -138,9 +138,8 @@ namespace BeldeRen
 				CMD.CommandText = String.Format(
 					"INSERT INTO PRICING (PROJECT_ID, VENDOR_UNIT_ID, TRACKID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID) VALUES({0}, 2, 0, 0, 1, " + Globals.SqlTimeZoneOffset + ", {1})", m_ProjectID, m_UserContextID);
 				CMD.ExecuteNonQuery();
-				// The new row's ID is taken as the highest PRICING_ID in the whole table, not
-				// filtered by project.
-				CMD.CommandText = "SELECT MAX(PRICING_ID) AS MAXVAL FROM PRICING";
+				// The new row's ID is the identity of this insert, read on the same connection.
+				CMD.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 
@@ -176,7 +175,7 @@ namespace BeldeRen
 				CMD.CommandText = String.Format(
 					"INSERT INTO PRICING (PROJECT_ID, VENDOR_UNIT_ID, TRACKID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID) VALUES({0}, 0, 0, {2}, 1, " + Globals.SqlTimeZoneOffset + ", {1})", m_ProjectID, m_UserContextID, iHeadingID);
 				CMD.ExecuteNonQuery();
-				CMD.CommandText = "SELECT MAX(PRICING_ID) AS MAXVAL FROM PRICING";
+				CMD.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 
@@ -209,7 +208,7 @@ namespace BeldeRen
 				CMD.CommandText = String.Format(
 					"INSERT INTO PRICING (PROJECT_ID, VENDOR_UNIT_ID, TRACKID, HEADING_ID, VERSION_ID, UPDATE_TIME, UPDATE_USER_ID) VALUES({0}, {3}, 0, {2}, 1, " + Globals.SqlTimeZoneOffset + ", {1})", m_ProjectID, m_UserContextID, iHeadingID, iVendorUnitID);
 				CMD.ExecuteNonQuery();
-				CMD.CommandText = "SELECT MAX(PRICING_ID) AS MAXVAL FROM PRICING";
+				CMD.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 

@@ -284,7 +284,7 @@ END;", ID, iCommodityID);
 			SqlCommand cmd = new SqlCommand();
 			cmd.Connection = conn;
 			conn.Open();
-			// Every helper reuses this command, and with it this transaction, so the MAX(...)
+			// Every helper reuses this command, and with it this transaction, so the @@IDENTITY
 			// reads after each insert see the rows this transaction just wrote.
 			SqlTransaction copyTransaction = cmd.Connection.BeginTransaction(IsolationLevel.Serializable);
 			cmd.Transaction = copyTransaction;
@@ -344,9 +344,9 @@ END;", ID, iCommodityID);
 				cmd.ExecuteNonQuery();
 
 				// got the new project ID, set some reference data
-				cmd.CommandText = "SELECT MAX(PROJECT_ID) AS MAXVAL FROM PROJECT";
-				// The new project is taken to be the highest PROJECT_ID, so this read must follow
-				// the insert directly on the same transaction.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+				// The new project is the insert's identity, so this read must follow the insert
+				// directly on the same transaction.
 				int newProjectID = Convert.ToInt32((cmd.ExecuteScalar()).ToString());
 
 				cmd.CommandText = string.Format("UPDATE PROJECT SET USER_ID={0}, CREATE_DATE=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {0}, UPDATE_TIME = " + BeldeRen.Utils.Globals.SqlTimeZoneOffset + " WHERE PROJECT_ID={1}", m_UserContextID, newProjectID);
@@ -433,7 +433,7 @@ END;", ID, iCommodityID);
 				cmd.ExecuteNonQuery();
 
 				// got the new project ID, set some reference data
-				cmd.CommandText = "SELECT MAX(PROJECT_ID) AS MAXVAL FROM PROJECT";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int newProjectID = Convert.ToInt32((cmd.ExecuteScalar()).ToString());
 
 				cmd.CommandText = string.Format("UPDATE PROJECT SET USER_ID={0}, CREATE_DATE=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {0}, UPDATE_TIME = " + BeldeRen.Utils.Globals.SqlTimeZoneOffset + " WHERE PROJECT_ID={1}", m_UserContextID, newProjectID);
@@ -538,7 +538,7 @@ END;", ID, iCommodityID);
 					cmd.ExecuteNonQuery();
 					cmd.Parameters.Clear();
 					// get id and add to list
-					cmd.CommandText = string.Format("SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP");
+					cmd.CommandText = string.Format("SELECT @@IDENTITY");
 					// The new group ID is appended at the same index as its old group in oldG.
 					newG.Add(Convert.ToInt32(cmd.ExecuteScalar()));
 
@@ -595,7 +595,7 @@ END;", ID, iCommodityID);
 						cmd.Parameters.Clear();
 						
 						// get id of new type
-						cmd.CommandText = string.Format("SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE");
+						cmd.CommandText = string.Format("SELECT @@IDENTITY");
 						int newTypeId = Convert.ToInt32(cmd.ExecuteScalar());
 
 						// update paragaphs accordingly

@@ -17,9 +17,9 @@ namespace BeldeRen
             cmd.CommandText = string.Format(@"INSERT INTO PROJECT (NAME,PROJECT_STATUS_ID, APPROVAL_STATUS_ID, MASTER, CURRENCY_ID, ITEM_TYPE_ID, CAT_ID,OPTION1,OPTION2,OPTION3,OPTION4,OPTION5,OPTION6,OPTION7,OPTION8,OPTION9,OPTION10,OPTION11,OPTION12,OPTION13,OPTION14,OPTION15,OPTION16,OPTION17,OPTION18,OPTION19,OPTION20,OPTION21,OPTION22,OPTION23,OPTION24,OPTION25,OPTION26,OPTION27,OPTION28,OPTION29,OPTION30, BASE_LANGUAGE_ID, PROJECT_TYPE_ID, BID_VALIDITY_PERIOD, DISCOUNT, TAXPERCENTAGE, TAXNAME, TAXINCLUSIVE)
             SELECT NAME, 1 AS PROJECT_STATUS_ID, 1 AS APPROVAL_STATUS_ID, MASTER, CURRENCY_ID, ITEM_TYPE_ID, CAT_ID,OPTION1,OPTION2,OPTION3,OPTION4,OPTION5,OPTION6,OPTION7,OPTION8,OPTION9,OPTION10,OPTION11,OPTION12,OPTION13,OPTION14,OPTION15,OPTION16,OPTION17,OPTION18,OPTION19,OPTION20,OPTION21,OPTION22,OPTION23,OPTION24,OPTION25,OPTION26,OPTION27,OPTION28,OPTION29,OPTION30, BASE_LANGUAGE_ID, PROJECT_TYPE_ID, BID_VALIDITY_PERIOD, DISCOUNT, TAXPERCENTAGE, TAXNAME, TAXINCLUSIVE FROM PROJECT WHERE PROJECT_ID={0}", this.ID);
             cmd.ExecuteNonQuery();
-            // The new id is read as the highest PROJECT_ID, so no other PROJECT insert may come
-            // between this and the insert above.
-            cmd.CommandText = "SELECT MAX(PROJECT_ID) AS MAXVAL FROM PROJECT";
+            // The new id is read as the insert's identity, so no other insert may come between
+            // this and the insert above.
+            cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
             int projectId = Convert.ToInt32(cmd.ExecuteScalar().ToString());
             // SqlTimeZoneOffset is spliced in as SQL text, so the server evaluates it.
             cmd.CommandText = string.Format(@"UPDATE PROJECT SET USER_ID={0}, CREATE_DATE=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {0}, UPDATE_TIME = " + BeldeRen.Utils.Globals.SqlTimeZoneOffset + " WHERE PROJECT_ID={1}", this.m_UserContextID, projectId);
@@ -113,7 +113,7 @@ namespace BeldeRen
                 // The parameter is removed so the shared command carries nothing into the next
                 // statement.
                 cmd.Parameters.Remove(groupNameParam);
-                cmd.CommandText = "SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP";
+                cmd.CommandText = "SELECT @@IDENTITY";
                 pGroupsDest.Add(Convert.ToInt32(cmd.ExecuteScalar()));
             }
 
@@ -159,7 +159,7 @@ namespace BeldeRen
                 System.Data.SqlClient.SqlParameter typeNameParam = cmd.Parameters.AddWithValue("@TYPENAME", t.Name);
                 cmd.ExecuteNonQuery();
                 cmd.Parameters.Remove(typeNameParam);
-                cmd.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE";
+                cmd.CommandText = "SELECT @@IDENTITY";
                 pgid = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // Paragraphs already tagged with the new project are moved from the old type id to

@@ -232,7 +232,7 @@ namespace BeldeRen
            ,[BSA1_END] FROM PROJECT WHERE PROJECT_ID = {0}", this.ID);
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT MAX(PROJECT_ID) AS MAXVAL FROM PROJECT";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int projectid = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 cmd.CommandText = string.Format("SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = {0}", this.ID);
@@ -310,7 +310,7 @@ namespace BeldeRen
                 {
                     cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_GROUP (NAME, PROJECT_ID) VALUES('{0}',{1})", a.Name.Replace("'", "''"), p.ID);
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = "SELECT MAX(PARAGRAPH_GROUP_ID) FROM PARAGRAPH_GROUP";
+                    cmd.CommandText = "SELECT @@IDENTITY";
                     gn.Add(Convert.ToInt32(cmd.ExecuteScalar()));
                 }
 
@@ -351,7 +351,7 @@ namespace BeldeRen
                     }
                     cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_TYPE (NAME,PARAGRAPH_GROUP_ID,DELIVER) VALUES('{0}',{1},{2})", t.Name.Replace("'", "''"), groupID, t.Deliver);
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = "SELECT MAX(PARAGRAPH_TYPE_ID) FROM PARAGRAPH_TYPE";
+                    cmd.CommandText = "SELECT @@IDENTITY";
                     newType = Convert.ToInt32(cmd.ExecuteScalar());
                     cmd.CommandText = string.Format("UPDATE PARAGRAPH SET PARAGRAPH_TYPE_ID = {0} WHERE PROJECT_ID = {1} AND PARAGRAPH_TYPE_ID = {2}", newType, p.ID, t.ID);
                     cmd.ExecuteNonQuery();

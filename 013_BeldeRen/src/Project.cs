@@ -452,10 +452,10 @@ namespace BeldeRen
 				cmd.CommandText = sb.ToString();
 				cmd.ExecuteNonQuery();
 
-				cmd.CommandText = "\tSELECT MAX(PROJECT_HISTORY_ID) AS MAXVAL FROM PROJECT_HISTORY";
-				// The new snapshot is identified as the highest PROJECT_HISTORY_ID. This read must
-				// therefore run on the same command and transaction as the insert above, so that
-				// no other insert lands in between.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+				// The new snapshot is identified by the insert's identity. This read must therefore
+				// run on the same command and transaction as the insert above, with no other insert
+				// in between.
 				int iProjectHistoryID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				
 				newObject = new ProjectHistory(iProjectHistoryID, "");

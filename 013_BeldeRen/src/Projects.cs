@@ -1808,7 +1808,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.USER_ID = {0}) AND (dbo.USER_PROJECT_ROLE_LINK
                 cmd.Parameters.AddWithValue("@NAME", Globals.GetBasePageString("Project.NewItem"));
                 cmd.ExecuteNonQuery();
 
-                cmd.CommandText = "SELECT MAX(PROJECT_ID) AS MAXVAL FROM PROJECT";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 iProjectID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                if (m_UserContextID != 1) // No need to insert a role link because admin will automatically get access

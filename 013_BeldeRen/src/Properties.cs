@@ -154,9 +154,9 @@ namespace BeldeRen
 			try 
 			{
 				cmd.CommandText = string.Format("INSERT INTO PROPERTY (NAME, PROPERTY_TYPE_ID) VALUES ('A New Property',{0})", iPropertyTypeID);		cmd.ExecuteNonQuery();
-				// The new ID is taken as the highest PROPERTY_ID, read on the same command and
-				// transaction as the insert.
-				cmd.CommandText = "SELECT MAX(PROPERTY_ID) AS MAXVAL FROM PROPERTY";
+				// The new ID is the insert's identity, read on the same command and transaction
+				// as the insert.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				Property ctProperty = new Property(iID,"A New Property");
 				m_Items.Add(ctProperty);

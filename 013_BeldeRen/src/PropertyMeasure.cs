@@ -48,7 +48,7 @@ namespace BeldeRen
 				myCommand.ExecuteNonQuery();
 
 				//Return the ID for the new property measure
-				myCommand.CommandText = "SELECT MAX (PROPERTY_MEASURE_ID) AS MAXVAL FROM PROPERTY_MEASURE";
+				myCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 
 				//Create the new property measure in the framework

@@ -57,7 +57,7 @@ namespace BeldeRen {
             return m_Items.Count;
         }
         /// <summary>
-        /// The insert and the MAX read share one serializable transaction. When Add(cmd) fails, its
+        /// The insert and the ID read share one serializable transaction. When Add(cmd) fails, its
         /// error is swallowed here and null is returned, with the message left in m_StatusMessage.
         /// </summary>
         public PropertyType Add() {
@@ -88,7 +88,7 @@ namespace BeldeRen {
                 cmd.CommandText = "INSERT INTO PROPERTY_TYPE (NAME) " +
                     "VALUES ('A New Property Type')";
                 cmd.ExecuteNonQuery();
-                cmd.CommandText = "SELECT MAX(PROPERTY_TYPE_ID) AS MAXVAL FROM PROPERTY_TYPE";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int I = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 PropertyType tu = new PropertyType(I, "A New Property Type");
                 m_Items.Add(tu);

@@ -83,7 +83,7 @@ namespace BeldeRen {
 				cmd.CommandText = "INSERT INTO PUNCHLIST (NAME) VALUES ('" +
 					Globals.GetBasePageString("PunchList.New").Replace("'", "''") +	"')";
 				cmd.ExecuteNonQuery();
-				cmd.CommandText = "SELECT MAX(PUNCHLIST_ID) AS MAXVAL FROM PUNCHLIST";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int I = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				m_Items.Add(new PunchList(I, Globals.GetBasePageString("PunchList.New")));
 			}

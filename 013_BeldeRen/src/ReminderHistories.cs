@@ -83,8 +83,8 @@ namespace BeldeRen
 				dbComm.CommandText = SQLString;
 				dbComm.ExecuteNonQuery();
 
-				// The new history id is taken as the highest id in the table.
-				SQLString = "SELECT MAX(REMINDEr_HISTORY_ID) AS MAXVAL FROM REMINDER_HISTORY";
+				// The new history id is the identity of this insert.
+				SQLString = "SELECT @@IDENTITY AS MAXVAL";
 				dbComm.CommandText = SQLString;
 				HistoryID=  System.Convert.ToInt32(dbComm.ExecuteScalar().ToString());
 				// Added under the name "New Reminder", not the reminder's own name, until the list

@@ -111,9 +111,9 @@ namespace BeldeRen
                 dbCommand.CommandText = string.Format("INSERT INTO REMINDER (NAME, INSPECTION_ID,  CREATOR_ID, CREATE_DATE, UPDATE_DATE, UPDATE_USER_ID , DUE_DATE, PROJECT_ID) VALUES(' " + Globals.GetBasePageString("Reminder.New").Replace("'", "''") + "', {0}, {1}, " + Globals.SqlTimeZoneOffset + ", " + Globals.SqlTimeZoneOffset + ", {1}, CONVERT(DATETIME, '1/1/1753 00:00:00 AM'), {2})", oInspection.ID, m_UserContextID, oInspection.ProjectID);
             }
                 dbCommand.ExecuteNonQuery();
-                // The new row is identified as the highest REMINDER_ID, read on the same
+                // The new row is identified by the insert's identity, read on the same
                 // connection right after the insert.
-                dbCommand.CommandText = "SELECT MAX(REMINDER_ID) AS MAXVAL FROM REMINDER";
+                dbCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iNewID = Convert.ToInt32(dbCommand.ExecuteScalar().ToString());
                 m_Items.Add(new Reminder(iNewID,Globals.GetBasePageString("Reminder.New")));
             }

@@ -878,7 +878,7 @@ namespace BeldeRen
                 cmd.ExecuteNonQuery();
                 // now read the identity of the just inserted objecte !
                 cmd.CommandText =
-                    "SELECT MAX(HEADING_HISTORY_ID) AS MAXVAL FROM HEADING_HISTORY";
+                    "SELECT @@IDENTITY AS MAXVAL";
                 int ID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 m_Items.Add(new DocumentHistory(ID,"",this));  
@@ -1104,7 +1104,7 @@ namespace BeldeRen
                     cmd.ExecuteNonQuery();
                     // now read the identity of the just inserted objecte !
                     cmd.CommandText =
-                        "SELECT MAX(Report_ID) AS MAXVAL FROM Report";
+                        "SELECT @@IDENTITY AS MAXVAL";
                     int newID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                     m_Items.Add(new Report(newID, "A NEW Report"));
                 }

@@ -203,8 +203,8 @@ namespace BeldeRen
 			l_pCommand.CommandText = sCommand.ToString();
 			l_pCommand.ExecuteNonQuery();
 
-			l_pCommand.CommandText = "SELECT MAX(RESPONSE_HISTORY_ID) AS MAXVAL FROM RESPONSE_HISTORY";
-			// The new history row is taken to be the one with the highest RESPONSE_HISTORY_ID.
+			l_pCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+			// The new history row's ID is the identity of this insert.
 			int lNewHistoryID = Convert.ToInt32(l_pCommand.ExecuteScalar().ToString());
 			
 			l_pConnection.Close();

@@ -189,7 +189,7 @@ namespace BeldeRen
 
                 myCommand.ExecuteNonQuery();
                 
-                myCommand.CommandText = "SELECT MAX(ATTACHMENT_ID) AS MAXVAL FROM ATTACHMENT";
+                myCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
                     Attachment myHolder = new Attachment(iID, fileName, this);
                     m_Items.Add(myHolder);

@@ -354,9 +354,8 @@ namespace BeldeRen
 					,iUnits);
 				myCommand.ExecuteNonQuery();
 
-				// The new response's ID is taken as the highest RESPONSE_ID in the table right
-				// after the insert.
-				myCommand.CommandText="SELECT MAX(RESPONSE_ID) AS MAXVAL FROM RESPONSE";
+				// The new response's ID is the insert's identity, read right after the insert.
+				myCommand.CommandText="SELECT @@IDENTITY AS MAXVAL";
 				iResponseID=Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 			}
 			catch (System.Exception ex)
@@ -1201,7 +1200,7 @@ namespace BeldeRen
 					, iNumResponses == 0 ? 1:0);
 				myCommand.ExecuteNonQuery();
 
-				myCommand.CommandText="SELECT MAX(RESPONSE_ID) AS MAXVAL FROM RESPONSE";
+				myCommand.CommandText="SELECT @@IDENTITY AS MAXVAL";
 				iResponseID=Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 				oCell = new Response(iResponseID, "", this, this.ContextUserID);
 				this.m_Items.Add(oCell);       
@@ -1253,7 +1252,7 @@ namespace BeldeRen
 					, iNumResponses == 0 ? 1:0);
 				myCommand.ExecuteNonQuery();
 
-				myCommand.CommandText="SELECT MAX(RESPONSE_ID) AS MAXVAL FROM RESPONSE";
+				myCommand.CommandText="SELECT @@IDENTITY AS MAXVAL";
 				iResponseID=Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 				oCell = new Response(iResponseID, "", this, this.ContextUserID);
 				this.m_Items.Add(oCell);       

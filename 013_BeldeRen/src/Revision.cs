@@ -122,9 +122,8 @@ namespace BeldeRen
 				{
                     objCommand.CommandText = string.Format("INSERT INTO PARAGRAPH_REVISION (PARAGRAPH_DETAIL_ID, VENDOR_ID) VALUES ({0},{1})", m_Paragraph_DetailID, iVendorID);
 					objCommand.ExecuteNonQuery();
-					// The new ID is read back as the highest PARAGRAPH_REVISION_ID in the whole
-					// table, not only for this paragraph detail.
-					objCommand.CommandText = "SELECT MAX(PARAGRAPH_REVISION_ID) AS MAXVAL FROM PARAGRAPH_REVISION";
+					// The new ID is read back as this insert's identity.
+					objCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(objCommand.ExecuteScalar().ToString());
                     m_Items.Add(new Revision(iID, m_UserContextID));
 				}

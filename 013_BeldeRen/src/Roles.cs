@@ -177,8 +177,8 @@ namespace BeldeRen
 				// doubled for the literal, and gets INTERFACE_ID 0.
 				sqlCommand.CommandText = "INSERT INTO Role (NAME,INTERFACE_ID) VALUES('" + Globals.GetBasePageString("Role.New").Replace("'","''") + "', 0)";
 				sqlCommand.ExecuteNonQuery();
-				// This relies on the row just inserted having the highest ROLE_ID.
-				sqlCommand.CommandText = "SELECT MAX(Role_ID) AS MAXVAL FROM Role";
+				// The new ID is the identity of the row just inserted.
+				sqlCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int r = Convert.ToInt32(sqlCommand.ExecuteScalar().ToString());
 				m_Items.Add(new Role(r, Globals.GetBasePageString("Role.New"), this));
 			}

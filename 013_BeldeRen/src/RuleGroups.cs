@@ -31,7 +31,7 @@ namespace BeldeRen {
 
         /// <summary>
         /// The localized default name has its quotes doubled, so a name containing ' stays one SQL
-        /// literal. The new ID is the highest FAILURESET_GROUP_ID. Errors are rethrown with the SQL
+        /// literal. The new ID is the insert's identity. Errors are rethrown with the SQL
         /// text as the message.
         /// </summary>
         public RuleGroup Add() {
@@ -48,7 +48,7 @@ namespace BeldeRen {
                 cmd.CommandText = "INSERT INTO FAILURESET_GROUP (NAME, HEADING_ID, PARENT_ID) VALUES ('" + Globals.GetBasePageString("ParagraphGroup.New").Replace("'", "''") + "', {0}, {1})";
                 cmd.CommandText = string.Format(cmd.CommandText, m_HeadingID, m_ParentID);
                 cmd.ExecuteNonQuery();
-                cmd.CommandText = "SELECT MAX (FAILURESET_GROUP_ID) AS MAXVAL FROM FAILURESET_GROUP";
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
                 RuleGroup rg = new RuleGroup(iID, base.ContextUserID);
                 m_Items.Add(rg);

@@ -108,9 +108,8 @@ namespace BeldeRen
 				sqlComm.ExecuteNonQuery();
 					
 				//Figure out the next id
-				sqlComm.CommandText = "SELECT MAX(Trade_ID) AS MAXVAL FROM Trade";
-				// The highest Trade_ID is taken to be the row just inserted. This relies on IDs
-				// growing with each insert.
+				sqlComm.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+				// The insert's identity is taken as the row just inserted.
 				int iTemp = Convert.ToInt32(sqlComm.ExecuteScalar().ToString()); 
 
 				//Add to collection

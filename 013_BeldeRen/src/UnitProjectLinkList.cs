@@ -56,9 +56,8 @@ namespace BeldeRen
                 {
                     command.CommandText = string.Format("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, INSPECT) VALUES({0},{1},{2})", this.m_ProjectID, UnitID, this.m_isInspect ? 1 : 0);
                     command.ExecuteNonQuery();
-                    // The new link's id is read as the highest UNIT_PROJECT_LINK_ID in the whole
-                    // table right after the insert, not as the id of this project's row.
-                    command.CommandText = "SELECT MAX(UNIT_PROJECT_LINK_ID) AS MAXVAL FROM UNIT_PROJECT_LINK";
+                    // The new link's id is read as this insert's identity right after the insert.
+                    command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
                     this.m_Items.Add(new UnitProjectLink(iID, this.m_UserContextID));
                 }
@@ -101,8 +100,8 @@ namespace BeldeRen
                 {
                     command.CommandText = string.Format("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, INSPECT) VALUES({0},{1},1)", this.m_ProjectID, UnitID);
                     command.ExecuteNonQuery();
-                    // The new id is taken the same way as in Add, from the table-wide maximum.
-                    command.CommandText = "SELECT MAX(UNIT_PROJECT_LINK_ID) AS MAXVAL FROM UNIT_PROJECT_LINK";
+                    // The new id is taken the same way as in Add, from the insert's identity.
+                    command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
                     this.m_Items.Add(new UnitProjectLink(iID, this.m_UserContextID));
                 }

@@ -177,10 +177,10 @@ namespace BeldeRen
                 pCmd.Parameters.AddWithValue("@Name", Convert.ToString(HttpContext.GetGlobalResourceObject("BasePage","NewUOM")));
                 pCmd.ExecuteNonQuery();
 
-                pCmd.CommandText = "SELECT MAX(UOM_ID) AS MAXVAL FROM UOM";
+                pCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int l_intNewItemID = Convert.ToInt32(pCmd.ExecuteScalar().ToString());
                 // The in-memory item gets an empty name while the stored row holds the resource
-                // text. Its ID is the highest one in UOM after the insert.
+                // text. Its ID is the insert's identity.
                 m_Items.Add(new Uom(l_intNewItemID, ""));
             }
             catch (Exception ex)

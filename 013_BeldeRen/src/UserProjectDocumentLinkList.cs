@@ -86,7 +86,7 @@ namespace BeldeRen {
 		}
 
 		/// <summary>
-		/// The new ID is taken as the highest ID in the table. On failure the error is traced, and
+		/// The new ID is the identity of the insert. On failure the error is traced, and
 		/// the last existing item is returned, or null when the list is empty.
 		/// </summary>
 		public UserProjectDocumentLink Add(int iHeadingTypeID) {
@@ -100,7 +100,7 @@ namespace BeldeRen {
 					"VALUES({0},{1},{2})";
 				cmd.CommandText = string.Format(cmd.CommandText, m_UserID, m_ProjectID, iHeadingTypeID);
 				cmd.ExecuteNonQuery();
-				cmd.CommandText = "SELECT MAX(USER_PROJECT_DOCUMENT_LINK_ID) AS MAXVAL FROM USER_PROJECT_DOCUMENT_LINK";
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int I = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				m_Items.Add(new UserProjectDocumentLink(I, m_UserContextID));
 				

@@ -609,7 +609,7 @@ namespace BeldeRen
 							}
 						}
 						// This project's own row is inserted after the parent or sub-tender
-						// copies. The MAX read below must therefore come after this insert.
+						// copies. The identity read below must therefore come after this insert.
 						if (EndingDate.Year == 2050)
 						{
 							mySqlCmd.CommandText = string.Format("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID,STARTING, NO_BID, UPDATE_USER_ID, UPDATE_TIME) VALUES({0},{1},{2},CONVERT(datetime,'{3}',120), 0,{4}, " + Globals.SqlTimeZoneOffset + ")", UserID, m_Project_ID, RoleID, StartingDate + " 00:01:00", m_UserContextID);
@@ -622,9 +622,8 @@ namespace BeldeRen
 
 							mySqlCmd.ExecuteNonQuery();
 						}
-						// The new link's ID is taken as the highest link ID in the whole table,
-						// not only among this project's rows.
-						mySqlCmd.CommandText = "SELECT MAX(USER_PROJECT_ROLE_LINK_ID) AS MAXVAL FROM USER_PROJECT_ROLE_LINK";
+						// The new link's ID is the identity of this project's own insert.
+						mySqlCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 						int iID = Convert.ToInt32(mySqlCmd.ExecuteScalar().ToString());
 						m_Items.Add(new UserProjectRoleLink(iID, m_UserContextID));
 					}

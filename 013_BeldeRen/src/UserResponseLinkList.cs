@@ -126,9 +126,8 @@ namespace BeldeRen
 				cmd.CommandText = string.Format(cmd.CommandText, ResponseID, iUserID);
 				cmd.ExecuteNonQuery();
 
-				// The new ID is taken as the highest USER_RESPONSE_LINK_ID in the table after the
-				// insert.
-				cmd.CommandText = "SELECT MAX(USER_RESPONSE_LINK_ID) AS MAXVAL FROM USER_RESPONSE_LINK";
+				// The new ID is the insert's identity, read after the insert.
+				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 				psb = new UserResponseLink(iID, m_UserContextID);
 				m_Items.Add(psb);

@@ -414,9 +414,8 @@ namespace BeldeRen
                                                    "VALUES({0}, {1})", m_RoleID, m_UserContextID);
                 SQLCmd.ExecuteNonQuery();
 
-                // The new ID is taken as the largest USER_ROLE_LINK_ID in the table, which relies
-                // on IDs increasing with each insert.
-                SQLCmd.CommandText = "SELECT MAX(USER_ROLE_LINK_ID) AS MAXVAL FROM USER_ROLE_LINK";
+                // The new ID is the insert's identity, read on the same connection.
+                SQLCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 
                 int iNewOrderID = Convert.ToInt32(SQLCmd.ExecuteScalar().ToString());
 

@@ -66,8 +66,8 @@ namespace BeldeRen
 				// change it.
 				myCommand.CommandText = "INSERT INTO USER_TYPE_LINK (LINK_ID, USER_TYPE_ID) VALUES("+m_Link_ID+","+m_User_Type_ID+")";
 				myCommand.ExecuteNonQuery();
-				// The highest id is taken as the row just inserted.
-				myCommand.CommandText = "SELECT MAX(USER_TYPE_LINK_ID) AS MAXVAL FROM USER_TYPE_LINK";
+				// The insert's identity is taken as the row just inserted.
+				myCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 				m_Items.Add (new UserTypeLink(iID));
 			}

@@ -110,7 +110,7 @@ namespace BeldeRen
                 }
                 objCommand.ExecuteNonQuery();
 
-                objCommand.CommandText = "SELECT MAX(USER_TYPE_ID) AS MAXVAL FROM USER_TYPE";
+                objCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int LastUserTypeID = 
                     Convert.ToInt32(objCommand.ExecuteScalar().ToString());
                 // Add a new USerType object to the list, but don't load it fully

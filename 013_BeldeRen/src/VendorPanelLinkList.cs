@@ -166,7 +166,7 @@ namespace BeldeRen
 
 
         /// <summary>
-        /// Inserts m_PanelID and m_VendorUserID, then takes the highest link ID in the table as the
+        /// Inserts m_PanelID and m_VendorUserID, then takes the insert's identity as the
         /// new row's ID. On failure the message goes to m_StatusMessage and the previous last item
         /// is returned, or null if the list is empty.
         /// </summary>
@@ -186,7 +186,7 @@ namespace BeldeRen
                                                     "VALUES({0}, {1})", m_PanelID, m_VendorUserID);
                 pCmd.ExecuteNonQuery();
 
-                pCmd.CommandText = "SELECT MAX(VENDOR_PANEL_LINK_ID) AS MAXVAL FROM VENDOR_PANEL_LINK";
+                pCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int l_intNewItemID = Convert.ToInt32(pCmd.ExecuteScalar().ToString());
                 m_Items.Add(new VendorPanelLink(l_intNewItemID, m_UserContextID));
             }

@@ -223,8 +223,8 @@ namespace BeldeRen
                 // The command is reused for the next query, so the insert parameters are cleared
                 // first.
                 cmd.Parameters.Clear();
-                // The highest link ID in the table is taken as the ID of the row just inserted.
-                cmd.CommandText = "SELECT MAX(VENDOR_Trade_LINK_ID) AS MAXVAL FROM VENDOR_Trade_LINK";
+                // The insert's identity is taken as the ID of the row just inserted.
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int itempID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
 
                 m_Items.Add(new VendorTradeLink(itempID, m_UserContextID));

@@ -80,9 +80,8 @@ namespace BeldeRen
                 // expression, so it must be valid SQL. The user ID is fixed at 1.
                 objCmd.CommandText = "INSERT INTO VERSION (NAME, COMMENT, UPDATE_TIME, UPDATE_USER_ID) VALUES('A New Version','A New Comment ', " + Globals.SqlTimeZoneOffset + ", 1)";
                 objCmd.ExecuteNonQuery();
-                // The new ID is the highest VERSION_ID, which holds only if no other insert lands
-                // between the two statements.
-                objCmd.CommandText = "SELECT MAX(VERSION_ID) AS MAXVAL FROM VERSION";
+                // The new ID is the identity of this insert, read on the same connection.
+                objCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(objCmd.ExecuteScalar().ToString());
                 Version v = new Version(iID, "A New Version");
                 m_Items.Add(v);

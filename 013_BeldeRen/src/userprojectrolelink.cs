@@ -130,9 +130,9 @@ namespace BeldeRen
                 cmd.CommandText = query.ToString();
                 cmd.ExecuteNonQuery();
 
-                // The new row's ID is taken as the highest ID in the history table, read on the
-                // same command and transaction as the insert.
-                cmd.CommandText = "\tSELECT MAX(USER_PROJECT_ROLE_LINK_HISTORY_ID) AS MAXVAL FROM USER_PROJECT_ROLE_LINK_HISTORY";
+                // The new row's ID is the insert's identity, read on the same command and
+                // transaction as the insert.
+                cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int ID = (Convert.ToInt32(cmd.ExecuteScalar().ToString()));
 
                 copy = new UserProjectRoleLinkHistory(ID, m_UserContextID);
