@@ -179,6 +179,23 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ParagraphsAttachmentNameIsPrintedAsWritten()
+        {
+            // a paragraph's attachment whose file name holds an ampersand is printed with that name as text
+            SiteClient site = SiteClient.Admin();
+            string project = NewParagraph(site, "Pump curves");
+            string text = "Curves attached " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            object detail = SiteClient.Sql("SELECT MAX(PARAGRAPH_DETAIL_ID) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%");
+            SiteClient.Sql("INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, NAME, ATTACHFILE) VALUES (@d, N'Pumps & valves.pdf', @f)", "@d", detail, "@f", Encoding.ASCII.GetBytes("%PDF-1.4"));
+
+            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
+            site.Get(PrintUrl(site, "Pump curves"));
+            Assert.Contains(text, site.Html);
+            Assert.Contains(">Pumps &amp; valves.pdf</A>", site.Html);
+        }
+
+        [Fact]
         public void TendersNewParagraphHasNoLibraryPropertiesForm()
         {
             // a tender's paragraph has no library settings (review frequency, specialist, status): HeadingSetting hides their panels
