@@ -149,6 +149,30 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void VendorIsToldWhenAPriceIsNotANumber()
+        {
+            SiteClient site = SiteClient.Admin();
+            int alpha, beta;
+            string p = PricedTender(site, out alpha, out beta, 6);
+            object response = SiteClient.Sql("SELECT MIN(RESPONSE_ID) FROM RESPONSE WHERE PROJECT_ID = @p AND VENDOR_ID = @v", "@p", p, "@v", alpha);
+            string login = "alpha" + p;
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Al', N'Pha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", alpha));
+            try
+            {
+                byte[] hash = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"));
+                SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
+                SiteClient vendor = new SiteClient();
+                vendor.Login(login, "secret");
+                vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+                // a price that is not a number: the vendor is told, and the rest of the answer (its comment) is not saved
+                vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtPrice", "twelve" }, { "txtcomment", "By sea" } });
+                Assert.Contains("alert('Please enter a price.')", vendor.Html);
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT COMMENTS FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", response));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", user); }
+        }
+
+        [Fact]
         public void PrintPreviewWithoutCurrencyOrVendorShowsNoPrices()
         {
             SiteClient site = new SiteClient();
