@@ -129,6 +129,27 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ComplianceRefusedInThePreviewIsNotKept()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                // the heading asks for delivery within 10 days; the vendor, non-compliant with 20, picks "compliant" in the document's preview
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                SiteClient.Sql("UPDATE HEADING SET REQ_DATE_DAYS = 10 WHERE HEADING_ID = @h", "@h", heading);
+                SiteClient.Sql("UPDATE RESPONSE SET PROM_DATE_DAYS = 20, COMPLIANCE_ID = 2, TEXT = N'Delivery in 20 days' WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                vendor.Get("ShowDocument.aspx?ProjectID=" + ids[0] + "&DocumentID=" + SiteClient.Sql("SELECT PARENT_ID FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+                vendor.PostBack("LinkButtonPreview");
+                vendor.PostBack("DocumentPreview1$ButtonAction", new Dictionary<string, string> { { "DocumentPreview1$hdButtonAction", "UPDATECOMPLIANT|" + ids[1] + "|COMPLIANCE|1|drpCompliance" } });
+                Assert.Equal(2, SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
         public void ResponseWithoutRequiredComplianceIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
