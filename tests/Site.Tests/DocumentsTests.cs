@@ -461,6 +461,25 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ASecondLevelHeadingRepeatedUnderANewFirstLevelIsImportedUnderIt()
+        {
+            SiteClient.Retry(ImportRepeatedSubheading);
+        }
+
+        static void ImportRepeatedSubheading()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Plant specification");
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            string page = "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
+
+            Assert.Equal("Import succesfull", Import(site, page, Workbook(new[] { "LEVEL1", "LEVEL2", "TEXT" },
+                new[] { "Pumps", "Seals", "Pump seals." }, new[] { "Valves", "Seals", "Valve seals." })));
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING h JOIN HEADING p ON p.HEADING_ID = h.PARENT_ID WHERE p.NAME = N'Valves' AND h.NAME = N'Seals' AND p.PARENT_ID = @d", "@d", document)));
+        }
+
+        [Fact]
         public void SparePartsImportedFromASheetAreListedEditedAndExported()
         {
             SiteClient.Retry(ImportSpareParts);
