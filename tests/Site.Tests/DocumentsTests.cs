@@ -575,6 +575,23 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void HeadingSavedWithAnEmptyUnitGetsUnitZero()
+        {
+            // a priced heading (units shown) with a paragraph: its properties saved with the unit field cleared
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Gear specification");
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            Post(site, "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + document, "DocumentTree1$RadTreeView1", null, Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value);
+            object heading = SiteClient.Sql("SELECT MAX(HEADING_ID) FROM HEADING WHERE PARENT_ID = @d", "@d", document);
+            SiteClient.LinkParagraph(heading);
+            SiteClient.Sql("UPDATE HEADING SET VENDOR_PRICE_REQ = 1, UNIT = 3 WHERE HEADING_ID = @h", "@h", heading);
+            Post(site, "ShowHeadingProperties.aspx?ProjectID=" + project + "&HeadingID=" + heading, "btnSaveChanges1", new Dictionary<string, string> { { "txtUnit", "" } });
+            Assert.Equal(200, site.Status);
+            Assert.Equal(0m, Convert.ToDecimal(SiteClient.Sql("SELECT UNIT FROM HEADING WHERE HEADING_ID = @h", "@h", heading)));
+        }
+
+        [Fact]
         public void LibraryParagraphIsSavedWithAReviewFrequency()
         {
             SiteClient.Retry(SaveParagraphProperties);
