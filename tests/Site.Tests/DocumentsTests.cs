@@ -592,6 +592,37 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void UnapprovedLibraryParagraphIsSkippedAndTheNextTickedOneTaken()
+        {
+            // a library type with a paragraph still waiting for approval (status 1) and an approved one (status 2) after it
+            object group = SiteClient.Sql("INSERT INTO PARAGRAPH_GROUP (NAME, PROJECT_ID) VALUES (@n, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Valves " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            object type = SiteClient.Sql("INSERT INTO PARAGRAPH_TYPE (NAME, PARAGRAPH_GROUP_ID, DELIVER) VALUES (N'Gate valves', @g, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@g", group);
+            foreach (string name in new[] { "Draft valve", "Tested valve" })
+            {
+                int status = name == "Draft valve" ? 1 : 2;
+                object paragraph = SiteClient.Sql("INSERT INTO PARAGRAPH (NAME, PARAGRAPH_TYPE_ID, PARAGRAPH_STATUS_ID, PROJECT_ID) VALUES (@n, @t, @s, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", name, "@t", type, "@s", status);
+                SiteClient.Sql("INSERT INTO PARAGRAPH_DETAIL (NAME, DETAIL_HTML, LANGUAGE_ID, PARAGRAPH_ID, PARAGRAPH_STATUS_ID) VALUES (@n, N'<p>Valve</p>', 1, @p, @s)", "@n", name, "@p", paragraph, "@s", status);
+            }
+
+            // both ticked in a tender heading's library list: only the approved one becomes a sub-heading
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Valve specification");
+            object heading = SiteClient.Sql("SELECT MIN(HEADING_ID) FROM HEADING WHERE PROJECT_ID = @p AND PARENT_ID > 0", "@p", project);
+            site.PostBack("DocumentTree1$RadTreeView1", null, "c:" + Regex.Match(site.Html, "c:(0_\\d+)&#39;\\)\" data-path=\"[^\"]*\" data-text=\"[^\"]*\" data-value=\"" + heading + "\"").Groups[1].Value);
+            site.PostBack("btnAddLibrary");
+            site.PostBack("ddlParagraphGroup", new Dictionary<string, string> { { "ddlParagraphGroup", group.ToString() } });
+            site.PostBack("ddlParagraphType", new Dictionary<string, string> { { "ddlParagraphType", type.ToString() } });
+            Dictionary<string, string> ticks = new Dictionary<string, string>();
+            foreach (Match box in Regex.Matches(site.Html, "name=\"([^\"]*ParagraphList1\\$RadGrid1\\$[^\"]*\\$chk)\""))
+                ticks[box.Groups[1].Value] = "on";
+            Assert.Equal(2, ticks.Count);
+            site.PostBack("btnAdd", ticks);
+            Assert.Equal("Tested valve", SiteClient.Sql("SELECT MIN(NAME) FROM HEADING WHERE PARENT_ID = @h", "@h", heading));
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM HEADING WHERE PARENT_ID = @h", "@h", heading)));
+        }
+
+        [Fact]
         public void LibraryParagraphIsSavedWithAReviewFrequency()
         {
             SiteClient.Retry(SaveParagraphProperties);
