@@ -623,6 +623,18 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void LibraryParagraphVersionUnderConstructionIsArchived()
+        {
+            // a library paragraph's version (status 1, under construction) set to archived (3) in its properties
+            object paragraph = SiteClient.Sql("INSERT INTO PARAGRAPH (NAME, PARAGRAPH_STATUS_ID, PROJECT_ID) VALUES (N'Gasket', 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)");
+            object detail = SiteClient.Sql("INSERT INTO PARAGRAPH_DETAIL (NAME, DETAIL_HTML, LANGUAGE_ID, PARAGRAPH_ID, PARAGRAPH_STATUS_ID) VALUES (N'Gasket', N'<p>Gasket</p>', 1, @p, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@p", paragraph);
+            SiteClient site = SiteClient.Admin();
+            Post(site, "ParagraphDetailEditor.aspx?pID=" + detail, "btnEditParaDetailSave1", new Dictionary<string, string> { { "ddlStatus", "3" } });
+            Assert.Equal(200, site.Status);
+            Assert.Equal(3, Convert.ToInt32(SiteClient.Sql("SELECT PARAGRAPH_STATUS_ID FROM PARAGRAPH_DETAIL WHERE PARAGRAPH_DETAIL_ID = @d", "@d", detail)));
+        }
+
+        [Fact]
         public void LibraryParagraphIsSavedWithAReviewFrequency()
         {
             SiteClient.Retry(SaveParagraphProperties);
