@@ -54,7 +54,7 @@ namespace SharedControls
         }
         protected void RadTreeView1_NodeEdit(object sender, RadTreeNodeEditEventArgs e)
         {
-            if (e.Text != "" && e.Text != e.Node.Text && e.Node.AllowEdit) // edit right, or a user type just added
+            if (e.Text != "" && e.Text != e.Node.Text)
             {
                 this.UpdateNodeText(e.Node, e.Text.Replace("!", ","));
             }
@@ -66,13 +66,11 @@ namespace SharedControls
             switch (e.MenuItem.Value)
             {
                 case "ADDUSERTYPE":
-                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.Write))
-                        AddUserType(oNode);
+                    AddUserType(oNode);
                     break;
 
                 case "DELETE":
-                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.ExecuteOrApprove))
-                        DeleteUserType(oNode);
+                    DeleteUserType(oNode);
                     break;
 
                 default:
@@ -244,18 +242,15 @@ namespace SharedControls
             switch (strAction)
             {
                 case "ADDUSERTYPE":
-                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.Write))
-                        AddUserType(oNodeClicked);
+                    AddUserType(oNodeClicked);
                     break;
 
                 case "UPDATENODE":
-                    if (oNodeClicked.AllowEdit)
-                        this.UpdateNodeText(oNodeClicked, arrPara[1].Replace("!", ","));
+                    this.UpdateNodeText(oNodeClicked, arrPara[1].Replace("!", ","));
                     break;
 
                 case "DELETE":
-                    if (GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.ExecuteOrApprove))
-                        DeleteUserType(oNodeClicked);
+                    DeleteUserType(oNodeClicked);
                     break;
 
                 case "EDIT":
@@ -293,6 +288,8 @@ namespace SharedControls
         //
         private void AddUserType(RadTreeNode NodeClicked)
         {
+            if (!GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.Write))
+                return;
             UserTypeList utl = new UserTypeList();
             UserType oUserType = utl.Add();
             oUserType.Name = GetLocalResourceObject("LabelNewUserType").ToString();
@@ -321,6 +318,8 @@ namespace SharedControls
 
         private void UpdateNodeText(RadTreeNode NodeEdited, string NewText)
         {
+            if (!NodeEdited.AllowEdit) // edit right, or a user type just added
+                return;
             UserType oUserType;
             switch (NodeEdited.Category)
             {
@@ -339,6 +338,8 @@ namespace SharedControls
 
         private void DeleteUserType(RadTreeNode NodeClicked)
         {
+            if (!GroupManager.IsEnable(UserID, (int)Function.AM_UsTy_ViewLimitName, (int)Permisson.ExecuteOrApprove))
+                return;
             UserTypeList utl = new UserTypeList();
             if (utl.Remove(System.Convert.ToInt32(NodeClicked.Value)))
             {
