@@ -108,10 +108,7 @@ namespace SharedControls
             Project oProject = new Project(Convert.ToInt32(hdProjectID.Value), "");
             if (oProject.ApprovalStatus > SubmittedApprovalStatus.Retracted)
                 return false;
-            int iDocumentID = Convert.ToInt32(hdDocumentID.Value);
-            if (!RoleManager.IsEnable(UserID, iDocumentID, Permisson.ConfigureBOQ))
-                return false;
-            return UserID == 1 || !RoleManager.EditableItemsOnlyPermission(UserID, iDocumentID);
+            return HasConfigureRight();
         }
 
         protected void btnSaveDefault_Click(object sender, EventArgs e)
@@ -162,23 +159,26 @@ namespace SharedControls
                     return;
                 }
 
-                Boolean bEditable = RoleManager.IsEnable(UserID, Convert.ToInt32(hdDocumentID.Value), Permisson.ConfigureBOQ);
-               
-                 
-                
-                if (UserID != 1)
-                {
-                    if (bEditable)
-                    {
-                        bEditable = !RoleManager.EditableItemsOnlyPermission(UserID, Convert.ToInt32(hdDocumentID.Value));
-                    }
-                    
-                }
+                Boolean bEditable = HasConfigureRight();
 
                 this.btnSaveSetting.Enabled = bEditable;
                 this.btnSaveDefault.Enabled = bEditable;
 
             }
+        }
+
+        // the document rights that enable the save buttons, which their clicks check again
+        private Boolean HasConfigureRight()
+        {
+            Boolean bEditable = RoleManager.IsEnable(UserID, Convert.ToInt32(hdDocumentID.Value), Permisson.ConfigureBOQ);
+            if (UserID != 1)
+            {
+                if (bEditable)
+                {
+                    bEditable = !RoleManager.EditableItemsOnlyPermission(UserID, Convert.ToInt32(hdDocumentID.Value));
+                }
+            }
+            return bEditable;
         }
         #endregion
 
