@@ -192,7 +192,6 @@ namespace SharedControls
         public event OnChangeEventHandler PropertiesSaved;
         protected IList<RadTreeNode> mSelectedNodes;
         protected string m_strImagePath;
-        private bool m_bFieldsSaved;
 
         protected virtual void OnPropertiesSaved(ChangeEventArgs e)
         {
@@ -1213,9 +1212,8 @@ namespace SharedControls
             }
         }
 
-        private void SaveTenderFields(Project oProject, Heading oHeading)
+        private bool SaveTenderFields(Project oProject, Heading oHeading)
         {
-            m_bFieldsSaved = false;
 
             if (chkReqDateShow.Checked && chkReqComDate.Checked)
             {
@@ -1229,7 +1227,7 @@ namespace SharedControls
                             string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.RequestDelivery").ToString().Replace("'", "\\'"));
                             Page.ClientScript.RegisterStartupScript(GetType(), "alert26", script, true);
 
-                            return;
+                            return false;
                         }
                     }
 
@@ -1241,14 +1239,14 @@ namespace SharedControls
                             {
                                 string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.RequestCommissioning").ToString().Replace("'", "\\'"));
                                 Page.ClientScript.RegisterStartupScript(GetType(), "alert27", script, true);
-                                return;
+                                return false;
                             }
 
                             if (calReqComDate.SelectedDate.Value.CompareTo(calReqDate.SelectedDate) < 0)
                             {
                                 string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.CommissioningDateNotBeforeDelivery").ToString().Replace("'", "\\'"));
                                 Page.ClientScript.RegisterStartupScript(GetType(), "alert28", script, true);
-                                return;
+                                return false;
                             }
                         }
                     }
@@ -1273,14 +1271,14 @@ namespace SharedControls
                         {
                             string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.CommissiongDays").ToString().Replace("'", "\\'"));
                             Page.ClientScript.RegisterStartupScript(GetType(), "alert29", script, true);
-                            return;
+                            return false;
 
                         }
                         if (Convert.ToInt32(txtCommissionDays.Text) < Convert.ToInt32(txtDeliveryDays.Text))
                         {
                             string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.CommissiongDaysNotNull").ToString().Replace("'", "\\'"));
                             Page.ClientScript.RegisterStartupScript(GetType(), "alert30", script, true);
-                            return;
+                            return false;
 
                         }
                     }
@@ -1297,7 +1295,7 @@ namespace SharedControls
                         {
                             string script = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelMsg.DeliveryNotCurrent").ToString().Replace("'", "\\'"));
                             Page.ClientScript.RegisterStartupScript(GetType(), "alert31", script, true);
-                            return;
+                            return false;
                         }
                     }
                 }
@@ -1312,7 +1310,6 @@ namespace SharedControls
             }
 
 
-            m_bFieldsSaved = true;
             oHeading.AddToHistory();
 
             oHeading.Description = txtHeadingDescription1.Text;
@@ -1495,6 +1492,7 @@ namespace SharedControls
 
 
 
+            return true;
         }
 
         private void SaveQuotationFields(Project oProject, Heading oHeading)
@@ -1735,8 +1733,7 @@ namespace SharedControls
             switch ((ProjectType)Project.GetProjectTypeID(Convert.ToInt32(ProjectID.Value)))
             {
                 case (ProjectType.Tender):
-                    SaveTenderFields(wProject, wHeading);
-                    if (!m_bFieldsSaved)
+                    if (!SaveTenderFields(wProject, wHeading))
                     {
                         return;
                     }
