@@ -435,6 +435,15 @@ namespace Site.Tests
             Assert.DoesNotContain(theirs, vendor.Html);
         }
 
+        /// <summary>A new tender with the document "Plant specification"; returns the page that imports a sheet into it.</summary>
+        static string ImportIntoNewDocument(SiteClient site, out string project, out string document)
+        {
+            project = NewTender(site);
+            AddDocument(site, project, "Plant specification");
+            document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            return "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
+        }
+
         [Fact]
         public void SheetImportedIntoADocumentBecomesItsHeadingsAndParagraphs()
         {
@@ -444,10 +453,8 @@ namespace Site.Tests
         static void ImportDocument()
         {
             SiteClient site = SiteClient.Admin();
-            string project = NewTender(site);
-            AddDocument(site, project, "Plant specification");
-            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
-            string page = "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
+            string project, document;
+            string page = ImportIntoNewDocument(site, out project, out document);
 
             // a sheet without the heading level columns is refused, and nothing is written
             Assert.Contains("missing colums: Heading level", Import(site, page, Workbook(new[] { "NAME", "TEXT" }, new[] { "Seal", "Mechanical seals." })));
@@ -469,10 +476,8 @@ namespace Site.Tests
         static void ImportRepeatedSubheading()
         {
             SiteClient site = SiteClient.Admin();
-            string project = NewTender(site);
-            AddDocument(site, project, "Plant specification");
-            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
-            string page = "ParagraphImport.aspx?projectID=" + project + "&userID=1&importMode=1&headingID=" + document;
+            string project, document;
+            string page = ImportIntoNewDocument(site, out project, out document);
 
             Assert.Equal("Import succesfull", Import(site, page, Workbook(new[] { "LEVEL1", "LEVEL2", "TEXT" },
                 new[] { "Pumps", "Seals", "Pump seals." }, new[] { "Valves", "Seals", "Valve seals." })));

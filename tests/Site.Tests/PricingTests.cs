@@ -120,6 +120,20 @@ namespace Site.Tests
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT INCLUDE FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", concrete)));
         }
 
+        /// <summary>A new user of the vendor unit alpha (login "alpha" and the tender's ID, password "secret"), signed in, in the
+        /// SubmissionEditor of the response; user is its ID, for the test to make it inactive again.</summary>
+        static SiteClient AlphaInSubmissionEditor(string p, int alpha, object response, out int user)
+        {
+            string login = "alpha" + p;
+            user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Al', N'Pha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", alpha));
+            byte[] hash = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"));
+            SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
+            SiteClient vendor = new SiteClient();
+            vendor.Login(login, "secret");
+            vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+            return vendor;
+        }
+
         [Fact]
         public void VendorMustPriceAHeadingItCompliesWith()
         {
@@ -128,15 +142,10 @@ namespace Site.Tests
             string p = PricedTender(site, out alpha, out beta, 6);
             object response = SiteClient.Sql("SELECT MIN(RESPONSE_ID) FROM RESPONSE WHERE PROJECT_ID = @p AND VENDOR_ID = @v", "@p", p, "@v", alpha);
             SiteClient.Sql("UPDATE HEADING SET COMPLIANCE_SELECT_REQUIRED = 1 WHERE HEADING_ID = (SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r)", "@r", response);
-            string login = "alpha" + p;
-            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Al', N'Pha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", alpha));
+            int user = 0;
             try
             {
-                byte[] hash = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"));
-                SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
-                SiteClient vendor = new SiteClient();
-                vendor.Login(login, "secret");
-                vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+                SiteClient vendor = AlphaInSubmissionEditor(p, alpha, response, out user);
                 Dictionary<string, string> answer = new Dictionary<string, string> { { "drpCompliance", "1" }, { "txtPrice", "" } };
                 vendor.PostBack("drpCompliance", answer);
                 vendor.PostBack("btnPostSubmission", answer);
@@ -155,15 +164,10 @@ namespace Site.Tests
             int alpha, beta;
             string p = PricedTender(site, out alpha, out beta, 6);
             object response = SiteClient.Sql("SELECT MIN(RESPONSE_ID) FROM RESPONSE WHERE PROJECT_ID = @p AND VENDOR_ID = @v", "@p", p, "@v", alpha);
-            string login = "alpha" + p;
-            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Al', N'Pha', @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", login, "@u", alpha));
+            int user = 0;
             try
             {
-                byte[] hash = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(user + "secret"));
-                SiteClient.Sql("UPDATE [USER] SET PASSWORD = @pw WHERE USER_ID = @id", "@pw", BitConverter.ToString(hash).Replace("-", ""), "@id", user);
-                SiteClient vendor = new SiteClient();
-                vendor.Login(login, "secret");
-                vendor.Get("SubmissionEditor.aspx?SubmissionID=" + response);
+                SiteClient vendor = AlphaInSubmissionEditor(p, alpha, response, out user);
                 // a price that is not a number: the vendor is told, and the rest of the answer (its comment) is not saved
                 vendor.PostBack("btnPostSubmission", new Dictionary<string, string> { { "txtPrice", "twelve" }, { "txtcomment", "By sea" } });
                 Assert.Contains("alert('Please enter a price.')", vendor.Html);
