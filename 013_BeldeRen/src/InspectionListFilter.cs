@@ -16,7 +16,7 @@ namespace BeldeRen
 		{
 			m_PunchlistID = 0;
 			m_StatusID = -1;
-			m_EquipmentID = 0;	
+			m_EquipmentID = -1;	
 			m_ProjectID = 0;	
 		}
 
