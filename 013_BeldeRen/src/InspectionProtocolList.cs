@@ -91,14 +91,16 @@ namespace BeldeRen
 			catch(Exception ex)
 			{
 				Debug.Trace(ex.Message);
+				conn.Close();
+				return null;
 			}
 			
 			conn.Close();
 			cmd = null;
 			conn = null;
 
-			// If the insert fails, this returns the last protocol already in the list, and null
-			// only when the list is empty.
+			// If the insert fails, null has already been returned above; otherwise this returns
+			// the protocol just added, the last one in the list.
 			if(m_Items.Count > 0)
 			{
 				return (InspectionProtocol)m_Items[m_Items.Count - 1];
@@ -139,6 +141,7 @@ namespace BeldeRen
 			catch(Exception ex)
 			{
 				Debug.Trace(ex.Message);
+				bret = false;
 			}
 			finally
 			{
