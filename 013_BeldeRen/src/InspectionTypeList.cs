@@ -144,6 +144,7 @@ namespace BeldeRen
                 if (myCommand.Transaction != null)
                     myCommand.Transaction.Rollback();
                 Debug.Trace(e.Message);
+                bRes = false;
             }
             finally
             {
