@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
 using System.Collections;
+using System.Globalization;
 
 namespace BeldeRen
 {
@@ -44,7 +45,7 @@ namespace BeldeRen
         /// The unit list is not stored, so any later reload by list must pass it again to
         /// Load(string) or LoadAccepted(string).
         /// </summary>
-        public MonthlyTotalList(string UnitList, int iBidResult, int iUserContextID, DateTime FromDate, DateTime EndDate, bool Preload)
+        public MonthlyTotalList(string UnitList, int iBidResult, int iUserContextID, DateTime FromDate, DateTime EndDate, bool Preload) : base(iUserContextID)
         {
             mEndDate = EndDate;
             mFromDate = FromDate;
@@ -131,7 +132,7 @@ namespace BeldeRen
                 // The dates are passed as text for CONVERT on the server. The ORDER BY is what the
                 // duplicate filters depend on to keep the right row.
                 DBCommand.CommandText = string.Format("SELECT * FROM DBO.GETSALEACCEPTEDREPORT({0},{1},CONVERT(DATETIME,'{2}'), CONVERT(DATETIME,'{3}'))order by monthoffset , unitid",
-                   m_UnitID, m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                   m_UnitID, m_BidResult, mFromDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture));
 
                 dr = DBCommand.ExecuteReader();
 
@@ -171,7 +172,7 @@ namespace BeldeRen
                 SqlDataReader dr = null;
 
                 DBCommand.CommandText = string.Format("SELECT * FROM DBO.GETCUSTOMSALEACCEPTEDREPORT(@UnitList,{0},CONVERT(DATETIME,'{1}'), CONVERT(DATETIME,'{2}'))order by monthoffset , unitid",
-                    m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                    m_BidResult, mFromDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture));
                 // Null is replaced with an empty string because ADO.NET treats a parameter with a
                 // null value as not supplied.
                 DBCommand.Parameters.AddWithValue("@UnitList", strUnitList ?? string.Empty);
@@ -215,7 +216,7 @@ namespace BeldeRen
                 SqlDataReader dr = null;
 
                 DBCommand.CommandText = string.Format("SELECT * FROM DBO.GETSALESUBMITTEDREPORT({0},{1},CONVERT(DATETIME,'{2}'), CONVERT(DATETIME,'{3}'))order by monthoffset , unitid",
-                   m_UnitID, m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                   m_UnitID, m_BidResult, mFromDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture));
 
                 dr = DBCommand.ExecuteReader();
 
@@ -253,7 +254,7 @@ namespace BeldeRen
                 DBCommand.Connection.Open();
                 SqlDataReader dr = null;
                 DBCommand.CommandText = string.Format("SELECT * FROM DBO.GETCUSTOMSALESUBMITTEDREPORT(@UnitList,{0},CONVERT(DATETIME,'{1}'), CONVERT(DATETIME,'{2}'))order by monthoffset , unitid",
-                    m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                    m_BidResult, mFromDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-ddTHH:mm:00", CultureInfo.InvariantCulture));
                 DBCommand.Parameters.AddWithValue("@UnitList", strUnitList ?? string.Empty);
                 dr = DBCommand.ExecuteReader();
 
