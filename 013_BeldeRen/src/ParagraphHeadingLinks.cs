@@ -269,12 +269,12 @@ namespace BeldeRen
                         SqlDataReader sqlDR = oCmd.ExecuteReader();
 
 
-                        // The inserted link is not added to m_Items. The return value is the last
-                        // item already in the list, or null when the list is empty.
+                        // Reloading the list adds the inserted link, which is then returned as the
+                        // last item.
                         if (sqlDR.Read())
                         {
                             sqlDR.Close();
-                            return (m_Items.Count > 0) ? (ParagraphHeadingLink)m_Items[m_Items.Count - 1] : null;
+                            Load();
                         }
                     }
                     else
