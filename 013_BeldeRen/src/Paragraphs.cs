@@ -59,7 +59,8 @@ namespace BeldeRen {
             m_FilterStatus = iFilterStatus;
             if(m_FilterStatus>0)
                 this.LoadFilter();
-            Load();
+            else
+                Load();
         }
 
         /// <summary>
@@ -74,7 +75,8 @@ namespace BeldeRen {
             try
             {
                 cmd.Connection.Open();
-                cmd.CommandText = string.Format("SELECT PARAGRAPH_GROUP_ID FROM PARAGRAPH_GROUP WHERE [NAME]='Imported group'");
+                cmd.CommandText = "SELECT PARAGRAPH_GROUP_ID FROM PARAGRAPH_GROUP WHERE [NAME]=@Name";
+                cmd.Parameters.Add(new SqlParameter("@Name", strParName));
                 // When no row matches, ExecuteScalar yields null and Convert.ToInt32 turns it into
                 // 0, so a group is built with ID 0 rather than returning null.
                 int iParGroupID = Convert.ToInt32(cmd.ExecuteScalar());
