@@ -448,6 +448,14 @@ namespace BeldeRen
                 {
                     string line = sr.ReadLine();
                     string[] columns = rex.Split(line);
+                    for (int i = 0; i < columns.Length; i++)
+                    {
+                        string c = columns[i];
+                        if (c.Length >= 2 && c.StartsWith("\"") && c.EndsWith("\""))
+                        {
+                            columns[i] = c.Substring(1, c.Length - 2).Replace("\"\"", "\"");
+                        }
+                    }
                     if (first)
                     {
                         headerColumns.AddRange(columns);
