@@ -135,10 +135,10 @@ namespace BeldeRen
 
             try
             {
-                // This list copies no HEADING_ID and names the version column VERSON_ID, so it
-                // does not match the column list in AddPricingHistory.
+                // This list copies the same key and version columns as the column list in
+                // AddPricingHistory.
                 cmd.CommandText
-                    = string.Format("INSERT INTO PRICING_HISTORY (TRACKID, PROJECT_ID, VERSON_ID, VENDOR_UNIT_ID, UPDATE_TIME, UPDATE_USER_ID, SUBMIT_PRICE_1, SUBMIT_PRICE_2, SUBMIT_PRICE_3, SUBMIT_PRICE_4, SUBMIT_PRICE_5, "
+                    = string.Format("INSERT INTO PRICING_HISTORY (TRACKID, PROJECT_ID,HEADING_ID, VERSION_ID, VENDOR_UNIT_ID, UPDATE_TIME, UPDATE_USER_ID, SUBMIT_PRICE_1, SUBMIT_PRICE_2, SUBMIT_PRICE_3, SUBMIT_PRICE_4, SUBMIT_PRICE_5, "
                     + " SUBMIT_PRICE_6, SUBMIT_PRICE_7, SUBMIT_PRICE_8, SUBMIT_PRICE_9, SUBMIT_PRICE_10, SP_UNITS_1, SP_UNITS_2, "
                     + " SP_UNITS_3, SP_UNITS_4, SP_UNITS_5, SP_UNITS_6, SP_UNITS_7, SP_UNITS_8, SP_UNITS_9, SP_UNITS_10, "
                     + " COST_BREAKDOWN_COMPLY_1, COST_BREAKDOWN_COMPLY_2, COST_BREAKDOWN_COMPLY_3, COST_BREAKDOWN_COMPLY_4, COST_BREAKDOWN_COMPLY_5, "
@@ -153,7 +153,7 @@ namespace BeldeRen
                     + " SPARES_LABEL_1, SPARES_LABEL_2, SPARES_LABEL_3, SPARES_LABEL_4, SPARES_LABEL_5 "
                     + " , CBN_SELECT_1, CBN_SELECT_2, CBN_SELECT_3, CBN_SELECT_4, CBN_SELECT_5, CBN_SELECT_6, CBN_SELECT_7, CBN_SELECT_8, CBN_SELECT_9, CBN_SELECT_10, CBN_SELECT_11, CBN_SELECT_12, CBN_SELECT_13, CBN_SELECT_14, CBN_SELECT_15, "
                     + " SP_SELECT_1, SP_SELECT_2, SP_SELECT_3, SP_SELECT_4, SP_SELECT_5, SP_SELECT_6, SP_SELECT_7, SP_SELECT_8, SP_SELECT_9, SP_SELECT_10) "
-                    + " SELECT TRACKID, PROJECT_ID, VERSON_ID, VENDOR_UNIT_ID, UPDATE_TIME, UPDATE_USER_ID, SUBMIT_PRICE_1, SUBMIT_PRICE_2, SUBMIT_PRICE_3, SUBMIT_PRICE_4, SUBMIT_PRICE_5, "
+                    + " SELECT TRACKID, PROJECT_ID,HEADING_ID, VERSION_ID, VENDOR_UNIT_ID, UPDATE_TIME, UPDATE_USER_ID, SUBMIT_PRICE_1, SUBMIT_PRICE_2, SUBMIT_PRICE_3, SUBMIT_PRICE_4, SUBMIT_PRICE_5, "
                     + " SUBMIT_PRICE_6, SUBMIT_PRICE_7, SUBMIT_PRICE_8, SUBMIT_PRICE_9, SUBMIT_PRICE_10, SP_UNITS_1, SP_UNITS_2, "
                     + " SP_UNITS_3, SP_UNITS_4, SP_UNITS_5, SP_UNITS_6, SP_UNITS_7, SP_UNITS_8, SP_UNITS_9, SP_UNITS_10, "
                     + " COST_BREAKDOWN_COMPLY_1, COST_BREAKDOWN_COMPLY_2, COST_BREAKDOWN_COMPLY_3, COST_BREAKDOWN_COMPLY_4, COST_BREAKDOWN_COMPLY_5, "
@@ -167,8 +167,8 @@ namespace BeldeRen
                     + " CB_1, CB_2, CB_3, CB_4, CB_5, CB_6, CB_7, CB_8, CB_9, CB_10, CB_11, CB_12, CB_13, CB_14, CB_15, FINAL_1, FINAL_2, FINAL_3, FINAL_4, FINAL_5, "
                     + " SPARES_LABEL_1, SPARES_LABEL_2, SPARES_LABEL_3, SPARES_LABEL_4, SPARES_LABEL_5 "
                     + " , CBN_SELECT_1, CBN_SELECT_2, CBN_SELECT_3, CBN_SELECT_4, CBN_SELECT_5, CBN_SELECT_6, CBN_SELECT_7, CBN_SELECT_8, CBN_SELECT_9, CBN_SELECT_10, CBN_SELECT_11, CBN_SELECT_12, CBN_SELECT_13, CBN_SELECT_14, CBN_SELECT_15, "
-                    + " SP_SELECT_1, SP_SELECT_2, SP_SELECT_3, SP_SELECT_4, SP_SELECT_5, SP_SELECT_6, SP_SELECT_7, SP_SELECT_8, SP_SELECT_9, SP_SELECT_10)" 
-                    + "FROM PRICING WHERE PRICING_ID = {0}", TrackID);
+                    + " SP_SELECT_1, SP_SELECT_2, SP_SELECT_3, SP_SELECT_4, SP_SELECT_5, SP_SELECT_6, SP_SELECT_7, SP_SELECT_8, SP_SELECT_9, SP_SELECT_10" 
+                    + " FROM PRICING WHERE PRICING_ID = {0}", TrackID);
 
                 cmd.ExecuteNonQuery();
 
@@ -179,6 +179,7 @@ namespace BeldeRen
             }
             catch (Exception ex)
             {
+                cn.Close();
                 throw new Exception(cmd.CommandText, ex);
             }
             cn.Close();
@@ -222,7 +223,7 @@ namespace BeldeRen
 			while (dr.Read()) 
 			{
 				// The name is the UPDATE_USER_ID as text, for example 42 becomes "42".
-				m_Items.Add(new Pricing((int)dr.GetSqlInt32(0),dr.GetSqlInt32(1).ToString()));
+				m_Items.Add(new PricingHistory((int)dr.GetSqlInt32(0),dr.GetSqlInt32(1).ToString()));
 			}
 			dr.Close();
             
