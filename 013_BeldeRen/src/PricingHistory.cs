@@ -1314,165 +1314,165 @@ namespace BeldeRen
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_1", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_1", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_1", "PRICING", value);
+                base.UpdateField("CBN_SELECT_1", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect2
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_2", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_2", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_2", "PRICING", value);
+                base.UpdateField("CBN_SELECT_2", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect3
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_3", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_3", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_3", "PRICING", value);
+                base.UpdateField("CBN_SELECT_3", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect4
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_4", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_4", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_4", "PRICING", value);
+                base.UpdateField("CBN_SELECT_4", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect5
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_5", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_5", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_5", "PRICING", value);
+                base.UpdateField("CBN_SELECT_5", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect6
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_6", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_6", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_6", "PRICING", value);
+                base.UpdateField("CBN_SELECT_6", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect7
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_7", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_7", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_7", "PRICING", value);
+                base.UpdateField("CBN_SELECT_7", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect8
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_8", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_8", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_8", "PRICING", value);
+                base.UpdateField("CBN_SELECT_8", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect9
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_9", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_9", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_9", "PRICING", value);
+                base.UpdateField("CBN_SELECT_9", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect10
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_10", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_10", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_10", "PRICING", value);
+                base.UpdateField("CBN_SELECT_10", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect11
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_11", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_11", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_11", "PRICING", value);
+                base.UpdateField("CBN_SELECT_11", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect12
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_12", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_12", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_12", "PRICING", value);
+                base.UpdateField("CBN_SELECT_12", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect13
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_13", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_13", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_13", "PRICING", value);
+                base.UpdateField("CBN_SELECT_13", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect14
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_14", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_14", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_14", "PRICING", value);
+                base.UpdateField("CBN_SELECT_14", "PRICING_HISTORY", value);
             }
         }
         public bool CbnSelect15
         {
             get
             {
-                return base.GetBoolProperty("CBN_SELECT_15", "PRICING");
+                return base.GetBoolProperty("CBN_SELECT_15", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("CBN_SELECT_15", "PRICING", value);
+                base.UpdateField("CBN_SELECT_15", "PRICING_HISTORY", value);
             }
         }
         /// <summary>
@@ -1483,110 +1483,110 @@ namespace BeldeRen
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_1", "PRICING");
+                return base.GetIntProperty("SP_SELECT_1", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_1", "PRICING", value);
+                base.UpdateField("SP_SELECT_1", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect2
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_2", "PRICING");
+                return base.GetIntProperty("SP_SELECT_2", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_2", "PRICING", value);
+                base.UpdateField("SP_SELECT_2", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect3
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_3", "PRICING");
+                return base.GetIntProperty("SP_SELECT_3", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_3", "PRICING", value);
+                base.UpdateField("SP_SELECT_3", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect4
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_4", "PRICING");
+                return base.GetIntProperty("SP_SELECT_4", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_4", "PRICING", value);
+                base.UpdateField("SP_SELECT_4", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect5
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_5", "PRICING");
+                return base.GetIntProperty("SP_SELECT_5", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_5", "PRICING", value);
+                base.UpdateField("SP_SELECT_5", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect6
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_6", "PRICING");
+                return base.GetIntProperty("SP_SELECT_6", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_6", "PRICING", value);
+                base.UpdateField("SP_SELECT_6", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect7
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_7", "PRICING");
+                return base.GetIntProperty("SP_SELECT_7", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_7", "PRICING", value);
+                base.UpdateField("SP_SELECT_7", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect8
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_8", "PRICING");
+                return base.GetIntProperty("SP_SELECT_8", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_8", "PRICING", value);
+                base.UpdateField("SP_SELECT_8", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect9
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_9", "PRICING");
+                return base.GetIntProperty("SP_SELECT_9", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_9", "PRICING", value);
+                base.UpdateField("SP_SELECT_9", "PRICING_HISTORY", value);
             }
         }
         public int SpSelect10
         {
             get
             {
-                return base.GetIntProperty("SP_SELECT_10", "PRICING");
+                return base.GetIntProperty("SP_SELECT_10", "PRICING_HISTORY");
             }
             set
             {
-                base.UpdateField("SP_SELECT_10", "PRICING", value);
+                base.UpdateField("SP_SELECT_10", "PRICING_HISTORY", value);
             }
         }
         public string UserName
@@ -1893,7 +1893,7 @@ namespace BeldeRen
                     d = d + this.TotalSubmit9;
                 if (this.SpSelect10 == 1)
                     d = d + this.TotalSubmit10;
-                return this.TotalSelectedNonComply + this.SpUnits1 + d;
+                return this.TotalSelectedNonComply + d;
             }
         }
         public Decimal ItemFinalPrice
