@@ -107,6 +107,9 @@ namespace BeldeRen
 
                             // Loads the marks given to the chosen response only; marks on the
                             // other responses of this unit are ignored.
+                            // With neither an accepted nor a default response, index 0 is used.
+                            if (iVendorCount >= ResponsesList.Count)
+                                iVendorCount = 0;
                             UserResponseLinkList UserResponseLinks = new UserResponseLinkList(ResponsesList[iVendorCount], true);
                             iScoreCount = 0;
 
