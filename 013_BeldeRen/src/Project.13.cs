@@ -155,6 +155,7 @@ namespace BeldeRen
 				catch (Exception e)
 				{
 					Debug.Trace(e.Message);
+					connection.Close();
 				}
 		
 				return 0;
@@ -190,6 +191,7 @@ namespace BeldeRen
 				catch (Exception e)
 				{
 					Debug.Trace(e.Message);
+					connection.Close();
 				}
 		
 				return 0;
