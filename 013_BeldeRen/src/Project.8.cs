@@ -393,14 +393,14 @@ FROM  dbo.INSPECTION WHERE (PROJECT_ID = {0}) AND (INSPECTION_STATUS_ID = 2) AND
 				strSQL.AppendFormat(" WHERE (dbo.HEADING.PROJECT_ID = {0}) AND (dbo.RESPONSE.ACCEPT IS NOT NULL) ", base.ID);
                 // Globals.SqlTimeZoneOffset is spliced in as a SQL expression and compared with
                 // PROM_DATE.
-                strSQL.Append(" AND (dbo.HEADING.DEL_DATE IS NULL) AND (dbo.RESPONSE.PROM_DATE < " + Globals.SqlTimeZoneOffset + ") OR ");
-				strSQL.Append("(dbo.RESPONSE.PROM_DATE < dbo.HEADING.DEL_DATE) ");
+                strSQL.Append(" AND (((dbo.HEADING.DEL_DATE IS NULL) AND (dbo.RESPONSE.PROM_DATE < " + Globals.SqlTimeZoneOffset + ")) OR ");
+				strSQL.Append("(dbo.RESPONSE.PROM_DATE < dbo.HEADING.DEL_DATE)) ");
 				strSQL.Append(") LATE,");
 				strSQL.Append("(SELECT COUNT(dbo.HEADING.HEADING_ID) AS outstanding ");
 				strSQL.Append(" FROM dbo.HEADING INNER JOIN dbo.RESPONSE ON dbo.HEADING.HEADING_ID = dbo.RESPONSE.HEADING_ID ");
 				strSQL.AppendFormat(" WHERE (dbo.HEADING.PROJECT_ID = {0}) AND (dbo.RESPONSE.ACCEPT IS NOT NULL) AND ", base.ID);
-                strSQL.Append("(dbo.HEADING.DEL_DATE IS NULL) AND (dbo.RESPONSE.PROM_DATE > " + Globals.SqlTimeZoneOffset + ") OR ");
-                strSQL.Append("(dbo.RESPONSE.PROM_DATE = " + Globals.SqlTimeZoneOffset + ") ");
+                strSQL.Append("(((dbo.HEADING.DEL_DATE IS NULL) AND (dbo.RESPONSE.PROM_DATE > " + Globals.SqlTimeZoneOffset + ")) OR ");
+                strSQL.Append("(dbo.RESPONSE.PROM_DATE = " + Globals.SqlTimeZoneOffset + ")) ");
 				strSQL.Append(") OUTSTANDING,");
 				strSQL.Append("(SELECT COUNT(dbo.HEADING.HEADING_ID) AS ontime ");
 				strSQL.Append(" FROM dbo.HEADING INNER JOIN dbo.RESPONSE ON dbo.HEADING.HEADING_ID = dbo.RESPONSE.HEADING_ID ");
