@@ -177,7 +177,7 @@ namespace BeldeRen
                 if (SearchString.Length != 0)
                 {
                     StringBuilder oSB = new StringBuilder();
-                    string[] word = SearchString.Split(' ');
+                    string[] word = SearchString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     int iCage = 0;
                     for (int i = 0; i < word.Length; i++)
                     {
@@ -192,8 +192,8 @@ namespace BeldeRen
                         }
                         iCage++;
                     }
-                    // Split always returns at least one element, so the bracket opened for the
-                    // first word is always closed here.
+                    // The bracket opened for the first word is closed here; with no words, none
+                    // was opened and nothing is added.
                     if (iCage != 0)
                     {
                         oSB.Append(") ");
