@@ -191,24 +191,24 @@ namespace BeldeRen
         public int AFEStatus
         {
             get { return base.GetIntProperty("AFE_STATUS", "PROJECT_HISTORY"); }
-            set { base.UpdateField("AFE_STATUS", "PROJECT", value); }
+            set { base.UpdateField("AFE_STATUS", "PROJECT_HISTORY", value); }
         }
 
         public int TAStatus
         {
             get { return base.GetIntProperty("TA_STATUS", "PROJECT_HISTORY"); }
-            set { base.UpdateField("TA_STATUS", "PROJECT", value); }
+            set { base.UpdateField("TA_STATUS", "PROJECT_HISTORY", value); }
         }
         public DateTime AFEBypassStart 
         { 
             get { return base.GetDateProperty("AFE_BYPASS_START", "PROJECT_HISTORY"); }
-            set { base.UpdateField("AFE_BYPASS_START", "PROJECT", value); }
+            set { base.UpdateField("AFE_BYPASS_START", "PROJECT_HISTORY", value); }
         }
 
         public DateTime AFEBypassEnd
         {
             get { return base.GetDateProperty("AFE_BYPASS_END", "PROJECT_HISTORY"); }
-            set { base.UpdateField("AFE_BYPASS_END", "PROJECT", value); }
+            set { base.UpdateField("AFE_BYPASS_END", "PROJECT_HISTORY", value); }
         }
         #endregion AFE/WP Properties
         #endregion FIELD ACCESS PROPERTIES 
