@@ -464,8 +464,8 @@ namespace BeldeRen
       return dt;
     }
     /// <summary>
-    /// Sum of PRICE for the vendor, returned as an int. Convert.ToInt32 accepts only whole-number
-    /// text. A NULL sum (no rows) or any text it rejects ends in the catch and returns 0.
+    /// Sum of PRICE for the vendor, rounded by Convert.ToInt32 and returned as an int. A NULL sum
+    /// (no rows) ends in the catch and returns 0.
     /// </summary>
     public static int ResponseTotalPrice(int iProjectID, int iVendorID)
     {
@@ -479,7 +479,7 @@ namespace BeldeRen
         tsLocalCommand.CommandText =
           "SELECT SUM(PRICE) FROM RESPONSE_HISTORY WHERE PROJECT_ID = " + iProjectID + " AND VENDOR_ID = " + iVendorID;
         tsLocalCommand.ExecuteScalar();
-        price = Convert.ToInt32(tsLocalCommand.ExecuteScalar().ToString());
+        price = Convert.ToInt32(tsLocalCommand.ExecuteScalar());
       }
       catch
       {
@@ -843,7 +843,7 @@ namespace BeldeRen
     {
       get
       {
-        int acceptedUserID = GetIntProperty("UNIT_TYPE_ID", "UNIT", AcceptedUserID);
+        int acceptedUserID = GetIntProperty("UNIT_TYPE_ID", "UNIT", GetIntProperty("UNIT_ID", "USER", AcceptedUserID));
         // Any unit type other than 1 returns true, including 0 when the lookup finds nothing.
         if (acceptedUserID != 1)
         {
@@ -1098,7 +1098,7 @@ namespace BeldeRen
     {
       get
       {
-        return GetDateProperty("VENDOR_FIN_UPDAET_TIME", "RESPONSE_HISTORY");
+        return GetDateProperty("VENDOR_FIN_UPDATE_TIME", "RESPONSE_HISTORY");
       }
       set
       {
