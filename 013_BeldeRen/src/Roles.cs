@@ -171,6 +171,7 @@ namespace BeldeRen
 			sqlCommand.Connection = sqlConnection; 
 			sqlConnection.Open();
 			
+			Role newRole = null;
 			try
 			{
 				// The new row is named with the localized "Role.New" text, with single quotes
@@ -180,7 +181,8 @@ namespace BeldeRen
 				// The new ID is the identity of the row just inserted.
 				sqlCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int r = Convert.ToInt32(sqlCommand.ExecuteScalar().ToString());
-				m_Items.Add(new Role(r, Globals.GetBasePageString("Role.New"), this));
+				newRole = new Role(r, Globals.GetBasePageString("Role.New"), this);
+				m_Items.Add(newRole);
 			}
 			catch(Exception e )
 			{
@@ -190,11 +192,11 @@ namespace BeldeRen
 			sqlCommand=null;
 			sqlConnection = null;
 
-			// After a successful insert the new role is the last item. Null is returned only when
-			// the list is empty.
-			if (m_Items.Count > 0)
+			// After a successful insert the new role is returned. Null is returned when the insert
+			// or ID lookup fails.
+			if (newRole != null)
 			{
-				return (Role)m_Items[m_Items.Count -1];
+				return newRole;
 			}
 			else
 			{
