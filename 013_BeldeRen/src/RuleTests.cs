@@ -48,7 +48,7 @@ namespace BeldeRen
             SqlCommand myCommand = new SqlCommand();
             myCommand.Connection = myConnection;
             // Open is outside the try, so a connection failure throws; any later error is
-            // swallowed by the empty catch.
+            // recorded in m_StatusMessage.
             myConnection.Open();
             ArrayList  TestOrder = new ArrayList();
             
@@ -88,7 +88,10 @@ namespace BeldeRen
             
 
             }
-            catch{}
+            catch (Exception ex)
+            {
+                m_StatusMessage = ex.Message + ": " + myCommand.CommandText;
+            }
             finally
             {
                 myConnection.Close();
@@ -141,7 +144,10 @@ namespace BeldeRen
             
 
             }
-            catch{}
+            catch (Exception ex)
+            {
+                m_StatusMessage = ex.Message + ": " + myCommand.CommandText;
+            }
             finally
             {
                 myConnection.Close();
