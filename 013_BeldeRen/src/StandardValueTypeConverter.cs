@@ -100,7 +100,7 @@ namespace BeldeRen
 			if (value.GetType() == typeof(string))
 			{
 				int newValue = int.Parse((string)value);
-				if (!values.Contains(newValue))
+				if (!values.Contains(newValue) && !(values.Count > 0 && values[0] is NameValue))
 				{
 					values.Add(newValue);
 					values.Sort();
@@ -187,7 +187,7 @@ namespace BeldeRen
 			if (value.GetType() == typeof(string))
 			{
 				int newValue = int.Parse((string)value);
-				if (!values.Contains(newValue))
+				if (!values.Contains(newValue) && !(values.Count > 0 && values[0] is NameValue))
 				{
 					values.Add(newValue);
 					values.Sort();
@@ -270,7 +270,7 @@ namespace BeldeRen
 			if (value.GetType() == typeof(string))
 			{
 				int newValue = int.Parse((string)value);
-				if (!values.Contains(newValue))
+				if (!values.Contains(newValue) && !(values.Count > 0 && values[0] is NameValue))
 				{
 					values.Add(newValue);
 					values.Sort();
@@ -293,6 +293,7 @@ namespace BeldeRen
 
 		public AttachmentConverter()
 		{
+			values = new ArrayList();
 		}
 
 		public ConverterType Type
@@ -420,7 +421,7 @@ namespace BeldeRen
 			if (value.GetType() == typeof(string))
 			{
 				int newValue = int.Parse((string)value);
-				if (!values.Contains(newValue))
+				if (!values.Contains(newValue) && !(values.Count > 0 && values[0] is NameValue))
 				{
 					values.Add(newValue);
 					values.Sort();
@@ -503,7 +504,7 @@ namespace BeldeRen
 			if (value.GetType() == typeof(string))
 			{
 				int newValue = int.Parse((string)value);
-				if (!values.Contains(newValue))
+				if (!values.Contains(newValue) && !(values.Count > 0 && values[0] is NameValue))
 				{
 					values.Add(newValue);
 					values.Sort();
