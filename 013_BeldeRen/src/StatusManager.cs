@@ -1484,7 +1484,7 @@ namespace BeldeRen
                                     }
                                 }
 
-                                if (bParentHasSubTenderComplete)
+                                if (pLink.UnitID == pCopyLink.UnitID)
                                 {
                                     break;
                                 }
