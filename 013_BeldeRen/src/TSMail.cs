@@ -418,7 +418,7 @@ namespace BeldeRen
 
 			try
 			{
-				TSMail.SendMailFromTemplate(1,Receiver.ID,Params,"PararagraphNotAvailable",strSubject,"","");
+				boolSuccess = TSMail.SendMailFromTemplate(1,Receiver.ID,Params,"PararagraphNotAvailable",strSubject,"","");
 			}
 			catch (Exception e) 
 			{ 
@@ -439,7 +439,7 @@ namespace BeldeRen
 
 			try
 			{
-				TSMail.SendMailFromTemplate(1,Receiver.ID,Params,"PararagraphNotAvailable",strSubject,"","");
+				boolSuccess = TSMail.SendMailFromTemplate(1,Receiver.ID,Params,"PararagraphNotAvailable",strSubject,"","");
 			}
 			catch (Exception e) 
 			{ 
