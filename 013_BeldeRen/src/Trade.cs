@@ -121,6 +121,7 @@ namespace BeldeRen
 				// Failures are kept in m_StatusMessage together with the SQL text instead of being
 				// thrown.
 				m_StatusMessage = ex.Message + ": " + sqlComm.CommandText;
+				return null;
 			}
 			finally
 			{
@@ -128,7 +129,7 @@ namespace BeldeRen
                 sqlComm = null;
 				conn = null;
 			}
-            // The newly added trade is the last item. Null comes back only when the list is empty.
+            // The newly added trade is the last item. Null comes back when the list is empty or the insert failed.
             if (m_Items.Count > 0)
 			    return (Trade)m_Items[m_Items.Count - 1];
             else
