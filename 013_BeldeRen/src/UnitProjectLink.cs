@@ -152,7 +152,7 @@ namespace BeldeRen
 		public int Status {
 
 			get {
-                return (GetIntProperty("PROJECT_STATUS_ID", "PROJECT_STATUS", GetIntProperty("PROJECT_ID", "UNIT_PROJECT_LINK")));
+                return (GetIntProperty("PROJECT_STATUS_ID", "PROJECT", ProjectID));
 			}
         }
 
@@ -491,7 +491,7 @@ namespace BeldeRen
         public DateTime UpdateTime
         {
             get { return (GetDateProperty("UPDATE_TIME", "UNIT_PROJECT_LINK")); }
-            set { UpdateField("UPDATE_TIME", "UNIT_PROJECT_LINK", false); }
+            set { UpdateField("UPDATE_TIME", "UNIT_PROJECT_LINK", value, false); }
         }
 
         public string NonCompliantItems
