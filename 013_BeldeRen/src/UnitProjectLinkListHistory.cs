@@ -79,7 +79,7 @@ namespace BeldeRen
 
         public bool isInspect { get { return GetBoolProperty("INSPECT", "UNIT_PROJECT_LINK_HISTORY"); } }
 
-        public int Status { get { return GetIntProperty("PROJECT_STATUS_ID", "PROJECT_STATUS", GetIntProperty("PROJECT_ID", "UNIT_PROJECT_LINK_HISTORY")); } }
+        public int Status { get { return GetIntProperty("PROJECT_STATUS_ID", "PROJECT", ProjectID); } }
 
         public DateTime BusinessAccessEndDate
         {
@@ -205,7 +205,7 @@ namespace BeldeRen
         public DateTime UpdateTime
         {
             get { return GetDateProperty("UPDATE_TIME", "UNIT_PROJECT_LINK_HISTORY"); }
-            set { UpdateField("UPDATE_TIME", "UNIT_PROJECT_LINK_HISTORY", false); }
+            set { UpdateField("UPDATE_TIME", "UNIT_PROJECT_LINK_HISTORY", value, false); }
         }
 
         public string NonCompliantItems 
