@@ -94,6 +94,7 @@ namespace BeldeRen
                 if (l_intNumItems == 1)
                 {
                     // Can't delete last item
+                    pConn.Close();
                     return false;
                 }
 
@@ -186,6 +187,8 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + ": " + pCmd.CommandText;
+                pConn.Close();
+                return null;
             }
 
             pConn.Close();
