@@ -12,11 +12,13 @@ namespace BeldeRen
 	public class UserType : BrimeTra
 	{
         /// <summary>
-        /// One list serves all four LinkList properties. Whichever property is read first loads its
-        /// area's links, and later reads of any other LinkList property return that same list while
-        /// it is non-empty.
+        /// Holds the TSMaster links, which the first read of LinkListTSMaster loads. The other
+        /// LinkList properties each keep their own list.
         /// </summary>
         internal Links m_LinkList;
+        private Links m_LinkListTSProject = new Links();
+        private Links m_LinkListTSVendor = new Links();
+        private Links m_LinkListTSDeliver = new Links();
 
         #region Constructors
         /// <summary>Default Constructor for UserType class</summary>
@@ -24,7 +26,7 @@ namespace BeldeRen
         /// <param name="name">UserType Name</param>
         public UserType(int iID, string name): base(iID, name)
         {
-            // The link list starts empty, so the first LinkList property read loads it from the
+            // The link list starts empty, so the first LinkListTSMaster read loads it from the
             // database.
             m_LinkList = new Links();
         }
@@ -119,11 +121,11 @@ namespace BeldeRen
         {
             get
             {
-                if (m_LinkList.Count == 0) 
+                if (m_LinkListTSProject.Count == 0) 
                 {    
-                    m_LinkList.Load(ID , (int)BusinessUnitType.TSProject);
+                    m_LinkListTSProject.Load(ID , (int)BusinessUnitType.TSProject);
                 }
-                return m_LinkList;
+                return m_LinkListTSProject;
             }
         }
         /// <summary>
@@ -133,11 +135,11 @@ namespace BeldeRen
         {
             get
             {
-                if (m_LinkList.Count == 0) 
+                if (m_LinkListTSVendor.Count == 0) 
                 {    
-                    m_LinkList.Load(ID , (int)BusinessUnitType.TSVendor);
+                    m_LinkListTSVendor.Load(ID , (int)BusinessUnitType.TSVendor);
                 }
-                return m_LinkList;
+                return m_LinkListTSVendor;
             }
         }
         /// <summary>
@@ -147,11 +149,11 @@ namespace BeldeRen
         {
             get
             {
-                if (m_LinkList.Count == 0) 
+                if (m_LinkListTSDeliver.Count == 0) 
                 {    
-                    m_LinkList.Load(ID , (int)BusinessUnitType.TSDeliver);
+                    m_LinkListTSDeliver.Load(ID , (int)BusinessUnitType.TSDeliver);
                 }
-                return m_LinkList;
+                return m_LinkListTSDeliver;
             }
         }
         #endregion
