@@ -92,6 +92,7 @@ namespace BeldeRen
             objCommand.Connection = objConnection;
             // open connection
             objConnection.Open();
+            bool bAdded = false;
             try
             {
                 // Both branches store INTERFACE_ID 0, and every area loader also accepts 0, so a
@@ -115,6 +116,7 @@ namespace BeldeRen
                     Convert.ToInt32(objCommand.ExecuteScalar().ToString());
                 // Add a new USerType object to the list, but don't load it fully
                 m_Items.Add(new UserType(LastUserTypeID, "A New User Group"));
+                bAdded = true;
             }
             catch (Exception ex)
             {
@@ -124,8 +126,8 @@ namespace BeldeRen
             objConnection.Close();
             objCommand = null;
             objConnection = null;
-            // The method returns null only when the list holds no items after the attempt.
-            if ( m_Items.Count <= 0 ) 
+            // The method returns null when the new group could not be added.
+            if ( !bAdded ) 
                 return null;
             return (UserType) m_Items[m_Items.Count-1];
         }
@@ -177,6 +179,7 @@ namespace BeldeRen
             {
                 Debug.Trace(objCommand.CommandText);
                 Debug.Trace(ex.Message);
+                i = 1;
             }
             objConnection.Close();
             objCommand = null;
