@@ -88,12 +88,14 @@ namespace BeldeRen
             }
             catch
             {
+                objConn.Close();
+                return null;
             }
             objConn.Close();
             objCmd = null;
             objConn = null;
-            // Errors are swallowed, so a failed insert still returns the last existing version.
-            // Null is returned only when the list is empty.
+            // A failed insert returns null.
+            // Null is also returned when the list is empty.
             if (m_Items.Count <= 0)
                 return null;
             else
