@@ -8,8 +8,8 @@ namespace BeldeRen
 
         internal bool ValidateOptionAccepted(Heading heading, int VendorUnitID, bool bRecursive)
         {
-            // Starts true, so a query that throws into the empty catch below leaves the check
-            // passed.
+            // Starts true; a query that throws sets it to false in the catch below, so the check
+            // fails.
             bool Result = true;
             // Only vendor users or holders of read on TechnicalEvaluationHeadingAcceptanceView
             // reach the query. Anyone else gets true without a database call.
@@ -131,7 +131,7 @@ namespace BeldeRen
                         Result = !System.Convert.ToBoolean(VCommand.ExecuteScalar());
                     }
                 }
-                catch { }
+                catch { Result = false; }
                 finally
                 {
                     // Runs whether or not the query threw, so the connection is released after a
@@ -152,8 +152,8 @@ namespace BeldeRen
         {
             bool Result = true;
             // There is no permission gate here, unlike ValidateOptionAccepted, so every caller
-            // runs the query. As there, Open is outside try, and a query that throws leaves Result
-            // at true.
+            // runs the query. As there, Open is outside try, and a query that throws sets Result
+            // to false.
             SqlCommand VCommand = new SqlCommand();
             VCommand.Connection = new SqlConnection();
             VCommand.Connection.ConnectionString = BeldeRen.Utils.Globals.ConnectionString;
@@ -236,7 +236,7 @@ namespace BeldeRen
                     Result = !System.Convert.ToBoolean(VCommand.ExecuteScalar());
                 }
             }
-            catch { }
+            catch { Result = false; }
             finally
             {
                 VCommand.Connection.Close();
@@ -386,13 +386,13 @@ namespace BeldeRen
                          DEALLOCATE SELECTCURSOR;
                             SELECT @UNSCORED AS UNSCORED;
                         END;", ID, m_UserContextID, VendorUnitID, BeldeRen.Utils.Globals.SqlTimeZoneOffset);
-                    // A nonzero @UNSCORED gives false. A query that throws leaves Result at true.
+                    // A nonzero @UNSCORED gives false. A query that throws sets Result to false.
                     Result = !Convert.ToBoolean(VCommand.ExecuteScalar());
                 }
             }
             catch
             {
-
+                Result = false;
             }
             finally
             {
@@ -441,11 +441,12 @@ namespace BeldeRen
                     AND HEADING.HEADING_ID = {0} ", this.ID.ToString());
                 }
                 // Any nonzero count of unavailable paragraphs gives false. A query that throws
-                // lands in the empty catch and leaves true.
+                // lands in the catch and gives false.
                 Result = !System.Convert.ToBoolean(VCommand.ExecuteScalar());
             }
             catch
             {
+                Result = false;
             }
             finally
             {
