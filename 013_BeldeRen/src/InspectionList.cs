@@ -835,6 +835,7 @@ namespace BeldeRen
             }
 			catch(Exception)
 			{               	
+				throw;
 			}
 		}
 
@@ -909,6 +910,10 @@ namespace BeldeRen
                 // the database.
                 throw new Exception(oSqlCmnd.CommandText, ex);
             }
+            finally
+            {
+                oSqlConn.Close();
+            }
             return iInspection;
         }
 
@@ -965,6 +970,10 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 throw new Exception(oSqlCmnd.CommandText, ex);
+            }
+            finally
+            {
+                oSqlConn.Close();
             }
             return iInspection;
         }
