@@ -163,6 +163,11 @@ namespace BeldeRen
                 // InnerException.
                 throw new Exception(sqlCMD.CommandText, err);
             }
+            finally
+            {
+                conn.Close();
+                sqlCMD.Dispose();
+            }
 
             return pidl;
         }
@@ -415,15 +420,21 @@ namespace BeldeRen
 			SqlTransaction transaction = cmd.Connection.BeginTransaction(IsolationLevel.Serializable);
 			cmd.Transaction = transaction;
 
-			bool success = AppendDataLink(iClassPropertyLinkID, iDataID, cmd);
+			bool success = false;
+			try
+			{
+				success = AppendDataLink(iClassPropertyLinkID, iDataID, cmd);
 
-			if(success)
-				cmd.Transaction.Commit();
-			else
-				cmd.Transaction.Rollback();
-
-			cmd.Connection.Close();
-			cmd.Dispose();
+				if(success)
+					cmd.Transaction.Commit();
+				else
+					cmd.Transaction.Rollback();
+			}
+			finally
+			{
+				cmd.Connection.Close();
+				cmd.Dispose();
+			}
 
 			return success;
 		}
