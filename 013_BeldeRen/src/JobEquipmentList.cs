@@ -153,21 +153,23 @@ namespace BeldeRen
 			mySqlCommand.Connection = mySqlConnection ;
 			mySqlConnection.Open() ;
 			
-
+			JobEquipment oNew = null;
 								
 			try
 			{	
                 
 				// NAME and CDB_PARAMETER_ID are copied from the equipment master, QTY starts at 0,
 				// and a null parameter becomes 0. If no equipment row matches, nothing is
-				// inserted.
+				// inserted, and no identity is read.
 				mySqlCommand.CommandText = string.Format(@"INSERT INTO CDB_JOB_EQUIPMENT (NAME, CDB_JOB_ID, CDB_EQUIPMENT_ID, QTY, CDB_PARAMETER_ID) SELECT NAME, {0}, {1}, 0, ISNULL(CDB_PARAMETER_ID, 0) FROM CDB_EQUIPMENT WHERE CDB_EQUIPMENT_ID = {1}", JobID, EquipmentID);
-					mySqlCommand.ExecuteNonQuery() ;
-				
+				if (mySqlCommand.ExecuteNonQuery() > 0)
+				{
 				/* Get last inserted record Identity value */
 				mySqlCommand.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iMaxVal = Convert.ToInt32(mySqlCommand.ExecuteScalar().ToString()) ;
-				m_Items.Add(new JobEquipment(iMaxVal, m_UserContextID)) ;
+				oNew = new JobEquipment(iMaxVal, m_UserContextID);
+				m_Items.Add(oNew) ;
+				}
 			}
 			catch(Exception e)
 			{
@@ -176,12 +178,8 @@ namespace BeldeRen
 			mySqlConnection.Close();
 			mySqlCommand = null ;
 			mySqlConnection = null ;
-			// Returns the last item in the list. That is the new row when the insert succeeded;
-			// after a failure it is whatever item was already last, or null for an empty list.
-			if(m_Items.Count > 0)
-				return (JobEquipment) m_Items[m_Items.Count -1];
-			else
-				return null;
+			// Returns the new row, or null when nothing was inserted or the insert failed.
+			return oNew;
 		}
 	
 	}
