@@ -384,6 +384,8 @@ OR LANGUAGE_ID = (SELECT BASE_LANGUAGE_ID FROM PROJECT WHERE PROJECT_ID = @Templ
             catch (Exception e)
             {
                 m_StatusMessage = e.Message +": "+ dbCmd.CommandText;
+                dbConn.Close();
+                return null;
             }
 
             dbConn.Close();
