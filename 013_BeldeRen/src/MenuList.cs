@@ -178,12 +178,13 @@ namespace BeldeRen
             catch (Exception ex)
             {
 				Debug.Trace(ex.Message);
+				connection.Close();
+				return null;
 			}
             connection.Close();
             command = null;
             connection = null;
-            // On failure nothing is appended, so this returns the previous last menu, or null for
-            // an empty list.
+            // On failure null is returned. Otherwise this returns the newly appended menu.
             if (m_Items.Count > 0)
 				return (Menu)m_Items[m_Items.Count-1];
             else
@@ -221,6 +222,7 @@ namespace BeldeRen
             catch (Exception ex)
             {
 				Debug.Trace(ex.Message);
+				m_StatusMessage = ex.Message;
 			}
 
             connection.Close();
