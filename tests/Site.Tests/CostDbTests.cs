@@ -94,6 +94,38 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void EquipmentDeletedBeforeItsAddChangesNoJobEquipment()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            SiteClient site = new SiteClient();
+            site.Login("admin", "admin");
+            site.Get("ShowManageCostDBItems.aspx");
+            Tree(site, "m:0:CT|0");
+            string location = LastChild(site, "0");
+            Tree(site, "r:" + location + ":Loc " + tag);
+            foreach (string name in new[] { "Tank ", "Pump " })
+            {
+                Tree(site, "m:" + location + ":CL|0");
+                Tree(site, "r:" + LastChild(site, location) + ":" + name + tag);
+            }
+
+            int job = AddJob(site, "Gone " + tag, "1");
+            site.PostBack("LBtnAddNewEquipment");
+            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
+            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Tank " + tag)));
+            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
+
+            // another user deletes the pump while this one adds it to the job
+            site.PostBack("LBtnAddNewEquipment");
+            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
+            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Pump " + tag)));
+            SiteClient.Sql("DELETE FROM CDB_EQUIPMENT WHERE NAME = @n", "@n", "Pump " + tag);
+            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "70", "RNTBQty", "3"));
+            Assert.Equal("Tank " + tag, SiteClient.Sql("SELECT MAX(NAME) FROM CDB_JOB_EQUIPMENT WHERE CDB_JOB_ID = @j", "@j", job));
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CDB_JOB_EQUIPMENT WHERE NAME = @n", "@n", "Pump " + tag)));
+        }
+
+        [Fact]
         public void JobWithoutCurrencyIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
