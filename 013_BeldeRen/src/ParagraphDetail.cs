@@ -1276,10 +1276,10 @@ namespace BeldeRen
         {
             for (int i = 1; i < 11; i++)
             {
-                // Matching is a plain, case-sensitive text search for the unquoted form
-                // "id=InputN". Values are HTML-encoded and written after the id together with
-                // disabled=true, so the form shows them read-only.
-                strNewHTM = strNewHTM.Replace(string.Format("id=Input{0}", i), string.Format("id=Input{0} value='{1}' disabled=true", i, System.Net.WebUtility.HtmlEncode(GetInputFieldValue(i))));
+                // Matching is a case-sensitive search for the unquoted form "id=InputN" not
+                // followed by another digit. Values are HTML-encoded and written after the id
+                // together with disabled=true, so the form shows them read-only.
+                strNewHTM = System.Text.RegularExpressions.Regex.Replace(strNewHTM, string.Format(@"id=Input{0}(?!\d)", i), m => string.Format("id=Input{0} value='{1}' disabled=true", i, System.Net.WebUtility.HtmlEncode(GetInputFieldValue(i))));
             }
             for (int i = 1; i < 6; i++)
             {
@@ -1291,7 +1291,7 @@ namespace BeldeRen
             {
                 // NumericN is read from DECIMAL_{N+5} and rounded to an int by GetNumericValue, so
                 // a stored 7.5 shows as 8.
-                strNewHTM = strNewHTM.Replace(string.Format("id=Numeric{0}", i), string.Format("id=Numeric{0} value='{1}' disabled=true", i, GetNumericValue(i)));
+                strNewHTM = System.Text.RegularExpressions.Regex.Replace(strNewHTM, string.Format(@"id=Numeric{0}(?!\d)", i), m => string.Format("id=Numeric{0} value='{1}' disabled=true", i, GetNumericValue(i)));
             }
             for (int i = 1; i < 6; i++)
             {
@@ -1304,12 +1304,13 @@ namespace BeldeRen
             {
                 // Text areas get no value attribute. Their content is inserted between the tags
                 // below.
-                strNewHTM = strNewHTM.Replace(string.Format("id=TextArea{0}", i), string.Format("id=TextArea{0} disabled=true", i));
+                strNewHTM = System.Text.RegularExpressions.Regex.Replace(strNewHTM, string.Format(@"id=TextArea{0}(?!\d)", i), m => string.Format("id=TextArea{0} disabled=true", i));
 
                 // Only the first "id=TextAreaN" is filled. The Replace above has already appended
                 // "disabled=true" to every occurrence, so this search still finds the start of
                 // that same attribute.
-                int iTextAreaStart = strNewHTM.IndexOf(string.Format("id=TextArea{0}", i));
+                System.Text.RegularExpressions.Match mTextArea = System.Text.RegularExpressions.Regex.Match(strNewHTM, string.Format(@"id=TextArea{0}(?!\d)", i));
+                int iTextAreaStart = mTextArea.Success ? mTextArea.Index : -1;
                 if (iTextAreaStart > -1)
                 {
                     // Scans forward to the first '>' after the id, which closes the opening
