@@ -2,6 +2,7 @@ namespace BeldeRen
 {
     using System;
     using System.Data.SqlClient;
+    using System.Text.RegularExpressions;
     using System.Web;
     using BeldeRen.Utils;
     using BeldeRen.BaseClasses;
@@ -60,11 +61,12 @@ namespace BeldeRen
                 // back.
                 command.CommandText = string.Format(@"INSERT INTO PARAGRAPH_DETAIL_HISTORY (TRACKID, NAME, ATTACHMENT , PARAGRAPH_ID, LANGUAGE_ID, VERSION_ID,  UPDATE_USER_ID, UPDATE_TIME, PARAGRAPH_STATUS_ID, SPECIALIST_USER_ID, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, DETAIL_11, DETAIL_12, DETAIL_13, DETAIL_14, DETAIL_15, DETAIL_16, DETAIL_17, DETAIL_18, DETAIL_19, DETAIL_20,MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, MONEY_11, MONEY_12, MONEY_13, MONEY_14, MONEY_15, DECIMAL_1, DECIMAL_2, DECIMAL_3, DECIMAL_4, DECIMAL_5, DECIMAL_6, DECIMAL_7, DECIMAL_8, DECIMAL_9, DECIMAL_10, DECIMAL_11, DECIMAL_12, DECIMAL_13, DECIMAL_14, DECIMAL_15, DETAIL_HTML ) SELECT TRACKID, NAME, ATTACHMENT , PARAGRAPH_ID, LANGUAGE_ID, VERSION_ID, UPDATE_USER_ID, UPDATE_TIME, PARAGRAPH_STATUS_ID, SPECIALIST_USER_ID,DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, DETAIL_11, DETAIL_12, DETAIL_13, DETAIL_14, DETAIL_15, DETAIL_16, DETAIL_17, DETAIL_18, DETAIL_19, DETAIL_20, MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, MONEY_11, MONEY_12, MONEY_13, MONEY_14, MONEY_15, DECIMAL_1, DECIMAL_2, DECIMAL_3, DECIMAL_4, DECIMAL_5, DECIMAL_6, DECIMAL_7, DECIMAL_8, DECIMAL_9, DECIMAL_10, DECIMAL_11, DECIMAL_12, DECIMAL_13, DECIMAL_14, DECIMAL_15, DETAIL_HTML FROM PARAGRAPH_DETAIL WHERE PARAGRAPH_DETAIL_ID = {0}", oParagraphDetail.ID);   
                  
-                command.ExecuteNonQuery();
+                // When no row has the source ID nothing is copied, so there is no new entry to
+                // read back: that throws, and the catch below rewraps it.
+                if (command.ExecuteNonQuery() == 0)
+                    throw new Exception("No paragraph detail was copied.");
                                 
-                // The new entry's ID is read back as this insert's identity. When nothing has
-                // been inserted on the connection, @@IDENTITY yields DBNull, whose ToString is
-                // empty, so Convert.ToInt32 throws and the catch below rewraps it.
+                // The new entry's ID is read back as this insert's identity.
                 command.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(command.ExecuteScalar().ToString());
 
@@ -101,7 +103,8 @@ namespace BeldeRen
             { 
                 command.CommandText = string.Format(@"INSERT INTO PARAGRAPH_DETAIL_HISTORY (TRACKID, NAME, ATTACHMENT , PARAGRAPH_ID, LANGUAGE_ID, VERSION_ID, UPDATE_USER_ID, UPDATE_TIME, PARAGRAPH_STATUS_ID, SPECIALIST_USER_ID, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, DETAIL_11, DETAIL_12, DETAIL_13, DETAIL_14, DETAIL_15, DETAIL_16, DETAIL_17, DETAIL_18, DETAIL_19, DETAIL_20,MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, MONEY_11, MONEY_12, MONEY_13, MONEY_14, MONEY_15, DECIMAL_1, DECIMAL_2, DECIMAL_3, DECIMAL_4, DECIMAL_5, DECIMAL_6, DECIMAL_7, DECIMAL_8, DECIMAL_9, DECIMAL_10, DECIMAL_11, DECIMAL_12, DECIMAL_13, DECIMAL_14, DECIMAL_15, DETAIL_HTML ) SELECT TRACKID, NAME, ATTACHMENT , PARAGRAPH_ID, LANGUAGE_ID, VERSION_ID, UPDATE_USER_ID, UPDATE_TIME, PARAGRAPH_STATUS_ID, SPECIALIST_USER_ID,DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, DETAIL_10, DETAIL_11, DETAIL_12, DETAIL_13, DETAIL_14, DETAIL_15, DETAIL_16, DETAIL_17, DETAIL_18, DETAIL_19, DETAIL_20, MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, MONEY_11, MONEY_12, MONEY_13, MONEY_14, MONEY_15, DECIMAL_1, DECIMAL_2, DECIMAL_3, DECIMAL_4, DECIMAL_5, DECIMAL_6, DECIMAL_7, DECIMAL_8, DECIMAL_9, DECIMAL_10, DECIMAL_11, DECIMAL_12, DECIMAL_13, DECIMAL_14, DECIMAL_15, DETAIL_HTML FROM PARAGRAPH_DETAIL WHERE PARAGRAPH_DETAIL_ID = {0}", TrackID);   
                  
-                command.ExecuteNonQuery();
+                if (command.ExecuteNonQuery() == 0)
+                    throw new Exception("No paragraph detail was copied.");
                                 
                 command.CommandText = @"SELECT @@IDENTITY AS MAXVAL";
                 int iID = System.Convert.ToInt32(command.ExecuteScalar().ToString());
@@ -443,7 +446,7 @@ namespace BeldeRen
             //                  INPUT FIELDS
             //                  Replace the input field tags on the fly
             for (int i = 1; i < 11; i++)
-                strNewHTM = strNewHTM.Replace(string.Format("id=Input{0}", i), string.Format("id=Input{0} value='{1}' disabled=true", i, HttpUtility.HtmlEncode(UnescapeHTM(GetInputFieldValue(i)))));
+                strNewHTM = Regex.Replace(strNewHTM, string.Format(@"id=Input{0}(?!\d)", i), string.Format("id=Input{0} value='{1}' disabled=true", i, HttpUtility.HtmlEncode(UnescapeHTM(GetInputFieldValue(i)))).Replace("$", "$$"));
 
             //                  DECIMAL FIELDS
             //                  Replace the decimal field tags on the fly
@@ -453,7 +456,7 @@ namespace BeldeRen
             //                  NUMERIC FIELDS
             //                  Replace the numeric field tags on the fly
             for (int i=1; i < 11; i++)
-                strNewHTM = strNewHTM.Replace(string.Format("id=Numeric{0}", i), string.Format("id=Numeric{0} value='{1}' disabled=true", i, GetNumericValue(i)));
+                strNewHTM = Regex.Replace(strNewHTM, string.Format(@"id=Numeric{0}(?!\d)", i), string.Format("id=Numeric{0} value='{1}' disabled=true", i, GetNumericValue(i)));
 
             //                  MONEY FIELDS
             //                  Replace the money field tags on the fly
@@ -466,8 +469,8 @@ namespace BeldeRen
             {
                 // Every occurrence gets disabled=true, but only the first one receives the text
                 // below.
-                strNewHTM = strNewHTM.Replace(string.Format("id=TextArea{0}", i), string.Format("id=TextArea{0} disabled=true", i));
-                int strPos = strNewHTM.IndexOf(string.Format("id=TextArea{0}", i));
+                strNewHTM = Regex.Replace(strNewHTM, string.Format(@"id=TextArea{0}(?!\d)", i), string.Format("id=TextArea{0} disabled=true", i));
+                int strPos = strNewHTM.IndexOf(string.Format("id=TextArea{0} disabled=true", i));
                 if (strPos > -1)
                 {
                     // The first '>' after the id closes the opening tag, so the text is inserted
