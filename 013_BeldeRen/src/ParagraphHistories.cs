@@ -33,6 +33,7 @@ namespace BeldeRen
 				DBConn.ConnectionString = Globals.ConnectionString;
 				SqlCommand cmd = new SqlCommand();
 				cmd.Connection = DBConn;
+				ParagraphHistory added = null;
 				DBConn.Open();
 				try 
 				{
@@ -40,13 +41,16 @@ namespace BeldeRen
 					// TRACKID comes from that row's TRACKID column, so Load(TrackID) finds the
 					// snapshot only when the two values match.
 					cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_HISTORY (TRACKID, NAME, PARAGRAPH_TYPE_ID, SPECIALIST_USER_ID, UPDATE_USER_ID, VERSION_ID, FREQUENCY_ID, EDITABLE, PROJECT_ID, PARAGRAPH_STATUS_ID, UPDATE_TIME, COST_TO, TIME_TO, CUSTOM1,CUSTOM2, CUSTOM3, CUSTOM4, CUSTOM5, CUSTOM6, CUSTOM7, CLASS_ID, UNIT_PRICE, QTY, ISPRICING, CURRENCY_ID, COMMODITY_ID, UOM_ID) SELECT TRACKID, NAME, PARAGRAPH_TYPE_ID, SPECIALIST_USER_ID, UPDATE_USER_ID, VERSION_ID, FREQUENCY_ID, EDITABLE, PROJECT_ID, PARAGRAPH_STATUS_ID, UPDATE_TIME, COST_TO, TIME_TO, CUSTOM1,CUSTOM2, CUSTOM3, CUSTOM4, CUSTOM5, CUSTOM6, CUSTOM7, CLASS_ID, UNIT_PRICE, QTY, ISPRICING, CURRENCY_ID, COMMODITY_ID, UOM_ID FROM PARAGRAPH WHERE PARAGRAPH_ID = {0}", TrackID);
-					cmd.ExecuteNonQuery();
-
-                    // The new history ID is this insert's identity, read on the same connection.
-                    cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
-					int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
-					// Added without a back reference to this collection, unlike loaded items.
-					m_Items.Add(new ParagraphHistory(iID,""));
+					// If no paragraph matched, nothing was inserted and no item is added.
+					if (cmd.ExecuteNonQuery() > 0)
+					{
+						// The new history ID is this insert's identity, read on the same connection.
+						cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
+						int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+						// Added without a back reference to this collection, unlike loaded items.
+						added = new ParagraphHistory(iID,"");
+						m_Items.Add(added);
+					}
 				} 
 				catch(Exception Ex)
 				{
@@ -56,7 +60,7 @@ namespace BeldeRen
 
 				cmd = null;
 				DBConn = null;
-				if (m_Items.Count <= 0) return null;  else return (ParagraphHistory)m_Items[m_Items.Count-1];
+				return added;
 			}
 			return null;
 		}
