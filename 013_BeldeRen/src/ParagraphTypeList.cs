@@ -59,6 +59,7 @@ namespace BeldeRen
 			: base(iUserContextID)
 		{
 			m_GroupID = iGroupID;
+			m_ProjectID = iProjectID;
 			m_Filter = Filter;
 			m_Delivery = isDelivery;
 
@@ -75,6 +76,7 @@ namespace BeldeRen
 		public ParagraphTypeList(int iUserContextID, int iGroupID, int iProjectID) : base(iUserContextID)
 		{
 			m_GroupID = iGroupID;
+			m_ProjectID = iProjectID;
 		}
 
 
@@ -84,6 +86,7 @@ namespace BeldeRen
 		public ParagraphTypeList(int iUserContextID, int iGroupID, int iProjectID,int iFilterStatus) : base(iUserContextID)
 		{
 			m_GroupID = iGroupID;
+			m_ProjectID = iProjectID;
 			m_FilterStatus = iFilterStatus;
 			
 			// Status 0 stands for all statuses, so nothing is preloaded then and the list stays
@@ -101,6 +104,7 @@ namespace BeldeRen
 			: base(iUserContextID)
 		{
 			m_GroupID = iGroupID;
+			m_ProjectID = iProjectID;
 			m_Filter = Filter;
 			// LoadAll ignores the delivery flag, so m_Delivery keeps its default of true without
 			// affecting what is loaded.
@@ -464,7 +468,7 @@ namespace BeldeRen
 						 sbstrqry.Append(" (SELECT DISTINCT PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID FROM PARAGRAPH_TYPE  ");
 						 sbstrqry.Append(" INNER JOIN PARAGRAPH ON PARAGRAPH.PARAGRAPH_TYPE_ID = PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID  ");
 						 sbstrqry.Append(" INNER JOIN PARAGRAPH_DETAIL ON PARAGRAPH_DETAIL.PARAGRAPH_ID = PARAGRAPH.PARAGRAPH_ID  ");
-                         sbstrqry.AppendFormat(" WHERE (PARAGRAPH.SPECIALIST_USER_ID = {0}) OR (PARAGRAPH_DETAIL.SPECIALIST_USER_ID = {0}) ", ContextUserID); 
+                         sbstrqry.AppendFormat(" WHERE ((PARAGRAPH.SPECIALIST_USER_ID = {0}) OR (PARAGRAPH_DETAIL.SPECIALIST_USER_ID = {0})) ", ContextUserID); 
                          sbstrqry.AppendFormat(" AND (PARAGRAPH.PROJECT_ID = {0}))) ",m_ProjectID);
 						 cmd.CommandText = sbstrqry.ToString();
 						break;
@@ -604,7 +608,7 @@ namespace BeldeRen
 						 sbstrqry.Append(" (SELECT DISTINCT PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID FROM PARAGRAPH_TYPE  ");
 						 sbstrqry.Append(" INNER JOIN PARAGRAPH ON PARAGRAPH.PARAGRAPH_TYPE_ID = PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID  ");
 						 sbstrqry.Append(" INNER JOIN PARAGRAPH_DETAIL ON PARAGRAPH_DETAIL.PARAGRAPH_ID = PARAGRAPH.PARAGRAPH_ID  ");
-						 sbstrqry.AppendFormat(" WHERE (PARAGRAPH.SPECIALIST_USER_ID = {0}) OR (PARAGRAPH_DETAIL.SPECIALIST_USER_ID = {0}) ",ContextUserID); 
+						 sbstrqry.AppendFormat(" WHERE ((PARAGRAPH.SPECIALIST_USER_ID = {0}) OR (PARAGRAPH_DETAIL.SPECIALIST_USER_ID = {0})) ",ContextUserID); 
 						 sbstrqry.AppendFormat(" AND (PARAGRAPH.PROJECT_ID = {0}))) ",m_ProjectID);
 						 cmd.CommandText =sbstrqry.ToString();
 						break;
