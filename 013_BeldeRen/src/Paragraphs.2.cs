@@ -441,8 +441,11 @@ namespace BeldeRen
             {
                 throw new Exception(e.Message);
             }
-            Conn.Close();
-            cmd.Dispose();
+            finally
+            {
+                Conn.Close();
+                cmd.Dispose();
+            }
             return result;
         }
 
@@ -551,6 +554,7 @@ namespace BeldeRen
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = Conn;
             Conn.Open();
+            cmd.Transaction = Conn.BeginTransaction();
 
             ArrayList procs = new ArrayList();
             try
@@ -608,11 +612,10 @@ namespace BeldeRen
                     }
                 }
 
+                cmd.Transaction.Commit();
                 m_Items.Clear();
             }
-            catch
-            {
-            }
+            // An error is passed on uncommitted, and Close below rolls the whole move back.
             finally
             {
                 Conn.Close();
@@ -635,6 +638,7 @@ namespace BeldeRen
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = Conn;
             Conn.Open();
+            cmd.Transaction = Conn.BeginTransaction();
 
             ArrayList procs = new ArrayList();
             try
@@ -690,11 +694,10 @@ namespace BeldeRen
                     }
                 }
 
+                cmd.Transaction.Commit();
                 m_Items.Clear();
             }
-            catch
-            {
-            }
+            // An error is passed on uncommitted, and Close below rolls the whole move back.
             finally
             {
                 Conn.Close();
