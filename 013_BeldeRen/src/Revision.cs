@@ -113,6 +113,7 @@ namespace BeldeRen
             objCommand.Connection = objConn;
             objConn.Open();
 
+			bool bFailed = false;
 			try
 			{
 				objCommand.CommandText = String.Format("SELECT COUNT(PARAGRAPH_REVISION_ID) FROM PARAGRAPH_REVISION WHERE PARAGRAPH_DETAIL_ID = {0} AND VENDOR_ID = {1}", m_Paragraph_DetailID, iVendorID);
@@ -138,6 +139,7 @@ namespace BeldeRen
 			}
 			catch (Exception e)
 			{
+				bFailed = true;
 				Debug.Trace(objCommand.CommandText);
 				Debug.Trace(e.Message);
 			}
@@ -148,9 +150,8 @@ namespace BeldeRen
 				objConn = null;
 			}
 
-			// Returns null only when the list is empty. After a failure it can return an item
-			// added earlier.
-			if (m_Items.Count > 0)
+			// Returns null when the list is empty or the add failed.
+			if (!bFailed && m_Items.Count > 0)
 			{
 				return (Revision)m_Items[m_Items.Count - 1];
 			}
