@@ -68,12 +68,13 @@ namespace BeldeRen
         public void OrderUp(int paragraphID)
         {
             // Rewrites SORT_ORDER for every link under the heading as 1..n, so gaps or duplicate
-            // stored values are renumbered. Errors are swallowed, with no status message.
+            // stored values are renumbered. Errors are passed on, and nothing is written then.
             SqlConnection oCon = new SqlConnection();
             oCon.ConnectionString = Globals.ConnectionString;
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = oCon;
             oCon.Open();
+            oCmd.Transaction = oCon.BeginTransaction();
             try
             {
                 //correct each order by number
@@ -127,13 +128,14 @@ namespace BeldeRen
                     }
                 }
 
-                // Each row is updated with its own statement and no transaction. An exception
-                // partway leaves earlier rows already written.
+                // Each row is updated with its own statement, in one transaction. An exception
+                // partway leaves it uncommitted, and Close rolls it back.
                 for (int index1 = 0; index1 < iTotalCount; index1++)
                 {
                     oCmd.CommandText = string.Format(@"UPDATE PARAGRAPH_HEADING_LINK SET SORT_ORDER = {0} WHERE PARAGRAPH_HEADING_LINK_ID = {1}", arrOrder[index1, 2], arrOrder[index1, 0]);
                     oCmd.ExecuteNonQuery();
                 }
+                oCmd.Transaction.Commit();
                 oCon.Close();
                 oCmd = null;
                 oCon = null;
@@ -143,6 +145,7 @@ namespace BeldeRen
                 oCon.Close();
                 oCmd = null;
                 oCon = null;
+                throw;
             }
         }
 
@@ -157,6 +160,7 @@ namespace BeldeRen
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = oCon;
             oCon.Open();
+            oCmd.Transaction = oCon.BeginTransaction();
             try
             {
                 //correct each order by number
@@ -209,6 +213,7 @@ namespace BeldeRen
                     oCmd.ExecuteNonQuery();
                 }
 
+                oCmd.Transaction.Commit();
                 oCon.Close();
                 oCmd = null;
                 oCon = null;
@@ -218,6 +223,7 @@ namespace BeldeRen
                 oCon.Close();
                 oCmd = null;
                 oCon = null;
+                throw;
             }
         }
 
