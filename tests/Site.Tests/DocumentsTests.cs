@@ -196,6 +196,24 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ParagraphFormsTenthFieldIsPrintedWithItsOwnValue()
+        {
+            // a paragraph holding a form with fields 1 and 10 (the paragraph editor's form fields), each with its value
+            SiteClient site = SiteClient.Admin();
+            string project = NewParagraph(site, "Pump data sheet");
+            string text = "Duty point " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            SiteClient.Sql("UPDATE PARAGRAPH_DETAIL SET DETAIL_HTML = @h, DETAIL_1 = N'Flow', DETAIL_10 = N'Head' WHERE DETAIL_HTML LIKE @t",
+                "@h", "<p>" + text + "</p><p><input id=Input1 type=text> <input id=Input10 type=text></p>", "@t", "%" + text + "%");
+
+            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
+            site.Get(PrintUrl(site, "Pump data sheet"));
+            Assert.Contains(text, site.Html);
+            Assert.Contains("id=Input1 value='Flow' disabled=true type=text", site.Html);
+            Assert.Contains("id=Input10 value='Head' disabled=true type=text", site.Html);
+        }
+
+        [Fact]
         public void TendersNewParagraphHasNoLibraryPropertiesForm()
         {
             // a tender's paragraph has no library settings (review frequency, specialist, status): HeadingSetting hides their panels
