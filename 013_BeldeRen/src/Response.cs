@@ -214,13 +214,14 @@ namespace BeldeRen
 
 			//If there are some atachments then copy that to the historyresponse object too
 			ResponseHistory pHistory = new ResponseHistory(lNewHistoryID,"");
+			Response pSource = (iResponseID == this.ID) ? this : new Response(iResponseID, m_UserContextID);
 			// Attachments are copied with their file content and content type, so the history
 			// entry keeps its own copies.
-			for (int i=0;i<this.ResponseAttachments.Count;i++)
+			for (int i=0;i<pSource.ResponseAttachments.Count;i++)
 			{
-				Attachment pNewRestA = pHistory.ResponseAttachments.Add(this.ResponseAttachments[i].Name, this.ResponseAttachments[i].Path);
-				pNewRestA.AttachFile = this.ResponseAttachments[i].AttachFile;
-				pNewRestA.ContentType = this.ResponseAttachments[i].ContentType;
+				Attachment pNewRestA = pHistory.ResponseAttachments.Add(pSource.ResponseAttachments[i].Name, pSource.ResponseAttachments[i].Path);
+				pNewRestA.AttachFile = pSource.ResponseAttachments[i].AttachFile;
+				pNewRestA.ContentType = pSource.ResponseAttachments[i].ContentType;
 			}
 
 			return lNewHistoryID;
@@ -296,7 +297,7 @@ R.VENDOR_ID IN
 			Project pProject = new Project(oResponse.ProjectID, "");
 			if (pProject.ApprovalStatus > ApprovalStatus.PostWarningApproved)
 			{
-				l_obCommandBuilder.Append("AND SUBMISSION_STATUS != 1 OR (SUBMISSION_STATUS = -1 AND ISNULL(INSPECT,0) = 1)");
+				l_obCommandBuilder.Append("AND (SUBMISSION_STATUS != 1 OR (SUBMISSION_STATUS = -1 AND ISNULL(INSPECT,0) = 1))");
 			}
 			else if (bOnlyShortlisted)
 			{
@@ -310,7 +311,7 @@ AND R.HEADING_ID  = {0}) ORDER BY ISNULL(PRICE, 0) * ISNULL(UNITS,0) ", oRespons
 			// factor counts as 1.
 			if (bIncludeEFA) {l_obCommandBuilder.Append("* ISNULL(EVALUATE_FACTOR , 1)");}
 			l_pCommand.CommandText = l_obCommandBuilder.ToString();
-			int iCheapestID = Convert.ToInt32(l_pCommand.ExecuteScalar().ToString());
+			int iCheapestID = Convert.ToInt32(l_pCommand.ExecuteScalar());
 			
 			l_pConnection.Close();
 			
