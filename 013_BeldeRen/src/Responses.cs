@@ -89,7 +89,7 @@ namespace BeldeRen
 
 			Project oProject = new Project(oHeading.ProjectID, "");
 			if ((int)oProject.ApprovalStatus > 8)
-				oSb.Append("AND SUBMISSION_STATUS != 1 OR (SUBMISSION_STATUS = -1 AND ISNULL(INSPECT,0) = 1)");
+				oSb.Append("AND (SUBMISSION_STATUS != 1 OR (SUBMISSION_STATUS = -1 AND ISNULL(INSPECT,0) = 1))");
 			else
 				if (bOnlyShortlisted)
 					oSb.Append("AND SUBMISSION_STATUS = 2");
