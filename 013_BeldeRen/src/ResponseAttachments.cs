@@ -143,6 +143,8 @@ namespace BeldeRen
             {
                 // Trace on error
                 Debug.Trace(ex.Message);
+                myConnection.Close();
+                throw;
             }
 
             myConnection.Close();
@@ -199,14 +201,16 @@ namespace BeldeRen
             {
                 // Trace on error
                 Debug.Trace(ex.Message);
+                myConnection.Close();
+                return null;
             }
 
             myConnection.Close();
             myCommand = null;
             myConnection = null;
 
-            // After an error the list is unchanged, so the result is the last attachment already
-            // held, or null when none is held.
+            // After an error null is returned; otherwise the result is the attachment just added,
+            // which is the last one held.
             if (m_Items.Count <= 0)
             {
                 return null;
