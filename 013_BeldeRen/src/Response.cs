@@ -818,7 +818,7 @@ AND R.HEADING_ID  = {0}) ORDER BY ISNULL(PRICE, 0) * ISNULL(UNITS,0) ", oRespons
 		{
 			get 
 			{ 
-				if (GetIntProperty("UNIT_TYPE_ID", "UNIT", AcceptedUserID) != 1)
+				if (GetIntProperty("UNIT_TYPE_ID", "UNIT", GetIntProperty("UNIT_ID", "USER", AcceptedUserID)) != 1)
 				{
 					return true;
 				}	
