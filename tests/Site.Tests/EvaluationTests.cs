@@ -123,6 +123,21 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void AVendorThatBidNothingIsNotAwardedOnceTheCommitteeApproves()
+        {
+            SiteClient site = SiteClient.Admin();
+            int[] t = EvaluatedTender(site, "Declined " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            // Alpha, cheaper on steel, submitted no bid here and inspects for another tender; the committee approves the winning bid
+            int other = NewTender(site, "Inspected " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            SiteClient.Sql("UPDATE UNIT_PROJECT_LINK SET SUBMISSION_STATUS = 1 WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", t[0], "@u", t[4]);
+            SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE, INSPECT) VALUES (@p, @u, -1, 0, 1)", "@p", other, "@u", t[4]);
+            SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 9 WHERE PROJECT_ID = @p", "@p", t[0]);
+            AwardCheapest(site, t[1], false, t[2], t[5]);
+            Assert.Equal(1, AcceptedCount(t[2], t[5]));
+            Assert.Equal(0, AcceptedCount(t[2], t[4]));
+        }
+
+        [Fact]
         public void ScoreGivenOnAnAwardedResponseShowsInTheScoreDetails()
         {
             SiteClient site = SiteClient.Admin();
