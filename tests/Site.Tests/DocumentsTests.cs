@@ -543,6 +543,23 @@ namespace Site.Tests
             Assert.Matches("\\d\tHoist parts\tLimit switch\t([^\t]*\t){11}5\t", site.Html);
         }
 
+        [Fact]
+        public void APartNameQuotedInACsvFileIsImportedWithoutItsQuotes()
+        {
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            string page = "PartImport.aspx?ProjectID=" + project + "&UnitID=0", name = "import-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".csv";
+            string csv = "TYPE,NUMBER,COST,NAME,MAN_PARTNO,MARK_DWG,SPEC_SIZE,LOCATIONS,ORIG_MANUF,ORIG_MAN_NO,ORIG_MAN_CONTACT,DELIVERY_PERIOD,QTY_UNIT,QTY_CRANE,QTY_TOTAL,"
+                + "REC_SPARE_QTY,REPLACE_INT_MONTH,REPLACE_INT_COUNT,REPLACE_COST,WARRANTY,DETAIL_1,DETAIL_2,DETAIL_3,DETAIL_4,DETAIL_5,DETAIL_6,DETAIL_7,DETAIL_8,DETAIL_9,DETAIL_10,"
+                + "NUMBER_1,NUMBER_2,NUMBER_3,NUMBER_4,NUMBER_5,NUMBER_6,NUMBER_7,NUMBER_8,NUMBER_9,NUMBER_10,MONEY_1,MONEY_2,MONEY_3,MONEY_4,MONEY_5,MONEY_6,MONEY_7,MONEY_8,MONEY_9,MONEY_10\r\n"
+                + "Hoist parts,HP-300,75,\"Rope drum, grooved\",,,,Main hoist,,,,4,1,2,4,2,,,99,1" + new string(',', 30) + "\r\n";
+            site.Get(page);
+            if (site.Url.Contains("Login.aspx?Page=")) { site.Login("admin", "admin"); site.Get(page); }
+            Assert.Contains("parent.FileUploaded('" + name + "|" + name, Upload(site, name, Encoding.UTF8.GetBytes(csv)));
+            site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", "ONFILEUPLOADED|" + name } });
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PART WHERE PROJECT_ID = @p AND NAME = N'Rope drum, grooved'", "@p", project)));
+        }
+
         /// <summary>The path of the library tree's node under parent that holds the given ID.</summary>
         static string Node(SiteClient site, string parent, object id)
         {
