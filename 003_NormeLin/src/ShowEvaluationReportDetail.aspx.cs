@@ -869,6 +869,7 @@ namespace NormeLin
             foreach (Heading oHeading in oDocument.AllSubHeadingsWithPricingRequired)
             { 
                 Response oCheapest = Responses.CheapestResponse(oHeading, Convert.ToBoolean(hdOnlyShortlisted.Value), Convert.ToBoolean(hdEFAincluded.Value));
+                if (oCheapest == null) continue;
                 oHeading.Exclude = oCheapest.VendorID;
                 oCheapest.Accept = UserID;
             }

@@ -102,12 +102,12 @@ namespace BeldeRen
 			if (bIncludeEfa) 
 				oSb.Append("* ISNULL(EVALUATE_FACTOR , 1)");			
 			myCommand.CommandText = oSb.ToString();
-			// At least one matching response is expected. An empty result leaves ExecuteScalar
-			// with nothing to convert, and the call throws.
-			int ResponseID = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
+			// An empty result, when no response qualifies, gives 0 and null is returned.
+			int ResponseID = Convert.ToInt32(myCommand.ExecuteScalar());
 			myConnection.Close();
 			myCommand = null;
 			myConnection = null;
+			if (ResponseID == 0) { return null; }
 			Response oRes = new Response(ResponseID, "");
 			return oRes;
 		}
