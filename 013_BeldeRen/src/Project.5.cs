@@ -258,11 +258,11 @@ namespace BeldeRen
                           ORIG_MAN_NO, ORIG_MAN_CONTACT, DELIVERY_PERIOD, QTY_UNIT, QTY_CRANE, QTY_TOTAL, REC_SPARE_QTY, REPLACE_INT_MONTH, 
                           REPLACE_INT_COUNT, REPLACE_COST, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, 
                           DETAIL_10, NUMBER_1, NUMBER_2, NUMBER_3, NUMBER_4, NUMBER_5, NUMBER_6, NUMBER_7, NUMBER_8, NUMBER_9, NUMBER_10, 
-                          MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, PROJECT_ID, WARRANTY, 
+                          MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, {1} AS PROJECT_ID, WARRANTY, 
                           VENDOR_ID, SPECIFIED
-				    FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID);
+				    FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID, p.ID);
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = string.Format(@"UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {1} WHERE PART_ID > {2}", p.ID, this.m_UserContextID, MAXPART_ID);
+                    cmd.CommandText = string.Format(@"UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {1} WHERE PART_ID > {2} AND PROJECT_ID = {0}", p.ID, this.m_UserContextID, MAXPART_ID);
                     cmd.ExecuteNonQuery();
                 }
 
