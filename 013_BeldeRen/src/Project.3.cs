@@ -377,7 +377,7 @@ END;", ID, iCommodityID);
 			if(partCount > 0)
 			{
 					// The maximum is read before the insert. Every copied part then gets a higher
-					// PART_ID while still carrying the old PROJECT_ID. The count check above keeps
+					// PART_ID and already carries the new PROJECT_ID. The count check above keeps
 					// this from running on an empty table, where MAX returns NULL and the
 					// conversion would throw.
 					cmd.CommandText ="SELECT MAX(PART_ID) FROM PART";
@@ -392,14 +392,14 @@ END;", ID, iCommodityID);
                       ORIG_MAN_NO, ORIG_MAN_CONTACT, DELIVERY_PERIOD, QTY_UNIT, QTY_CRANE, QTY_TOTAL, REC_SPARE_QTY, REPLACE_INT_MONTH, 
                       REPLACE_INT_COUNT, REPLACE_COST, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, 
                       DETAIL_10, NUMBER_1, NUMBER_2, NUMBER_3, NUMBER_4, NUMBER_5, NUMBER_6, NUMBER_7, NUMBER_8, NUMBER_9, NUMBER_10, 
-                      MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, PROJECT_ID, WARRANTY, 
+                      MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, {1} AS PROJECT_ID, WARRANTY, 
                       VENDOR_ID, SPECIFIED
-				FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID);
+				FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID, newProject.ID);
 				cmd.ExecuteNonQuery();
 
-				// This moves every row above the earlier maximum to the new project. For example,
-				// if the maximum was 120 and the source has 3 parts, rows 121 to 123 are moved.
-				cmd.CommandText = string.Format("UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {1} WHERE PART_ID > {2}", newProject.ID, m_UserContextID, newPartID );
+				// This stamps the new project's rows above the earlier maximum. For example, if
+				// the maximum was 120 and the source has 3 parts, rows 121 to 123 are stamped.
+				cmd.CommandText = string.Format("UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset + ", UPDATE_USER_ID = {1} WHERE PROJECT_ID = {0} AND PART_ID > {2}", newProject.ID, m_UserContextID, newPartID );
 				cmd.ExecuteNonQuery();
 			}
 
@@ -471,12 +471,12 @@ END;", ID, iCommodityID);
                       ORIG_MAN_NO, ORIG_MAN_CONTACT, DELIVERY_PERIOD, QTY_UNIT, QTY_CRANE, QTY_TOTAL, REC_SPARE_QTY, REPLACE_INT_MONTH, 
                       REPLACE_INT_COUNT, REPLACE_COST, DETAIL_1, DETAIL_2, DETAIL_3, DETAIL_4, DETAIL_5, DETAIL_6, DETAIL_7, DETAIL_8, DETAIL_9, 
                       DETAIL_10, NUMBER_1, NUMBER_2, NUMBER_3, NUMBER_4, NUMBER_5, NUMBER_6, NUMBER_7, NUMBER_8, NUMBER_9, NUMBER_10, 
-                      MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, PROJECT_ID, WARRANTY, 
+                      MONEY_1, MONEY_2, MONEY_3, MONEY_4, MONEY_5, MONEY_6, MONEY_7, MONEY_8, MONEY_9, MONEY_10, {1} AS PROJECT_ID, WARRANTY, 
                       VENDOR_ID, SPECIFIED
-				FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID);
+				FROM         dbo.PART WHERE PROJECT_ID = {0}", this.ID, newProject.ID);
 					cmd.ExecuteNonQuery();
 
-					cmd.CommandText = string.Format("UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset +", UPDATE_USER_ID = {1} WHERE PART_ID > {2}", newProject.ID, m_UserContextID, newPartID );
+					cmd.CommandText = string.Format("UPDATE PART SET PROJECT_ID = {0}, UPDATE_TIME=" + BeldeRen.Utils.Globals.SqlTimeZoneOffset +", UPDATE_USER_ID = {1} WHERE PROJECT_ID = {0} AND PART_ID > {2}", newProject.ID, m_UserContextID, newPartID );
 					cmd.ExecuteNonQuery();
 				}
 						
