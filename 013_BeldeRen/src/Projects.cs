@@ -1596,6 +1596,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.USER_ID = {0}) AND (dbo.USER_PROJECT_ROLE_LINK
                 cmd2.Connection = new SqlConnection();
                 cmd2.Connection.ConnectionString = Globals.ConnectionString;
                 cmd2.Connection.Open();
+                cmd2.Connection.Close();
                 cmd.CommandText = String.Format
                 ( 
                     @"SELECT DISTINCT dbo.PROJECT.PROJECT_ID, dbo.PROJECT.NAME 
