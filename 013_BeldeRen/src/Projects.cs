@@ -1664,7 +1664,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.USER_ID = {0}) AND (dbo.USER_PROJECT_ROLE_LINK
 
                 foreach (int id in aList)
                 {
-                    cmd.CommandText = string.Format("SELECT USER_PROJECT_ROLE_LINK_ID, USER_ID, APPROVAL_ORDER FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = {0} AND APPROVE_FINANCE IS NULL AND ROLE_ID = 3 ORDER BY APPROVAL_ORDER ASC", id);
+                    cmd.CommandText = string.Format("SELECT USER_PROJECT_ROLE_LINK_ID, USER_ID, APPROVAL_ORDER FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = {0} AND APPROVE_FINANCE IS NULL AND ROLE_ID = 3 AND STARTING <= {1} AND (ENDING IS NULL OR ENDING >= {1}) ORDER BY APPROVAL_ORDER ASC", id, Globals.SqlTimeZoneOffset);
 
                     reader = cmd.ExecuteReader();
                     ctr = 0;
@@ -1763,7 +1763,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.USER_ID = {0}) AND (dbo.USER_PROJECT_ROLE_LINK
 
                 foreach (int id in aList)
                 {
-                    cmd.CommandText = string.Format("SELECT USER_PROJECT_ROLE_LINK_ID, USER_ID, APPROVAL_ORDER FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = {0} AND APPROVE_FINANCE IS NULL AND ROLE_ID = 3 ORDER BY APPROVAL_ORDER ASC", id);
+                    cmd.CommandText = string.Format("SELECT USER_PROJECT_ROLE_LINK_ID, USER_ID, APPROVAL_ORDER FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = {0} AND APPROVE_FINANCE IS NULL AND ROLE_ID = 3 AND STARTING <= {1} AND (ENDING IS NULL OR ENDING >= {1}) ORDER BY APPROVAL_ORDER ASC", id, Globals.SqlTimeZoneOffset);
 
                     reader = cmd.ExecuteReader();
                     ctr = 0;
