@@ -120,6 +120,7 @@ namespace BeldeRen
             catch (Exception err)
             {
                 m_StatusMessage = dbCommand.CommandText+" "+err.ToString();
+                return null;
             }
             finally
             {
@@ -127,8 +128,8 @@ namespace BeldeRen
                 dbConnection.Dispose();
             }
 
-		// This returns the last item in the list. If the insert failed but earlier items exist, an
-		// older reminder comes back instead of null.
+		// This returns the last item in the list, the new reminder. If the insert failed, null
+		// came back above.
 		if (m_Items.Count > 0)
 		{
 			return (Reminder)m_Items[m_Items.Count-1];
