@@ -62,7 +62,7 @@ namespace BeldeRen
                 // The columns read below are fixed by position: 0 row ID, 1 commodity ID, 2 month
                 // name, 3 total, 4 month offset. The sort on monthoffset, commodityid decides
                 // which row FilterDuplicateMonths and FilterDuplicateCommmodity keep.
-                Command_sql.CommandText = string.Format("SELECT * FROM DBO.GETCOMMODITYSALEREPORT({0} , CONVERT(DATETIME,'{1}'), CONVERT(DATETIME,'{2}')) order by monthoffset , commodityid", m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                Command_sql.CommandText = string.Format("SELECT * FROM DBO.GETCOMMODITYSALEREPORT({0} , CONVERT(DATETIME,'{1}'), CONVERT(DATETIME,'{2}')) order by monthoffset , commodityid", m_BidResult, mFromDate.ToString("yyyy-MM-dd'T'HH:mm':00'", System.Globalization.CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-dd'T'HH:mm':00'", System.Globalization.CultureInfo.InvariantCulture));
                 
                       
                 oReader = Command_sql.ExecuteReader();
@@ -172,7 +172,7 @@ namespace BeldeRen
                 Command_sql.Connection.Open();
                 SqlDataReader oReader = null;
 
-                Command_sql.CommandText = string.Format("SELECT * FROM DBO.GETCUSTOMCOMMODITYSALEREPORT(@COMMODITYLIST, {0} , CONVERT(DATETIME, '{1}'), CONVERT(DATETIME, '{2}')) order by monthoffset , commodityid", m_BidResult, mFromDate.ToString("yyyy-MM-dd HH:mm tt"), mEndDate.ToString("yyyy-MM-dd HH:mm tt"));
+                Command_sql.CommandText = string.Format("SELECT * FROM DBO.GETCUSTOMCOMMODITYSALEREPORT(@COMMODITYLIST, {0} , CONVERT(DATETIME, '{1}'), CONVERT(DATETIME, '{2}')) order by monthoffset , commodityid", m_BidResult, mFromDate.ToString("yyyy-MM-dd'T'HH:mm':00'", System.Globalization.CultureInfo.InvariantCulture), mEndDate.ToString("yyyy-MM-dd'T'HH:mm':00'", System.Globalization.CultureInfo.InvariantCulture));
                 // A null list is sent as an empty string, because an ADO.NET parameter whose value
                 // is null is not sent to the server.
                 Command_sql.Parameters.AddWithValue("@COMMODITYLIST", CommodityList ?? string.Empty);
