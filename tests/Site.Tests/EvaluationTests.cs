@@ -164,6 +164,22 @@ namespace Site.Tests
             Assert.Contains("'SUBMISSION'", site.Html);
         }
 
+        /// <summary>The bid evaluation's score charts take a vendor with two options on a scored item, neither accepted nor
+        /// named Default (its first option is scored).</summary>
+        [Fact]
+        public void BidEvaluationShowsAVendorWithTwoOptionsNeitherAcceptedNorDefault()
+        {
+            SiteClient site = SiteClient.Admin();
+            string name = "Options " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int[] t = EvaluatedTender(site, name);
+            SiteClient.Sql("UPDATE HEADING SET POINTS = 10 WHERE HEADING_ID = @h", "@h", t[2]);
+            SiteClient.Sql("UPDATE RESPONSE SET RESPONSE_OPTION = N'Option 1' WHERE HEADING_ID = @h AND VENDOR_ID = @v", "@h", t[2], "@v", t[4]);
+            SiteClient.Sql("INSERT INTO RESPONSE (PROJECT_ID, HEADING_ID, VENDOR_ID, PRICE, LOCAL_PRICE, UNITS, INCLUDE, ACCEPT, CURRENCY_ID, RESPONSE_OPTION) VALUES (@p, @h, @v, 12, 12, 10, 1, 0, 1, N'Option 2')", "@p", t[0], "@h", t[2], "@v", t[4]);
+            site.AsAdmin(() => site.Get("ShowVendorBidEvaluation.aspx?ProjectID=" + t[0]));
+            Assert.Equal(200, site.Status);
+            Assert.Contains("Alpha " + name, site.Html);
+        }
+
         [Fact]
         public void VendorReadsItsOwnBidReport()
         {
