@@ -249,6 +249,30 @@ namespace Site.Tests
             Assert.Contains("<td>Agreed " + tag + "</td>", site.Html);
         }
 
+        /// <summary>An AFE approver is asked to approve, and has the tender in its AFE approvals, while an approver before it whose
+        /// role on the tender has ended has not approved (that one is siteadmin: no further user is made, as above).</summary>
+        [Fact]
+        public void AFEApproverIsAskedWhileAnEndedApproverBeforeItHasNotApproved()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            string project = TenderApprovedByAdmin(site, "AFE " + tag, 3);
+            SiteClient.Sql("UPDATE USER_PROJECT_ROLE_LINK SET APPROVAL_ORDER = 2 WHERE PROJECT_ID = @p AND USER_ID = 1", "@p", project);
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, ENDING, APPROVAL_ORDER) VALUES (3, @p, 3, @s, @e, 1)", "@p", project, "@s", DateTime.Today.AddDays(-3), "@e", DateTime.Today.AddDays(-1));
+            SiteClient.Sql("UPDATE PROJECT SET AFE_STATUS = 2, OPTION11 = 1, PROJECT_STATUS_ID = 2 WHERE PROJECT_ID = @p", "@p", project);
+            try
+            {
+                site.Get("ShowProject.aspx?ProjectID=" + project);
+                Assert.Contains("LinkButtonApproveFinance", site.Html);
+                site.Get("MyNormeLin.aspx");
+                Assert.Contains("AFE " + tag, site.Html);
+            }
+            finally
+            {
+                SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
+            }
+        }
+
         /// <summary>The supplementary AFE approval (ShowApproval, type 6) lists the tender's AFE approvers and records the approval
         /// (admin is the approver, as above).</summary>
         [Fact]
