@@ -45,6 +45,7 @@ namespace BeldeRen
             // Open is outside the try, so a connection failure reaches the caller. Failures after
             // it are only traced.
             connection.Open();
+            UnitProjectLink link = null;
             try
             {
                 // The duplicate check includes INSPECT. A unit that is already linked with INSPECT
@@ -59,7 +60,8 @@ namespace BeldeRen
                     // The new link's id is read as this insert's identity right after the insert.
                     command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
-                    this.m_Items.Add(new UnitProjectLink(iID, this.m_UserContextID));
+                    link = new UnitProjectLink(iID, this.m_UserContextID);
+                    this.m_Items.Add(link);
                 }
                 else
                 {
@@ -73,14 +75,9 @@ namespace BeldeRen
             connection.Close();
             command = null;
             connection = null;
-            // The result is whatever item is last in the list. It is the new link only when the
-            // insert ran. If the unit was already linked, or an error was traced, it is the
-            // earlier last item, or null when the list is empty.
-            if (this.m_Items.Count <= 0)
-            {
-                return null;
-            }
-            return (UnitProjectLink)this.m_Items[this.m_Items.Count - 1];
+            // The result is the new link when the insert ran. If the unit was already linked, or
+            // an error was traced, it is null.
+            return link;
         }
 
         public UnitProjectLink AddTPI(int UnitID)
@@ -90,11 +87,11 @@ namespace BeldeRen
             SqlCommand command = new SqlCommand();
             command.Connection = connection;
             connection.Open();
+            UnitProjectLink link = null;
             try
             {
                 // This check ignores INSPECT, so any existing link for the unit goes to the UPDATE
-                // branch below. That branch adds nothing to the list, so the return value is then
-                // the previous last item.
+                // branch below. That branch adds the existing link to the list and returns it.
                 command.CommandText = string.Format("SELECT COUNT(UNIT_PROJECT_LINK_ID) FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = {0} AND UNIT_ID = {1}", this.m_ProjectID, UnitID);
                 if (Convert.ToInt32(command.ExecuteScalar()) == 0)
                 {
@@ -103,14 +100,16 @@ namespace BeldeRen
                     // The new id is taken the same way as in Add, from the insert's identity.
                     command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                     int iID = Convert.ToInt32(command.ExecuteScalar().ToString());
-                    this.m_Items.Add(new UnitProjectLink(iID, this.m_UserContextID));
+                    link = new UnitProjectLink(iID, this.m_UserContextID);
+                    this.m_Items.Add(link);
                 }
                 else
                 {
                     command.CommandText = string.Format("UPDATE UNIT_PROJECT_LINK SET INSPECT = 1 WHERE PROJECT_ID = {0} AND UNIT_ID = {1}", this.m_ProjectID, UnitID);
                     command.ExecuteNonQuery();
                     command.CommandText = string.Format("SELECT UNIT_PROJECT_LINK_ID FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = {0} AND UNIT_ID = {1}", this.m_ProjectID, UnitID);
-                    command.ExecuteNonQuery();
+                    link = new UnitProjectLink(Convert.ToInt32(command.ExecuteScalar()), this.m_UserContextID);
+                    this.m_Items.Add(link);
                 }
             }
             catch (Exception exception)
@@ -120,11 +119,7 @@ namespace BeldeRen
             connection.Close();
             command = null;
             connection = null;
-            if (this.m_Items.Count <= 0)
-            {
-                return null;
-            }
-            return (UnitProjectLink)this.m_Items[this.m_Items.Count - 1];
+            return link;
         }
 
         public void Add(UnitProjectLink u)
@@ -143,19 +138,22 @@ namespace BeldeRen
             SqlCommand command = new SqlCommand();
             command.Connection = connection;
             connection.Open();
+            command.Transaction = connection.BeginTransaction();
             try
             {
                 // The target project's links are deleted first, so copying twice does not double
-                // them. The delete and the insert are separate statements with no transaction, so
-                // a failed insert leaves the target project with no links.
+                // them. The delete and the insert run in one transaction, so a failed insert
+                // leaves the target project's links as they were.
                 command.CommandText = string.Format("DELETE FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = {0}", iToProjectID);
                 command.ExecuteNonQuery();
                 command.CommandText = string.Format("INSERT INTO UNIT_PROJECT_LINK (UNIT_ID, PROJECT_ID,        INSPECT, SUBMISSION_STATUS, SUBMISSION_STATUS_DATE, UPDATE_USER_ID, UPDATE_TIME, MAIL_SENT, SENT_DETAIL, INCLUDE) \r\n                                                                         SELECT  UNIT_ID, {0} AS PROJECT_ID, INSPECT, SUBMISSION_STATUS, SUBMISSION_STATUS_DATE, UPDATE_USER_ID, UPDATE_TIME, MAIL_SENT, SENT_DETAIL, INCLUDE FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = {1}", iToProjectID, iFromProjectID);
                 command.ExecuteNonQuery();
+                command.Transaction.Commit();
             }
             catch (Exception exception)
             {
                 Debug.Trace(exception.Message);
+                command.Transaction.Rollback();
             }
             connection.Close();
             command = null;
@@ -264,6 +262,7 @@ namespace BeldeRen
             SqlCommand command = new SqlCommand();
             command.Connection = connection;
             connection.Open();
+            UnitProjectLink link = null;
             try
             {
                 command.CommandText = string.Format("SELECT UNIT_PROJECT_LINK_ID FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = {0}  AND UNIT_ID = {1}", this.m_ProjectID, iUnitID);
@@ -272,7 +271,8 @@ namespace BeldeRen
                 int iID = Convert.ToInt32(command.ExecuteScalar());
                 if (iID != 0)
                 {
-                    this.m_Items.Add(new UnitProjectLink(iID, this.m_UserContextID));
+                    link = new UnitProjectLink(iID, this.m_UserContextID);
+                    this.m_Items.Add(link);
                 }
             }
             catch (Exception exception)
@@ -282,11 +282,7 @@ namespace BeldeRen
             connection.Close();
             command = null;
             connection = null;
-            if (this.m_Items.Count <= 0)
-            {
-                return null;
-            }
-            return (UnitProjectLink)this.m_Items[this.m_Items.Count - 1];
+            return link;
         }
 
         public bool IsTpiUnit(int iUnitID, int iProjectID)
