@@ -86,8 +86,8 @@ namespace BeldeRen {
 		}
 
 		/// <summary>
-		/// The new ID is the identity of the insert. On failure the error is traced, and
-		/// the last existing item is returned, or null when the list is empty.
+		/// The new ID is the identity of the insert. On failure the error is traced and
+		/// null is returned.
 		/// </summary>
 		public UserProjectDocumentLink Add(int iHeadingTypeID) {
 			SqlConnection conn = new SqlConnection();
@@ -107,6 +107,7 @@ namespace BeldeRen {
 			}
 			catch (Exception ex) {
 				Debug.Trace(ex.Message);
+				return null;
 			}
 			finally {
 				conn.Close();
