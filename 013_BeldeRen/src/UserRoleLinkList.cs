@@ -11,7 +11,7 @@ namespace BeldeRen
     public class UserRoleLinkList : JalroRio
     {
         /// <summary>
-        /// Set only by the three-argument constructor when Preload is true. Add inserts this value,
+        /// Set only by the three-argument constructor. Add inserts this value,
         /// so in any other instance it inserts role 0.
         /// </summary>
         private int m_RoleID;
@@ -68,11 +68,11 @@ namespace BeldeRen
         /// <param name="Preload"></param>
         public UserRoleLinkList(int iUserContextid, int iRoleID, bool Preload)         
         {
-            // When Preload is false, neither field is assigned here.
+            // Both fields are assigned whether or not Preload is set.
+            m_UserContextID = iUserContextid;
+            m_RoleID = iRoleID;
             if (Preload)
             {
-                m_UserContextID = iUserContextid;
-                m_RoleID = iRoleID;
                 // Loads every user's link for the role, not only the context user's.
                 LoadUserByUserRole(iRoleID);
             }
@@ -425,11 +425,13 @@ namespace BeldeRen
             {
                 // Errors are kept in m_StatusMessage rather than thrown.
                 m_StatusMessage = ex.Message + ": " + SQLCmd.CommandText;
+                DBConn.Close();
+                return null;
             }
             DBConn.Close();
             SQLCmd = null;
             DBConn = null;
-            // Returns the last item in the list, or null when the list is empty.
+            // Returns the new link, the last item in the list.
             if (m_Items.Count <= 0)
                 return null;
             else
