@@ -75,12 +75,13 @@ namespace BeldeRen
 			{
 				Debug.Trace(myCommand.CommandText);
 				Debug.Trace(ex.Message);
+				myConnection.Close();
+				return null;
 			}
 			myConnection.Close();
 			myCommand = null;
 			myConnection = null;
-			// If the insert failed, this returns whatever was already last in the list, or null
-			// when the list is empty.
+			// If the insert failed, null was returned above; otherwise this returns the new item.
 			if(m_Items.Count > 0)
 				return (UserTypeLink)m_Items[m_Items.Count-1];
 			else
@@ -113,6 +114,7 @@ namespace BeldeRen
 			{
 				Debug.Trace(myCommand.CommandText);
 				Debug.Trace(ex.Message);
+				m_StatusMessage = Globals.GetBasePageString("AttchmentGroupNotRemove") + " " + iID;
 			}
 			myConnection.Close();
 			myCommand = null;
