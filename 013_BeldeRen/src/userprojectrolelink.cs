@@ -849,7 +849,7 @@ namespace BeldeRen
         /// reminder times and the DELETED flag, and only PROJECT_ID changes. The delete must run
         /// before the insert, or the target would keep its old links alongside the copies. If both
         /// IDs are the same, the delete removes the source rows first and nothing is copied back.
-        /// The two statements share no transaction.
+        /// The two statements share one transaction.
         /// </summary>
         public static void Duplicate(int iFromProjectID, int iToProjectID)
         {
@@ -858,6 +858,7 @@ namespace BeldeRen
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = oConn;
             oConn.Open();
+            oCmd.Transaction = oConn.BeginTransaction();
 
             try
             {
@@ -927,13 +928,15 @@ namespace BeldeRen
                 // swapping them copies in the other direction. A table column that is not in these
                 // lists is left at its default in the copies.
                 oCmd.ExecuteNonQuery();
+                oCmd.Transaction.Commit();
             }
             catch (Exception ex)
             {
                 // Errors are only traced and not rethrown, so the caller gets no signal. If the
-                // insert fails after the delete, the target project is left with none of its
-                // former links.
+                // insert fails after the delete, the delete is rolled back and the target project
+                // keeps its former links.
                 Debug.Trace(ex.Message);
+                oCmd.Transaction.Rollback();
             }
             // Reached after both success and a traced error, so the connection is closed either
             // way.
@@ -1085,6 +1088,7 @@ namespace BeldeRen
                     {
                         list.LoadAwardApproverRoles(oProject.ID);
                         int iNumberOfApproverNotApproved = 0;
+                        approved = false;
 
                         foreach (UserProjectRoleLink AwardprojectRoleLink in list)
                         {
