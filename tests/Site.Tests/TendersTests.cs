@@ -289,5 +289,34 @@ namespace Site.Tests
             site.PostBack("btnApprove", new Dictionary<string, string> { { "txtBPassword", "admin" }, { "ckConfirm", "on" }, { "txtComment", "Within budget " + tag } });
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND ROLE_ID = 3 AND APPROVE_FINANCE IS NOT NULL", "@p", project)));
         }
+
+        /// <summary>After closing, a committee member (role 4) who has approved the award but not the opening leaves the
+        /// approvers (ManageApprovals, type 4) while another member still has both approvals to give.</summary>
+        [Fact]
+        public void CommitteeMemberWhoApprovedTheAwardIsRemovedFromTheApprovers()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            string project = TenderApprovedByAdmin(site, "Committee " + tag, 4);
+            SiteClient.Sql("UPDATE PROJECT SET OPTION12 = 1, OPTION13 = 1, PUBLICATION_TO = @t WHERE PROJECT_ID = @p", "@t", DateTime.Today.AddDays(-1), "@p", project);
+            SiteClient.Sql("UPDATE USER_PROJECT_ROLE_LINK SET APPROVE_AWARDING = @t WHERE PROJECT_ID = @p", "@t", DateTime.Today, "@p", project);
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER) VALUES (3, @p, 4, @s, 1)", "@p", project, "@s", DateTime.Today.AddDays(-1));
+            string link = SiteClient.Sql("SELECT USER_PROJECT_ROLE_LINK_ID FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND USER_ID = 1", "@p", project).ToString();
+            try
+            {
+                site.Get("ManageApprovals.aspx?ProjectID=" + project + "&ApprovalType=4");
+                // a browser posts no choice for the users' list, whose change would clear the approver's
+                site.PostBack("ListBoxApprovers", new Dictionary<string, string> { { "ListBoxUsers", "" }, { "ListBoxApprovers", link } });
+                string remove = site.NameOf("btnRemove");
+                site.PostBack(null, new Dictionary<string, string> { { "ListBoxUsers", "" }, { "ListBoxApprovers", link }, { remove + ".x", "1" }, { remove + ".y", "1" } });
+                Assert.Equal("", Alert(site));
+                Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND ROLE_ID = 4", "@p", project)));
+            }
+            finally
+            {
+                // siteadmin's tenders are counted by the reports' tests
+                SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
+            }
+        }
     }
 }
