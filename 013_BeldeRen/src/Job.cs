@@ -846,11 +846,11 @@ CDB_JOB.CURRENCY_ID = CURRENCY.CURRENCY_ID WHERE CDB_JOB.CDB_JOB_ID = {0}),'') A
         if (SearchString.Length != 0)
         {
           StringBuilder Result = new StringBuilder();
-          // Words are split on single spaces and ORed across NAME, JOB_NUMBER and SITE. For
-          // example, "pump tank" matches a job containing either word. Two spaces in a row give an
-          // empty word, and '%%' then matches every non-null value. The whole group sits in one
+          // Words are split on spaces and ORed across NAME, JOB_NUMBER and SITE. For
+          // example, "pump tank" matches a job containing either word. Empty words are left out,
+          // so two spaces in a row match nothing extra. The whole group sits in one
           // pair of parentheses so that it ANDs with the other filters.
-          string[] Parts = SearchString.Split(' ');
+          string[] Parts = SearchString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
           int j = 0;
           for (int i = 0; i < Parts.Length; i++)
           {
