@@ -543,13 +543,14 @@ namespace BeldeRen
             catch(Exception ex)
             {
                 Debug.Trace(ex.Message + " " + cmd.CommandText);
+                cn.Close();
+                return null;
             }
             cn.Close();
             cmd = null;
             cn = null;
 
-            // Returns the last item in the collection. When the insert failed, that is whatever
-            // item was already last, or null on an empty collection.
+            // Returns the new unit, the last item in the collection; null when the insert failed.
             if(m_Items.Count > 0)
                 return (BusinessUnit)m_Items[m_Items.Count-1];
             else
@@ -588,6 +589,8 @@ namespace BeldeRen
             catch(Exception ex)
             {
                 Debug.Trace(ex.Message + " " + cmd.CommandText);
+                cn.Close();
+                return null;
             }
             cn.Close();
             cmd = null;

@@ -174,13 +174,14 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 this.StatusMessage = ex.Message + " " + command.CommandText;
+                connection.Close();
+                return null;
             }
             connection.Close();
             command = null;
             connection = null;
             // On success this is the user just added. If a statement failed, StatusMessage holds
-            // the error and the SQL. The result is then the user that was already last in the
-            // list, or null when the list is empty.
+            // the error and the SQL, and the result is null.
             if (this.m_Items.Count > 0)
             {
                 return (User) this.m_Items[this.m_Items.Count - 1];

@@ -235,10 +235,11 @@ namespace BeldeRen
             }
             catch (Exception e)
             {
-                // On failure the message and SQL are kept in m_StatusMessage. The method then
-                // still returns the last existing item, and returns null only when the collection
-                // is empty.
+                // On failure the message and SQL are kept in m_StatusMessage, and null is
+                // returned.
                 m_StatusMessage = e.Message + ": " + objCmd.CommandText;
+                objConn.Close();
+                return null;
             }
             objConn.Close();
             objCmd = null;

@@ -752,10 +752,10 @@ namespace BeldeRen
             {
                 Debug.Trace(cmd.CommandText);
                 Debug.Trace(e.Message);
+                return null;
             }
-            // This runs whether or not a row was added. On a duplicate or a traced failure it
-            // returns the last attachment already in memory, or null when the list is empty, so
-            // the return value alone does not tell whether anything was inserted.
+            // On a duplicate this returns the last attachment already in memory, or null when the
+            // list is empty, so the return value alone does not tell whether anything was inserted.
             if (m_Items.Count > 0)
             {
                 return (Attachment)m_Items[m_Items.Count - 1];

@@ -100,8 +100,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a placeholder row with QTY 0 and takes the new ID from the identity it generated. On
-        /// failure the message and SQL go to m_StatusMessage, and the last existing item is
-        /// returned, or null when the list is empty.
+        /// failure the message and SQL go to m_StatusMessage, and null is returned.
         /// </summary>
         public JobEquipmentItem Add(int JobID)
         {
@@ -123,6 +122,8 @@ namespace BeldeRen
             catch (Exception exc)
             {
                 m_StatusMessage = exc.Message + ": " + objCommand.CommandText;
+                objConnection.Close();
+                return null;
             }
 
             objConnection.Close();

@@ -75,12 +75,13 @@ namespace BeldeRen
             catch (System.Exception e)
             {
                 m_StatusMessage = e.Message + ": " + MyCommand.CommandText;
+                Connection1.Close();
+                return null;
             }
             Connection1.Close();
             MyCommand = null;
             Connection1 = null;
-            // If the insert or ID read fails, nothing is added to the list. The call then returns
-            // the item that was already last, or null when the list is empty.
+            // If the insert or ID read fails, nothing is added to the list and null is returned.
             if (m_Items.Count <= 0) return null;
             return (ComponentPartEquipmentLink)m_Items[m_Items.Count - 1];
         }

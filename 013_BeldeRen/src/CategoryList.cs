@@ -154,14 +154,15 @@ namespace BeldeRen
 			catch(Exception ex)
 			{
 				m_StatusMessage = ex.Message+": "+cmd.CommandText;
+				con.Close();
+				return null;
 			}
         
 			// clean up
 			con.Close();   
 			cmd = null;
 			con = null;
-			// On success the last item is the new category; after a failure this returns the
-			// previous last item, or null when the list is empty.
+			// On success the last item is the new category; after a failure null was returned.
 			if (m_Items.Count<=0)
 				return null;
 			else

@@ -223,8 +223,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a row with the localized NewCostEquipment name and takes the insert's identity
-        /// as the new row's id. On failure it still returns the list's last item, which may be a
-        /// previously loaded one, or null if the list is empty.
+        /// as the new row's id. On failure it returns null.
         /// </summary>
         public CostEquipment Add()
         {
@@ -244,7 +243,7 @@ namespace BeldeRen
                 m_Items.Add(new CostEquipment(iNewID, ""));
             }
             catch (Exception e)
-            { m_StatusMessage = e.Message + ": " + cmd.CommandText; }
+            { m_StatusMessage = e.Message + ": " + cmd.CommandText; cnn.Close(); return null; }
             cnn.Close();
             cmd = null;
             cnn = null;

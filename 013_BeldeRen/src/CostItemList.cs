@@ -137,7 +137,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a row with the localized NewCostItem name under the equipment and takes the
-        /// insert's identity as the new row's id. On failure it returns the list's last item or null.
+        /// insert's identity as the new row's id. On failure it returns null.
         /// </summary>
         public CostItem Add()
         {
@@ -158,7 +158,7 @@ namespace BeldeRen
                 m_Items.Add(new CostItem(iNewID, ""));
             }
             catch (Exception e)
-            { m_StatusMessage = e.Message + ": " + cmd.CommandText; }
+            { m_StatusMessage = e.Message + ": " + cmd.CommandText; return null; }
             finally
             {
                 cnn.Close();

@@ -470,14 +470,16 @@ namespace BeldeRen
 			catch (Exception e)
 			{
 				m_StatusMessage = e.Message + ": " + objCommand.CommandText;
+				objConn.Close();
+				return null;
 			}
 
 			objConn.Close();
 			objConn = null;
 			objCommand = null;
 		
-			// Returns null only when the list is empty. The list may already hold currencies from
-			// Load, so the last item is returned.
+			// Returns null when the insert failed. The list may already hold currencies from Load,
+			// so the new currency is the last item.
 			if (m_Items.Count > 0)
 			{
 				return (Currency)m_Items[m_Items.Count - 1];

@@ -146,8 +146,8 @@ namespace BeldeRen
 
 		/// <summary>
 		/// Inserts only when no row has this link ID and name. A duplicate is only traced. Errors
-		/// are traced, not thrown. The result is the last item in the list, so after a duplicate or
-		/// a failure it is an earlier attachment, or null for an empty list.
+		/// are traced, not thrown. The result is the last item in the list, so after a duplicate it
+		/// is an earlier attachment, or null for an empty list. After a failure it is null.
 		/// </summary>
 		public Attachment Add(string fileName, string serverPath, System.Data.SqlClient.SqlCommand cmd)
 		{
@@ -189,6 +189,7 @@ namespace BeldeRen
 			{
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(ex.Message);
+				return null;
 			}
 			if (m_Items.Count > 0) return (Attachment) m_Items[m_Items.Count - 1];
 			else return null;
@@ -239,6 +240,8 @@ namespace BeldeRen
 			{
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(ex.Message);
+				conn.Close();
+				return null;
 			}
 			conn.Close();
 			cmd = null;
@@ -307,6 +310,8 @@ namespace BeldeRen
 				{
 					Debug.Trace(cmd.CommandText);
 					Debug.Trace(ex.Message);
+					conn.Close();
+					return null;
 				}
 				conn.Close();
 				cmd = null;

@@ -271,6 +271,8 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + ": " + sqlCmd.CommandText;
+                sqlCon.Close();
+                return null;
             }
 
             sqlCon.Close();
@@ -278,8 +280,7 @@ namespace BeldeRen
             sqlCmd = null;
             sqlCon = null;
 
-            // If the insert or read-back failed, this returns whatever item was already last in
-            // the list, or null when the list is empty.
+            // If the insert or read-back failed, null was returned above.
             if (m_Items.Count > 0)
                 return (DocumentExtendedCost)m_Items[m_Items.Count - 1];
             else

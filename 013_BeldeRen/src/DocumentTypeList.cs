@@ -79,6 +79,8 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + ": " + pCmd.CommandText;
+                pConn.Close();
+                return null;
             }
 
             pConn.Close();

@@ -141,14 +141,15 @@ namespace BeldeRen
             catch (System.Exception err)
             {
                 Debug.Trace(err.Message);
+                Connection.Close();
+                return null;
             }
 
             Connection.Close();
             com = null;
             Connection = null;
 
-            // If the insert or the ID lookup fails, this returns the item that was already last in
-            // the list, or null when the list is empty.
+            // If the insert or the ID lookup fails, null is returned above.
             if (m_Items.Count <= 0) return null;
             return ((Template)(m_Items[m_Items.Count - 1]));
         }
@@ -792,13 +793,14 @@ namespace BeldeRen
             catch (System.Exception err)
             {
                 m_StatusMessage = err.Message + ": " + com.CommandText;
+                Connection.Close();
+                return null;
             }
             Connection.Close();
             com = null;
             Connection = null;
 
-            // As with templates, a failed insert returns the item already last in the list, or
-            // null if the list is empty.
+            // As with templates, a failed insert returns null.
             if (m_Items.Count <= 0) return null;
             return ((RFxType)(m_Items[m_Items.Count - 1]));
         }

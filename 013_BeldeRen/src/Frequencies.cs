@@ -100,13 +100,14 @@ namespace BeldeRen
 			{
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(e.Message);
+				cnn.Close();
+				return null;
 			}
 
 			cnn.Close();
 			cmd = null; cnn = null;
 
-			// After a failed insert this returns the previous last item, or null when the
-			// collection is empty.
+			// After a failed insert null was returned above.
 			if (m_Items.Count > 0)
 				return (Frequency)m_Items[m_Items.Count - 1];
 			else

@@ -32,8 +32,7 @@ namespace BeldeRen
         }
         /// <summary>
         /// Snapshots the current HEADING row of oHeading as a new HEADING_HISTORY row and appends
-        /// it. On failure the error goes to m_StatusMessage, and the method returns the last item
-        /// already held, or null when the collection is empty.
+        /// it. On failure the error goes to m_StatusMessage, and the method returns null.
         /// </summary>
         public HeadingHistory Add(Heading oHeading)
         {
@@ -68,6 +67,8 @@ namespace BeldeRen
             catch (Exception e)
             {
                 m_StatusMessage = e.Message + " " + oCmd.CommandText;
+                oConn.Close();
+                return null;
             }
 
             oConn.Close();
@@ -121,6 +122,8 @@ namespace BeldeRen
             catch (Exception e)
             {
                 m_StatusMessage = e.Message + " " + oCmd.CommandText;
+                oConn.Close();
+                return null;
             }
 
             oConn.Close();

@@ -306,14 +306,15 @@ namespace BeldeRen
 			{
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(ex.Message);
+				conn.Close();
+				return null;
 			}
 			
 			conn.Close();
 			cmd = null;
 			conn = null;
 
-			// If the insert fails, the last item already in the list is returned, which can be the
-			// -1 item, and null only when the list is empty.
+			// If the insert fails, null is returned above.
 			if(m_Items.Count > 0)
 			{
 				return (InspectionItem)m_Items[m_Items.Count - 1];

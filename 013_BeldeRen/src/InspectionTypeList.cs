@@ -87,13 +87,14 @@ namespace BeldeRen
             catch (Exception e)
             {
                 Debug.Trace(e.Message);
+                myConnection.Close();
+                return null;
             }
 
             myConnection.Close();
             myCommand = null;
             myConnection = null;
-            // If the insert fails, nothing is added, so this returns the previous last item, or
-            // null when the list is empty.
+            // If the insert fails, null has already been returned above.
             if (m_Items.Count > 0)
                 return (InspectionType) (m_Items[m_Items.Count - 1]);
             else

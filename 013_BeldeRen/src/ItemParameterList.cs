@@ -203,13 +203,14 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + ": " + cmd.CommandText;
+                cn.Close();
+                return null;
             }
             cn.Close();
             cmd = null;
             cn = null;
 
-            // If the insert or the ID lookup throws, nothing is added. The caller then gets
-            // whatever item was last before, or null for an empty list.
+            // If the insert or the ID lookup throws, nothing is added and the caller gets null.
             if (m_Items.Count > 0) return (ItemParameter)m_Items[m_Items.Count - 1];
             else return null;
         }

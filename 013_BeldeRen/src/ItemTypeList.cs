@@ -73,8 +73,7 @@ namespace BeldeRen
 
 		/// <summary>
 		/// Inserts a row named with the localized default text. The new ID is the insert's identity,
-		/// read right after the insert. If the insert fails while the list has items, the
-		/// last existing item is returned instead of null.
+		/// read right after the insert. If the insert fails, null is returned.
 		/// </summary>
 		public ItemType Add()
 		{
@@ -97,6 +96,8 @@ namespace BeldeRen
 			catch (Exception err)
 			{
 				m_StatusMessage = err.Message + ": " + dbCommand.CommandText;
+				dbConnection.Close();
+				return null;
 			}
 			
 			dbConnection.Close();

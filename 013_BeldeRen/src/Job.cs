@@ -278,8 +278,7 @@ namespace BeldeRen {
 
     /// <summary>
     /// Inserts a placeholder named 'NEW JOB' with currency 0 and rate 0. Errors go to
-    /// m_StatusMessage and are not thrown. After a failure the result is whatever job was last in
-    /// the list, or null when the list is empty.
+    /// m_StatusMessage and are not thrown. After a failure the result is null.
     /// </summary>
     public Job Add()
     {
@@ -301,6 +300,8 @@ namespace BeldeRen {
       catch (Exception ex)
       {
         m_StatusMessage = ex.Message + ": " + cmd.CommandText;
+        Connection.Close();
+        return null;
       }
       Connection.Close();
       cmd = null;

@@ -147,8 +147,7 @@ namespace BeldeRen
         /// <summary>
         /// Inserts a link with the localized default name and text, doubling quotes for the SQL
         /// literal, then takes the new ID as the insert's identity. Errors are dropped; if the insert
-        /// fails nothing is added, and the last existing item, or null for an empty collection, is
-        /// returned.
+        /// fails nothing is added and null is returned.
         /// </summary>
         public Link Add()
         {
@@ -173,6 +172,8 @@ namespace BeldeRen
             }
             catch (Exception)
             {
+                conn.Close();
+                return null;
             }
 
             conn.Close();

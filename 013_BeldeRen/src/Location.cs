@@ -219,6 +219,8 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 this.m_StatusMessage = ex.Message + ": " + cmd.CommandText;
+                conn.Close();
+                return null;
             }
 
             conn.Close();

@@ -82,8 +82,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts a panel with the localized default name and takes the insert's identity as its
-        /// ID. Returns the last list item, which after a failure is the previous last item or null.
-        /// Failures show only in m_StatusMessage.
+        /// ID. Returns the new item, or null after a failure, whose message is in m_StatusMessage.
         /// </summary>
         public Panels Add()
         {
@@ -104,6 +103,8 @@ namespace BeldeRen
             }
             catch (Exception ex) {
                 m_StatusMessage = ex.Message + ": " + SQLCmd.CommandText;
+                oConn.Close();
+                return null;
             }
             oConn.Close();
             SQLCmd = null;

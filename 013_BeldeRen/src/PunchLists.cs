@@ -66,8 +66,7 @@ namespace BeldeRen {
 		}
 
 		/// <summary>
-		/// On failure the error is traced, and the last existing item is returned, or null when the
-		/// list is empty.
+		/// On failure the error is traced, and null is returned.
 		/// </summary>
 		public PunchList Add() {
 			//	insert a new item into the database 
@@ -90,6 +89,8 @@ namespace BeldeRen {
 			catch (Exception ex) {
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(ex.Message);
+				conn.Close();
+				return null;
 			}
 
 			conn.Close();

@@ -137,14 +137,16 @@ namespace BeldeRen
             {
                 // Trace on error
                 Debug.Trace(ex.Message);
+                myConnection.Close();
+                return null;
             }
 
             myConnection.Close();
             myCommand = null;
             myConnection = null;
 
-            // After a duplicate or an error the list is unchanged, so the result is the last
-            // attachment already held, or null when none is held.
+            // After a duplicate the list is unchanged, so the result is the last attachment
+            // already held, or null when none is held.
             if (m_Items.Count <= 0)
             {
                 return null; 

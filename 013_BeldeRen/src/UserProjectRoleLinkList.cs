@@ -636,6 +636,7 @@ namespace BeldeRen
 			catch(System.Exception a)
 			{
 				Debug.Trace(a.Message);
+				return null;
 			}
 			finally
 			{
