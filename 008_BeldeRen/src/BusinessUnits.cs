@@ -604,8 +604,8 @@ namespace BeldeRen
         /// <summary>
         /// True when no row in the listed tables refers to iID. The ID is checked against UNIT_ID,
         /// VENDOR_ID and VENDOR_UNIT_ID columns alike. Once one count is above zero, the &amp;&amp;
-        /// skips the remaining queries. If a query throws, bFlag keeps its value at that point and
-        /// the error goes to StatusMessage.
+        /// skips the remaining queries. If a query throws, the result is false and the error goes
+        /// to StatusMessage.
         /// </summary>
         public bool isRemovable(int iID)
         {
@@ -666,6 +666,7 @@ namespace BeldeRen
             }
             catch(Exception ex)
             {
+                bFlag = false;
                 this.StatusMessage = ex.Message + " " + cmd.CommandText;
             }
             cn.Close();

@@ -54,8 +54,8 @@ namespace BeldeRen {
         }
 
         public bool isRemoveable(int iID) {
-            // Starts at -1 so that any failure before the counts are read reports the commodity as
-            // not removable.
+            // Starts at -1, and a failed query sets it back to -1, so any failure reports the
+            // commodity as not removable.
             int iChildCount = -1;
             SqlConnection conn = new SqlConnection();
             conn.ConnectionString = Globals.ConnectionString;
@@ -80,6 +80,7 @@ namespace BeldeRen {
                 }
             } catch (Exception ex) {
                 m_StatusMessage = ex.Message + " " + cmd.CommandText;
+                iChildCount = -1;
             }
             conn.Close();
             cmd = null;

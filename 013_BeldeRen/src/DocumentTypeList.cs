@@ -143,6 +143,7 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + " " + pCmd.CommandText;
+                l_intNumLinks = -1;
             }
 
             pConn.Close();

@@ -186,13 +186,14 @@ namespace BeldeRen
             catch (System.Exception err)
             {
                 Debug.Trace(err.Message);
+                begin = -1;
             }
 
             Connection.Close();
             com = null;
             Connection = null;
 
-            // Both counts start at -1, so a failure before the first count leaves the sum at -2
+            // Both counts start at -1, and a failure sets the first back to -1, so the sum is -2
             // and the template is reported as not removable. Zero references in both
             // PARAGRAPH_DETAIL and PARAGRAPH_DETAIL_HISTORY give 0 + 0 = 0, which returns true.
             return begin + history == 0;

@@ -148,14 +148,15 @@ namespace BeldeRen
 			{
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(e.Message);
+				iCountParagraph = -1;
 			}
 
 			cnn.Close();
 			cmd = null; 
 			cnn = null;
 
-			// Both counts start at -1. If the first count query fails, the sum is -2 and the
-			// result is false.
+			// Both counts start at -1, and a failed query sets the first back to -1, so the sum
+			// is -2 and the result is false.
 			return ((iCountParagraph + iCountParagraphHis) == 0);
 		}
 

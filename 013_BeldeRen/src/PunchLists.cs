@@ -103,9 +103,9 @@ namespace BeldeRen {
 				return null; ;
 		}
 		/// <summary>
-		/// The counts start at -1 so that a failed query never adds up to zero. If the first query
-		/// fails, -1 + -1 = -2. If the first finds 0 and the second fails, 0 + -1 = -1. Both give
-		/// false.
+		/// The counts start at -1 so that a failed query never adds up to zero. A failure sets the
+		/// first count back to -1, so -1 + -1 = -2 gives false even when the first query had found
+		/// 1 and the second failed.
 		/// </summary>
 		public bool isRemoveable(int iID) {
 			int iInspectionCount = -1;
@@ -127,6 +127,7 @@ namespace BeldeRen {
 			catch (Exception ex) {
 				Debug.Trace(cmd.CommandText);
 				Debug.Trace(ex.Message);
+				iInspectionCount = -1;
 			}
 
 			conn.Close();

@@ -280,6 +280,7 @@ namespace BeldeRen
 			catch(Exception e )
 			{
 				Debug.Trace(e.Message );
+				i = 1;
 			}
 			finally
 			{
@@ -288,7 +289,7 @@ namespace BeldeRen
 				sqlConnection = null;
 			}
 
-			// Removable only when no blocker was counted.
+			// Removable only when no blocker was counted and no check failed.
 			return (!Convert.ToBoolean(i));
 		}
 
