@@ -159,8 +159,8 @@ namespace BeldeRen
                 // password.
                 command.CommandText = string.Format("INSERT INTO [USER] (LOGIN,UNIT_ID,STATUS_ID,USER_TYPE_ID, FIRSTNAME, LASTNAME,PASSWORD,PERS_NO,APPROVAL,PARENT_USER_ID) VALUES('{0}',{1},1,{2},'','','{3}','0',1,1)", new object[] { "name", this.UnitID, userType, 0 });
                 command.ExecuteNonQuery();
-                // The new row's ID is read as the highest USER_ID in the table after the insert.
-                command.CommandText = "SELECT MAX (USER_ID) AS MAXVAL FROM [USER]";
+                // The new row's ID is the insert's own identity, read on the same command.
+                command.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int newUserID = Convert.ToInt32(command.ExecuteScalar());
                 string name = "Login" + newUserID.ToString();
                 // Login and password are set only after the insert because both come from the new
