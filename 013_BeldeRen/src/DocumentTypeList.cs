@@ -129,6 +129,7 @@ namespace BeldeRen
                 if (l_intNumItems == 1)
                 {
                     // Can't delete last item
+                    pConn.Close();
                     return false;
                 }
 
