@@ -1180,11 +1180,12 @@ END;", ID);
                     WHERE ((dbo.PARAGRAPH.PARAGRAPH_STATUS_ID <> 2) OR ((dbo.PARAGRAPH.PARAGRAPH_STATUS_ID = 2) AND (dbo.PARAGRAPH_DETAIL.PARAGRAPH_STATUS_ID <> 2) AND (dbo.PARAGRAPH_DETAIL.LANGUAGE_ID = dbo.PROJECT.BASE_LANGUAGE_ID)))
                     AND HEADING.HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings({0})) ", this.ID);
 
-                // A query error leaves the result true.
+                // A query error makes the result false.
                 retValue = !Convert.ToBoolean(cmd.ExecuteScalar());
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -1225,6 +1226,7 @@ END;", ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -1262,6 +1264,7 @@ END;", ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -1292,6 +1295,7 @@ END;", ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -1390,6 +1394,7 @@ END;", ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -1438,6 +1443,7 @@ END;", ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2101,6 +2107,7 @@ END;", this.ID);
                     }
                     catch
                     {
+                        retValue = false;
                     }
                     finally
                     {
@@ -2132,6 +2139,7 @@ END;", this.ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2189,6 +2197,7 @@ END;", this.ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2249,6 +2258,7 @@ END;", this.ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2279,6 +2289,7 @@ END;", this.ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2313,6 +2324,7 @@ END;", this.ID);
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2408,6 +2420,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
             }
             catch
             {
+                retValue = false;
             }
             finally
             {
@@ -2437,6 +2450,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
                     }
                     catch
                     {
+                        retValue = false;
                     }
                     finally
                     {
@@ -2492,6 +2506,7 @@ FROM  dbo.INSPECTION WHERE (HEADING_ID IN (SELECT HEADING_ID FROM GetSubHeadings
             }
             catch
             {
+                retValue = false;
             }
             finally
             {

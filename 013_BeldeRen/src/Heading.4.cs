@@ -367,7 +367,7 @@ END;";
         internal bool ValidateCorrespondenceDone(int VendorUnitID, int UserID, bool bRecursive)
         {
             // A user without RESPOND permission on this heading skips the query and always gets
-            // true. A swallowed query error also leaves true.
+            // true. A query error gives false.
             bool blValidation = true;
             if (RoleManager.IsEnable(UserID, base.ID, Permisson.RESPOND))
             {
@@ -490,6 +490,7 @@ END;";
                 }
                 catch
                 {
+                    blValidation = false;
                 }
                 finally
                 {
@@ -605,8 +606,7 @@ END;";
         }
         internal bool ValidateDeliveryFailure(int VendorID, bool bRecursive)
         {
-            // Any exception in the try is swallowed and leaves this true, so a failed query reads
-            // as "no delivery failure".
+            // Any exception in the try sets this to false, so a failed query fails the check.
             bool blValidation = true;
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = new SqlConnection();
@@ -660,6 +660,7 @@ END;";
             }
             catch
             {
+                blValidation = false;
             }
             finally
             {

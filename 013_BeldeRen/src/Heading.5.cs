@@ -18,9 +18,8 @@ namespace BeldeRen
         /// </summary>
         internal bool ValidateLateDeilveryRequire(int iVendorID, bool bRecursive)
         {
-            // If the query throws, the exception is swallowed and this initial true is returned.
-            // The same holds in the other checks below, except ValidateNoSubmission, which returns
-            // false. An exception from Open propagates, because
+            // If the query throws, the catch sets false, so the check fails. The same holds in the
+            // other checks below. An exception from Open propagates, because
             // Open runs before the try.
             bool bResult = true;
             SqlCommand cmd = new SqlCommand();
@@ -72,6 +71,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -135,6 +135,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -192,6 +193,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -396,6 +398,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -502,6 +505,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -603,6 +607,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally
@@ -704,6 +709,7 @@ namespace BeldeRen
             }
             catch
             {
+                bResult = false;
             }
 
             finally

@@ -73,6 +73,7 @@ namespace BeldeRen {
                     bValid = !Convert.ToBoolean(sqlCommand.ExecuteScalar());
                 }
             } catch (Exception ex) {
+                bValid = false;
             } finally {
                 sqlCommand.Connection.Close();
                 sqlCommand = null;
@@ -352,6 +353,7 @@ END;", this.ID);
                 }
                 bValid = Convert.ToBoolean(sqlCommand.ExecuteScalar());
             } catch (Exception ex) {
+                bValid = false;
             } finally {
                 sqlCommand.Connection.Close();
                 sqlCommand = null;

@@ -527,13 +527,13 @@ namespace BeldeRen
                 cmd.Parameters.AddWithValue("@ProjectID", iProjectID);
 
                 // A count of 0 gives true, meaning every paragraph is available; any other count
-                // gives false. If the query throws, the initial true is returned.
+                // gives false. If the query throws, false is returned.
                 bHasUnavailableParagraph=!Convert.ToBoolean(cmd.ExecuteScalar());
               
             }
             catch
             {
-                //keep original bHasUnavailableParagraph = true
+                bHasUnavailableParagraph = false;
             }
             finally
             {
@@ -611,12 +611,13 @@ namespace BeldeRen
                     AND ((PROM_COM_DATE IS NOT NULL) AND ({0} >= PROM_COM_DATE))))", Globals.SqlTimeZoneOffset);
                 cmd.Parameters.AddWithValue("@ProjectID", iProjectID);
 
-                // True only when no such response exists; an error keeps the initial true.
+                // True only when no such response exists; an error gives false.
                 bHasNoDeliveryFailure = !Convert.ToBoolean(cmd.ExecuteScalar());
                 
             }
             catch
             {
+                bHasNoDeliveryFailure = false;
             }
             finally
             {
@@ -662,6 +663,7 @@ namespace BeldeRen
             }
             catch
             {
+                bHasNoDeliveryFailure = false;
             }
             finally
             {
@@ -757,7 +759,7 @@ namespace BeldeRen
                 }
                 catch
                 {
-                    //keep original bAcceptedLatestRevision = true;
+                    bAcceptedLatestRevision = false;
                 }
                 finally
                 {
@@ -854,6 +856,7 @@ namespace BeldeRen
                 }
                 catch
                 {
+                    bAcceptedLatestOptions = false;
                 }
                 finally
                 {
@@ -943,6 +946,7 @@ namespace BeldeRen
             }
             catch
             {
+                bAcceptedLatestOptions = false;
             }
             finally
             {
@@ -1017,7 +1021,7 @@ namespace BeldeRen
             }
             catch
             {
-                //keep original bCompletedScoring = true;
+                bCompletedScoring = false;
             }
             finally
             {
@@ -1053,7 +1057,7 @@ namespace BeldeRen
             }
             catch
             {
-                //keep original bCompletedPara = true;
+                bCompletedPara = false;
             }
             finally
             {
