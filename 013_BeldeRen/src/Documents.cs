@@ -866,7 +866,8 @@ namespace BeldeRen
             return blnSuccessful;
         }
         /// <summary>
-        /// Moves the document one place earlier. No transaction is used, and errors are discarded.
+        /// Moves the document one place earlier, in one transaction; an error is passed on and
+        /// nothing is written.
         /// A document that is already first, or an ID not among the top-level documents, gets only
         /// the renumbering.
         /// </summary>
@@ -877,6 +878,7 @@ namespace BeldeRen
             cmd.Connection = conn;
 
             conn.Open();
+            cmd.Transaction = conn.BeginTransaction();
 
             try
             {
@@ -913,10 +915,9 @@ namespace BeldeRen
                     }
 
                 }
+                cmd.Transaction.Commit();
             }
-            catch
-            {
-            }
+            // An error is passed on uncommitted, and Close below rolls the whole move back.
             finally
             {
                 cmd.Connection.Close();
@@ -935,6 +936,7 @@ namespace BeldeRen
             cmd.Connection = conn;
 
             conn.Open();
+            cmd.Transaction = conn.BeginTransaction();
 
             try
             {
@@ -968,10 +970,9 @@ namespace BeldeRen
                     }
 
                 }
+                cmd.Transaction.Commit();
             }
-            catch
-            {
-            }
+            // An error is passed on uncommitted, and Close below rolls the whole move back.
             finally
             {
                 cmd.Connection.Close();

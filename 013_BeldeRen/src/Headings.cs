@@ -1271,6 +1271,7 @@ namespace BeldeRen
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = oConn;
             oConn.Open();
+            oCmd.Transaction = oConn.BeginTransaction();
 
             try
             {
@@ -1325,6 +1326,7 @@ namespace BeldeRen
                     oCmd.CommandText = String.Format("UPDATE HEADING SET SORT_ORDER = {0} WHERE HEADING_ID = {1}", iArray[i, 2], iArray[i, 0]);
                     oCmd.ExecuteNonQuery();
                 }
+                oCmd.Transaction.Commit();
 
                 oCmd.Connection.Close();
                 oConn.Close();
@@ -1337,6 +1339,7 @@ namespace BeldeRen
                 oConn.Close();
                 oCmd = null;
                 oConn = null;
+                throw;
             }
 
         }
@@ -1407,6 +1410,7 @@ namespace BeldeRen
             SqlCommand oCmd = new SqlCommand();
             oCmd.Connection = oConn;
             oConn.Open();
+            oCmd.Transaction = oConn.BeginTransaction();
 
             try
             {
@@ -1455,6 +1459,7 @@ namespace BeldeRen
                     oCmd.CommandText = String.Format("UPDATE HEADING SET SORT_ORDER = {0} WHERE HEADING_ID = {1}", iArray[i, 2], iArray[i, 0]);
                     oCmd.ExecuteNonQuery();
                 }
+                oCmd.Transaction.Commit();
 
                 oCmd.Connection.Close();
                 oConn.Close();
@@ -1467,6 +1472,7 @@ namespace BeldeRen
                 oConn.Close();
                 oCmd = null;
                 oConn = null;
+                throw;
             }
 
         }
