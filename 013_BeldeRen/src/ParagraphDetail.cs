@@ -1306,11 +1306,10 @@ namespace BeldeRen
                 // below.
                 strNewHTM = System.Text.RegularExpressions.Regex.Replace(strNewHTM, string.Format(@"id=TextArea{0}(?!\d)", i), m => string.Format("id=TextArea{0} disabled=true", i));
 
-                // Only the first "id=TextAreaN" is filled. The Replace above has already appended
-                // "disabled=true" to every occurrence, so this search still finds the start of
-                // that same attribute.
-                System.Text.RegularExpressions.Match mTextArea = System.Text.RegularExpressions.Regex.Match(strNewHTM, string.Format(@"id=TextArea{0}(?!\d)", i));
-                int iTextAreaStart = mTextArea.Success ? mTextArea.Index : -1;
+                // Only the first "id=TextAreaN" is filled. The Replace above has appended
+                // " disabled=true" to every occurrence, so this search finds the start of that
+                // same attribute, and not of field N0's.
+                int iTextAreaStart = strNewHTM.IndexOf(string.Format("id=TextArea{0} disabled=true", i));
                 if (iTextAreaStart > -1)
                 {
                     // Scans forward to the first '>' after the id, which closes the opening
