@@ -113,7 +113,6 @@ namespace BeldeRen
             objCommand.Connection = objConn;
             objConn.Open();
 
-			bool bFailed = false;
 			try
 			{
 				objCommand.CommandText = String.Format("SELECT COUNT(PARAGRAPH_REVISION_ID) FROM PARAGRAPH_REVISION WHERE PARAGRAPH_DETAIL_ID = {0} AND VENDOR_ID = {1}", m_Paragraph_DetailID, iVendorID);
@@ -139,9 +138,9 @@ namespace BeldeRen
 			}
 			catch (Exception e)
 			{
-				bFailed = true;
 				Debug.Trace(objCommand.CommandText);
 				Debug.Trace(e.Message);
+				return null;
 			}
 			finally 
 			{
@@ -150,8 +149,8 @@ namespace BeldeRen
 				objConn = null;
 			}
 
-			// Returns null when the list is empty or the add failed.
-			if (!bFailed && m_Items.Count > 0)
+			// A failed add returned null above, so the last item is the revision just added.
+			if (m_Items.Count > 0)
 			{
 				return (Revision)m_Items[m_Items.Count - 1];
 			}
