@@ -45,6 +45,14 @@ namespace Site.Tests
             return id.Success ? int.Parse(id.Groups[1].Value) : 0;
         }
 
+        /// <summary>On the job's page, opens a new equipment row and chooses the location's equipment in it.</summary>
+        static void ChooseEquipment(SiteClient site, string location, string equipment)
+        {
+            site.PostBack("LBtnAddNewEquipment");
+            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, location)));
+            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, equipment)));
+        }
+
         [Fact]
         public void JobWithEquipmentAndCostShowsInReport()
         {
@@ -70,9 +78,7 @@ namespace Site.Tests
 
             int job = AddJob(site, "Job " + tag, "1");
             Assert.True(job > 0, site.Url);
-            site.PostBack("LBtnAddNewEquipment");
-            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
-            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Tank " + tag)));
+            ChooseEquipment(site, "Loc " + tag, "Tank " + tag);
             site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
             Assert.Contains("Tank " + tag, site.Html);
 
@@ -110,15 +116,11 @@ namespace Site.Tests
             }
 
             int job = AddJob(site, "Gone " + tag, "1");
-            site.PostBack("LBtnAddNewEquipment");
-            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
-            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Tank " + tag)));
+            ChooseEquipment(site, "Loc " + tag, "Tank " + tag);
             site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
 
             // another user deletes the pump while this one adds it to the job
-            site.PostBack("LBtnAddNewEquipment");
-            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, "Loc " + tag)));
-            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, "Pump " + tag)));
+            ChooseEquipment(site, "Loc " + tag, "Pump " + tag);
             SiteClient.Sql("DELETE FROM CDB_EQUIPMENT WHERE NAME = @n", "@n", "Pump " + tag);
             site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "70", "RNTBQty", "3"));
             Assert.Equal("Tank " + tag, SiteClient.Sql("SELECT MAX(NAME) FROM CDB_JOB_EQUIPMENT WHERE CDB_JOB_ID = @j", "@j", job));
