@@ -26,7 +26,8 @@ for dll in out/tests/*/*.Tests.dll; do
   # an assembly with no .config of its own runs in the runner's domain: Mono can hang unloading a test domain
   # whose HTTP and SQL client threads are still about
   opts=; [ -f "$dll.config" ] || opts=-noappdomain
-  log=$(timeout 1800 mono "$runner" "$dll" -nologo -parallel none $opts 2>&1); rc=$?
+  # a run that hangs prints its threads' stacks (SIGQUIT) before it is killed
+  log=$(timeout -s QUIT -k 20 1800 mono "$runner" "$dll" -nologo -parallel none $opts 2>&1); rc=$?
   echo "$log"
   line=$(echo "$log" | grep -E "Total: [0-9]+" | tail -1)
   if [ -z "$line" ]; then failed=$((failed + 1)); continue; fi
