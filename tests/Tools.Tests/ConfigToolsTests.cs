@@ -105,7 +105,9 @@ namespace Tools.Tests
             try { Sql("DROP TABLE TOOL_ROW"); } catch (SqlException) { }
             Sql("CREATE TABLE TOOL_ROW (ID int, NAME nvarchar(20))");
             Sql("INSERT INTO TOOL_ROW (ID, NAME) VALUES (1, 'before')");
-            string file = Path.Combine(Path.GetTempPath(), "elreno_tools_test_" + Guid.NewGuid().ToString("N") + ".bak");
+            string folder = Path.Combine(Path.GetTempPath(), "elreno_tools_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "elreNo.bak");
 
             // The buttons' handlers show a file dialog and a message box: they need a display (a private Xvfb that
             // ends with its last client, this process, where there is none).
@@ -130,12 +132,14 @@ namespace Tools.Tests
             finally
             {
                 tool.Dispose();
-                File.Delete(file);
+                Directory.Delete(folder, true);
             }
         }
 
         // Runs a button's handler; inside its dialogs' loop a timer answers the file dialog with file and closes the
-        // message box, whose text is returned (through Mono's WinForms private members).
+        // message box, whose text is returned (through Mono's WinForms private members). As a user, it first goes to
+        // the file's folder: the dialog opens in the folder that ~/.mono/mwf_config remembers, which may be gone (its
+        // save button then shows a warning from inside the timer's tick, which no later tick closes).
         static string Click(TSConfig.TSConfig tool, string handler, string dialog, string file)
         {
             const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -156,6 +160,12 @@ namespace Tools.Tests
                     }
                     else
                     {
+                        object view = typeof(FileDialog).GetField("mwfFileView", Private).GetValue(fileDialog);
+                        if ((string)view.GetType().GetProperty("CurrentRealFolder").GetValue(view) != Path.GetDirectoryName(file))
+                        {
+                            view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(file) });
+                            continue;
+                        }
                         ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(fileDialog)).Text = file;
                         typeof(FileDialog).GetMethod("OnClickOpenSaveButton", Private).Invoke(fileDialog, new object[] { null, EventArgs.Empty });
                     }
