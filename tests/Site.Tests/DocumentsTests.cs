@@ -63,6 +63,21 @@ namespace Site.Tests
             return "PrintDocument.aspx?PROJID=" + link.Groups[2].Value + "&DOCID=" + link.Groups[1].Value + "&BINCLUDESUB=false";
         }
 
+        /// <summary>The tender page's printable documents, then the named one opened as its link does.</summary>
+        static void OpenPrintable(SiteClient site, string project, string document)
+        {
+            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
+            site.Get(PrintUrl(site, document));
+        }
+
+        /// <summary>Writes a new text, prefix and a unique tail, into the open paragraph editor and saves it; returns the text.</summary>
+        static string SaveParagraph(SiteClient site, string prefix)
+        {
+            string text = prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            return text;
+        }
+
         [Fact]
         public void DocumentIsAddedGivenHeadingsPreviewedAndPrinted()
         {
@@ -166,14 +181,12 @@ namespace Site.Tests
             SiteClient site = SiteClient.Admin();
             string project = NewParagraph(site, "Valve specification");
             Assert.Contains("Write the paragraph text here.", site.Html);
-            string text = "Seat leakage class " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            string text = SaveParagraph(site, "Seat leakage class");
             Assert.Contains(text, site.Html);
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%")));
 
             // the tender page's printable documents: the document's link opens PrintDocument as GetUrl does (a tender's page has no language list: no LANG)
-            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
-            site.Get(PrintUrl(site, "Valve specification"));
+            OpenPrintable(site, project, "Valve specification");
             Assert.Equal(200, site.Status);
             Assert.Contains(text, site.Html);
         }
@@ -184,13 +197,11 @@ namespace Site.Tests
             // a paragraph's attachment whose file name holds an ampersand is printed with that name as text
             SiteClient site = SiteClient.Admin();
             string project = NewParagraph(site, "Pump curves");
-            string text = "Curves attached " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            string text = SaveParagraph(site, "Curves attached");
             object detail = SiteClient.Sql("SELECT MAX(PARAGRAPH_DETAIL_ID) FROM PARAGRAPH_DETAIL WHERE DETAIL_HTML LIKE @t", "@t", "%" + text + "%");
             SiteClient.Sql("INSERT INTO ATTACHMENT (PARAGRAPH_DETAIL_ID, NAME, ATTACHFILE) VALUES (@d, N'Pumps & valves.pdf', @f)", "@d", detail, "@f", Encoding.ASCII.GetBytes("%PDF-1.4"));
 
-            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
-            site.Get(PrintUrl(site, "Pump curves"));
+            OpenPrintable(site, project, "Pump curves");
             Assert.Contains(text, site.Html);
             Assert.Contains(">Pumps &amp; valves.pdf</A>", site.Html);
         }
@@ -201,13 +212,11 @@ namespace Site.Tests
             // a paragraph holding a form with fields 1 and 10 (the paragraph editor's form fields), each with its value
             SiteClient site = SiteClient.Admin();
             string project = NewParagraph(site, "Pump data sheet");
-            string text = "Duty point " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            string text = SaveParagraph(site, "Duty point");
             SiteClient.Sql("UPDATE PARAGRAPH_DETAIL SET DETAIL_HTML = @h, DETAIL_1 = N'Flow', DETAIL_10 = N'Head' WHERE DETAIL_HTML LIKE @t",
                 "@h", "<p>" + text + "</p><p><input id=Input1 type=text> <input id=Input10 type=text></p>", "@t", "%" + text + "%");
 
-            Post(site, "ShowProject.aspx?ProjectID=" + project, "LinkButtonGeneratePrintableDocument");
-            site.Get(PrintUrl(site, "Pump data sheet"));
+            OpenPrintable(site, project, "Pump data sheet");
             Assert.Contains(text, site.Html);
             Assert.Contains("id=Input1 value='Flow' disabled=true type=text", site.Html);
             Assert.Contains("id=Input10 value='Head' disabled=true type=text", site.Html);
@@ -582,8 +591,7 @@ namespace Site.Tests
             string node = Node(site, typeNode, paragraph);
             site.PostBack(tree, null, Regex.Match(site.Html, "(m:" + node + ":P\\|\\d+)&#39;\\)\" langID=\"1\"").Groups[1].Value);
             site.PostBack(tree, null, "c:" + node + "_0");
-            string text = "Flanges to EN 1092-1 " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            site.PostBack("btnPostSubmission", new Dictionary<string, string> { { "RadEditor1", "<p>" + text + "</p>" } });
+            string text = SaveParagraph(site, "Flanges to EN 1092-1");
 
             // it waits for the admin's approval (the specialist): language first, then the paragraph; a wrong password approves nothing
             site.Get("paragraphlibrary.aspx?Filter=4");
