@@ -7,7 +7,7 @@ namespace BeldeRen {
 	/// Holds one project role's approval milestone dates. DateTime.MinValue marks a milestone that
 	/// has not been reached, and DateNull holds that same value.
 	/// </summary>
-	public class ApprovalProgress : BrimeTra {
+	public class ApprovalProgress : BaseObject {
 		private int _ProjectID;
 		private int _RoleID;
 		private DateTime DateNull = DateTime.MinValue;

@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// Approval entries for one project, merged from the live and history role-link tables.
     /// </summary>
-    public class ApprovalProgresses : JalroRio
+    public class ApprovalProgresses : BaseCollection
     {
         internal int m_ProjectID;
 

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// One ATTACHMENT row, read and written field by field by its ID. Each constructor sets at most
 	/// one owning-collection field.
 	/// </summary>
-	public class Attachment : BrimeTra
+	public class Attachment : BaseObject
 	{
 		internal Attachments m_pAttachments;
 		internal ResponseAttachments m_pResponseAttachments;

@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// this class is used by UI control to display tree list of attchment libary
     /// </summary>
-    public class AttachmentGroup : BrimeTra
+    public class AttachmentGroup : BaseObject
     {
         /// <summary>
         /// move child into now reference child group directly
@@ -126,7 +126,7 @@ namespace BeldeRen
     /// The children of one parent ID. The constructor loads them immediately instead of taking a
     /// user context ID.
     /// </summary>
-    public class AttachmentGroups : JalroRio
+    public class AttachmentGroups : BaseCollection
     {
         private int m_ParentID;
         /// <summary>

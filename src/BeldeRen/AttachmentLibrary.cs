@@ -9,7 +9,7 @@ using BeldeRen.BaseClasses;
 
 namespace BeldeRen
 {
-    public class AttachmentLibraries : JalroRio
+    public class AttachmentLibraries : BaseCollection
     {
         /// <summary>
         /// Add uses this as the ATTACHMENT_TYPE of new rows. Calling Load with another group does
@@ -235,7 +235,7 @@ namespace BeldeRen
         }
     }
 
-    public class AttachmentLibrary : BeldeRen.BaseClasses.BrimeTra
+    public class AttachmentLibrary : BeldeRen.BaseClasses.BaseObject
     {
         public AttachmentLibrary(int ID) : this(ID, "") { }
         public AttachmentLibrary(int ID, string Name)

@@ -16,7 +16,7 @@ namespace BeldeRen
     /// list and refills it, and only the owner fields that are set decide where the add methods
     /// insert rows.
     /// </summary>
-    public class Attachments : JalroRio
+    public class Attachments : BaseCollection
     {
         private int m_ParagraphDetailID;
         private Heading m_Heading;

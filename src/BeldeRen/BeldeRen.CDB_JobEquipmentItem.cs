@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of CDB_JOB_EQUIPMENT rows belonging to one job.
 	/// </summary>
-	public class JobEquipementItemList : JalroRio
+	public class JobEquipementItemList : BaseCollection
 	{
         public new JobEquipmentItem this[int index]
         {
@@ -146,7 +146,7 @@ namespace BeldeRen
 	/// <summary>
 	/// One CDB_JOB_EQUIPMENT row; each property reads or writes one column of it.
 	/// </summary>
-	public class JobEquipmentItem : BrimeTra
+	public class JobEquipmentItem : BaseObject
 	{
         public JobEquipmentItem(int ID, int iUserContextID)
             : base(ID, iUserContextID)

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// Wraps one FUNCTION_ROLE_RIGHTS row. Each property reads or writes a single column of that
 	/// table through the base class helpers.
 	/// </summary>
-	public class FunctionRole : BrimeTra
+	public class FunctionRole : BaseObject
 	{
 		/// <summary>
 		/// Passes an empty name to the base, so only the ID identifies the row.

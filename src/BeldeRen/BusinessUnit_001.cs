@@ -6,7 +6,7 @@ using BeldeRen.BaseClasses;
 
 namespace BeldeRen
 {
-    public class BusinessUnit : BeldeRen.BaseClasses.BrimeTra
+    public class BusinessUnit : BeldeRen.BaseClasses.BaseObject
     {
         // Fields
 		internal int m_ParentID = 0;

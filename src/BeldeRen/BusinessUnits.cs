@@ -9,7 +9,7 @@ namespace BeldeRen
     /// <summary>
     /// Collection of business units.
     /// </summary>
-    public class BusinessUnits:JalroRio
+    public class BusinessUnits:BaseCollection
     {
         ShowOrder showOrder = new ShowOrder();
         private int ParentUnitID = 0;

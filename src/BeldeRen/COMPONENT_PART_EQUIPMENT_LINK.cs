@@ -9,7 +9,7 @@ namespace BeldeRen
     /// A list of link rows for one component and part. The fields set in the constructor both
     /// filter Load and supply the values for rows created by Add.
     /// </summary>
-    public class ComponentPartEquipmentLinkList : JalroRio
+    public class ComponentPartEquipmentLinkList : BaseCollection
     {
         int ComponentID;
         int PartID;
@@ -170,7 +170,7 @@ namespace BeldeRen
         #endregion
     }
 
-    public class ComponentPartEquipmentLink : BrimeTra
+    public class ComponentPartEquipmentLink : BaseObject
     {
         public ComponentPartEquipmentLink(int ID)
             : base(ID, "")

@@ -7,7 +7,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Holds every row of the CAT table, loaded once when the list is constructed.
 	/// </summary>
-	public class CategoryList : BeldeRen.BaseClasses.JalroRio
+	public class CategoryList : BeldeRen.BaseClasses.BaseCollection
 	{
 		public Category this[int index]
 		{
@@ -171,7 +171,7 @@ namespace BeldeRen
 		#endregion
 	}
 
-	public class Category : BeldeRen.BaseClasses.BrimeTra
+	public class Category : BeldeRen.BaseClasses.BaseObject
 	{
 		public Category(int iID, string Name): base (iID, Name)
 		{

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for CheckDBStruct.
 	/// </summary>
-	public class CheckDBStruct: BrimeTra
+	public class CheckDBStruct: BaseObject
 	{
         public CheckDBStruct(int ID, string Name)
             : base(ID, Name)

@@ -9,7 +9,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public class Classes : BeldeRen.BaseClasses.JalroRio
+    public class Classes : BeldeRen.BaseClasses.BaseCollection
     {
         public Class this[int index]
         {
@@ -443,7 +443,7 @@ namespace BeldeRen
         }
     }
 
-    public class Class : BeldeRen.BaseClasses.BrimeTra
+    public class Class : BeldeRen.BaseClasses.BaseObject
     {
         private ClassProperties m_ClassProperties;
 

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// ClassProperties existent
     /// </summary>
-    public class ClassProperties : JalroRio
+    public class ClassProperties : BaseCollection
     {
         #region Properties
         /// <summary>

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// ClassProperty is a property of an item class.
 	/// </summary>
-	public class ClassProperty : BrimeTra
+	public class ClassProperty : BaseObject
 	{		/// <summary>
 		/// Instantiates a property of an item class.
 		/// </summary>

@@ -6,7 +6,7 @@ namespace BeldeRen {
     using BeldeRen.Utils;
     using BeldeRen.BaseClasses;
 
-    public class CommodityList : JalroRio {
+    public class CommodityList : BaseCollection {
         public Commodity this[int index] {
             get {
                 return (Commodity)m_Items[index];
@@ -144,7 +144,7 @@ namespace BeldeRen {
         }
     }
 
-    public class Commodity : BeldeRen.BaseClasses.BrimeTra {
+    public class Commodity : BeldeRen.BaseClasses.BaseObject {
 
         public Commodity(int iID, string name) : base(iID, name) {
         }

@@ -10,13 +10,13 @@ namespace BeldeRen
     /// <summary>
     /// Compliance entries whose display text is looked up per ID in BasePage resources.
     /// </summary>
-    public class ComplianceList : JalroRio
+    public class ComplianceList : BaseCollection
     {
         internal Application m_pApplication;
 
-        public new BrimeTra this[int index] { get { return (BrimeTra)m_Items[index]; } }
-        public new BrimeTra ItemByID(string Name) { return (BrimeTra)base.ItemByID(Name); }
-        public new BrimeTra ItemByID(int ID) { return (BrimeTra)base.ItemByID(ID); }
+        public new BaseObject this[int index] { get { return (BaseObject)m_Items[index]; } }
+        public new BaseObject ItemByID(string Name) { return (BaseObject)base.ItemByID(Name); }
+        public new BaseObject ItemByID(int ID) { return (BaseObject)base.ItemByID(ID); }
 
         /// <summary>
         /// With Preload false the list stays empty until Load is called from inside the assembly.
@@ -55,7 +55,7 @@ namespace BeldeRen
                 {
                     // The key is built from the ID: ID 1 gives "COMPLIANCE1". A missing key
                     // throws, is traced, and ends the load with only the entries read so far.
-                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0),
+                    m_Items.Add(new BaseObject((int)dr.GetSqlInt32(0),
                         GetGlobalString(String.Format("COMPLIANCE{0}", (int)dr.GetSqlInt32(0)))));
                 }
                 dr.Close();

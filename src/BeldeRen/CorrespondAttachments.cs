@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Attachments owned by one Correspondence. m_Correspond must be non-null for every query.
     /// </summary>
-    public class CorrespondAttachments : BaseClasses.JalroRio
+    public class CorrespondAttachments : BaseClasses.BaseCollection
     {
         private Correspondence m_Correspond = null;
         public Attachment this[int index]

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// One CORRESPOND row, addressed by ID. Most properties query the database on every access
 	/// through the base-class helpers, so repeated reads cost one round trip each.
 	/// </summary>
-	public class Correspondence : BrimeTra
+	public class Correspondence : BaseObject
 	{
 		internal CorrespondAttachments m_pCorrespondAttachments;
 		internal Correspondences m_Correspondences;

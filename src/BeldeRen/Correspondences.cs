@@ -11,7 +11,7 @@ namespace BeldeRen
     using System.Text;
     using System.Text.RegularExpressions;
 	
-	public class Correspondences : BeldeRen.BaseClasses.JalroRio 
+	public class Correspondences : BeldeRen.BaseClasses.BaseCollection 
 	{
 		private ArrayList m_CorrespondenceList = new ArrayList();
 

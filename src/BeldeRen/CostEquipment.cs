@@ -10,7 +10,7 @@ namespace BeldeRen
     /// Cost equipment for one location or for all locations. Remove and Add act on the database
     /// directly, not only on the in-memory list.
     /// </summary>
-    public class CostEquipmentList : JalroRio
+    public class CostEquipmentList : BaseCollection
     {
         /// <summary>
         /// The fields the list can be sorted by (their names are the SortField values).
@@ -254,7 +254,7 @@ namespace BeldeRen
         }
     }
 
-    public class CostEquipment : BrimeTra
+    public class CostEquipment : BaseObject
     {
 
         protected CostItemList m_LinkedCostItemList;

@@ -6,7 +6,7 @@ namespace BeldeRen
     /// <summary>
     /// One CDB_ITEM row: a cost item under a piece of cost equipment.
     /// </summary>
-    public class CostItem : BrimeTra
+    public class CostItem : BaseObject
     {
         public CostItem(int iID, string name)
             : base(iID, name)

@@ -10,7 +10,7 @@ namespace BeldeRen
     /// The cost items (CDB_ITEM rows) of one piece of cost equipment. Remove and Add act on the
     /// database directly, not only on the in-memory list.
     /// </summary>
-    public class CostItemList : JalroRio
+    public class CostItemList : BaseCollection
     {
         /// <summary>
         /// The fields the list can be sorted by (their names are the SortField values).

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>	
 	/// Summary description for Currency.	
 	/// </summary>	
-	public class CurrencyList : JalroRio
+	public class CurrencyList : BaseCollection
 	{
 		/// <summary>
 		/// Currency
@@ -578,7 +578,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Currency	
 	/// </summary>	
-	public class Currency : BaseClasses.BrimeTra
+	public class Currency : BaseClasses.BaseObject
 	{
 		# region Methods
 		

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// List of type Data
     /// </summary>
-    public class DataList : JalroRio
+    public class DataList : BaseCollection
     {
         public Data this[int index]
         {
@@ -275,7 +275,7 @@ namespace BeldeRen
     /// <summary>
     /// Represents a single Data
     /// </summary>
-    public class Data : BrimeTra
+    public class Data : BaseObject
     {
         public Data(int iID, int iUserContextID)
             : base(iID, iUserContextID)

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// Attachments whose ATTACHMENT rows share one ITEM_PROPERTY_DATA_LINK_ID. Each item is built
 	/// with this collection as its owner.
 	/// </summary>
-	public class DataAttachments : JalroRio
+	public class DataAttachments : BaseCollection
 	{	
 		private int m_DataLinkID;
 

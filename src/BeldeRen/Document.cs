@@ -84,7 +84,7 @@ namespace BeldeRen
     /// A document is a HEADING row. Its content is every heading that GetSubHeadings returns for
     /// its ID.
     /// </summary>
-    public class Document : BeldeRen.BaseClasses.BrimeTra
+    public class Document : BeldeRen.BaseClasses.BaseObject
     {
         /// <summary>
         /// Document approval states, as APPROVAL_STATUS_ID stores them.

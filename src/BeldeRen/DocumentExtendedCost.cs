@@ -12,7 +12,7 @@ namespace BeldeRen
     /// Each property reads or writes one column of this object's DOCUMENT_EXTENDED_COST row through
     /// the base class, keyed by the ID passed to the constructor.
     /// </summary>
-    public class DocumentExtendedCost : BeldeRen.BaseClasses.BrimeTra
+    public class DocumentExtendedCost : BeldeRen.BaseClasses.BaseObject
     {
         public DocumentExtendedCost(int iID, string name) : base(iID, name) { }
         public int VendorID

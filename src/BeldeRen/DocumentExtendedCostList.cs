@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// Collection of document extended costs.
     /// </summary>
-    public class DocumentExtendedCostList : BaseClasses.JalroRio
+    public class DocumentExtendedCostList : BaseClasses.BaseCollection
     {
         /// <summary>
         /// The index is passed straight to m_Items, so its valid range and out-of-range behaviour

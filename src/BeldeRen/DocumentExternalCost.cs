@@ -8,7 +8,7 @@ namespace BeldeRen
     /// <summary>
     /// Represents list of DocumentExternalCost objects
     /// </summary>
-    public class DocumentExternalCostList : JalroRio
+    public class DocumentExternalCostList : BaseCollection
     {
         #region Properties
         /// <summary>
@@ -168,7 +168,7 @@ namespace BeldeRen
     /// <summary>
     /// This class represents DocumentExternalCost object 
     /// </summary>
-    public class DocumentExternalCost : BrimeTra
+    public class DocumentExternalCost : BaseObject
     {
         #region Constructor&Destructor
         /// <summary>

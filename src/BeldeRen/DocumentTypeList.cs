@@ -11,7 +11,7 @@ namespace BeldeRen
     /// Document types are stored in HEADING_TYPE. IDs 5 and 9 are treated apart: they are never
     /// reported removable, and LoadWithoutSpareAndExecSummary leaves both out.
     /// </summary>
-    public class DocumentTypeList : JalroRio
+    public class DocumentTypeList : BaseCollection
     {
         private int roleID;
 
@@ -327,7 +327,7 @@ namespace BeldeRen
     /// <summary>
     /// Selected queries or writes ROLE_DOCUMENT_TYPE_LINK for m_RoleID and this ID on every access.
     /// </summary>
-    public class DocumentType : BrimeTra
+    public class DocumentType : BaseObject
     {
         private int m_RoleID;
         private bool m_isSelected;

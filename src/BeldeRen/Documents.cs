@@ -17,7 +17,7 @@ namespace BeldeRen
     /// Collection of a project's top-level documents, meaning HEADING rows with PARENT_ID = 0. The
     /// loaders keep them in ascending SORT_ORDER.
     /// </summary>
-    public class Documents : JalroRio
+    public class Documents : BaseCollection
     {
         internal int m_ProjectID;
         /// <summary>

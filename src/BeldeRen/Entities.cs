@@ -9,7 +9,7 @@ namespace BeldeRen
     /// This is the collection of TEMPLATE rows; the constructor loads all of them only when Preload
     /// is true.
     /// </summary>
-    public class Templates : BaseClasses.JalroRio
+    public class Templates : BaseClasses.BaseCollection
     {
         /// ----------------------------------------------------------------------------
         /// 
@@ -245,7 +245,7 @@ namespace BeldeRen
     /// Each property reads or writes one column of the TEMPLATE row with this object's ID through
     /// the base-class helpers.
     /// </summary>
-    public class Template : BaseClasses.BrimeTra
+    public class Template : BaseClasses.BaseObject
     {
         public Template(int iID, string name)
             : base(iID, name)
@@ -306,7 +306,7 @@ namespace BeldeRen
     /// This holds the component links of one failure rule, which is the FAILURESET given by
     /// m_RuleID. Its items are link rows, not components.
     /// </summary>
-    public class RuleNodes : BaseClasses.JalroRio
+    public class RuleNodes : BaseClasses.BaseCollection
     {
         internal int m_RuleID;
         /// ----------------------------------------------------------------------------
@@ -498,7 +498,7 @@ namespace BeldeRen
     }
 
 
-    public class RuleNode : BaseClasses.BrimeTra
+    public class RuleNode : BaseClasses.BaseObject
     {
 
         public RuleNode(int ID, string Name, int iUserContextID) :
@@ -542,7 +542,7 @@ namespace BeldeRen
     /// <summary>
     /// This holds RFX_TYPE rows, either all of them or only those of one project type.
     /// </summary>
-    public class RFxTypeList : BaseClasses.JalroRio
+    public class RFxTypeList : BaseClasses.BaseCollection
     {
         /// ----------------------------------------------------------------------------
         /// 
@@ -807,7 +807,7 @@ namespace BeldeRen
         }
     }
 
-    public class RFxType : BaseClasses.BrimeTra
+    public class RFxType : BaseClasses.BaseObject
     {
         public RFxType(int iID, string name)
             : base(iID, name)
@@ -1068,7 +1068,7 @@ namespace BeldeRen
     /// <summary>
     /// This holds one row per item from GETCHEAPESTPRICE for the project given at construction.
     /// </summary>
-    public class ItemPriceList : BaseClasses.JalroRio
+    public class ItemPriceList : BaseClasses.BaseCollection
     {
 
         private int m_ProjectID;
@@ -1165,7 +1165,7 @@ namespace BeldeRen
         }
     }
 
-    public class ItemPrice : BaseClasses.BrimeTra
+    public class ItemPrice : BaseClasses.BaseObject
     {
         /// <summary>
         /// These hold RESPONSE row IDs, not prices. Every Price, Accept and VendorID property reads
@@ -1411,12 +1411,12 @@ namespace BeldeRen
         }
     }
 
-    public class Components : BaseClasses.JalroRio
+    public class Components : BaseClasses.BaseCollection
     {
         public Components(int equipmentID) {}
     }
 
-    public class Component : BaseClasses.BrimeTra
+    public class Component : BaseClasses.BaseObject
     {
         public Component(int iID, string Name) :
             base(iID, Name)

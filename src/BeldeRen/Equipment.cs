@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// A piece of equipment of a project.
 	/// </summary>
-	public class Equipment : BrimeTra
+	public class Equipment : BaseObject
 	{
 		public Equipment(int ID, string Name) : base(ID, Name) 
 		{

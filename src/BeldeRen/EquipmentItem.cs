@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
     /// An equipment line item of a job.
 	/// </summary>
-	public class EquipmentItem:BrimeTra
+	public class EquipmentItem:BaseObject
 	{
         public EquipmentItem (int ID, int iUserContextID):base(ID,iUserContextID)
         {

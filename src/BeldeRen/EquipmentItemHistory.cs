@@ -7,11 +7,11 @@ namespace BeldeRen
 	/// <summary>
 	/// A history record of an equipment item.
 	/// </summary>
-	public class EquipmentItemHistory:BrimeTra
+	public class EquipmentItemHistory:BaseObject
 	{
 		#region Constructors 
 		/// <summary>
-		/// Both constructors pass straight to BrimeTra, one with a user context and one with a
+		/// Both constructors pass straight to BaseObject, one with a user context and one with a
 		/// display name.
 		/// </summary>
 		public EquipmentItemHistory( int ID, int iUserContextID ) : base(ID, iUserContextID )

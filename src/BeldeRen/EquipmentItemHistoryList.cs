@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of history records for an equipment item.
 	/// </summary>
-	public class EquipmentItemHistoryList:JalroRio
+	public class EquipmentItemHistoryList:BaseCollection
 	{
 		// Fields 
 		private int EquipmentItemID;

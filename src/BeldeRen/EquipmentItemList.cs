@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Equipment collection
 	/// </summary>
-	public class EquipmentItemList:JalroRio
+	public class EquipmentItemList:BaseCollection
 	{
 		/// <summary>
 		/// Load, Remove, CopyToHistory and Add each take the job equipment id as a parameter and do

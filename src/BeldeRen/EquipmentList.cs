@@ -14,7 +14,7 @@ namespace BeldeRen
 	/// Equipment of one project, read from EQUIPMENT and ordered by NAME. Public methods open their
 	/// own connection; the internal helpers run on the caller's open command.
 	/// </summary>
-	public class EquipmentList : JalroRio
+	public class EquipmentList : BaseCollection
 	{
 		private Int32 ProjectID;
  

@@ -6,7 +6,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public class ExecSummaries : BeldeRen.BaseClasses.JalroRio
+    public class ExecSummaries : BeldeRen.BaseClasses.BaseCollection
     {
         /// <summary>
         /// Stays 0 when the Preload-only constructor is used, so Add() and Add(int) would then

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Represents a single Executive Summary
     /// </summary>
-    public class ExecSummary : BrimeTra
+    public class ExecSummary : BaseObject
     {        
         internal ExecSummaryHistories m_eExecSummaryHistories;
         /// <summary>

@@ -8,7 +8,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-	public class ExecSummaryHistories : JalroRio
+	public class ExecSummaryHistories : BaseCollection
 	{
 		/// <summary>
 		/// These two fields differ only in case. TrackID is set by Load(int) and used by Add().

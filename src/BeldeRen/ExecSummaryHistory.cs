@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// One stored history row of an executive summary. Most properties read or write single
 	/// EXEC_SUMMARY_HISTORY columns.
 	/// </summary>
-	public class ExecSummaryHistory : BrimeTra
+	public class ExecSummaryHistory : BaseObject
 	{
 		internal ExecSummaryHistories m_eExecSummaryHistories;
 

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of frequencies.
 	/// </summary>
-	public class Frequencies : JalroRio
+	public class Frequencies : BaseCollection
 	{
 		internal Application freq_Application = null;
 

@@ -8,7 +8,7 @@ namespace BeldeRen
     /// Frequency class represents all frequency objects of current shema
     /// Note: This class is stable. It has no dependencies on other collections.
 	/// </summary>
-    public class Frequency : BrimeTra
+    public class Frequency : BaseObject
     {
         /// <summary>
         /// Each property below reads or writes one column of the FREQUENCY table by name, so the

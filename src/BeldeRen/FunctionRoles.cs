@@ -15,7 +15,7 @@ namespace BeldeRen
     /// <summary>
     /// FunctionRoles 1.0 Class Library
     /// </summary>
-    public class FunctionRoles : JalroRio
+    public class FunctionRoles : BaseCollection
     {
         /// <summary>
         /// The rights a role has on a function, as Insert and Delete store them in PERMISSION;

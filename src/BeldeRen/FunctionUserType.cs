@@ -14,7 +14,7 @@ namespace BeldeRen
 	/// One FUNCTION_USER_TYPE_RIGHTS row, keyed by the id given to the constructor. Every property
 	/// reads or writes a column of that row through the base helpers.
 	/// </summary>
-	public class FunctionUserType : BrimeTra
+	public class FunctionUserType : BaseObject
 	{
 		public FunctionUserType(int ID,int iUserContextID) : base(ID,"", iUserContextID)
 		{

@@ -17,7 +17,7 @@ namespace BeldeRen
 	/// Rights rows of one user type, limited to the function ids passed in. The order of that array
 	/// is the row order of GetShowTable.
 	/// </summary>
-	public class FunctionUserTypes : JalroRio
+	public class FunctionUserTypes : BaseCollection
 	{
 		private int[] m_AryFunctionID;
 		/// <summary>

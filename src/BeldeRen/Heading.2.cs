@@ -10,7 +10,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-	public partial class Heading: BeldeRen.BaseClasses.BrimeTra
+	public partial class Heading: BeldeRen.BaseClasses.BaseObject
 	{
         /// <summary>
         /// Gets the total quotation price of the heading

@@ -13,9 +13,9 @@ using BeldeRen.Utils;
 namespace BeldeRen
 {
     /// <summary>
-    /// The Heading class. Inherits from the BrimeTra class.
+    /// The Heading class. Inherits from the BaseObject class.
     /// </summary>
-    public partial class Heading : BrimeTra
+    public partial class Heading : BaseObject
     {
         /// <summary>
         /// Copies every RESPONSE and RESPONSE_HISTORY row of this heading (ID) to iNewHeadingID

@@ -8,7 +8,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public partial class Heading : BrimeTra
+    public partial class Heading : BaseObject
     {
         public decimal AccummulatedPenalty
         {

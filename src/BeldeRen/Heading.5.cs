@@ -5,7 +5,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public partial class Heading : BrimeTra
+    public partial class Heading : BaseObject
     {
         #region Submission Validation
 

@@ -9,7 +9,7 @@ namespace BeldeRen {
     /// <summary>
     /// Exposes properties relating to individual headings.
     /// </summary>
-    public partial class Heading : BrimeTra {
+    public partial class Heading : BaseObject {
         #region ReqDelivery
 
         /// <summary>

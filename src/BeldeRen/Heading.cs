@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Contains a section of a document containing the request for submissions
 	/// </summary>
-	public partial class Heading : BrimeTra
+	public partial class Heading : BaseObject
 	{
 		/// <summary>
 		/// Completed headings

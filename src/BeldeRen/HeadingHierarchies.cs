@@ -11,7 +11,7 @@ namespace BeldeRen
     /// that the context user may read. Each load method clears the list first, so only the rows of
     /// the last load remain.
     /// </summary>
-    public class HeadingHierarchies : JalroRio
+    public class HeadingHierarchies : BaseCollection
     {
         private int m_ProjectID;
         private int m_UnitID;

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// the kind: "Respond", "ResponseHistory", "Paragraph", "Correspond", "Delivery", or "NA" when
     /// no type is given.
     /// </summary>
-    public class HeadingHierarchy : BrimeTra
+    public class HeadingHierarchy : BaseObject
     {
         private string _Response = string.Empty;
         private string _Path = string.Empty;

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// Collection of HeadingHistory versions, filled by Load or LoadDeliveryTrackingHistory and
     /// extended by Add or AddDeliveryHistory.
     /// </summary>
-    public class HeadingHistories : BaseClasses.JalroRio
+    public class HeadingHistories : BaseClasses.BaseCollection
     {
         public new HeadingHistory this[int index]
         {

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// column by name through the base helpers, so a renamed column must be matched in the string
     /// here.
     /// </summary>
-    public class HeadingHistory : BaseClasses.BrimeTra
+    public class HeadingHistory : BaseClasses.BaseObject
     {
         /// <summary>
         /// Owning collection. It is null when the instance is built with the constructor that takes

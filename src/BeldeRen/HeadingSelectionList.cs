@@ -10,13 +10,13 @@ namespace BeldeRen
     /// <summary>
     /// Heading selections whose display text is looked up per ID in BasePage resources.
     /// </summary>
-    public class HeadingSelectionList : JalroRio
+    public class HeadingSelectionList : BaseCollection
     {
         internal Application m_pApplication;
 
-        public new BrimeTra this[int index] { get { return (BrimeTra)m_Items[index]; } }
-        public new BrimeTra ItemByID(string Name) { return (BrimeTra)base.ItemByID(Name); }
-        public new BrimeTra ItemByID(int ID) { return (BrimeTra)base.ItemByID(ID); }
+        public new BaseObject this[int index] { get { return (BaseObject)m_Items[index]; } }
+        public new BaseObject ItemByID(string Name) { return (BaseObject)base.ItemByID(Name); }
+        public new BaseObject ItemByID(int ID) { return (BaseObject)base.ItemByID(ID); }
 
         public HeadingSelectionList(Application pApplication)
         {
@@ -50,7 +50,7 @@ namespace BeldeRen
                 {
                     // The text shown comes from a key built from the ID, not from NAME: ID 2 gives
                     // "HEADINGSELECTION2". A missing key throws, is traced, and ends the load.
-                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0),
+                    m_Items.Add(new BaseObject((int)dr.GetSqlInt32(0),
                         GetGlobalString(String.Format("HEADINGSELECTION{0}", (int)dr.GetSqlInt32(0)))));
                 }
                 dr.Close();

@@ -7,7 +7,7 @@ using BeldeRen.BaseClasses;
 
 namespace BeldeRen
 {
-    public partial class Heading : BrimeTra
+    public partial class Heading : BaseObject
     {
         public int ParentID
         {

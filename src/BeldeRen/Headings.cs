@@ -11,7 +11,7 @@ namespace BeldeRen
     /// The Load overloads for a Heading or a Document record that parent, and Add(int) and
     /// Add(Heading) write it as PARENT_ID. When neither is set, both Add methods write nothing.
     /// </summary>
-    public class Headings : JalroRio
+    public class Headings : BaseCollection
     {
         internal Document m_Document;
         private Heading m_ParentHeading;

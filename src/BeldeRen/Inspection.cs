@@ -12,7 +12,7 @@ namespace BeldeRen
     /// construction. Every field getter and setter goes to the database on each call, so repeated
     /// reads each cost a query.
     /// </summary>
-    public class Inspection : BrimeTra
+    public class Inspection : BaseObject
     {
         #region General Functions Here
         private string m_TableName;

@@ -12,7 +12,7 @@ namespace BeldeRen
     /// table name fixed at construction decides whether every property targets the live row or a
     /// history row.
     /// </summary>
-    public class InspectionItem : BrimeTra
+    public class InspectionItem : BaseObject
     {
 
         private string m_TableName;

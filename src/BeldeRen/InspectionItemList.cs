@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// Inspection items loaded by inspection, project, type or filter. In history mode rows come
 	/// from INSPECTION_ITEM_HISTORY, newest first.
 	/// </summary>
-	public class InspectionItemList : JalroRio
+	public class InspectionItemList : BaseCollection
 	{
 		#region Properties
 		int m_InspectionID;

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for InsepectionList.
 	/// </summary>
-	public class InspectionList : BeldeRen.BaseClasses.JalroRio
+	public class InspectionList : BeldeRen.BaseClasses.BaseCollection
 	{
 		private int m_EquipmentID;
 		private int m_ProjectID;

@@ -4,7 +4,7 @@ using BeldeRen.BaseClasses;
 
 namespace BeldeRen
 {
-	public class InspectionProtocol: BrimeTra
+	public class InspectionProtocol: BaseObject
 	{
 		#region Constructor
 		public InspectionProtocol(int iID, string Name) : base(iID, Name)

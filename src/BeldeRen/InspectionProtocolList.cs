@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// All inspection protocols, loaded when the list is constructed.
 	/// </summary>
-	public class InspectionProtocolList : JalroRio
+	public class InspectionProtocolList : BaseCollection
 	{
         #region Indexer
 

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// The list of inspection statuses.
 	/// </summary>
-	public class InspectionStatusList : JalroRio
+	public class InspectionStatusList : BaseCollection
 	{
 		/// <summary>
 		/// Loads in the constructor, so every new list queries the database.
@@ -59,7 +59,7 @@ namespace BeldeRen
 		}
 	} // End of class InspectionStatusList
 
-	public class InspectionStatus : BrimeTra
+	public class InspectionStatus : BaseObject
 	{
 		/// <summary>
 		/// The name passed here is fixed at construction. The Name property reads the current

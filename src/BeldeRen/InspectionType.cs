@@ -6,7 +6,7 @@ using System.Resources;
 
 namespace BeldeRen
 {
-    public class InspectionType : BeldeRen.BaseClasses.BrimeTra
+    public class InspectionType : BeldeRen.BaseClasses.BaseObject
     {
         public InspectionType(int ID, String Name) : base (ID,  Name)
         {

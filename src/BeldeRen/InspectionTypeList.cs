@@ -15,7 +15,7 @@ namespace BeldeRen
     /// Collection of inspection types, filled from the INSPECTION_TYPE table when it is
     /// constructed.
     /// </summary>
-    public class InspectionTypeList : JalroRio
+    public class InspectionTypeList : BaseCollection
     {
       /// <summary>
       /// Hides the base lookup so callers get an InspectionType without casting.

@@ -5,7 +5,7 @@ namespace BeldeRen
     /// <summary>
     /// One CDB_PARAMETER row, identified by the ID passed to the base constructor.
     /// </summary>
-    public class ItemParameter : BrimeTra
+    public class ItemParameter : BaseObject
     {
         #region Constructor&Destructor
         /// <summary>

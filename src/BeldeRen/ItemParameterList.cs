@@ -10,7 +10,7 @@ namespace BeldeRen
     /// Collection of all CDB_PARAMETER rows. Constructing it always queries the database, so every
     /// new instance reflects the table at that moment.
     /// </summary>
-    public class ItemParameterList : JalroRio
+    public class ItemParameterList : BaseCollection
     {
         #region Constructor&Destructor
         /// <summary>

@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// inspection columns. Getters and setters go through the base helpers by column and table
 	/// name.
 	/// </summary>
-	public class ItemPropertyDataLink : BrimeTra
+	public class ItemPropertyDataLink : BaseObject
 	{
 		internal DataAttachments m_pAttachments;
 

@@ -12,7 +12,7 @@ namespace BeldeRen
 	/// construction decide which "&lt;ELEMENT&gt;_ID" column Load filters on and AppendDataLink
 	/// writes to.
 	/// </summary>
-	public class ItemPropertyDataLinks : JalroRio
+	public class ItemPropertyDataLinks : BaseCollection
 	{
 		#region properties
 		/// <summary>

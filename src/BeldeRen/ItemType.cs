@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Name reads and writes the NAME column of the ITEM_TYPE row with this ID.
 	/// </summary>
-	public class ItemType : BrimeTra
+	public class ItemType : BaseObject
 	{
 		public ItemType(int iID, string Name) : base(iID, Name)
 		{

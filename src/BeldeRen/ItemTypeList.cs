@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Holds every row of ITEM_TYPE, loaded when the list is constructed.
 	/// </summary>
-	public class ItemTypeList: JalroRio
+	public class ItemTypeList: BaseCollection
 	{
 		public ItemType this[int index]
 		{

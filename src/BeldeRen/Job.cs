@@ -13,7 +13,7 @@ namespace BeldeRen {
   /// Typed collection of cost-database jobs. Each Job is created with only its ID and, after a
   /// load, its name.
   /// </summary>
-  public class JobList : BeldeRen.BaseClasses.JalroRio {
+  public class JobList : BeldeRen.BaseClasses.BaseCollection {
 
     public Job this[int index] { 
       get { return (Job)m_Items[index]; }
@@ -314,7 +314,7 @@ namespace BeldeRen {
     }
   }
 
-	public class Job : BeldeRen.BaseClasses.BrimeTra
+	public class Job : BeldeRen.BaseClasses.BaseObject
   {
     internal JobAttachments m_pJobAttachments;
     internal JobList m_Joblist;

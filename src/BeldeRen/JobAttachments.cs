@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Attachments owned by one Job. m_Job must be non-null for every query.
     /// </summary>
-    public class JobAttachments : BaseClasses.JalroRio
+    public class JobAttachments : BaseClasses.BaseCollection
     {
         private Job m_Job = null;
 

@@ -7,9 +7,9 @@ using BeldeRen.BaseClasses;
 namespace BeldeRen
 {
 	/// <summary>
-	///  Strongly typed JobEquipment object which inherits from BrimeTra.
+	///  Strongly typed JobEquipment object which inherits from BaseObject.
 	/// </summary>
-	public class JobEquipment : BrimeTra
+	public class JobEquipment : BaseObject
 	{
         		
 		public JobEquipment(int ID, int iUserContextID) : base(ID, iUserContextID)

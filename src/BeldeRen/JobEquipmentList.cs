@@ -8,10 +8,10 @@ namespace BeldeRen
 
 	/// <summary>
 	/// JobEquipmentList is a collection of JobEquipment objects. 
-	/// 	Inheriting from JalroRio, this class provides a strongly typed,
-	/// 	collection based on the JalroRio base class.	
+	/// 	Inheriting from BaseCollection, this class provides a strongly typed,
+	/// 	collection based on the BaseCollection base class.	
 	/// </summary>
-	public class JobEquipmentList : JalroRio
+	public class JobEquipmentList : BaseCollection
 	{
 		/// <summary>
 		/// Set by the single-argument constructor, or by a preloading constructor only when Preload

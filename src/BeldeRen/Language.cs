@@ -9,7 +9,7 @@ namespace BeldeRen {
 	/// <summary>
 	/// Represents a language.
 	/// </summary>
-    public class Language : BeldeRen.BaseClasses.BrimeTra
+    public class Language : BeldeRen.BaseClasses.BaseObject
     {
         /// <summary>
         /// .ctor

@@ -10,7 +10,7 @@ namespace BeldeRen {
     ///<summary>
     ///	Handles a collection of Language
     ///</summary>
-    public class Languages : BeldeRen.BaseClasses.JalroRio {
+    public class Languages : BeldeRen.BaseClasses.BaseCollection {
 		#region public members
 		/// <summary>
 		/// Gets the Language at the given index

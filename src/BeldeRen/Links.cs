@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace BeldeRen
 {
-	public class Links : BeldeRen.BaseClasses.JalroRio
+	public class Links : BeldeRen.BaseClasses.BaseCollection
     {
         int m_UserTypeID;
         /// <summary>
@@ -231,7 +231,7 @@ namespace BeldeRen
 		
 	}
 
-    public class Link : BeldeRen.BaseClasses.BrimeTra
+    public class Link : BeldeRen.BaseClasses.BaseObject
     {
         int m_UserTypeID;
         public Link(int iID, string name) : base(iID, name)

@@ -29,7 +29,7 @@ namespace BeldeRen
         }
     }
 
-    public class LocationList : BeldeRen.BaseClasses.JalroRio
+    public class LocationList : BeldeRen.BaseClasses.BaseCollection
     {
         /// <summary>
         /// The fields the list can be sorted by (their names are the SortField values).
@@ -238,7 +238,7 @@ namespace BeldeRen
         }
     }
 
-    public class Location : BeldeRen.BaseClasses.BrimeTra
+    public class Location : BeldeRen.BaseClasses.BaseObject
     {
         protected CostEquipmentList m_LinkedCostEquipments;
 

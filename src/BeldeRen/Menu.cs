@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// A menu entry whose selection state per role is stored as a row in ROLE_MENU_LINK rather than
 	/// in memory.
 	/// </summary>
-	public class Menu : BrimeTra
+	public class Menu : BaseObject
 	{
 		private bool m_isSelected;
 		private int m_RoleID;

@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for MenuList.
     /// </summary>
-	public class MenuList : JalroRio 
+	public class MenuList : BaseCollection 
 	{
         //*****************************************
 

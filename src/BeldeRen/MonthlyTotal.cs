@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for MonthlyTotal.
 	/// </summary>
-	public class MonthlyTotal:BrimeTra
+	public class MonthlyTotal:BaseObject
 	{
         private int mUnitID;
         private int mMonthOffSet;

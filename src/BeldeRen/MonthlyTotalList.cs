@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for MonthlyTotalCollection.
     /// </summary>
-    public class MonthlyTotalList : JalroRio
+    public class MonthlyTotalList : BaseCollection
     {
         private int m_UnitID;
         private int m_BidResult;

@@ -4,7 +4,7 @@ namespace BeldeRen
 	/// Binds one page and locale to a single CMS_PAGECONTENT row, creating an empty row when none
 	/// exists.
 	/// </summary>
-	public class PageContent : BeldeRen.BaseClasses.BrimeTra
+	public class PageContent : BeldeRen.BaseClasses.BaseObject
 	{
 		public PageContent(string strPageID, string strLocale):base(0, 1)
 		{

@@ -12,7 +12,7 @@ namespace BeldeRen
     /// <summary>
     /// In-memory list of PANEL rows, each held as a Panels item with its ID and name.
     /// </summary>
-    public class PanelList : JalroRio
+    public class PanelList : BaseCollection
     {
         new public Panels this[int index]
         {

@@ -8,7 +8,7 @@ namespace BeldeRen
     /// <summary>
     /// A named panel row; Name reads and writes the NAME column of the PANEL table.
     /// </summary>
-    public class Panels : BrimeTra
+    public class Panels : BaseObject
     {
         public Panels(int iID, String name)
             : base(iID, name)

@@ -7,7 +7,7 @@ using BeldeRen.Utils;
 using BeldeRen.BaseClasses;
 namespace BeldeRen
 {
-	public class Paragraph : BrimeTra
+	public class Paragraph : BaseObject
 	{
 		/// <summary>
 		/// PARAGRAPH_STATUS_ID values (PARAGRAPH_STATUS rows).

@@ -5,7 +5,7 @@ namespace BeldeRen
     /// read or write one column through the base class on each access rather than holding the
     /// value.
     /// </summary>
-    public class ParagraphDetail : BeldeRen.BaseClasses.BrimeTra
+    public class ParagraphDetail : BeldeRen.BaseClasses.BaseObject
     {
         internal Attachments m_pAttachments;
         internal Revisions m_Revisions;

@@ -12,7 +12,7 @@ namespace BeldeRen
     /// Attachments owned by one ParagraphDetail. m_ParagraphDetail must be non-null for every
     /// query.
     /// </summary>
-    public class ParagraphDetailAttachments : BaseClasses.JalroRio
+    public class ParagraphDetailAttachments : BaseClasses.BaseCollection
     {
         private ParagraphDetail m_ParagraphDetail = null;
         public Attachment this[int index]

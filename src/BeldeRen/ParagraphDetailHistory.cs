@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for ParagraphDetailHistory.
     /// </summary>
-    public class ParagraphDetailHistories : JalroRio 
+    public class ParagraphDetailHistories : BaseCollection 
     {
         /// <summary>
         /// There are two fields here that differ only in case. Load() filters on trackID, which
@@ -208,9 +208,9 @@ namespace BeldeRen
     }
     /// <summary>
     /// One saved version of a paragraph detail. Its properties read and write the
-    /// PARAGRAPH_DETAIL_HISTORY row with this ID through the BrimeTra helpers.
+    /// PARAGRAPH_DETAIL_HISTORY row with this ID through the BaseObject helpers.
     /// </summary>
-    public class ParagraphDetailHistory:BrimeTra 
+    public class ParagraphDetailHistory:BaseObject 
     {  
         public ParagraphDetailHistory(int ID, int iUserContextID) : base( ID, iUserContextID ) 
         {

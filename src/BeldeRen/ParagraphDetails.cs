@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// Collection of ParagraphDetail objects for one paragraph. An m_ParagraphID of -1 means no
 	/// paragraph restriction when loading.
 	/// </summary>
-	public class ParagraphDetails : JalroRio
+	public class ParagraphDetails : BaseCollection
 	{
 		private int m_ParagraphID = 0;
 		public new ParagraphDetail this [int index]

@@ -3,7 +3,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for ParagraphHeadingLink.
     /// </summary>
-    public class ParagraphHeadingLink : BeldeRen.BaseClasses.BrimeTra
+    public class ParagraphHeadingLink : BeldeRen.BaseClasses.BaseObject
     {
    		#region Field Declarations
 		/// <summary>

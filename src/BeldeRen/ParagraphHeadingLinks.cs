@@ -9,7 +9,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for ParagraphHeadingLinks.
     /// </summary>
-    public class ParagraphHeadingLinks : BeldeRen.BaseClasses.JalroRio
+    public class ParagraphHeadingLinks : BeldeRen.BaseClasses.BaseCollection
     {
         /// <summary>
         /// Fixed at construction. Load and Add filter on both IDs; OrderUp and OrderDown use only

@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of PARAGRAPH_HISTORY rows. TrackID is set only by Load(int).
 	/// </summary>
-	public class ParagraphHistories : BeldeRen.BaseClasses.JalroRio
+	public class ParagraphHistories : BeldeRen.BaseClasses.BaseCollection
 	{ 
 		public			ParagraphHistory this[int index] { get { return (ParagraphHistory)this.m_Items[index]; } }
 		public			ParagraphHistory ItemByID(string Name) { return (ParagraphHistory)base.ItemByID(Name); }

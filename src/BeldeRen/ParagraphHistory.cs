@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// One snapshot of a paragraph. Every accessor works on the PARAGRAPH_HISTORY row for this ID,
 	/// so edits change the snapshot, not the PARAGRAPH row.
 	/// </summary>
-	public class ParagraphHistory : BeldeRen.BaseClasses.BrimeTra
+	public class ParagraphHistory : BeldeRen.BaseClasses.BaseObject
 	{	
 		/// <summary>
 		/// Set only by the three-argument constructor. It stays null for items created by

@@ -10,13 +10,13 @@ namespace BeldeRen
     /// <summary>
     /// Paragraph statuses whose display text comes from BasePage resources, not from a name column.
     /// </summary>
-    public class ParagraphStatusList : JalroRio
+    public class ParagraphStatusList : BaseCollection
     {
         internal Application m_pApplication;
 
-        public new BrimeTra this[int index] { get { return (BrimeTra)m_Items[index]; } }
-        public new BrimeTra ItemByID(string Name) { return (BrimeTra)base.ItemByID(Name); }
-        public new BrimeTra ItemByID(int ID) { return (BrimeTra)base.ItemByID(ID); }
+        public new BaseObject this[int index] { get { return (BaseObject)m_Items[index]; } }
+        public new BaseObject ItemByID(string Name) { return (BaseObject)base.ItemByID(Name); }
+        public new BaseObject ItemByID(int ID) { return (BaseObject)base.ItemByID(ID); }
 
         public ParagraphStatusList(Application pApplication)
         {
@@ -53,7 +53,7 @@ namespace BeldeRen
                 SqlDataReader dr = m_Command.ExecuteReader();
                 while (dr.Read())
                 {
-                    m_Items.Add(new BrimeTra((int)dr.GetSqlInt32(0), GetGlobalString(dr.GetString(1))));
+                    m_Items.Add(new BaseObject((int)dr.GetSqlInt32(0), GetGlobalString(dr.GetString(1))));
                 }
                 dr.Close();
             }

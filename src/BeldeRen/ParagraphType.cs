@@ -19,7 +19,7 @@ namespace BeldeRen
 	/// A paragraph type row as seen from one role. The role id is used only by Selected and is
 	/// passed on to copies made by CopyToGroup.
 	/// </summary>
-	public class ParagraphType : BrimeTra
+	public class ParagraphType : BaseObject
 	{
 		private int m_RoleID;
 		private bool m_isSelected;

@@ -14,7 +14,7 @@ namespace BeldeRen
 	/// <summary>
 	///BeldeRen - This code provides a paragraph type collection class
 	/// </summary>
-	public class ParagraphTypeList : JalroRio 
+	public class ParagraphTypeList : BaseCollection 
 	{
 		private int m_GroupID = 0;
 		private int m_ProjectID = 0;

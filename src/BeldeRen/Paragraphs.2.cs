@@ -12,7 +12,7 @@ namespace BeldeRen
 	/// <summary>
 	/// A collection modal for procedures
 	/// </summary>
-	public class Paragraphs: JalroRio
+	public class Paragraphs: BaseCollection
 	{
 		/// <summary>
 		/// The paragraph items held in this collection

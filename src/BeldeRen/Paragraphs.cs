@@ -13,7 +13,7 @@ namespace BeldeRen {
     /// <summary>
     /// Summary description for ParagraphGroup.
     /// </summary>
-    public class ParagraphGroups : JalroRio  {
+    public class ParagraphGroups : BaseCollection  {
         public ParagraphGroup this[int index]    {
             get {
                 return (ParagraphGroup)m_Items[index];
@@ -423,7 +423,7 @@ namespace BeldeRen {
             return m_Items.Count;
         }
     }
-    public class ParagraphGroup : BrimeTra  {
+    public class ParagraphGroup : BaseObject  {
         public ParagraphGroup(int iID, int iUserContextID):base(iID , iUserContextID) {
         }
 
@@ -444,7 +444,7 @@ namespace BeldeRen {
     /// <summary>
     /// Collection of a project's top-level headings, meaning rows whose PARENT_ID is 0.
     /// </summary>
-    public class DocumentExs : JalroRio  {
+    public class DocumentExs : BaseCollection  {
         public DocumentEx this[int index]    {
             get {
                 return (DocumentEx)m_Items[index];

@@ -18,7 +18,7 @@ namespace BeldeRen
     /// A spare-part row in the PART table. Each property reads or writes one column of this part's
     /// row, and class changes also rebuild the part's rows in ITEM_PROPERTY_DATA_LINK and DATA.
     /// </summary>
-    public class Part : BrimeTra
+    public class Part : BaseObject
     {
         #region Object Constructors
 

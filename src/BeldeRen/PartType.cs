@@ -6,7 +6,7 @@ namespace BeldeRen
     /// <summary>
     /// One PART_TYPE row. Each property reads its column of that row.
     /// </summary>
-    public class PartType : BrimeTra
+    public class PartType : BaseObject
     {
         public PartType(int ID) : base(ID, "")
         {

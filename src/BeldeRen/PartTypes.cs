@@ -8,7 +8,7 @@ namespace BeldeRen
     /// <summary>
     /// The part types (PART_TYPE rows). Add and Remove act on the database directly.
     /// </summary>
-    public class PartTypes : JalroRio
+    public class PartTypes : BaseCollection
     {
         public PartType this[int index]
         {

@@ -7,7 +7,7 @@ namespace BeldeRen {
     /// with the current user context. The filter fields below record the last query, and Load()
     /// reuses them.
     /// </summary>
-    public class Parts : BaseClasses.JalroRio {
+    public class Parts : BaseClasses.BaseCollection {
 
         #region
 

@@ -13,7 +13,7 @@ namespace BeldeRen
 	/// on every call, so a total costs one lookup per column it uses. Column names given here must
 	/// match the table.
 	/// </summary>
-	public class Pricing : BrimeTra
+	public class Pricing : BaseObject
 	{
 		/// <summary>
 		/// Created in both constructors, so AddToHistory never finds it null.

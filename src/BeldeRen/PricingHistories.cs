@@ -7,11 +7,11 @@ namespace BeldeRen
 	using BeldeRen.BaseClasses;
 	using BeldeRen.Utils;
 
-	#region JalroRio: class for the collection definition
+	#region BaseCollection: class for the collection definition
 	/// <summary>
 	/// Contains a collection of Prices
 	/// </summary>
-	public class PricingHistories : JalroRio
+	public class PricingHistories : BaseCollection
 	{
 		/// <summary>
 		/// Set only by Load(int) and used only by Add() as the PRICING_ID to copy. It differs in

@@ -6,10 +6,10 @@ namespace BeldeRen
 {
     /// <summary>
     /// One saved version of a vendor's price quote. Each property reads or writes one column
-    /// through the BrimeTra helpers keyed by this object's ID. Nothing is cached in this class, so
+    /// through the BaseObject helpers keyed by this object's ID. Nothing is cached in this class, so
     /// every getter, and every total built from getters, calls the helpers again on each read.
     /// </summary>
-    public class PricingHistory : BeldeRen.BaseClasses.BrimeTra
+    public class PricingHistory : BeldeRen.BaseClasses.BaseObject
     {
         /// <summary>
         /// Back-reference to the owning collection. It is set only by the three-argument

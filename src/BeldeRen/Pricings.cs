@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of pricings of a project.
 	/// </summary>
-	public class Pricings : JalroRio
+	public class Pricings : BaseCollection
 	{
 		private int	m_ProjectID;
 

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Project-level approval checks against USER_PROJECT_ROLE_LINK and PROJECT.
     /// </summary>
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     { 
         /// <summary>Determines whether a specific user,has outstanding approval requests related to a specific project,for a slected approval type.</summary>
         public static bool MustApprove(int iUserID, int iProjectID, ApprovalType oApprovalType)

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// <summary>
     /// This class implements the methods and properties of Generic Project.
     /// </summary>
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace BeldeRen
 {
     #region ProjectSearch
 
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
 
         #region static methods

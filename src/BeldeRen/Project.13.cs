@@ -6,7 +6,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-	public partial class Project : BrimeTra
+	public partial class Project : BaseObject
 	{
 		/// <summary>
 		/// Field order here differs from the constructor's argument order, which is id, name,

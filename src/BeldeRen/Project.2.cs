@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// A object, describing a Project.
     /// </summary>
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
         /// <summary>
         /// Returns the number of correspondences that are still in the "draft" state, and can be edited.

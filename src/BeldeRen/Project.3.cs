@@ -6,7 +6,7 @@ using System.Web;
 
 namespace BeldeRen
 {
-	public partial class Project : BeldeRen.BaseClasses.BrimeTra
+	public partial class Project : BeldeRen.BaseClasses.BaseObject
 	{
 		/// <summary>
 		/// Sums UNIT_PRICE * QTY over the distinct pricing paragraphs of this project that have the
@@ -521,13 +521,13 @@ END;", ID, iCommodityID);
 				SqlDataReader dr = cmd.ExecuteReader();
 				while(dr.Read())
 				{
-					oldG.Add(new BeldeRen.BaseClasses.BrimeTra(dr.GetInt32(0), dr.GetString(1)));
+					oldG.Add(new BeldeRen.BaseClasses.BaseObject(dr.GetInt32(0), dr.GetString(1)));
 				}
 				// The reader must be closed before the command is reused, because one connection
 				// cannot run another statement while a reader is open.
 				dr.Close();
 
-				foreach(BeldeRen.BaseClasses.BrimeTra o in oldG)	
+				foreach(BeldeRen.BaseClasses.BaseObject o in oldG)	
 				{
 					// create new group for project and push onto list
 					cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_GROUP (NAME, PROJECT_ID) VALUES(@NAME,{0})", newProject.ID); 
@@ -577,7 +577,7 @@ END;", ID, iCommodityID);
 					{
 						i = 0;
 						// get id of group and try and find it in group list
-						foreach(BeldeRen.BaseClasses.BrimeTra o in oldG)
+						foreach(BeldeRen.BaseClasses.BaseObject o in oldG)
 						{
 							// A linear search for the type's old group; the position i selects the
 							// matching new group ID from newG.

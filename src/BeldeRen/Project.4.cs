@@ -2,7 +2,7 @@ using System;
 
 namespace BeldeRen
 {
-    public partial class Project : BeldeRen.BaseClasses.BrimeTra
+    public partial class Project : BeldeRen.BaseClasses.BaseObject
     {
         /// <summary>
         /// Copies this project into a new PROJECT row and returns it as a Project for the current
@@ -99,11 +99,11 @@ namespace BeldeRen
             System.Data.SqlClient.SqlDataReader r = cmd.ExecuteReader();
             while (r.Read())
             {
-                pGroupsSource.Add(new BeldeRen.BaseClasses.BrimeTra(r.GetInt32(0), r.GetString(1)));
+                pGroupsSource.Add(new BeldeRen.BaseClasses.BaseObject(r.GetInt32(0), r.GetString(1)));
             }
             r.Close();
 
-            foreach (BeldeRen.BaseClasses.BrimeTra o in pGroupsSource)
+            foreach (BeldeRen.BaseClasses.BaseObject o in pGroupsSource)
             {
                 // Each group is re-created under the new project. Its new id goes into pGroupsDest
                 // at the same index as its source in pGroupsSource.
@@ -147,7 +147,7 @@ namespace BeldeRen
             {
                 pindex = 0;
                 // The lookup is positional: pGroupsDest[i] is the copy of pGroupsSource[i].
-                foreach (BeldeRen.BaseClasses.BrimeTra o in pGroupsSource)
+                foreach (BeldeRen.BaseClasses.BaseObject o in pGroupsSource)
                 {
                     if (o.ID == t.GroupID)
                     {

@@ -14,7 +14,7 @@ namespace BeldeRen
     /// Holds information concerning Project tables in the Database.
     /// Properties can be accessed to acquire information about a Project.
     /// </summary>
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
         //Create a copy of a project to the project archive.
         internal Project CopyProjectToProjectArchive(SqlCommand cmd)
@@ -302,11 +302,11 @@ namespace BeldeRen
                 SqlDataReader r = cmd.ExecuteReader();
                 while (r.Read())
                 {
-                    g.Add(new BrimeTra(r.GetInt32(0), r.GetString(1)));
+                    g.Add(new BaseObject(r.GetInt32(0), r.GetString(1)));
                 }
                 r.Close();
 
-                foreach (BrimeTra a in g)
+                foreach (BaseObject a in g)
                 {
                     cmd.CommandText = string.Format("INSERT INTO PARAGRAPH_GROUP (NAME, PROJECT_ID) VALUES('{0}',{1})", a.Name.Replace("'", "''"), p.ID);
                     cmd.ExecuteNonQuery();
@@ -341,7 +341,7 @@ namespace BeldeRen
                 foreach (types t in typesList)
                 {
                     index = 0;
-                    foreach (BrimeTra g_id in g)
+                    foreach (BaseObject g_id in g)
                     {
                         if (g_id.ID == t.GroupID)
                         {

@@ -6,7 +6,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-	public partial class Project : BrimeTra
+	public partial class Project : BaseObject
 	{
         #region Project Properties that are not saved to the database
 

@@ -15,10 +15,10 @@ using BeldeRen;
 namespace BeldeRen
 {
     /// <summary>
-    /// Project Class, Inherits BrimeTra Class to Model Complete Project
+    /// Project Class, Inherits BaseObject Class to Model Complete Project
     /// </summary>
     ///
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
         #region Validation Methods
 

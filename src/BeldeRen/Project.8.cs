@@ -12,7 +12,7 @@ using System.Security.Cryptography;
 
 namespace BeldeRen
 {
-	public partial class Project : BrimeTra
+	public partial class Project : BaseObject
 	{
         public static DataSet GetVendorBidCompliance(int iProjectID, int iUserID, int iUnitID)
         {

@@ -13,7 +13,7 @@ namespace BeldeRen
     /// documents and headings.
     /// </summary>
 #pragma warning disable 1591
-    public partial class Project : BrimeTra
+    public partial class Project : BaseObject
     {
         /// <summary>
         /// Returns the share, 0 to 100, of a vendor's required heading responses that are complete,

@@ -8,7 +8,7 @@ using System.Text;
 namespace BeldeRen
 {
 	public partial class Project : BeldeRen
-		.BaseClasses.BrimeTra
+		.BaseClasses.BaseObject
 	{
 		#region Instance Variables
 

@@ -8,7 +8,7 @@ namespace BeldeRen
     /// One PROJECT_HISTORY row. Each property reads or writes a single column through the base
     /// class; a few use PROJECT or a lookup table instead.
     /// </summary>
-    public class ProjectHistory : BaseClasses.BrimeTra
+    public class ProjectHistory : BaseClasses.BaseObject
     {
         public ProjectHistory(int iID, string Name, int iUserContextID) : base(iID, Name, iUserContextID)
         {

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// Collection of history entries for one project, filled from PROJECT_HISTORY rows whose
     /// TRACK_ID equals the project ID.
     /// </summary>
-    public class ProjectHistoryList : BeldeRen.BaseClasses.JalroRio
+    public class ProjectHistoryList : BeldeRen.BaseClasses.BaseCollection
     {
         
 

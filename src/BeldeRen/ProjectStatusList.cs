@@ -10,7 +10,7 @@ namespace BeldeRen
     /// Project statuses named straight from PROJECT_STATUS.NAME, with no resource lookup, so names
     /// appear exactly as stored.
     /// </summary>
-    public class ProjectStatusList : JalroRio
+    public class ProjectStatusList : BaseCollection
     {
         internal Application m_pApplication;
 
@@ -63,7 +63,7 @@ namespace BeldeRen
         }
     }
 
-     public class ProjectStatus : BrimeTra
+     public class ProjectStatus : BaseObject
     {
         public ProjectStatus(int ID, string name)
             : base(ID, name) { }

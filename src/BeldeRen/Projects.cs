@@ -9,7 +9,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen 
 {
-    public class Projects : JalroRio
+    public class Projects : BaseCollection
     {
         internal bool m_isTemplate = false;
 

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// Collection of Property items read from the PROPERTY table. Every Load variant clears the
 	/// list first and opens its own connection.
 	/// </summary>
-	public class Properties : BeldeRen.BaseClasses.JalroRio
+	public class Properties : BeldeRen.BaseClasses.BaseCollection
 	{ 
 		public			Property this[int index] { get { return (Property)this.m_Items[index]; } }
 		public			Property ItemByID(string Name) { return (Property)base.ItemByID(Name); }

@@ -7,7 +7,7 @@ namespace BeldeRen
 	/// The accessors read and write PROPERTY columns for this ID by column and table name through
 	/// the base helpers.
 	/// </summary>
-	public class Property : BeldeRen.BaseClasses.BrimeTra
+	public class Property : BeldeRen.BaseClasses.BaseObject
 	{
 		public Property(int ID, string Name):
 			base(ID,Name){}

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for PropertyMeasureList.
 	/// </summary>
-	public class PropertyMeasureList : JalroRio
+	public class PropertyMeasureList : BaseCollection
 	{
 		/// <summary>
 		/// Returns an item by its name.
@@ -140,7 +140,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for PropertyMeasure.
 	/// </summary>
-	public class PropertyMeasure : BrimeTra
+	public class PropertyMeasure : BaseObject
 	{
 		public PropertyMeasure(int ID, string Name) : base(ID , Name)
 		{

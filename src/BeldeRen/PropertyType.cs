@@ -4,9 +4,9 @@ using BeldeRen.Utils;
 
 namespace BeldeRen {
 	/// <summary>
-	/// Adds nothing to BrimeTra beyond passing the ID and name.
+	/// Adds nothing to BaseObject beyond passing the ID and name.
 	/// </summary>
-	public class PropertyType : BrimeTra {
+	public class PropertyType : BaseObject {
         public PropertyType(int ID, string Name) : 
             base(ID, Name) {
         }

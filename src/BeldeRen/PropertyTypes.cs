@@ -7,7 +7,7 @@ namespace BeldeRen {
     /// <summary>
     /// Every property type in the table.
     /// </summary>
-    public class PropertyTypes : JalroRio {
+    public class PropertyTypes : BaseCollection {
         public new PropertyType this[int index] {
             get { return (PropertyType)m_Items[index]; }
         }

@@ -1,6 +1,6 @@
 using BeldeRen.BaseClasses;
 namespace BeldeRen {
-	public class PunchList : BrimeTra {
+	public class PunchList : BaseObject {
 		public PunchList(int ID, string Name) : 
 			base(ID, Name) {
 		}

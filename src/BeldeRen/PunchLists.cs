@@ -7,7 +7,7 @@ namespace BeldeRen {
 	/// <summary>
 	/// Every punch list in the table, loaded when the collection is built.
 	/// </summary>
-	public class PunchLists : JalroRio {
+	public class PunchLists : BaseCollection {
 		public new PunchList this[int index] {
 			get { return (PunchList) m_Items[index]; }
 		}

@@ -10,9 +10,9 @@ namespace BeldeRen
 {
     /// <summary>
     /// Each property reads or writes one column of the REMINDER row with this ID through the
-    /// BrimeTra helpers.
+    /// BaseObject helpers.
     /// </summary>
-    public class Reminder : BrimeTra
+    public class Reminder : BaseObject
     {
         internal ReminderList m_ReminderList;  
         private Attachments m_Attachments;

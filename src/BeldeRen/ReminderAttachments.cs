@@ -11,7 +11,7 @@ namespace BeldeRen
     /// <summary>
     /// Attachments owned by one Reminder. m_Reminder must be non-null for every query.
     /// </summary>
-    public class ReminderAttachments : BaseClasses.JalroRio
+    public class ReminderAttachments : BaseClasses.BaseCollection
     {
         private Reminder m_Reminder = null;
         public Attachment this[int index]

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of history records for a reminder.
 	/// </summary>
-	public class ReminderHistories:JalroRio
+	public class ReminderHistories:BaseCollection
 	{
 		// Fields 
 		private int Reminder_ID;

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// One REMINDER_HISTORY row: a copy of a REMINDER row taken by ReminderHistories.Add before
     /// the reminder was changed. History rows are read only.
     /// </summary>
-    public class ReminderHistory : BrimeTra
+    public class ReminderHistory : BaseObject
     {
         private Attachments m_Attachments;
 

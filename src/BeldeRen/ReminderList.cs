@@ -11,7 +11,7 @@ namespace BeldeRen
      /// Holds the reminders of one heading, project or inspection, or of all projects when no owner
      /// is given. Which rows are loaded depends on the constructor used.
      /// </summary>
-     public class ReminderList : JalroRio
+     public class ReminderList : BaseCollection
 	{
        private Heading oHeading;
        private Project oProject;
@@ -38,7 +38,7 @@ namespace BeldeRen
         /// type, no owner is set: Load then reads every uncompleted reminder, and Add has no INSERT
         /// to run.
         /// </summary>
-        public ReminderList(BrimeTra obj, int UserContextID, bool Preload, int ProjectID) : base(UserContextID)
+        public ReminderList(BaseObject obj, int UserContextID, bool Preload, int ProjectID) : base(UserContextID)
         {
             m_ProjectID = ProjectID; //this was needed to ensure proper reminder section assignments
 

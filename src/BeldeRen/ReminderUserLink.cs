@@ -10,7 +10,7 @@ namespace BeldeRen
     /// reminder. Copies taken for the reminder history carry the history id instead and are read
     /// by ReminderUserLinkHistory.
     /// </summary>
-    public class ReminderUserLink : BrimeTra
+    public class ReminderUserLink : BaseObject
     {
         public ReminderUserLink(int ID, int UserContextID) : base(ID, "", UserContextID)
         {

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// Collection of the REMINDER_USER_LINK rows for one reminder history entry, with one item per
 	/// linked user.
 	/// </summary>
-	public class ReminderUserLinkHistories:JalroRio
+	public class ReminderUserLinkHistories:BaseCollection
 	{
         int m_ReminderHistoryID = 0;
         int m_UserID = 0;

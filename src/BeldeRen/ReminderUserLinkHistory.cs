@@ -7,7 +7,7 @@ namespace BeldeRen
     /// <summary>
     /// Wraps one REMINDER_USER_LINK row. Each property reads its column from that table by name.
     /// </summary>
-    public class ReminderUserLinkHistory : BrimeTra
+    public class ReminderUserLinkHistory : BaseObject
 	{
 		
 		public ReminderUserLinkHistory(int ID,int UserContextID) : base(ID,"",UserContextID)

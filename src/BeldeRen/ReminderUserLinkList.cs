@@ -9,7 +9,7 @@ namespace BeldeRen
     /// The users linked to one reminder: the current REMINDER_USER_LINK rows of the reminder, those
     /// without a REMINDER_HISTORY_ID.
     /// </summary>
-    public class ReminderUserLinkList : JalroRio
+    public class ReminderUserLinkList : BaseCollection
     {
         int m_ReminderID = 0;
         int m_UserID = 0;

@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Collection of monthly commodity sales.
 	/// </summary>
-	public class CommodityMonthlySaleList : JalroRio
+	public class CommodityMonthlySaleList : BaseCollection
 	{
         int m_BidResult = 0 ;
         DateTime mFromDate;
@@ -204,7 +204,7 @@ namespace BeldeRen
     /// One row of the commodity sales report: a commodity's total for one month, keyed by
     /// MonthOffSet.
     /// </summary>
-    public class CommodityMonthlySale : BrimeTra
+    public class CommodityMonthlySale : BaseObject
     {
         int mCommodityID;
         string mMonthName = string.Empty;
@@ -302,7 +302,7 @@ namespace BeldeRen
     /// type. Items hold only USER_LOG_ID; the other fields are read through the ViewUserLog
     /// properties.
     /// </summary>
-    public class UserLogList : JalroRio
+    public class UserLogList : BaseCollection
 	{
         private Application m_pApplication;
 		// Action 
@@ -528,7 +528,7 @@ namespace BeldeRen
     /// <summary>
     /// A single user log entry.
     /// </summary>
-    public class ViewUserLog : BrimeTra
+    public class ViewUserLog : BaseObject
     {
 
         public ViewUserLog(int ID, string NAME)
@@ -787,7 +787,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for InspectionHistoryList.
     /// </summary>
-    public class InspectionHistoryList : BeldeRen.BaseClasses.JalroRio
+    public class InspectionHistoryList : BeldeRen.BaseClasses.BaseCollection
     {
 
         public InspectionHistoryList()
@@ -798,7 +798,7 @@ namespace BeldeRen
     /// <summary>
     /// Summary description for InspectionHistory.
     /// </summary>
-    public class InspectionHistory:BrimeTra
+    public class InspectionHistory:BaseObject
     {
         public InspectionHistory(int iID,string name)
             :base(iID,name)
@@ -810,7 +810,7 @@ namespace BeldeRen
     /// <summary>
 	/// Summary description for DocumentHistories.
 	/// </summary>
-	public class DocumentHistories:JalroRio
+	public class DocumentHistories:BaseCollection
 	{
         #region Members
 
@@ -964,7 +964,7 @@ namespace BeldeRen
         /// <summary>
         /// Summary description for DocumentHistory.
         /// </summary>
-        public class DocumentHistory : BrimeTra
+        public class DocumentHistory : BaseObject
         {
             #region Members
             internal DocumentHistories m_pDocumentHistories;
@@ -1030,7 +1030,7 @@ namespace BeldeRen
             #endregion
         }
 
-        public class Reports : JalroRio
+        public class Reports : BaseCollection
         {
 
             #region properties
@@ -1162,7 +1162,7 @@ namespace BeldeRen
         /// <summary>
         /// A report definition.
         /// </summary>
-        public class Report : BrimeTra
+        public class Report : BaseObject
         {
             #region Constructors
 

@@ -20,7 +20,7 @@ namespace BeldeRen
 		NoAccept = 0
 	}
 
-	public class Response : BrimeTra
+	public class Response : BaseObject
 	{
 		#region Declarations
 		internal ResponseAttachments m_pResponseAttachments;

@@ -13,7 +13,7 @@ namespace BeldeRen
     /// one of the two fields. When m_Response is set it decides every query; otherwise
     /// m_ResponseHistory must be non-null.
     /// </summary>
-    public class ResponseAttachments : BaseClasses.JalroRio
+    public class ResponseAttachments : BaseClasses.BaseCollection
     { 
         private ResponseHistory m_ResponseHistory = null;
         private Response m_Response = null;

@@ -14,7 +14,7 @@ namespace BeldeRen
   /// count. On a database error the message is traced, and any rows read before the error stay in
   /// the list.
   /// </summary>
-  public class ResponseHistories : JalroRio
+  public class ResponseHistories : BaseCollection
   {
     public Application m_pApplication;
     public int HeadingID;
@@ -526,7 +526,7 @@ namespace BeldeRen
   /// One RESPONSE_HISTORY row. Properties read and write single columns through the base helpers.
   /// The Name given to the constructor is the TEXT value from the loaders.
   /// </summary>
-  public class ResponseHistory : BrimeTra
+  public class ResponseHistory : BaseObject
   {
     internal ResponseAttachments m_pResponseAttachments;
     public ResponseHistory(int ID) : this(ID, "") { }

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// Collection of Response items read from RESPONSE. m_ProjectID, m_HeadingID and m_UnitID scope
 	/// the later removes, adds, un-accepts and non-compliance loads.
 	/// </summary>
-	public class Responses : JalroRio
+	public class Responses : BaseCollection
 	{
 		public int m_HeadingID;
 		public int m_ProjectID;

@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Revisions
 	/// </summary>
-	public class Revisions:JalroRio
+	public class Revisions:BaseCollection
 	{
 		/// <summary>
 		/// Every load, add and check in this collection is filtered by this paragraph detail.
@@ -207,7 +207,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Revision
 	/// </summary>
-	public class Revision : BrimeTra
+	public class Revision : BaseObject
 	{	
 		/// <summary>
 		/// Constructor

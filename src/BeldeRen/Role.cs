@@ -8,7 +8,7 @@ namespace BeldeRen{
 	/// <summary>
 	/// Summary description for Role.
 	/// </summary>
-	public class Role: BrimeTra
+	public class Role: BaseObject
 	{
 		// ROLE_IDs a vendor user is given on a project: as a vendor user, or as a member of the vendor's tender team.
 		public const int VendorUser = (int)RoleType.VendorUser, TeamMember = (int)RoleType.VENDOR_TENDER_MANAGER;

@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for Roles.
 	/// </summary>
-	public class Roles: JalroRio	
+	public class Roles: BaseCollection	
 	{
 		// ROLE_IDs of the approver roles that Project.Pricing looks up, as RoleType numbers them.
 		public const int Vendor = (int)RoleType.PROJECT_TEAM, VendorDocumentAdmin = (int)RoleType.PURCHASING_APPROVER, EFA = (int)RoleType.AFE_APPROVER,

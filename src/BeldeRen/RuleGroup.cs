@@ -5,7 +5,7 @@ namespace BeldeRen {
 	/// <summary>
 	/// A FAILURESET_GROUP row. Its properties read and write columns by ID.
 	/// </summary>
-	public class RuleGroup : BrimeTra {
+	public class RuleGroup : BaseObject {
 		public RuleGroup(int iID, int iUserContextID) : 
 			base(iID, iUserContextID) {
 		}

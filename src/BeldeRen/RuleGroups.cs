@@ -4,7 +4,7 @@ using BeldeRen.BaseClasses;
 using BeldeRen.Utils;
 
 namespace BeldeRen {
-    public class RuleGroups : JalroRio {
+    public class RuleGroups : BaseCollection {
         public int m_HeadingID;
         public int m_ProjectID;
         public int m_ParentID;

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// A test linked to a rule.
 	/// </summary>
-	public class RuleTest:BrimeTra
+	public class RuleTest:BaseObject
 	{
         private int m_TestID; 
 

@@ -12,7 +12,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Tests linked to a rule.
 	/// </summary>
-	public class RuleTests  : JalroRio
+	public class RuleTests  : BaseCollection
 	{
 		/// <summary>
 		/// Every query filters FAILURESET_ID on this value.

@@ -7,7 +7,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public class Status : BrimeTra
+    public class Status : BaseObject
     {
         // STATUS_ID values of the STATUS rows that users and units carry (1 active, 2 inactive).
         public const int Active = 1, Inactive = 2;

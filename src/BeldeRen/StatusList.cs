@@ -10,7 +10,7 @@ using BeldeRen.Utils;
 
 namespace BeldeRen
 {
-    public class StatusList : JalroRio
+    public class StatusList : BaseCollection
     {
 
         public new Status this[int index]

@@ -17,7 +17,7 @@ namespace BeldeRen
     /// <summary>
     /// Manages ALL project approvals and all status changes, allows a project to be edited and approvals made, does not schedule anything
     /// </summary>
-    public class StatusManager : BrimeTra
+    public class StatusManager : BaseObject
     {
         //the project
         Project m_pProject;

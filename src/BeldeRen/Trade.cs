@@ -12,7 +12,7 @@ namespace BeldeRen
 	/// Collection of trade categories held in the base m_Items list. The default constructor fills
 	/// it from the Trade table straight away.
 	/// </summary>
-	public class TradeList : BeldeRen.BaseClasses.JalroRio
+	public class TradeList : BeldeRen.BaseClasses.BaseCollection
 	{
 		public Trade this[int index] 
 		{
@@ -183,7 +183,7 @@ namespace BeldeRen
         }
 	}
 
-    public class Trade : BrimeTra
+    public class Trade : BaseObject
     {
         public Trade(Int32 iID, string name)
 	        : base(iID, name)

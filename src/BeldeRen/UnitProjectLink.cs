@@ -12,7 +12,7 @@ namespace BeldeRen
     /// One supplier's participation in a project, backed by a UNIT_PROJECT_LINK row. The compliance
     /// counters are filled only by SetSubmissionValueToVariable.
     /// </summary>
-    public class UnitProjectLink : BeldeRen.BaseClasses.BrimeTra
+    public class UnitProjectLink : BeldeRen.BaseClasses.BaseObject
     {
         private Responses m_VendorResponses;
         private int m_cntIncompleted;

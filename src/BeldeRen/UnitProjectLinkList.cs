@@ -6,7 +6,7 @@ namespace BeldeRen
     using BeldeRen.BaseClasses;
     using BeldeRen.Utils;
 
-    public class UnitProjectLinkList : JalroRio
+    public class UnitProjectLinkList : BaseCollection
     {
         private bool m_isInspect;
         private bool m_isVendor;

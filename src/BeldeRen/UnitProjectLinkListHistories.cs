@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// The history rows of UNIT_PROJECT_LINK_HISTORY for a single project, set at construction.
 	/// </summary>
-	public class UnitProjectLinkListHistories : JalroRio
+	public class UnitProjectLinkListHistories : BaseCollection
 	{
         internal int m_projectID;
 		public UnitProjectLinkListHistories(int UserContextID,bool Preload,int ProjectID): base(UserContextID)

@@ -11,7 +11,7 @@ namespace BeldeRen
     /// History row of a supplier's link to a project. Most properties read their column from the
     /// database on every access rather than caching it.
     /// </summary>
-    public class UnitProjectLinkListHistory : BrimeTra
+    public class UnitProjectLinkListHistory : BaseObject
     {
         #region Members
 

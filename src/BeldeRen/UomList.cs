@@ -10,7 +10,7 @@ namespace BeldeRen
     /// <summary>
     /// Units of measure from the UOM table.
     /// </summary>
-    public class UomList : JalroRio
+    public class UomList : BaseCollection
     {
         /// <summary>
         /// The fields the list can be sorted by (their names are the SortField values).
@@ -205,7 +205,7 @@ namespace BeldeRen
     /// <summary>
     /// An object class representing a unit of measurement used to describe levels in the system.
     /// </summary>
-    public class Uom : BrimeTra
+    public class Uom : BaseObject
     {
         public Uom(int iID) : this(iID, "") { }
         public Uom(int iID, string name)

@@ -14,7 +14,7 @@ using System.Web;
 
 namespace BeldeRen
 {
-    public class User : BrimeTra
+    public class User : BaseObject
     {
         public User(int ID) : this(ID, "") { }
         public User(int ID, string Name)

@@ -6,7 +6,7 @@ namespace BeldeRen {
 	/// Each property reads or writes its column of the USER_PROJECT_DOCUMENT_LINK row with this ID,
 	/// so a setter changes the database at once.
 	/// </summary>
-	public class UserProjectDocumentLink : BrimeTra{
+	public class UserProjectDocumentLink : BaseObject{
        
 		public UserProjectDocumentLink(int ID, int UserContextID) : 
 			base(ID, " ", UserContextID) {

@@ -8,7 +8,7 @@ namespace BeldeRen {
 	 /// Links between one user, one project and heading types. Items are created from their IDs
 	 /// only.
 	 /// </summary>
-	 public class UserProjectDocumentLinkList : JalroRio {
+	 public class UserProjectDocumentLinkList : BaseCollection {
 		private int m_UserID;
 		private int m_ProjectID;
 		/// <summary>

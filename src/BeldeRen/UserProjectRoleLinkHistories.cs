@@ -6,7 +6,7 @@ using BeldeRen.BaseClasses;
 
 namespace BeldeRen
 {
-	public class UserProjectRoleLinkHistories : JalroRio
+	public class UserProjectRoleLinkHistories : BaseCollection
 	{
 		// Holds the current project id, valid for all project.
 		private int m_Project_ID;	

@@ -11,7 +11,7 @@ namespace BeldeRen
 	/// properties read or write a single column of that row through the base class, so each access
 	/// is its own lookup.
 	/// </summary>
-	public class UserProjectRoleLinkHistory : BrimeTra
+	public class UserProjectRoleLinkHistory : BaseObject
 	{
         private Responses m_VendorResponses;
 		public UserProjectRoleLinkHistory(int ID, int UserContextID) 

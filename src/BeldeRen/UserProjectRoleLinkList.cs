@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// A list of user/project/role links. Most loaders clear the list and set the current project.
 	/// Each row becomes an item built from its link ID and the context user.
 	/// </summary>
-	public class UserProjectRoleLinkList : BeldeRen.BaseClasses.JalroRio
+	public class UserProjectRoleLinkList : BeldeRen.BaseClasses.BaseCollection
 	{
 		/// <summary>
 		/// The current project. Add, IsExisting and Load(RoleType, bool) read it.

@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// One USER_RESPONSE_LINK row holding a user's technical and commercial scores and comments on
 	/// a response. It is built with an empty name.
 	/// </summary>
-	public class UserResponseLink : BrimeTra
+	public class UserResponseLink : BaseObject
 	{
 		public UserResponseLink(int ID, int UserContextID) : base(ID, "", UserContextID) 
 		{			

@@ -10,7 +10,7 @@ namespace BeldeRen
 	/// <summary>
 	/// USER_RESPONSE_LINK rows for one response. Items are built with m_UserContextID.
 	/// </summary>
-	public class UserResponseLinkList : JalroRio
+	public class UserResponseLinkList : BaseCollection
 	{
 		private Response m_Response;
 

@@ -6,7 +6,7 @@ namespace BeldeRen
     /// A user-role link identified by its ID. RoleID and UserID are read from USER_ROLE_LINK
     /// columns.
     /// </summary>
-    public class UserRoleLink : BrimeTra
+    public class UserRoleLink : BaseObject
     {
 
         public UserRoleLink(int ID, int UserContextID)

@@ -8,7 +8,7 @@ namespace BeldeRen
     /// <summary>
     /// Collection of UserRoleLink items, built from the link IDs each load query returns.
     /// </summary>
-    public class UserRoleLinkList : JalroRio
+    public class UserRoleLinkList : BaseCollection
     {
         /// <summary>
         /// Set only by the three-argument constructor. Add inserts this value,

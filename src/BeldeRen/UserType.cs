@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for UserType.
 	/// </summary>
-	public class UserType : BrimeTra
+	public class UserType : BaseObject
 	{
         /// <summary>
         /// Holds the TSMaster links, which the first read of LinkListTSMaster loads. The other

@@ -9,7 +9,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for UserTypeLinkList.
 	/// </summary>
-	public class UserTypeLinkList : JalroRio
+	public class UserTypeLinkList : BaseCollection
 	{
 		private Application userlinklist_Application;
 		/// <summary>
@@ -187,7 +187,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for UserTypeLink.
 	/// </summary>
-	public class UserTypeLink : BrimeTra
+	public class UserTypeLink : BaseObject
 	{
 		public UserTypeLink(int ID) : base(ID," ")
 		{

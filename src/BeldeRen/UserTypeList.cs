@@ -7,7 +7,7 @@ namespace BeldeRen
 {
 	#region UserTypeList
 	/// <summary>  Descibes a UserTypeList object. A collection of User Types.</summary>
-	public class UserTypeList : JalroRio
+	public class UserTypeList : BaseCollection
 	{
         private Application m_pApplication;
         private int TS_Index;
@@ -25,7 +25,7 @@ namespace BeldeRen
         /// <summary>
         /// Returns a UserType object, given its name
         /// </summary>
-        /// <see cref="BeldeRen.BaseClasses.JalroRio.ItemByID(string)"/>
+        /// <see cref="BeldeRen.BaseClasses.BaseCollection.ItemByID(string)"/>
         /// <param name="Name">UserType Name</param>
         /// <returns>Returns a UserType object</returns>
         public new UserType ItemByID(string Name)
@@ -35,7 +35,7 @@ namespace BeldeRen
         /// <summary>
         /// Returns a UserType object, given its ID
         /// </summary>
-        /// <see cref="BeldeRen.BaseClasses.JalroRio.ItemByID(int)"/>
+        /// <see cref="BeldeRen.BaseClasses.BaseCollection.ItemByID(int)"/>
         /// <param name="ID">UserType ID</param>
         /// <returns>Returns a UserType object</returns>
         public new UserType ItemByID(int ID)

@@ -12,7 +12,7 @@ namespace BeldeRen
     /// List of User objects loaded from the USER table. Each loader clears the list first. Query
     /// errors inside a try are recorded in StatusMessage together with the SQL text.
     /// </summary>
-    public class Users : JalroRio
+    public class Users : BaseCollection
     {
         private int m_BusinessUnitID;
         private int status;

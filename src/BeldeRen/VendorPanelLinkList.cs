@@ -10,7 +10,7 @@ namespace BeldeRen
     /// Links vendors to panels through VENDOR_PANEL_LINK rows. Each item holds only a link ID and
     /// the user context.
     /// </summary>
-    public class VendorPanelLinkList : JalroRio
+    public class VendorPanelLinkList : BaseCollection
     {
         private int m_PanelID;
         private int m_VendorUserID;
@@ -206,7 +206,7 @@ namespace BeldeRen
         }
     }
 
-    public class VendorPanelLink : BrimeTra
+    public class VendorPanelLink : BaseObject
     {
  
 

@@ -8,7 +8,7 @@ namespace BeldeRen
     /// <summary>
     /// Trade -Vendor Link class
     /// </summary>
-    public class VendorTradeLink : BrimeTra
+    public class VendorTradeLink : BaseObject
     {
         public VendorTradeLink(int ID, int UserContextID)
             : base(ID, "", UserContextID)

@@ -9,7 +9,7 @@ namespace BeldeRen
     /// <summary>
     /// Holds the links between vendors and trades
     /// </summary>
-    public class VendorTradeLinkList : JalroRio
+    public class VendorTradeLinkList : BaseCollection
     {
         public new VendorTradeLink this[int index]
         {

@@ -8,7 +8,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for Versions.
 	/// </summary>
-	public class Versions:JalroRio
+	public class Versions:BaseCollection
 	{
         public new Version this[int index]
         {
@@ -107,7 +107,7 @@ namespace BeldeRen
 	/// <summary>
 	/// Summary description for Version.
 	/// </summary>
-	public class Version:BrimeTra
+	public class Version:BaseObject
 	{
         public Version(int ID, string name)
             : base(ID, name)

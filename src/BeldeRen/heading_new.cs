@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 
 namespace BeldeRen
 {
-    public partial class Heading : BaseClasses.BrimeTra
+    public partial class Heading : BaseClasses.BaseObject
     {
 
         internal bool ValidateOptionAccepted(Heading heading, int VendorUnitID, bool bRecursive)

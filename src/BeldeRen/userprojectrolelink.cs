@@ -10,7 +10,7 @@ namespace BeldeRen
 {
     /// <summary>
     /// USER_PROJECT_ROLE_LINK define the user participation to a project.
-    ///	inherits from BrimeTra which contains web relative methods including DB update.
+    ///	inherits from BaseObject which contains web relative methods including DB update.
     /// will be wrapped around into UserProjectRoleLinkList
 
     /// USER_PROJECT_ROLE_LINK_ID	INT
@@ -37,7 +37,7 @@ namespace BeldeRen
     /// INVITATION_FROM SUBMISSION INVITATION_FROM
     /// INVITATION_TO SUBMISSION INVITATION_TO
     /// </summary>
-    public class UserProjectRoleLink : BrimeTra
+    public class UserProjectRoleLink : BaseObject
     {
         /// <summary>
         /// Constructor

@@ -13,7 +13,7 @@ namespace NormeLin
 {
     public partial class ReminderUI : App_Data.BasePage
     {
-        protected BrimeTra obj;
+        protected BaseObject obj;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!this.Page.IsPostBack)

@@ -90,7 +90,7 @@ namespace SharedControls
             this.Edit(oCurrency.ID);            
             this.hdGridSelected.Value = this.ReturnSelectedRow(oCurrency.ID, oCurrencies);
             SetGridsRowSelected();
-            int[] item = JalroRio.GetItemIndex(this.oCurrencies, oCurrency);  
+            int[] item = BaseCollection.GetItemIndex(this.oCurrencies, oCurrency);  
             SelectedIndex.Value = item[0].ToString();
             gdCurrency.CurrentPageIndex = item[1];            
         }               

@@ -85,7 +85,7 @@ namespace SharedControls
 
             hdGridSelected.Value = ReturnSelectedRow(lastFrequency.ID, this.oFrequencies);
             SetGridsRowSelected();
-            int[] index = BeldeRen.BaseClasses.JalroRio.GetItemIndex(this.oFrequencies, lastFrequency);
+            int[] index = BeldeRen.BaseClasses.BaseCollection.GetItemIndex(this.oFrequencies, lastFrequency);
             SelectedIndex.Value = index[0].ToString();
             dgFrequency.CurrentPageIndex = index[1];
         }

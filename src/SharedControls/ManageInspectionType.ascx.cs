@@ -68,7 +68,7 @@ namespace SharedControls
 
             hdGridSelected.Value = ReturnSelectedRow(oNewInspectionProtocol.ID, oInspectionProtocols);
             SetGridsRowSelected();
-            int[] arItemIndex = JalroRio.GetItemIndex(oInspectionProtocols, oNewInspectionProtocol);
+            int[] arItemIndex = BaseCollection.GetItemIndex(oInspectionProtocols, oNewInspectionProtocol);
             SelectedIndex.Value = arItemIndex[0].ToString();
             this.dgInspectionType.CurrentPageIndex = arItemIndex[1];
         }

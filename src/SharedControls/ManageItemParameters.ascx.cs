@@ -81,7 +81,7 @@ namespace SharedControls
             Edit(oItemParameter.ID);
             this.SetGridsRowSelected();
 
-            int[] aux = JalroRio.GetItemIndex(oItemParameterList, oItemParameter);
+            int[] aux = BaseCollection.GetItemIndex(oItemParameterList, oItemParameter);
             SelectedIndex.Value = aux[0].ToString();
             RadGrid1.CurrentPageIndex = aux[1];
         }

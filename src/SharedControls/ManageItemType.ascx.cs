@@ -93,7 +93,7 @@ namespace SharedControls
             this.hdGridSelected.Value = this.ReturnSelectedRow(iType.ID, this.oItemTypes);
             this.SetGridsRowSelected();
 
-            int[] iIndex = JalroRio.GetItemIndex(this.oItemTypes, iType);
+            int[] iIndex = BaseCollection.GetItemIndex(this.oItemTypes, iType);
             this.SelectedIndex.Value = iIndex[0].ToString();
             this.dgItemType.CurrentPageIndex = iIndex[1];
         }

@@ -113,7 +113,7 @@ namespace SharedControls
             SetControlVisibility(btnDeleteLanguage, false);
             Edit(oDT.ID);
 
-            int[] indexes = JalroRio.GetItemIndex(lang, oDT);
+            int[] indexes = BaseCollection.GetItemIndex(lang, oDT);
 
             SelectedIndex.Value = indexes[0].ToString();
             LanguageGrid.CurrentPageIndex = indexes[1];

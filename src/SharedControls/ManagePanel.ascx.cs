@@ -268,7 +268,7 @@ namespace SharedControls
             this.Edit(panel.ID);
             this.Selected_ID.Value = panel.ID.ToString();
             this.SetGridsRowSelected();
-            int[] index = JalroRio.GetItemIndex(this.oPanels, panel);
+            int[] index = BaseCollection.GetItemIndex(this.oPanels, panel);
             this.SelectedIndex.Value = index[0].ToString();
             this.dgPanel.CurrentPageIndex = index[1];
         }

@@ -96,7 +96,7 @@ namespace SharedControls
             SetControlVisibility(btnDeleteRFx, false);
             Edit(oNewRFx.ID, true, (ModuleType)Convert.ToInt32(hdModuleType.Value));
 
-            int[] arIndex = JalroRio.GetItemIndex(lang, oNewRFx);
+            int[] arIndex = BaseCollection.GetItemIndex(lang, oNewRFx);
             SelectedIndex.Value = arIndex[0].ToString();
             gdRFx.CurrentPageIndex = arIndex[1];
             hdGridSelected.Value = ReturnSelectedRow(oNewRFx.ID, lang);

@@ -102,7 +102,7 @@ namespace SharedControls
             int[] item = new int[2];
             // item[0] is the row index written to SelectedIndex and item[1] is the grid page that
             // holds the new trade.
-            item = JalroRio.GetItemIndex(oTrades, oTrade);
+            item = BaseCollection.GetItemIndex(oTrades, oTrade);
             SelectedIndex.Value = item[0].ToString();
             dgTrade.CurrentPageIndex = item[1];
         }

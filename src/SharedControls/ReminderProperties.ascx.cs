@@ -75,7 +75,7 @@ namespace SharedControls
             base.OnInit(e);
         }
 
-        private void InitPage(BrimeTra obj)
+        private void InitPage(BaseObject obj)
         {
             PanelHistoryMain.Visible = false;
             int ProjectID = 0;
@@ -219,7 +219,7 @@ namespace SharedControls
             string sRemoveMessage = string.Format("javascript:if(confirm('" + this.GetStringFromResource("Label.RemoveAttachment") + "'))AttachmentToRemove();");
         }
 
-        public void Initialize(BrimeTra obj, int UserContextID, int ReminderID)
+        public void Initialize(BaseObject obj, int UserContextID, int ReminderID)
         {
             hdShowGrid.Value = "false";
             ObjectID.Value = obj.ID.ToString();
@@ -232,7 +232,7 @@ namespace SharedControls
             Edit(r);
         }
 
-        public void Initialize(BrimeTra obj, int UserContextID)
+        public void Initialize(BaseObject obj, int UserContextID)
         {
             this.UserContextID.Value = UserContextID.ToString();
             InitPage(obj);
@@ -247,7 +247,7 @@ namespace SharedControls
             this.UserContextID.Value = UserContextID.ToString();
         }
 
-        private void BindGrid(BrimeTra obj)
+        private void BindGrid(BaseObject obj)
         {
             ReminderList reminderList = new ReminderList(obj, this.UserID, true, Convert.ToInt32(Project_ID.Value));
             ReminderGrid.DataSource = reminderList;
@@ -588,9 +588,9 @@ namespace SharedControls
             RadGrid2.DataBind();
         }
 
-        private BeldeRen.BaseClasses.BrimeTra GetObject()
+        private BeldeRen.BaseClasses.BaseObject GetObject()
         {
-            BeldeRen.BaseClasses.BrimeTra obj = null;
+            BeldeRen.BaseClasses.BaseObject obj = null;
 
             switch (ObjectType.Value)
             {

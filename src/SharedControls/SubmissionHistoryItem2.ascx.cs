@@ -190,7 +190,7 @@ namespace SharedControls
             }
 
             // show attachmetnts
-            ((JalroRio)oResponse.ResponseAttachments).Clear();
+            ((BaseCollection)oResponse.ResponseAttachments).Clear();
             this.rptAttachment_Negotiate.DataSource = oResponse.ResponseAttachments;
             this.rptAttachment_Negotiate.DataBind();
         }

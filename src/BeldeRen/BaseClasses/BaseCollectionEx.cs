@@ -9,7 +9,7 @@ namespace BeldeRen.BaseClasses
 	/// Every IList member forwards to m_Items, which is public, so items added directly to m_Items
 	/// and through Add end up in the same list.
 	/// </summary>
-	public class JalroRioEx : IList
+	public class BaseCollectionEx : IList
 	{
 		protected int m_PageSize;
 		protected int m_StartPage;
@@ -24,7 +24,7 @@ namespace BeldeRen.BaseClasses
 
 		public ArrayList m_Items = new ArrayList();
 
-		public JalroRioEx()
+		public BaseCollectionEx()
 		{
 		}
 
@@ -92,9 +92,9 @@ namespace BeldeRen.BaseClasses
 			/// Starts at -1 so the first MoveNext lands on item 0.
 			/// </summary>
 			int nIndex;
-			JalroRioEx collection;
+			BaseCollectionEx collection;
 
-			public MyEnumerator(JalroRioEx coll) 
+			public MyEnumerator(BaseCollectionEx coll) 
 			{
 				collection = coll;
 				nIndex = -1;
@@ -130,7 +130,7 @@ namespace BeldeRen.BaseClasses
 		}
 
 		/// <summary>
-		/// Get BrimeTra from Collection using given Name.
+		/// Get BaseObject from Collection using given Name.
 		/// </summary>
 		/// <param name="Name"></param>
 		/// <returns></returns>
@@ -146,7 +146,7 @@ namespace BeldeRen.BaseClasses
 			return null;
 		}
 		/// <summary>
-		/// Get BrimeTra from Collection using given ID.
+		/// Get BaseObject from Collection using given ID.
 		/// </summary>
 		/// <param name="ID"></param>
 		/// <returns></returns>
@@ -235,7 +235,7 @@ namespace BeldeRen.BaseClasses
 
 		/// <summary>
 		/// The class does not declare IBindingList, so these members are reached only through a
-		/// JalroRioEx reference.
+		/// BaseCollectionEx reference.
 		/// </summary>
 		public void AddIndex(PropertyDescriptor property)
 		{

@@ -9,7 +9,7 @@ namespace BeldeRen.BaseClasses
     /// <summary>
     /// Base class holding common details for persisted objects
     /// </summary>
-    public class BrimeTra
+    public class BaseObject
     {
         /// <summary>
         /// Holds a record's ID and the acting user. Every helper below finds its row through a key
@@ -27,12 +27,12 @@ namespace BeldeRen.BaseClasses
         /// Leaves m_UserContextID at 0, so updates made through this object are not stamped with a
         /// time or user.
         /// </summary>
-        public BrimeTra(int iID, string strName)
+        public BaseObject(int iID, string strName)
         {
             m_ID = iID;
             m_Name = strName;
         }
-        public BrimeTra(int iID, string strName, int iUserContextID)
+        public BaseObject(int iID, string strName, int iUserContextID)
         {
             m_ID = iID;
             m_Name = strName;
@@ -41,14 +41,14 @@ namespace BeldeRen.BaseClasses
         /// <summary>
         /// Name starts as an empty string rather than null.
         /// </summary>
-        public BrimeTra(int iID, int iUserContextID)
+        public BaseObject(int iID, int iUserContextID)
         {
             m_ID = iID;
             m_Name = "";
             m_UserContextID = iUserContextID;
         }
 
-        ~BrimeTra()
+        ~BaseObject()
         {
         }
 
@@ -594,7 +594,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given bool field, for the populate BrimeTra ID
+		/// Returns the value of a given bool field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -659,7 +659,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given int field, for the populate BrimeTra ID
+		/// Returns the value of a given int field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -718,7 +718,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given byte field, for the populate BrimeTra ID
+		/// Returns the value of a given byte field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -753,7 +753,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given byte field, for the populate BrimeTra ID
+		/// Returns the value of a given byte field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -785,7 +785,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given decimal field, for the populate BrimeTra ID
+		/// Returns the value of a given decimal field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -818,7 +818,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given decimal field, for the populate BrimeTra ID
+		/// Returns the value of a given decimal field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -903,7 +903,7 @@ namespace BeldeRen.BaseClasses
             return strReturn;
         }
 		/// <summary>
-		/// Returns the value of a given string field, for the populate BrimeTra ID
+		/// Returns the value of a given string field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -1006,7 +1006,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given string field, for the populate BrimeTra ID
+		/// Returns the value of a given string field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -1037,7 +1037,7 @@ namespace BeldeRen.BaseClasses
             return strReturn;
         }
 		/// <summary>
-		/// Returns the value of a given date field, for the populate BrimeTra ID
+		/// Returns the value of a given date field, for the populate BaseObject ID
 		/// If the field is null returns the MinValue date value.
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
@@ -1078,7 +1078,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given date field, for the populate BrimeTra ID
+		/// Returns the value of a given date field, for the populate BaseObject ID
         /// If the field is null returns the MinValue date value.
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
@@ -1114,7 +1114,7 @@ namespace BeldeRen.BaseClasses
         }
 
 		/// <summary>
-		/// Returns the value of a given date field, for the populate BrimeTra ID
+		/// Returns the value of a given date field, for the populate BaseObject ID
 		/// </summary>
 		/// <param name="strFieldName">The name of the field</param>
 		/// <param name="strTableName">The name of the table in which the field occurs</param>
@@ -1152,7 +1152,7 @@ namespace BeldeRen.BaseClasses
         #region "public interface"
 
         /// <summary>
-        /// Holds the protential error status for all BrimeTras.
+        /// Holds the protential error status for all BaseObjects.
         /// </summary>
         [Browsable(false)]
         public string StatusMessage

@@ -5,9 +5,9 @@ using System.Collections;
 namespace BeldeRen.BaseClasses
 {
 	/// <summary>
-	/// Basic collection of BrimeTras.
+	/// Basic collection of BaseObjects.
 	/// </summary>
-	public class JalroRio : ICollection
+	public class BaseCollection : ICollection
 	{
 		#region declaration
 
@@ -37,7 +37,7 @@ namespace BeldeRen.BaseClasses
 		/// Defaults are ascending by Name and start page 0, with a context user of 1 from the field
 		/// initialiser.
 		/// </summary>
-		public JalroRio()
+		public BaseCollection()
 		{
 			m_PageSize = 0;
 			m_StartPage = 0;
@@ -47,7 +47,7 @@ namespace BeldeRen.BaseClasses
 
 		protected int m_UserContextID = 1;
 
-		public JalroRio(int iUserContextID)
+		public BaseCollection(int iUserContextID)
 		{
 			m_PageSize = 0;
 			m_StartPage = 0;
@@ -76,9 +76,9 @@ namespace BeldeRen.BaseClasses
 		internal class MyEnumerator : IEnumerator, IDisposable
 		{
 			private int nIndex;
-			JalroRio collection;
+			BaseCollection collection;
 
-			public MyEnumerator(JalroRio coll) 
+			public MyEnumerator(BaseCollection coll) 
 			{
 				collection = coll;
 				nIndex = -1;
@@ -127,7 +127,7 @@ namespace BeldeRen.BaseClasses
 		}
 
 		/// <summary>
-		/// Get BrimeTra from Collection using given Name.
+		/// Get BaseObject from Collection using given Name.
 		/// </summary>
 		/// <param name="Name"></param>
 		/// <returns></returns>
@@ -142,7 +142,7 @@ namespace BeldeRen.BaseClasses
 		}
 
 		/// <summary>
-		/// Get BrimeTra from Collection using given ID.
+		/// Get BaseObject from Collection using given ID.
 		/// </summary>
 		/// <param name="ID"></param>
 		/// <returns></returns>
@@ -261,12 +261,12 @@ namespace BeldeRen.BaseClasses
 		}
 
 		/// <summary>
-		/// Returns an array with page number and index of a given BrimeTra 
+		/// Returns an array with page number and index of a given BaseObject 
 		/// </summary>
 		/// <param name="collection"></param>
 		/// <param name="obj"></param>
 		/// <returns></returns>
-		public static int[] GetItemIndex(JalroRio collection, BrimeTra obj)
+		public static int[] GetItemIndex(BaseCollection collection, BaseObject obj)
 		{
 			// Pages are fixed at 10 items and the result is {position in page, page number}, both
 			// zero-based. An item at list position 23 gives {3, 2}. When no ID matches, {0, 0} is
@@ -286,9 +286,9 @@ namespace BeldeRen.BaseClasses
 					index = 0;
 				}
 
-				// Every item must be a BrimeTra, and obj must not be null when the list is not
+				// Every item must be a BaseObject, and obj must not be null when the list is not
 				// empty.
-				if (((BrimeTra)collection.m_Items[i]).ID == obj.ID)
+				if (((BaseObject)collection.m_Items[i]).ID == obj.ID)
 				{
 					// i / 10 is integer division, so the page is already truncated before
 					// Math.Round sees it.
