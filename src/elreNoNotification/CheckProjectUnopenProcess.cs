@@ -163,9 +163,7 @@ namespace elreNoNotification
 			string strFont = "<style> body{font-size: 10pt; font-family: Tahoma, Verdana, Arial, sans-serif;}</style>";
 			
 			string strTemp = NotificationServiceResource.HtmlString.Replace("{0}", strDear).Replace("{1}", ""); // the text holds CSS braces: not a format string
-			string strCondition2 = string.Format("<html><head>{0}</head><body>{1}<BR><BR>{2}</body></html>",strFont, strTemp, str);
-
-			return strCondition2;
+			return string.Format("<html><head>{0}</head><body>{1}<BR><BR>{2}</body></html>",strFont, strTemp, str);
 		}
 	}
 }
