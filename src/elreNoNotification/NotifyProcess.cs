@@ -223,11 +223,9 @@ namespace elreNoNotification
                                 Response oResponse = oResponses.LoadAcceptedResponseByHeading(tempHeading.ID, oProject.ID);
                                 if ((oResponse != null) && (oResponse.PromDate != DateTime.MinValue))
                                 {
-                                    DateTime tempDateTime = oResponse.PromDate;
-
                                     // Both sides are compared as dates (DateTime equality compares
                                     // ticks, and TimeZoneOffSet carries the time of day).
-                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
+                                    if ((oResponse.PromDate.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
                                           && (tempHeading.DelDate == DateTime.MinValue)
                                           && (tempHeading.CompletedDate == DateTime.MinValue))
                                     {
@@ -315,8 +313,7 @@ namespace elreNoNotification
                                 {
                                     // Example: if Globals.TimeZoneOffSet is 1 June, only promised
                                     // dates of 1 July match.
-                                    DateTime tempDateTime = Globals.TimeZoneOffSet.AddDays(30).Date;
-                                    if (tempDateTime == oResponse.PromDate.Date)
+                                    if (Globals.TimeZoneOffSet.AddDays(30).Date == oResponse.PromDate.Date)
                                     {
                                         strLines += GetHeadingParent(tempHeading, "") + "<br>";
                                         lineFound = true;
@@ -421,9 +418,7 @@ namespace elreNoNotification
                                 Response oResponse = oResponses.LoadAcceptedResponseByHeading(tempHeading.ID, oProject.ID);
                                     if ((oResponse!=null) && (oResponse.PromComDate != DateTime.MinValue))
                                 {
-                                    DateTime tempDateTime = oResponse.PromComDate;
-
-                                    if ((tempDateTime.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
+                                    if ((oResponse.PromComDate.AddDays(7).Date == Globals.TimeZoneOffSet.Date)
                                         && (tempHeading.ComDate == DateTime.MinValue)
                                         && (tempHeading.CompletedDate == DateTime.MinValue))
                                         {
@@ -476,9 +471,7 @@ namespace elreNoNotification
                                 Response oResponse = oResponses.LoadAcceptedResponseByHeading(tempHeading.ID, oProject.ID);
                                     if ((oResponse!=null) && (oResponse.PromComDate != DateTime.MinValue))
                                 {
-                                    DateTime tempDateTime = Globals.TimeZoneOffSet.AddDays(30).Date;
-
-                                    if (tempDateTime == oResponse.PromComDate.Date)
+                                    if (Globals.TimeZoneOffSet.AddDays(30).Date == oResponse.PromComDate.Date)
                                         {
                                             strLines += GetHeadingParent(tempHeading, "") + "<br>";
                                             lineFound = true;
