@@ -108,8 +108,7 @@ namespace TSConfig
 			CryptoStream cryptStream = new CryptoStream(memStream,
 				rm.CreateEncryptor(GetCryptKey(), GetCryptIV()),CryptoStreamMode.Write); 
 			// Write encrypted data to the MemoryStream
-			string dataToEncrypt = val;
-			byte[] dataEncrypt	 = ConvertToBytes(dataToEncrypt);
+			byte[] dataEncrypt	 = ConvertToBytes(val);
 		
 			cryptStream.Write(dataEncrypt, 0, dataEncrypt.Length);
 			cryptStream.FlushFinalBlock();
@@ -273,8 +272,7 @@ namespace TSConfig
 		public static byte[] GetCryptIV()
 		{
 			// The IV is fixed, so changing it also makes existing values unreadable.
-			byte[] iv = new byte[16]; // all zeros: the IV Globals decrypts with
-			return iv;
+			return new byte[16]; // all zeros: the IV Globals decrypts with
 		}
 		#endregion
 	}

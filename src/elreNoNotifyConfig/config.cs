@@ -175,8 +175,7 @@ namespace elreNoNotifyConfig
             RijndaelManaged rij = new RijndaelManaged();
             rij.Padding = PaddingMode.Zeros;   //very important as well
             CryptoStream cs = new CryptoStream(ns, rij.CreateEncryptor(GetCryptKey(), GetCryptIV()), CryptoStreamMode.Write);
-            string toEncrypt = val;
-            byte[] inputAsBytes = ConvertToBytes(toEncrypt); //convert our string into a byte array
+            byte[] inputAsBytes = ConvertToBytes(val); //convert our string into a byte array
             cs.Write(inputAsBytes, 0, inputAsBytes.Length);						//encrypt it
             cs.FlushFinalBlock();													//empty the buffer
 
@@ -212,8 +211,7 @@ namespace elreNoNotifyConfig
         {
             if (val == null || val == String.Empty)
                 return val;
-            string val_internal = val;
-            string[] split = val_internal.Split(',');	//split our string into an string array based on our delimiter
+            string[] split = val.Split(',');	//split our string into an string array based on our delimiter
             byte[] outputBytes = new byte[split.Length];	//create our byte representation of our string with one space for each seperator found
 
             int index = 0;
@@ -337,8 +335,7 @@ namespace elreNoNotifyConfig
 
         static public byte[] GetCryptIV()
         {
-            byte[] temp = new byte[16]; // all zeros: the IV Globals decrypts with
-            return temp;
+            return new byte[16]; // all zeros: the IV Globals decrypts with
         }
 
 
