@@ -133,8 +133,8 @@ namespace TSConfig
 			// Always convert the bytes to ASCII character set. Otherwise it results in junk
 			ConvertToString(retValue); 
 			string tempStr = "";
-			foreach(byte abc in retValue)
-				tempStr = tempStr +  Convert.ToInt64(abc).ToString()+ ",";
+			foreach(byte b in retValue)
+				tempStr = tempStr +  Convert.ToInt64(b).ToString()+ ",";
 
 			memStream.Close();
 			// Drops the trailing comma.
@@ -149,7 +149,7 @@ namespace TSConfig
 			if(val == null || val == String.Empty || val=="UNDEFINED")
 				return val;
 			
-			string abc="";
+			string result="";
 			// Any failure is swallowed and an empty string is returned. This includes a
 			// non-numeric token, a number outside 0 to 255, or fewer than two numbers. "UNDEFINED"
 			// is returned unchanged.
@@ -194,9 +194,9 @@ namespace TSConfig
 				// characters. Substring then keeps the first 3.
 				cryptStream.Read(decipheredData, 0, encipheredData1.Length);
 				// convert the data received into a string (ASCII) .
-				abc = ConvertToString(decipheredData);
+				result = ConvertToString(decipheredData);
 				// extract the encrypted string from the complete string which includes garbage value at the end
-				abc = abc.Substring(0,original_val_length);
+				result = result.Substring(0,original_val_length);
 				cryptStream.Close();
 				memStream.Close();
 			}
@@ -204,7 +204,7 @@ namespace TSConfig
 			{
 			}
 			// finally return the string
-			return abc;
+			return result;
 		}
 		//helper method
 		private static byte[] ConvertToBytes(string input)
