@@ -147,7 +147,6 @@ namespace elreNoNotification
 									CorrespondDraft.ToUnitID = actionUser.UnitID;
 								}
 								CorrespondDraft.Done = 0;
-								int newID = CorrespondDraft.ID;
 								int j;
 								byte[] content;
 								BeldeRen.Attachment tempAtt;
