@@ -9,7 +9,7 @@ namespace Site.Tests
     /// <summary>The cost database job: parameters, cost items, jobs with equipment and costs, the list's filter and the report.</summary>
     public class CostDbTests
     {
-        static Dictionary<string, string> V(params string[] kv)
+        static Dictionary<string, string> Fields(params string[] kv)
         {
             Dictionary<string, string> d = new Dictionary<string, string>();
             for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
@@ -39,8 +39,8 @@ namespace Site.Tests
             site.Get("JobList.aspx");
             site.PostBack("BtnAddNew");
             site.PostBack("LinkButtonAddSupplier");
-            site.PostBack("LinkButtonSaveSupplier", V("TextBoxSupplier", "Supplier " + name));
-            site.PostBack("BtnSaveChanges", V("RTBJobNumber", "N-" + name, "RTBJobName", name, "RTBSite", "Site " + name, "DDLCurrency", currency, "DropDownListJobCountry", "1"));
+            site.PostBack("LinkButtonSaveSupplier", Fields("TextBoxSupplier", "Supplier " + name));
+            site.PostBack("BtnSaveChanges", Fields("RTBJobNumber", "N-" + name, "RTBJobName", name, "RTBSite", "Site " + name, "DDLCurrency", currency, "DropDownListJobCountry", "1"));
             Match id = Regex.Match(site.Url, "JobID=(\\d+)");
             return id.Success ? int.Parse(id.Groups[1].Value) : 0;
         }
@@ -49,8 +49,8 @@ namespace Site.Tests
         static void ChooseEquipment(SiteClient site, string location, string equipment)
         {
             site.PostBack("LBtnAddNewEquipment");
-            site.PostBack("DDLLocationList", V("DDLLocationList", Option(site, location)));
-            site.PostBack("DDLEquipmentList", V("DDLEquipmentList", Option(site, equipment)));
+            site.PostBack("DDLLocationList", Fields("DDLLocationList", Option(site, location)));
+            site.PostBack("DDLEquipmentList", Fields("DDLEquipmentList", Option(site, equipment)));
         }
 
         [Fact]
@@ -62,7 +62,7 @@ namespace Site.Tests
 
             site.Get("ShowManageCostDBItemParams.aspx");
             site.PostBack("btnAdd");
-            site.PostBack("btnSaveChanges", V("txtName", "Capacity " + tag));
+            site.PostBack("btnSaveChanges", Fields("txtName", "Capacity " + tag));
 
             site.Get("ShowManageCostDBItems.aspx");
             Tree(site, "m:0:CT|0");
@@ -74,25 +74,25 @@ namespace Site.Tests
             Tree(site, "m:" + equipment + ":CE|0");
             Tree(site, "r:" + LastChild(site, equipment) + ":Valve " + tag);
             Tree(site, "c:" + equipment);
-            site.PostBack("LinkButtonSave", V("DropDownListParameter", Option(site, "Capacity " + tag)));
+            site.PostBack("LinkButtonSave", Fields("DropDownListParameter", Option(site, "Capacity " + tag)));
 
             int job = AddJob(site, "Job " + tag, "1");
             Assert.True(job > 0, site.Url);
             ChooseEquipment(site, "Loc " + tag, "Tank " + tag);
-            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
+            site.PostBack("LBtnEquipmentSaveChanges", Fields("RNTBParameterValue", "50", "RNTBQty", "1"));
             Assert.Contains("Tank " + tag, site.Html);
 
             // open the equipment's cost items and price the valve: 2 x 150
             string row = "ctl00$Content$GridViewEquipmentList$ctl02$";
-            site.PostBack(null, V(row + "imgExpand.x", "1", row + "imgExpand.y", "1"));
+            site.PostBack(null, Fields(row + "imgExpand.x", "1", row + "imgExpand.y", "1"));
             string item = row + "GridViewEquipmentItems$ctl02$";
-            site.PostBack(item + "LBtnEISaveChanges", V(item + "RNTBQty", "2", item + "RNTBUnitPrice", "150"));
+            site.PostBack(item + "LBtnEISaveChanges", Fields(item + "RNTBQty", "2", item + "RNTBUnitPrice", "150"));
             site.Get("ShowJobDetail.aspx?JobID=" + job);
             Assert.Contains("300.00", site.Text("_TotalCost"));
 
             site.Get("ShowCostDatabaseReports.aspx");
-            site.PostBack("DropDownListLocation", V("DropDownListLocation", Option(site, "Loc " + tag)));
-            site.PostBack("DropDownListEquipment", V("DropDownListEquipment", Option(site, "Tank " + tag)));
+            site.PostBack("DropDownListLocation", Fields("DropDownListLocation", Option(site, "Loc " + tag)));
+            site.PostBack("DropDownListEquipment", Fields("DropDownListEquipment", Option(site, "Tank " + tag)));
             site.PostBack("LinkButtonShoReport");
             Assert.Contains("Job " + tag, site.Html);
             Assert.Contains("6.00", site.Html); // price ratio 300 / 50
@@ -117,12 +117,12 @@ namespace Site.Tests
 
             int job = AddJob(site, "Gone " + tag, "1");
             ChooseEquipment(site, "Loc " + tag, "Tank " + tag);
-            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "50", "RNTBQty", "1"));
+            site.PostBack("LBtnEquipmentSaveChanges", Fields("RNTBParameterValue", "50", "RNTBQty", "1"));
 
             // another user deletes the pump while this one adds it to the job
             ChooseEquipment(site, "Loc " + tag, "Pump " + tag);
             SiteClient.Sql("DELETE FROM CDB_EQUIPMENT WHERE NAME = @n", "@n", "Pump " + tag);
-            site.PostBack("LBtnEquipmentSaveChanges", V("RNTBParameterValue", "70", "RNTBQty", "3"));
+            site.PostBack("LBtnEquipmentSaveChanges", Fields("RNTBParameterValue", "70", "RNTBQty", "3"));
             Assert.Equal("Tank " + tag, SiteClient.Sql("SELECT MAX(NAME) FROM CDB_JOB_EQUIPMENT WHERE CDB_JOB_ID = @j", "@j", job));
             Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CDB_JOB_EQUIPMENT WHERE NAME = @n", "@n", "Pump " + tag)));
         }
@@ -146,7 +146,7 @@ namespace Site.Tests
             site.Login("admin", "admin");
             int job = AddJob(site, "Keep " + tag, "1");
             site.PostBack("BtnDelete");
-            site.PostBack("LBtnConfirm", V("TBPassword", "not-the-password"));
+            site.PostBack("LBtnConfirm", Fields("TBPassword", "not-the-password"));
             Assert.Contains("The password is not correct.", site.Html);
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM CDB_JOB WHERE CDB_JOB_ID = @id", "@id", job)));
         }
@@ -160,7 +160,7 @@ namespace Site.Tests
             AddJob(site, "Alpha" + tag, "1");
             AddJob(site, "Beta" + tag, "1");
             site.Get("JobList.aspx");
-            site.PostBack("LBtnJobSearch", V("TextBoxKeywords", "Beta" + tag));
+            site.PostBack("LBtnJobSearch", Fields("TextBoxKeywords", "Beta" + tag));
             Assert.Equal("Jobs 1 to 1 of 1", site.Text("LabelDisplayCount"));
             Assert.DoesNotContain(">Alpha" + tag + "</a>", site.Html);
             Assert.Contains(">Beta" + tag + "</a>", site.Html);
