@@ -19,8 +19,8 @@ namespace Service.Tests
             w.SetStatus(ProjectStatusType.Open);
             w.SetApprovalStatus(ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED);
             // the administrator role may read documents at this approval step (heading type 5)
-            if (!FunctionRoles.IsExist(9, 5 * 100 + (int)ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED, Permisson.READ))
-                FunctionRoles.Insert(9, 5 * 100 + (int)ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED, (int)Permisson.READ);
+            if (!FunctionRoles.IsExist((int)RoleType.ADMINISTRATOR, 5 * 100 + (int)ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED, Permisson.READ))
+                FunctionRoles.Insert((int)RoleType.ADMINISTRATOR, 5 * 100 + (int)ApprovalStatus.LEVEL_THREE_INTERNAL_REVIEW_APPROVED, (int)Permisson.READ);
             var vendors = new UnitProjectLinkList(1, w.Project.ID, false);
             vendors.LoadVendorUnitsByProject();
             vendors.Cast<UnitProjectLink>().Single().SubmissionStatus = BidSubmissionStatus.Shortlisted;

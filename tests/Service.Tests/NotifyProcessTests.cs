@@ -83,8 +83,8 @@ namespace Service.Tests
         public void DailyPassOpensATenderAndMailsTheInvitationAndTheTeamsOpeningNotice()
         {
             var w = new World(f, "open");
-            // published, from a minute ago; the purchasing approver (role 11) has approved the publication
-            new UserProjectRoleLinkList(w.Manager.ID, w.Project.ID, false, UserProjectRoleLinkOption.ClientProject).Add(w.Engineer.ID, 11).ApprovePublication = Globals.TimeZoneOffSet;
+            // published, from a minute ago; the purchasing approver has approved the publication
+            new UserProjectRoleLinkList(w.Manager.ID, w.Project.ID, false, UserProjectRoleLinkOption.ClientProject).Add(w.Engineer.ID, (int)RoleType.PURCHASING_APPROVER).ApprovePublication = Globals.TimeZoneOffSet;
             DailyPass(w, ApprovalStatus.Tender_published, Globals.TimeZoneOffSet.AddMinutes(-1), Globals.TimeZoneOffSet.AddDays(7), () =>
             {
                 Assert.Equal(ApprovalStatus.Tender_open, Project.GetApprovalStatus(w.Project.ID));

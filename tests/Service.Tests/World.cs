@@ -31,8 +31,8 @@ namespace Service.Tests
             Project.VendorUnitID = Vendor.ID;
             UserProjectRoleLinkList links = new UserProjectRoleLinkList(Manager.ID, Project.ID, false, UserProjectRoleLinkOption.ClientProject);
             foreach (int user in new[] { 1, Manager.ID, Engineer.ID })
-                links.Add(user, 9).EndDate = Globals.TimeZoneOffSet.AddDays(30);
-            links.Add(VendorUser.ID, 7).EndDate = Globals.TimeZoneOffSet.AddDays(30);
+                links.Add(user, (int)RoleType.ADMINISTRATOR).EndDate = Globals.TimeZoneOffSet.AddDays(30);
+            links.Add(VendorUser.ID, (int)RoleType.VENDOR_TENDER_MANAGER).EndDate = Globals.TimeZoneOffSet.AddDays(30);
 
             Document = new Documents(Project.ID, Manager.ID, false).Add(5);
             Document.Name = "Scope " + name;
