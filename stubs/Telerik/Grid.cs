@@ -537,7 +537,7 @@ namespace Telerik.Web.UI
             Raise(item, bind);
         }
 
-        /// <summary>Adds a data row; inPlace (when rebuilding) says whether it was built with in-place editors.</summary>
+        /// <summary>Adds a data row; inPlaceEdit (when rebuilding) says whether it was built with in-place editors.</summary>
         private GridDataItem AddDataItem(int itemIndex, object dataItem, bool bind, bool? inPlaceEdit)
         {
             int start = ViewState["Start"] == null ? 0 : (int)ViewState["Start"];
