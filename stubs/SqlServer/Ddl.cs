@@ -9,7 +9,7 @@ namespace SqlServerStandIn
     {
         string CreateTable(CreateTableStatement ct)
         {
-            var t = T(ct);
+            var t = TranslatorFor(ct);
             var parts = ct.Definition.ColumnDefinitions.Select(c => ColumnDef(t, c))
                 .Concat(ct.Definition.TableConstraints.Select(c => Constraint(t, c)));
             Names.Remember(s.Pg, new[] { ct.SchemaObjectName.BaseIdentifier.Value }.Concat(ct.Definition.ColumnDefinitions.Select(c => c.ColumnIdentifier.Value)));
@@ -80,7 +80,7 @@ namespace SqlServerStandIn
 
         void View(ViewStatementBody v)
         {
-            var t = T(v);
+            var t = TranslatorFor(v);
             string cols = v.Columns.Count > 0 ? " (" + string.Join(", ", v.Columns.Select(c => Translator.Quote(c.Value))) + ")" : "";
             string name = t.Render(v.SchemaObjectName);
             string body = t.Render(v.SelectStatement);
@@ -100,7 +100,7 @@ namespace SqlServerStandIn
         /// </summary>
         void Function(FunctionStatementBody f)
         {
-            var t = T(f);
+            var t = TranslatorFor(f);
             string name = t.Render(f.Name);
             var pars = f.Parameters.Select((p, i) => (name: p.VariableName.Value.TrimStart('@').ToLowerInvariant(), type: t.PgType(p.DataType), index: i + 1)).ToList();
             string signature = name + "(" + string.Join(", ", pars.Select(p => "p_" + p.name + " " + p.type)) + ")";
@@ -108,11 +108,11 @@ namespace SqlServerStandIn
             string sql;
             if (f.ReturnType is SelectFunctionReturnType sr)
             {
-                var bt = T(sr.SelectStatement);
+                var bt = TranslatorFor(sr.SelectStatement);
                 bt.VarName = n => pars.Any(p => "@" + p.name == n) ? "$" + pars.First(p => "@" + p.name == n).index : n;
                 string body = bt.Render(sr.SelectStatement);
                 // the result columns: asked of PostgreSQL with the parameters as typed NULLs
-                var probe = T(sr.SelectStatement);
+                var probe = TranslatorFor(sr.SelectStatement);
                 probe.VarName = n => pars.Any(p => "@" + p.name == n) ? "CAST(NULL AS " + pars.First(p => "@" + p.name == n).type + ")" : n;
                 var cols = new List<string>();
                 Guarded(() =>

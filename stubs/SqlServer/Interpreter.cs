@@ -202,7 +202,7 @@ namespace SqlServerStandIn
             return rs;
         }
 
-        Translator T(TSqlFragment f) => new Translator(text, f);
+        Translator TranslatorFor(TSqlFragment f) => new Translator(text, f);
 
         /// <summary>The value of a T-SQL expression, computed by PostgreSQL.</summary>
         object Eval(ScalarExpression e)
@@ -214,7 +214,7 @@ namespace SqlServerStandIn
                 case NullLiteral _: return null;
                 case VariableReference v: return vars.TryGetValue(v.Name.TrimStart('@'), out var x) ? x.Value : throw new TSqlError(137, "Must declare the scalar variable \"" + v.Name + "\".");
             }
-            var t = T(e);
+            var t = TranslatorFor(e);
             string sql = "SELECT " + t.Render(e);
             var rs = Query(sql, t.Variables, null);
             return rs.Rows.Count == 0 ? null : rs.Rows[0][0];
@@ -222,7 +222,7 @@ namespace SqlServerStandIn
 
         bool Test(BooleanExpression b)
         {
-            var t = T(b);
+            var t = TranslatorFor(b);
             var rs = Query("SELECT CASE WHEN " + t.Render(b) + " THEN 1 ELSE 0 END", t.Variables, null);
             return System.Convert.ToInt32(rs.Rows[0][0]) == 1;
         }
@@ -299,7 +299,7 @@ namespace SqlServerStandIn
                 case SelectStatement sel: Select(sel); return Flow.Next;
                 case InsertStatement _: case UpdateStatement _: case DeleteStatement _: case TruncateTableStatement _:
                     {
-                        var t = T(st);
+                        var t = TranslatorFor(st);
                         Done(NonQuery(t.Render(st), t.Variables));
                         return Flow.Next;
                     }
@@ -309,7 +309,7 @@ namespace SqlServerStandIn
                 case OpenCursorStatement oc:
                     {
                         var c = FindCursor(oc.Cursor.Name.Value);
-                        var t = T(c.Query);
+                        var t = TranslatorFor(c.Query);
                         c.Rows = Query(t.Render(c.Query), t.Variables, null).Rows;
                         c.Next = 0;
                         return Flow.Next;
@@ -345,7 +345,7 @@ namespace SqlServerStandIn
                 case SetIdentityInsertStatement si:
                     {
                         // explicit keys leave the identity behind them, as SQL Server's IDENTITY_INSERT does
-                        var t = T(si);
+                        var t = TranslatorFor(si);
                         string table = t.Render(si.Table);
                         vars["__table"] = new Variable { Type = "nvarchar", Value = table };
                         NonQuery("SELECT tds_sync_identity(CAST(@__table AS text)::regclass)", new[] { "__table" });
@@ -372,7 +372,7 @@ namespace SqlServerStandIn
                     Function((FunctionStatementBody)st); Done(null); return Flow.Next;
                 case CreateIndexStatement ci:
                     {
-                        var t = T(ci);
+                        var t = TranslatorFor(ci);
                         string sql = "CREATE " + (ci.Unique ? "UNIQUE " : "") + "INDEX " + Translator.Quote(ci.Name.Value) + " ON " + t.Render(ci.OnName) +
                             " (" + string.Join(", ", ci.Columns.Select(c => t.Render(c.Column) + (c.SortOrder == SortOrder.Descending ? " DESC" : ""))) + ")";
                         NonQuery(sql, new string[0]); Done(null);
@@ -380,7 +380,7 @@ namespace SqlServerStandIn
                     }
                 case AlterTableAddTableElementStatement at:
                     {
-                        var t = T(at);
+                        var t = TranslatorFor(at);
                         var parts = at.Definition.ColumnDefinitions.Select(c => "ADD COLUMN " + ColumnDef(t, c))
                             .Concat(at.Definition.TableConstraints.Select(c => "ADD " + Constraint(t, c)));
                         NonQuery("ALTER TABLE " + t.Render(at.SchemaObjectName) + " " + string.Join(", ", parts), new string[0]);
@@ -390,7 +390,7 @@ namespace SqlServerStandIn
                     }
                 case DropTableStatement _: case DropViewStatement _: case DropFunctionStatement _: case DropIndexStatement _:
                     {
-                        var t = T(st);
+                        var t = TranslatorFor(st);
                         // SQL Server drops a table or view whatever views use it (they fail when next used)
                         string sql = t.Render(st).TrimEnd(';', ' ') + (st is DropTableStatement || st is DropViewStatement ? " CASCADE" : "");
                         if (st is DropIndexStatement di)
@@ -412,7 +412,7 @@ namespace SqlServerStandIn
                     throw new TSqlError(th.ErrorNumber != null ? System.Convert.ToInt32(Eval(th.ErrorNumber)) : 50000, th.Message != null ? Eval(th.Message)?.ToString() : "");
                 default:
                     {
-                        var t = T(st);
+                        var t = TranslatorFor(st);
                         NonQuery(t.Render(st), t.Variables);
                         Done(null);
                         return Flow.Next;
@@ -425,7 +425,7 @@ namespace SqlServerStandIn
 
         void Select(SelectStatement sel)
         {
-            var t = T(sel);
+            var t = TranslatorFor(sel);
             string sql = t.Render(sel);
             var spec = sel.QueryExpression as QuerySpecification;
             if (spec != null && spec.SelectElements.Any(e => e is SelectSetVariable))

@@ -24,14 +24,14 @@ namespace SqlServerStandIn
             this.owner = owner; this.text = text; this.f = f; this.pars = pars;
         }
 
-        Translator T(TSqlFragment x)
+        Translator TranslatorFor(TSqlFragment x)
         {
             var t = new Translator(text, x);
             t.VarName = n => pars.Contains(n.TrimStart('@')) ? "p_" + n.TrimStart('@') : "v_" + n.TrimStart('@');
             return t;
         }
 
-        string E(TSqlFragment x) => T(x).Render(x);
+        string Render(TSqlFragment x) => TranslatorFor(x).Render(x);
 
         public string Create(string signature, List<string> names)
         {
@@ -39,12 +39,12 @@ namespace SqlServerStandIn
             if (f.ReturnType is TableValuedFunctionReturnType tv)
             {
                 tableVar = tv.DeclareTableVariableBody.VariableName.Value.TrimStart('@').ToLowerInvariant();
-                var t = T(tv);
+                var t = TranslatorFor(tv);
                 var cols = tv.DeclareTableVariableBody.Definition.ColumnDefinitions;
                 names.AddRange(cols.Select(c => c.ColumnIdentifier.Value));
                 returns = "TABLE (" + string.Join(", ", cols.Select(c => Translator.Quote(c.ColumnIdentifier.Value) + " " + t.PgType(c.DataType))) + ")";
             }
-            else if (f.ReturnType is ScalarFunctionReturnType sc) returns = T(sc).PgType(sc.DataType);
+            else if (f.ReturnType is ScalarFunctionReturnType sc) returns = TranslatorFor(sc).PgType(sc.DataType);
             else throw new TSqlError(50000, "This kind of function is not supported.");
             var body = new StringBuilder();
             foreach (var st in f.StatementList.Statements) Stmt(st, body);
@@ -66,20 +66,20 @@ namespace SqlServerStandIn
                     foreach (var d in dv.Declarations)
                     {
                         string n = d.VariableName.Value.TrimStart('@').ToLowerInvariant();
-                        Declare(n, T(d).PgType(d.DataType));
-                        if (d.Value != null) b.Append("v_" + n + " := " + E(d.Value) + ";\n");
+                        Declare(n, TranslatorFor(d).PgType(d.DataType));
+                        if (d.Value != null) b.Append("v_" + n + " := " + Render(d.Value) + ";\n");
                     }
                     break;
                 case SetVariableStatement sv:
                     {
-                        string n = T(sv).VarName(sv.Variable.Name.ToLowerInvariant());
+                        string n = TranslatorFor(sv).VarName(sv.Variable.Name.ToLowerInvariant());
                         string op = sv.AssignmentKind == AssignmentKind.AddEquals ? n + " + " : sv.AssignmentKind == AssignmentKind.SubtractEquals ? n + " - " : "";
-                        b.Append(n + " := " + op + "(" + E(sv.Expression) + ");\n");
+                        b.Append(n + " := " + op + "(" + Render(sv.Expression) + ");\n");
                         break;
                     }
                 case SelectStatement sel when sel.QueryExpression is QuerySpecification q && q.SelectElements.Any(e => e is SelectSetVariable):
                     {
-                        var t = T(sel);
+                        var t = TranslatorFor(sel);
                         var into = q.SelectElements.Cast<SelectSetVariable>().Select(v => t.VarName(v.Variable.Name.ToLowerInvariant()));
                         string sql = t.Render(sel);
                         // SELECT x, y INTO a, b FROM ...: INTO goes after the select list
@@ -90,42 +90,42 @@ namespace SqlServerStandIn
                         break;
                     }
                 case IfStatement iff:
-                    b.Append("IF " + E(iff.Predicate) + " THEN\n");
+                    b.Append("IF " + Render(iff.Predicate) + " THEN\n");
                     Stmt(iff.ThenStatement, b);
                     if (iff.ElseStatement != null) { b.Append("ELSE\n"); Stmt(iff.ElseStatement, b); }
                     b.Append("END IF;\n");
                     break;
                 case WhileStatement wh:
-                    b.Append("WHILE " + E(wh.Predicate) + " LOOP\n");
+                    b.Append("WHILE " + Render(wh.Predicate) + " LOOP\n");
                     Stmt(wh.Statement, b);
                     b.Append("END LOOP;\n");
                     break;
                 case BreakStatement _: b.Append("EXIT;\n"); break;
                 case ContinueStatement _: b.Append("CONTINUE;\n"); break;
                 case DeclareCursorStatement dc:
-                    declare.Append(Translator.Quote("c_" + dc.Name.Value) + " CURSOR FOR " + E(dc.CursorDefinition.Select) + ";\n");
+                    declare.Append(Translator.Quote("c_" + dc.Name.Value) + " CURSOR FOR " + Render(dc.CursorDefinition.Select) + ";\n");
                     break;
                 case OpenCursorStatement oc: b.Append("OPEN " + Translator.Quote("c_" + oc.Cursor.Name.Value) + ";\n"); break;
                 case FetchCursorStatement fc:
-                    b.Append("FETCH NEXT FROM " + Translator.Quote("c_" + fc.Cursor.Name.Value) + " INTO " + string.Join(", ", fc.IntoVariables.Select(v => T(v).VarName(v.Name.ToLowerInvariant()))) + ";\n");
+                    b.Append("FETCH NEXT FROM " + Translator.Quote("c_" + fc.Cursor.Name.Value) + " INTO " + string.Join(", ", fc.IntoVariables.Select(v => TranslatorFor(v).VarName(v.Name.ToLowerInvariant()))) + ";\n");
                     b.Append("v___fetch_status := CASE WHEN FOUND THEN 0 ELSE -1 END;\n");
                     break;
                 case CloseCursorStatement cc: b.Append("CLOSE " + Translator.Quote("c_" + cc.Cursor.Name.Value) + ";\n"); break;
                 case DeallocateCursorStatement _: break;
                 case PredicateSetStatement _: break;
                 case ReturnStatement rs:
-                    b.Append(rs.Expression != null ? "RETURN " + E(rs.Expression) + ";\n" : "RETURN;\n");
+                    b.Append(rs.Expression != null ? "RETURN " + Render(rs.Expression) + ";\n" : "RETURN;\n");
                     break;
                 case InsertStatement ins when tableVar != null && ins.InsertSpecification.Target is VariableTableReference vt && vt.Variable.Name.TrimStart('@').ToLowerInvariant() == tableVar:
                     {
                         var src = ins.InsertSpecification.InsertSource;
-                        if (src is SelectInsertSource ss) b.Append("RETURN QUERY " + E(ss.Select) + ";\n");
+                        if (src is SelectInsertSource ss) b.Append("RETURN QUERY " + Render(ss.Select) + ";\n");
                         else if (src is ValuesInsertSource vs)
-                            foreach (var row in vs.RowValues) b.Append("RETURN QUERY SELECT " + string.Join(", ", row.ColumnValues.Select(E)) + ";\n");
+                            foreach (var row in vs.RowValues) b.Append("RETURN QUERY SELECT " + string.Join(", ", row.ColumnValues.Select(Render)) + ";\n");
                         break;
                     }
                 default:
-                    b.Append(E(st).TrimEnd(';') + ";\n");
+                    b.Append(Render(st).TrimEnd(';') + ";\n");
                     break;
             }
         }

@@ -208,37 +208,37 @@ namespace SqlServerStandIn
         {
             string name = fc.FunctionName.Value;
             var args = fc.Parameters;
-            string A(int i) => Render(args[i]);
+            string Arg(int i) => Render(args[i]);
             switch (name.ToUpperInvariant())
             {
                 case "ISNULL":
                     {
                         // SQL Server types ISNULL by its first argument: a bare number second becomes an untyped literal
-                        string first = A(0);
+                        string first = Arg(0);
                         bool number = args[1] is IntegerLiteral || args[1] is NumericLiteral || args[1] is UnaryExpression u && u.Expression is IntegerLiteral;
                         if (number && !(args[0] is Literal)) return "COALESCE(" + first + ", tds_like(" + first + ", " + Original(args[1]).Replace(" ", "") + "))";
-                        return "COALESCE(" + first + ", " + A(1) + ")";
+                        return "COALESCE(" + first + ", " + Arg(1) + ")";
                     }
                 case "GETDATE": case "SYSDATETIME": case "CURRENT_TIMESTAMP": return "CAST(clock_timestamp() AS timestamp(3))";
                 case "GETUTCDATE": return "CAST(clock_timestamp() AT TIME ZONE 'UTC' AS timestamp(3))";
-                case "DATEADD": return "tds_dateadd('" + DatePartName(args[0]) + "', " + A(1) + ", " + A(2) + ")";
-                case "DATEDIFF": return "tds_datediff('" + DatePartName(args[0]) + "', " + A(1) + ", " + A(2) + ")";
-                case "DATEPART": return "tds_datepart('" + DatePartName(args[0]) + "', " + A(1) + ")";
-                case "YEAR": return "tds_datepart('year', " + A(0) + ")";
-                case "MONTH": return "tds_datepart('month', " + A(0) + ")";
-                case "DAY": return "tds_datepart('day', " + A(0) + ")";
-                case "LEN": return "length(rtrim(CAST(" + A(0) + " AS text)))";
-                case "DATALENGTH": return "octet_length(" + A(0) + ")";
-                case "CHARINDEX": return "strpos(" + A(1) + ", " + A(0) + ")";
-                case "SUBSTRING": return "substr(" + A(0) + ", " + A(1) + ", " + A(2) + ")";
+                case "DATEADD": return "tds_dateadd('" + DatePartName(args[0]) + "', " + Arg(1) + ", " + Arg(2) + ")";
+                case "DATEDIFF": return "tds_datediff('" + DatePartName(args[0]) + "', " + Arg(1) + ", " + Arg(2) + ")";
+                case "DATEPART": return "tds_datepart('" + DatePartName(args[0]) + "', " + Arg(1) + ")";
+                case "YEAR": return "tds_datepart('year', " + Arg(0) + ")";
+                case "MONTH": return "tds_datepart('month', " + Arg(0) + ")";
+                case "DAY": return "tds_datepart('day', " + Arg(0) + ")";
+                case "LEN": return "length(rtrim(CAST(" + Arg(0) + " AS text)))";
+                case "DATALENGTH": return "octet_length(" + Arg(0) + ")";
+                case "CHARINDEX": return "strpos(" + Arg(1) + ", " + Arg(0) + ")";
+                case "SUBSTRING": return "substr(" + Arg(0) + ", " + Arg(1) + ", " + Arg(2) + ")";
                 case "NEWID": return "gen_random_uuid()";
                 case "SCOPE_IDENTITY": return "tds_lastval()";
-                case "KEY_GUID": return "tds_key_guid(" + A(0) + ")";
-                case "ENCRYPTBYKEY": return "tds_encryptbykey(" + A(0) + ", " + A(1) + ")";
-                case "DECRYPTBYKEY": return "tds_decryptbykey(" + A(0) + ")";
-                case "SPACE": return "repeat(' ', " + A(0) + ")";
-                case "REPLICATE": return "repeat(" + A(0) + ", " + A(1) + ")";
-                case "STR": return "CAST(" + A(0) + " AS text)";
+                case "KEY_GUID": return "tds_key_guid(" + Arg(0) + ")";
+                case "ENCRYPTBYKEY": return "tds_encryptbykey(" + Arg(0) + ", " + Arg(1) + ")";
+                case "DECRYPTBYKEY": return "tds_decryptbykey(" + Arg(0) + ")";
+                case "SPACE": return "repeat(' ', " + Arg(0) + ")";
+                case "REPLICATE": return "repeat(" + Arg(0) + ", " + Arg(1) + ")";
+                case "STR": return "CAST(" + Arg(0) + " AS text)";
             }
             string distinct = fc.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "";
             string call = IsBuiltin(name) ? name.ToLowerInvariant() : Quote(name);
