@@ -9,7 +9,7 @@ namespace Site.Tests
     /// currency and a second one, and printed, through the running site.</summary>
     public class PricingTests
     {
-        /// <summary>Signs in as admin again whenever another session took the admin login over, then runs the step once more.</summary>
+        /// <summary>The page's text: its HTML without scripts and tags, each run of white space one space.</summary>
         static string Text(SiteClient site)
         {
             return Regex.Replace(Regex.Replace(Regex.Replace(site.Html, "(?s)<script.*?</script>", ""), "<[^>]+>", " "), @"\s+", " ");
