@@ -158,9 +158,9 @@ namespace NormeLin
 
             foreach (DataRow rw in ds.Tables[0].Rows)
             {
-                ChartAxisItem carotation = new ChartAxisItem();
-                carotation.TextBlock.Text = rw["CHARTITEM"].ToString();
-                rChart.PlotArea.XAxis.AddItem(carotation);
+                ChartAxisItem axisItem = new ChartAxisItem();
+                axisItem.TextBlock.Text = rw["CHARTITEM"].ToString();
+                rChart.PlotArea.XAxis.AddItem(axisItem);
             }
 
             rChart.DataBind();

@@ -1033,16 +1033,16 @@ namespace NormeLin
                         }
                         else
                         {
-                            bool bbb;
-                            bbb = false;
+                            bool bAwarded;
+                            bAwarded = false;
                             if ((int)oProject.ApprovalStatus >= (int)ApprovalStatus.Awarded)
                             {
-                                bbb = true;
+                                bAwarded = true;
                             }
                             RowShowActualCost.Visible = false;
                             RowEstimatedCost.Visible = true;
-                            RowExchangeRate.Visible = bbb;
-                            RowAwardedTotalCost.Visible = bbb;
+                            RowExchangeRate.Visible = bAwarded;
+                            RowAwardedTotalCost.Visible = bAwarded;
 
                             LinkButton1.Text = GetLocalResourceObject("LabelHideCost").ToString();
                         }
@@ -1381,16 +1381,16 @@ namespace NormeLin
             if (!Convert.ToBoolean(Session["ProjectProperty"]))
             {
                 Session["ProjectProperty"] = "true";
-                bool bbb;
-                bbb = false;
+                bool bAwarded;
+                bAwarded = false;
                 if ((int)oProject.ApprovalStatus >= (int)ApprovalStatus.Awarded)
                 {
-                    bbb = true;
+                    bAwarded = true;
                 }
                 RowShowActualCost.Visible = false;
                 RowEstimatedCost.Visible = true;
-                RowExchangeRate.Visible = bbb;
-                RowAwardedTotalCost.Visible = bbb;
+                RowExchangeRate.Visible = bAwarded;
+                RowAwardedTotalCost.Visible = bAwarded;
 
                 LinkButton1.Text = GetLocalResourceObject("LabelHideCost").ToString();
                         
