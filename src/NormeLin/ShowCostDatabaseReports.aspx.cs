@@ -253,8 +253,7 @@ namespace NormeLin
             {
                 int JOBID = Convert.ToInt32(DataBinder.Eval(e.Item.DataItem, "JOBID")); 
                 Job sj = new Job(JOBID, UserID);
-                Attachments sas = new Attachments(sj, true);
-               AttachmentList.DataSource = sas;
+               AttachmentList.DataSource = new Attachments(sj, true);
                AttachmentList.DataBind();
             }
          }

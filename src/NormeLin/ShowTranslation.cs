@@ -59,8 +59,7 @@ namespace NormeLin
             string directorypath = string.Format("{0}", Server.MapPath("App_LocalResources"));
             string strFilter = string.Format("*.{0}.{1}.{2}", strFileType, dllLanguage.SelectedValue, "resx");
 
-            string unspecificalUSLanguages = strFilter.Replace(".en-US","");
-            strFilter = unspecificalUSLanguages;
+            strFilter = strFilter.Replace(".en-US","");
 
             string[] sArray = Directory.GetFiles(directorypath, strFilter);
 

@@ -27,8 +27,7 @@ namespace NormeLin.Controls
         {
             if (Session["Breadcrumb"] == null)
             {
-                ArrayList temp = new ArrayList();
-                Session["Breadcrumb"] = temp;
+                Session["Breadcrumb"] = new ArrayList();
             }
 
             if (!Page.IsPostBack)
