@@ -46,7 +46,7 @@ namespace NormeLin {
         
         protected void Businessunittree1_UserAdded(object sender, ChangeEventArgs e)
         {
-            BindUserDetail(Convert.ToInt32((int)e.Item));
+            BindUserDetail((int)e.Item);
         }
 
 

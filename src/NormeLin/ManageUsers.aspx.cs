@@ -43,7 +43,7 @@ namespace NormeLin
         #region Page Methods
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-			this.Level = (int)Convert.ToInt32(Security.PageLevelsEnum.LoggedInLevel);
+			this.Level = Convert.ToInt32(Security.PageLevelsEnum.LoggedInLevel);
 			this.RequireLogin();
             
 			// The hierarchies are initialized only on first load; later tab switches refresh their

@@ -163,7 +163,7 @@ namespace NormeLin
 		{
 			// The page level is assigned before RequireLogin so it is in place when that call
 			// runs.
-			this.Level = (int)Convert.ToInt32(Security.PageLevelsEnum.LoggedInLevel);
+			this.Level = Convert.ToInt32(Security.PageLevelsEnum.LoggedInLevel);
 			this.RequireLogin();
             
 			if(!this.Page.IsPostBack)

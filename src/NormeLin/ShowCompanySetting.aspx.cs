@@ -356,7 +356,7 @@ namespace NormeLin
         }
         protected void LinkButtonSendTestMessage_Click(object sender, EventArgs e)
         {
-            btnSaveChange_Click((Object)sender, (EventArgs)e);
+            btnSaveChange_Click(sender, e);
 
             User myUser = new User(UserID, "");
 

@@ -86,7 +86,7 @@ namespace NormeLin {
 				
 				if(item != null) 
 				{
-					BeldeRen.Attachment attach= (BeldeRen.Attachment)((GridDataItem)item).DataItem;
+					BeldeRen.Attachment attach= (BeldeRen.Attachment)item.DataItem;
 										
 					HyperLink hl = item.FindControl("HyperLink1") as HyperLink;
           if (hl != null)

@@ -26,7 +26,7 @@ namespace NormeLin
 		#region Page Methods
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-			this.Level = (int)Convert.ToInt32(Security.PageLevelsEnum.AccessIfFunctionIsEnabled);
+			this.Level = Convert.ToInt32(Security.PageLevelsEnum.AccessIfFunctionIsEnabled);
 			this.RequireLogin();
 			// Without ProjectID nothing is bound. A non-numeric value makes Convert.ToInt32 throw.
 			if(!this.Page.IsPostBack && Request.QueryString["ProjectID"] != null)

@@ -2143,7 +2143,7 @@ namespace NormeLin.Controls
             {
                 if (cTemp.Checked)
                 {
-                    Project oSub = new Project(int.Parse(((GridDataItem)parentItem).GetDataKeyValue("ID").ToString()), "", UserID);
+                    Project oSub = new Project(int.Parse(parentItem.GetDataKeyValue("ID").ToString()), "", UserID);
                     BusinessUnit oBU = new BusinessUnit(int.Parse(DropDownListSelectWinningBid.SelectedValue), "");
                     Documents oDocs = new Documents(oSub.ID, UserID, true);
                     for (int i = 0; i < oDocs.Count; i++)
