@@ -84,7 +84,7 @@ namespace NormeLin
             btnUp.Enabled = false;
             btnDown.Enabled = false;
 
-            if (Convert.ToInt32(Request.QueryString["ApprovalType"]) != 3)
+            if (Convert.ToInt32(Request.QueryString["ApprovalType"]) != (int)ApprovalType.AFE)
             {
                 btnUp.Visible = false;
                 btnDown.Visible = false;
@@ -144,17 +144,17 @@ namespace NormeLin
             switch (oApprovalType)
             {
                 case ApprovalType.PublicationByProjectTeam:
-                    return 6;
+                    return (int)RoleType.Team;
 
                 case ApprovalType.PublicationPurchasing:
-                    return 11;
+                    return (int)RoleType.Purchasing;
 
                 case ApprovalType.AFE:
                     //afe approval.
-                    return 3;
+                    return (int)RoleType.AFEApprover;
 
                 case ApprovalType.BidOpeningExternal:
-                    return 4;
+                    return (int)RoleType.BidOpeningApprover;
 
 
                 default:
@@ -209,7 +209,7 @@ namespace NormeLin
             for (int i = 0; i < iCount; i++)
             {
                 if (oInternalRoles[i].ProjectID == oProject.ID &&
-                    oInternalRoles[i].RoleID == 3 &&
+                    oInternalRoles[i].RoleID == (int)RoleType.AFEApprover &&
                     oInternalRoles[i].ApprovalOrder == 0)
                 {
                     if (oInternalRoles[i].UserID == Convert.ToInt32(ListBoxUsers.SelectedValue))

@@ -1162,19 +1162,19 @@ namespace NormeLin.Controls
             UserProjectRoleLinkList oList = new UserProjectRoleLinkList(UserID, oProject.ID, true, UserProjectRoleLinkOption.Internal);
             foreach (UserProjectRoleLink oRoleLink in oList)
             {
-                if (oRoleLink.RoleID == 6)
+                if (oRoleLink.RoleID == (int)RoleType.Team)
                 {
                     hasTeam = true;
                 }
-                if (oRoleLink.RoleID == 11)
+                if (oRoleLink.RoleID == (int)RoleType.Purchasing)
                 {
                     hasPurchasing = true;
                 }
-                if (oRoleLink.RoleID == 3)
+                if (oRoleLink.RoleID == (int)RoleType.Finance)
                 {
                     hasFinance = true;
                 }
-                if (oRoleLink.RoleID == 4)
+                if (oRoleLink.RoleID == (int)RoleType.BidOpeningApprover)
                 {
                     hasBidOpening = true;
                 }
