@@ -152,7 +152,7 @@ namespace NormeLin
                 //***********************************
                 // add ESDTable
                 //***********************************
-                if (tempDoc.TypeID == 9)
+                if (tempDoc.TypeID == (int)DocType.EXEC_SUMMARY)
                 {
                     ExecSummaries exesums = new ExecSummaries(tempDoc.ProjectID, UserID, true);
                     Exesum = exesums.Add(tempDoc.ID);
@@ -169,12 +169,12 @@ namespace NormeLin
             if (Request.QueryString["DocumentID"] == null)
             {//Load first spare part page
 
-                if (tempDoc.TypeID == 5)
+                if (tempDoc.TypeID == (int)DocType.SPARES)
                 {
                     Response.Redirect(string.Format("ShowRecommendedSpares.aspx?ProjectID={0}&DocumentID={1}"
                     , tempDoc.ProjectID, tempDoc.ID));
                 }
-                else if (tempDoc.TypeID == 9)
+                else if (tempDoc.TypeID == (int)DocType.EXEC_SUMMARY)
                 {
                     Response.Redirect(string.Format("ShowExecSummaryTable.aspx?ProjectID={0}&ExecSummaryID={1}"
                 , tempDoc.ProjectID,Exesum.ID));

@@ -489,7 +489,7 @@ namespace NormeLin
                 {
                     BeldeRen.Response oR = oResponses[0];
                     BeldeRen.User oUpUser = new BeldeRen.User(oR.UpdateUserID, "");
-                    if (oR.Accept == 0 && oR.ComplianceID == 1 && oUpUser.isVendor == true)
+                    if (oR.Accept == 0 && oR.ComplianceID == (int)BeldeRen.Compliance.Compliant && oUpUser.isVendor == true)
                     {
                         oR.Accept = this.UserID;
                         oR.DateAccepted = BeldeRen.Utils.Globals.TimeZoneOffSet;
@@ -758,7 +758,7 @@ namespace NormeLin
                 {
                     BeldeRen.Response oR = oResponses[0];
                     BeldeRen.User oUpUser = new BeldeRen.User(oR.UpdateUserID, "");
-                    if (oR.ComplianceID == 1)
+                    if (oR.ComplianceID == (int)BeldeRen.Compliance.Compliant)
                     {
                         oR.Accept = this.UserID;
                         oR.DateAccepted = BeldeRen.Utils.Globals.TimeZoneOffSet;
