@@ -200,7 +200,7 @@ namespace NormeLin
             txtPasswordLength.Enabled = ckMinimumLength.Checked;
             ckRequireUpperLowercase.Checked = Globals.RequireUpperLowerCase;
             ckRequireNonAlphabetic.Checked = Globals.RequireNonAlphabeticCharacters;
-            LinkButtonSendTestMessage.Enabled = GroupManager.IsEnable(UserID, 10080, 3);
+            LinkButtonSendTestMessage.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCompanySetting, (int)BeldeRen.Permisson.Edit);
             btnSaveChange.Enabled = LinkButtonSendTestMessage.Enabled;
             TextBoxMaxFileUploadSize.Text = Globals.MaxFileUploadSize.ToString();
             TextBoxMaxFileUploadSize.Attributes.Add("onKeyPress", String.Format("javascript:return vNumbers('{0}',false, false,this.value, event)", Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator));            

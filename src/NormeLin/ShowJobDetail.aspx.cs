@@ -25,9 +25,9 @@ namespace NormeLin {
 
 			if(!this.Page.IsPostBack)
 			{
-				BtnDelete.Enabled = GroupManager.IsEnable(UserID, 10156, 4);
-				HLEditJob.Enabled = GroupManager.IsEnable(UserID, 10156, 3);
-				LBtnAddNewEquipment.Enabled = GroupManager.IsEnable(UserID, 10156, 3);
+				BtnDelete.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanDelete);
+				HLEditJob.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
+				LBtnAddNewEquipment.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
                     RadGrid2.Skin = Skin(true, false);
 				hdAddNew.Value = "0";
 
@@ -123,10 +123,10 @@ namespace NormeLin {
 				aImage.ImageUrl = string.Format("~/App_Themes/{0}/img/icons/treeicons/Plus.gif", Page.Theme);
 
 				ImageButton aIBDelete = (ImageButton)e.Row.FindControl("IBtnEquipmentDelete");
-				aIBDelete.Enabled = GroupManager.IsEnable(UserID, 10156, 3);
+				aIBDelete.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
 
 				ImageButton aIBEquipmentEdit = (ImageButton)e.Row.FindControl("IBtnEquipmentEdit");
-				aIBEquipmentEdit.Enabled = GroupManager.IsEnable(UserID, 10156, 3);
+				aIBEquipmentEdit.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
 
 				TextBox aTBPassword = (TextBox)e.Row.FindControl("TBEquipmentPassword");
 				LinkButton aLBConfirm = (LinkButton)e.Row.FindControl("LBtnEquipmentConfirm");
@@ -139,7 +139,7 @@ namespace NormeLin {
 			if (e.Row.RowType == DataControlRowType.DataRow)
 			{
 				LinkButton aSaveChange = (LinkButton)e.Row.FindControl("LBtnEISaveChanges");
-				aSaveChange.Enabled = GroupManager.IsEnable(UserID, 10156, 3);
+				aSaveChange.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCostDatabase, (int)BeldeRen.Permisson.CanEdit);
 			}
 
 		}

@@ -111,7 +111,7 @@ namespace NormeLin
 						LabelLoggedInExternalInfo.Visible = false;
 						LabelLoggedInInternalInfo.Visible = false;
 					}
-                    else if (UserID == 1 || BeldeRen.GroupManager.IsEnable(UserID,10168,1))
+                    else if (UserID == 1 || BeldeRen.GroupManager.IsEnable(UserID,(int)BeldeRen.Function.EditContent,(int)BeldeRen.Permisson.Access))
 					{
 
 						PanelGeneralContent.Visible = true;
