@@ -52,11 +52,11 @@ namespace SharedControls
             {
                 if (oDoc.TypeID != 4)
                 {
-                    if (BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, (int)oDoc.TypeID, BeldeRen.Permisson.View) || this.UserID == 1 || p.Status == BeldeRen.ProjectStatusType.Awarded)
+                    if (BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, oDoc.TypeID, BeldeRen.Permisson.View) || this.UserID == 1 || p.Status == BeldeRen.ProjectStatusType.Awarded)
                     {
                         if (oDoc.TypeID != 5 && oDoc.TypeID != 9)
                         {
-                            bool canView = BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, (int)oDoc.TypeID, BeldeRen.Permisson.View) || this.UserID == 1 || p.Status == BeldeRen.ProjectStatusType.Awarded;
+                            bool canView = BeldeRen.RoleManager.IsEnable(this.UserID, p.ID, oDoc.TypeID, BeldeRen.Permisson.View) || this.UserID == 1 || p.Status == BeldeRen.ProjectStatusType.Awarded;
 
                             if (canView)
                             {

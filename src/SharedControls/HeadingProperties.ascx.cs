@@ -1326,8 +1326,8 @@ namespace SharedControls
                 {
                     foreach (Paragraph oParagraph in oHeading.Paragraphs)
                     {
-                        ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks((int)oParagraph.ID, (int)oHeading.ID, true);
-                        int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, (int)oHeading.ID);
+                        ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks(oParagraph.ID, oHeading.ID, true);
+                        int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, oHeading.ID);
                         oParaPrinted.ItemByID(iparaPrintID).Selected = false;
 
                     }
@@ -1337,8 +1337,8 @@ namespace SharedControls
                 {
                     foreach (Paragraph oParagraph in oHeading.Paragraphs)
                     {
-                        ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks((int)oParagraph.ID, (int)oHeading.ID, true);
-                        int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, (int)oHeading.ID);
+                        ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks(oParagraph.ID, oHeading.ID, true);
+                        int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, oHeading.ID);
                         oParaPrinted.ItemByID(iparaPrintID).Selected = true;
 
                     }
@@ -1604,8 +1604,8 @@ namespace SharedControls
                 foreach (Paragraph oParagraph in oHeading.Paragraphs)
                 {
 
-                    ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks((int)oParagraph.ID, (int)oHeading.ID, true);
-                    int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, (int)oHeading.ID);
+                    ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks(oParagraph.ID, oHeading.ID, true);
+                    int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, oHeading.ID);
                     oParaPrinted.ItemByID(iparaPrintID).Selected = false;
 
                 }
@@ -1617,8 +1617,8 @@ namespace SharedControls
                 foreach (Paragraph oParagraph in oHeading.Paragraphs)
                 {
 
-                    ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks((int)oParagraph.ID, (int)oHeading.ID, true);
-                    int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, (int)oHeading.ID);
+                    ParagraphHeadingLinks oParaPrinted = new ParagraphHeadingLinks(oParagraph.ID, oHeading.ID, true);
+                    int iparaPrintID = oHeading.Paragraphs.HeadingLinkID(oParagraph.ID, oHeading.ID);
                     oParaPrinted.ItemByID(iparaPrintID).Selected = true;
 
                 }

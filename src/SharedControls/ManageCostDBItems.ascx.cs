@@ -82,7 +82,7 @@ namespace SharedControls
         {
             try
             {
-                string val = ( string ) hdButtonAction.Value;
+                string val = hdButtonAction.Value;
 
                 string[] Action = val.Split( '|' );
                 

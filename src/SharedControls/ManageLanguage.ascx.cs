@@ -218,11 +218,11 @@ namespace SharedControls
                     // if first child
                     if (param[1].ToString() == "0")
                     {
-                        Edit(((Language)lang[0]).ID);
+                        Edit(lang[0].ID);
                     }
                     else
                     {
-                        Edit(((Language)lang[Convert.ToInt32(param[1]) + (LanguageGrid.CurrentPageIndex * LanguageGrid.PageSize)]).ID);
+                        Edit(lang[Convert.ToInt32(param[1]) + (LanguageGrid.CurrentPageIndex * LanguageGrid.PageSize)].ID);
                     }
                     SetGridsRowSelected();
                     break;

@@ -421,13 +421,13 @@ namespace SharedControls {
 							((System.Web.UI.WebControls.LinkButton)e.Item.FindControl("btnShowRevision")).Visible=true;
 							((System.Web.UI.WebControls.LinkButton)e.Item.FindControl("btnShowRevision")).Attributes.Add(
 								"onClick",
-								string.Format("ParPreview.Compare({0},{1});return false;",oRevision.ParagraphDetailHistoryID,((ParagraphDetail)oParagraphDetail).ID));
+								string.Format("ParPreview.Compare({0},{1});return false;",oRevision.ParagraphDetailHistoryID,oParagraphDetail.ID));
 						}
 						else
 						{
 							((System.Web.UI.WebControls.LinkButton)e.Item.FindControl("btnShowRevision")).Attributes.Add(
 								"onClick",
-								string.Format("alert('"+GetLocalResourceObject("LabelAlert").ToString().Replace("'","\\'")+"');return false;",((ParagraphDetail)oParagraphDetail).UpDateTime.ToString("dd MMM yyyy")));
+								string.Format("alert('"+GetLocalResourceObject("LabelAlert").ToString().Replace("'","\\'")+"');return false;",oParagraphDetail.UpDateTime.ToString("dd MMM yyyy")));
 						}
 
 						//Set revision prompt for vendor

@@ -232,7 +232,7 @@ namespace SharedControls
             if (e.Item.ItemType == ListItemType.Item | e.Item.ItemType == ListItemType.AlternatingItem | e.Item.ItemType == ListItemType.SelectedItem)
             {
                 //Find the current heading
-                int iHeadingID = (int)((Heading)e.Item.DataItem).ID;
+                int iHeadingID = ((Heading)e.Item.DataItem).ID;
 
                 //get the header information from this heading
                 Project oProject = new Project(Convert.ToInt32(hdProjectID.Value), this.UserID);
@@ -307,7 +307,7 @@ namespace SharedControls
             if (e.Item.ItemType == ListItemType.Item | e.Item.ItemType == ListItemType.AlternatingItem | e.Item.ItemType == ListItemType.SelectedItem)
             {
                 //Find the current heading
-                int iHeadingID = (int)((Heading)e.Item.DataItem).ID;
+                int iHeadingID = ((Heading)e.Item.DataItem).ID;
 
                 //get the header information from this heading
                 Project oProject = new Project(Convert.ToInt32(hdProjectID.Value), this.UserID);
