@@ -94,8 +94,7 @@ namespace SharedControls {
         }
         public IList<RadTreeNode> SelectedNodes {
             get {
-                IList<RadTreeNode> mySelectedNodes = RadTreeView1.CheckedNodes;
-                return mySelectedNodes;
+                return RadTreeView1.CheckedNodes;
             }
         }
         public RadTreeNode NodeClicked {

@@ -124,8 +124,7 @@ public partial class FileManagerTree : BaseUserControl
 
     public string GetCurrentLocation()
     {
-        string sReturn = "";
-        return sReturn;
+        return "";
     }
 
 

@@ -765,13 +765,11 @@ namespace SharedControls
 
                             if (oResponse.LocalCostComponent > 0)
                             {
-                                decimal decTemp = oResponse.LocalCostComponent;
-                                strLocal = decTemp.ToString(oProject.CurrencyFormat);
+                                strLocal = oResponse.LocalCostComponent.ToString(oProject.CurrencyFormat);
                             }
                             if (oResponse.ForeignCurrencyComponent > 0)
                             {
-                                decimal decTemp = oResponse.ForeignCurrencyComponent;
-                                strForeign = decTemp.ToString(oResponse.CurrencyFormat);
+                                strForeign = oResponse.ForeignCurrencyComponent.ToString(oResponse.CurrencyFormat);
                             }
                             if (strLocal.Length > 0 && strForeign.Length > 0)
                             {
@@ -903,13 +901,11 @@ namespace SharedControls
 
                                     if (oResponse.LocalCostComponent > 0)
                                     {
-                                        decimal decTemp = oResponse.LocalCostComponent * oResponse.Units * decEF;
-                                        strLocal = decTemp.ToString(oProject.CurrencyFormat);
+                                        strLocal = (oResponse.LocalCostComponent * oResponse.Units * decEF).ToString(oProject.CurrencyFormat);
                                     }
                                     if (oResponse.ForeignCurrencyComponent > 0)
                                     {
-                                        decimal decTemp = oResponse.ForeignCurrencyComponent * oResponse.Units * decEF;
-                                        strForeign = decTemp.ToString(oResponse.CurrencyFormat);
+                                        strForeign = (oResponse.ForeignCurrencyComponent * oResponse.Units * decEF).ToString(oResponse.CurrencyFormat);
                                     }
                                     if (strLocal.Length > 0 && strForeign.Length > 0)
                                     {
@@ -1918,8 +1914,7 @@ namespace SharedControls
                         case "EXDMULTIPLIER":
                             DEC.ForeignCompomentMultiplier = Convert.ToDecimal(strInput);
 
-                            decimal decTemp = BeldeRen.Document.GetPricingCurrencyNonEFTotal(DEC.DocumentID, DEC.VendorID, DEC.CurrencyID, this.UserID);
-                            DEC.ExternalForeignCost = decTemp * Convert.ToDecimal(strInput);
+                            DEC.ExternalForeignCost = BeldeRen.Document.GetPricingCurrencyNonEFTotal(DEC.DocumentID, DEC.VendorID, DEC.CurrencyID, this.UserID) * Convert.ToDecimal(strInput);
                             break;
                         case "EXDMULTIPLIERCOMMENT":
                             DEC.ForeignComponentMultiplierComments = strInput;

@@ -52,8 +52,7 @@ namespace SharedControls
                     if ((resp.Accept > 0 && (BeldeRen.Heading.GetExclude(resp.HeadingID) == 0)) ||
                         (BeldeRen.Heading.GetExclude(resp.HeadingID) == resp.VendorID || (resp.Include && (BeldeRen.Heading.GetExclude(resp.HeadingID) == 0 || BeldeRen.Heading.GetExclude(resp.HeadingID) == resp.VendorID))))
                     {
-                        Decimal something = Math.Round(resp.Price * resp.Units, 2);
-                        txtSum.Text = something.ToString(prj.CurrencyFormat);
+                        txtSum.Text = Math.Round(resp.Price * resp.Units, 2).ToString(prj.CurrencyFormat);
                     }
                     else
                     {

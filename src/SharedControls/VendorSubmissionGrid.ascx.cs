@@ -925,8 +925,7 @@ namespace SharedControls
             }
             if (UnitProjectLink.GetSubmissionStatus(project.ID, BeldeRen.User.GetUnitID(UserID)) == BidSubmissionStatus.SkipCheck || UnitProjectLink.GetSubmissionStatus(project.ID, BeldeRen.User.GetUnitID(UserID)) == BidSubmissionStatus.Draft)
             {
-                string strTemp = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.Warning").ToString().Replace("'", @"\'"));
-                RegisterJavaScript(strTemp);
+                RegisterJavaScript(string.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.Warning").ToString().Replace("'", @"\'")));
                 project.BidSubmitStatus = BidSubmissionStatus.Modified;
             }
 
@@ -935,8 +934,7 @@ namespace SharedControls
 
         private void AlertDeliveryDateValidation()
         {
-            string strTemp = string.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.DeliveryDate4").ToString());
-            RegisterJavaScript(strTemp);
+            RegisterJavaScript(string.Format("alert('{0}'); ", GetLocalResourceObject("LabelAlertMSG.DeliveryDate4").ToString()));
         }
 
         /// <summary>
