@@ -608,8 +608,8 @@ namespace SharedControls
         private void DeleteUnit(RadTreeNode SelectedNode)
         {
             BusinessUnit bb = new BusinessUnit(Convert.ToInt32(SelectedNode.Value));
-            BusinessUnit bbb = new BusinessUnit(bb.ParentID);
-            BusinessUnits b = new BusinessUnits(bbb.ID, UserID);
+            BusinessUnit oParentUnit = new BusinessUnit(bb.ParentID);
+            BusinessUnits b = new BusinessUnits(oParentUnit.ID, UserID);
 
             //Check if there are users in unit
 
@@ -654,7 +654,7 @@ namespace SharedControls
 
         private void PastNode(int iCutNodeID, RadTreeNode ToNode, string Category)
         {
-            BusinessUnit boxCutContentOwner = new BusinessUnit(iCutNodeID);
+            BusinessUnit oCutUnit = new BusinessUnit(iCutNodeID);
 
             if (iCutNodeID <= 2)
             {
@@ -664,7 +664,7 @@ namespace SharedControls
 
             if (Category == "UNIT")
             {
-                boxCutContentOwner.ParentID = Convert.ToInt32(ToNode.Value);
+                oCutUnit.ParentID = Convert.ToInt32(ToNode.Value);
                 RadTreeNode tmpNode = GetNodeByAttribute(RadTreeView1, "stringID", iCutNodeID.ToString(), "UNIT");
                 tmpNode.Remove();
                 ToNode.Nodes.Add(tmpNode);
@@ -955,10 +955,10 @@ namespace SharedControls
                         {
                             User u = new User(Convert.ToInt32(e.SourceDragNode.Value));
                             RadTreeNode destNode = e.DestDragNode.Category == "USER" ? e.DestDragNode.ParentNode : e.DestDragNode;
-                            BusinessUnit ssu = new BusinessUnit(Convert.ToInt32(destNode.Value));
-                            BusinessUnit ssu1 = new BusinessUnit(u.UnitID);
+                            BusinessUnit oDestUnit = new BusinessUnit(Convert.ToInt32(destNode.Value));
+                            BusinessUnit oUserUnit = new BusinessUnit(u.UnitID);
 
-                            if (ssu.UnitTypeID == ssu1.UnitTypeID)
+                            if (oDestUnit.UnitTypeID == oUserUnit.UnitTypeID)
                             {
                                 PastNode(Convert.ToInt32(e.SourceDragNode.Value), destNode, "USER");
                             }

@@ -431,7 +431,7 @@ namespace SharedControls {
                             } else {
                                 Languages supportedLanguages = new Languages();
                                 supportedLanguages.LoadSupportedTemplateLanguages(myProject.ID);
-                                StringBuilder bsrModules = new StringBuilder();
+                                StringBuilder sbMissingTranslations = new StringBuilder();
                                 foreach (Language lang in supportedLanguages) {
                                     bool bHasLanguage = false;
                                     foreach (ParagraphDetail paradet in myParagraph.ParagraphDetails) {
@@ -439,17 +439,17 @@ namespace SharedControls {
                                             bHasLanguage = true;
                                             if (Language.isAvailable(lang.ID, myProject.ID) && paradet.StatusID != 2) {
                                                 Language.SetAvailable(lang.ID, myProject.ID, false);
-                                                bsrModules.AppendFormat("{0}({1})\\n", HttpUtility.JavaScriptStringEncode(myProject.Name), HttpUtility.JavaScriptStringEncode(lang.Name));
+                                                sbMissingTranslations.AppendFormat("{0}({1})\\n", HttpUtility.JavaScriptStringEncode(myProject.Name), HttpUtility.JavaScriptStringEncode(lang.Name));
                                             }
                                         }
                                     }
                                     if (!bHasLanguage && Language.isAvailable(lang.ID, myProject.ID)) {
                                         Language.SetAvailable(lang.ID, myProject.ID, false);
-                                        bsrModules.AppendFormat("{0}({1})\\n", HttpUtility.JavaScriptStringEncode(myProject.Name), HttpUtility.JavaScriptStringEncode(lang.Name));
+                                        sbMissingTranslations.AppendFormat("{0}({1})\\n", HttpUtility.JavaScriptStringEncode(myProject.Name), HttpUtility.JavaScriptStringEncode(lang.Name));
                                     }
                                 }
-                                if (bsrModules.Length > 0) {
-                                    RegisterJavaScript(string.Format("alert('{1} \\n\\n{0}'); ", bsrModules.ToString(), GetLocalResourceObject("LabelTranslationNotDone").ToString().Replace("'", "\\'")));
+                                if (sbMissingTranslations.Length > 0) {
+                                    RegisterJavaScript(string.Format("alert('{1} \\n\\n{0}'); ", sbMissingTranslations.ToString(), GetLocalResourceObject("LabelTranslationNotDone").ToString().Replace("'", "\\'")));
                                 }
                             }
                         }        

@@ -486,14 +486,14 @@ namespace SharedControls
         {
             TableCell tcSubTotalScore =new TableCell();
             int iPoints = oHeading.Points;
-            int iTdarModel= oHeading.TechnicalMaxScore;
+            int iTechnicalMaxScore= oHeading.TechnicalMaxScore;
             
 
             foreach (BeldeRen.UnitProjectLink uPRL in UPRL)
             {
                 // Headings with neither commercial points nor a technical maximum get no response
                 // lookup, only blank cells.
-                if (iPoints > 0 || iTdarModel > 0)
+                if (iPoints > 0 || iTechnicalMaxScore > 0)
                 {
                     BeldeRen.Responses oRes = new BeldeRen.Responses(oHeading.ProjectID, oHeading.ID, uPRL.UnitID, true, UserID);
                     BeldeRen.Response oFinalResponse = null;
@@ -547,9 +547,9 @@ namespace SharedControls
                         // Each score is shown only for the side that has a maximum: technical
                         // cells need TechnicalMaxScore above zero, and commercial cells need
                         // Points above zero.
-                        if (iTdarModel > 0)
+                        if (iTechnicalMaxScore > 0)
                         {
-                            tcSubTotalScore.Text = string.Format("{0}/{1}", oFinalResponse.AvgTScore, iTdarModel);
+                            tcSubTotalScore.Text = string.Format("{0}/{1}", oFinalResponse.AvgTScore, iTechnicalMaxScore);
                         }
                         else
                         {
@@ -571,7 +571,7 @@ namespace SharedControls
                         trScores.Cells.Add(tcSubTotalScore);
 
                         tcSubTotalScore = new TableCell();
-                        if (iTdarModel > 0)
+                        if (iTechnicalMaxScore > 0)
                         {
                             tcSubTotalScore.Text = oFinalResponse.WTScore.ToString();
                         }

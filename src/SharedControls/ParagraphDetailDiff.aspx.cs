@@ -43,10 +43,10 @@ namespace SharedControls
             try
             {
                 // Initialize the DiffEngine
-                DiffEngine srcBrew = new DiffEngine();
+                DiffEngine de = new DiffEngine();
 
-                srcBrew.ProcessDiff(textFileA, textFileB, _level);
-                srcBrew.DiffReport();
+                de.ProcessDiff(textFileA, textFileB, _level);
+                de.DiffReport();
             }
             catch (Exception e)
             {

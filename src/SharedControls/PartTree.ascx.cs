@@ -933,8 +933,8 @@ namespace SharedControls
                     {
                         if (e.DraggedNodes[i].Category == "PARTTREE_PART" && e.DraggedNodes[i] != destNode.Parent)
                         {
-                            BeldeRen.Part _feature = new BeldeRen.Part(Convert.ToInt32(e.DraggedNodes[i].Value), UserID);
-                            _feature.PartTypeID = Convert.ToInt32(destNode.Value);
+                            BeldeRen.Part oPart = new BeldeRen.Part(Convert.ToInt32(e.DraggedNodes[i].Value), UserID);
+                            oPart.PartTypeID = Convert.ToInt32(destNode.Value);
                             e.DraggedNodes[i].Remove();
                             e.DraggedNodes[i].Selected = false;
                         }

@@ -270,9 +270,9 @@ namespace SharedControls
                                     sbCell.AppendFormat("{0}", HttpUtility.HtmlEncode(r[i].TranslatedName));
                                 }
 
-                                GenerateDocument oLiveG = new GenerateDocument(UserID, r[i].VendorID);
-                                oLiveG.GenerateOptions.ClientID = "ResponseDocuments";
-                                sbCell.Append(oLiveG.GenerateHeadingEditorIcons(oHeading.ProjectID, oHeading.ID, r[i].VendorID));
+                                GenerateDocument oGenerateDocument = new GenerateDocument(UserID, r[i].VendorID);
+                                oGenerateDocument.GenerateOptions.ClientID = "ResponseDocuments";
+                                sbCell.Append(oGenerateDocument.GenerateHeadingEditorIcons(oHeading.ProjectID, oHeading.ID, r[i].VendorID));
 
 
                                 sbCell.AppendFormat("<br /> {0}", r[i].Text);

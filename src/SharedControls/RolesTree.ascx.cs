@@ -244,13 +244,13 @@ namespace SharedControls
         }
         private void CreateCopyRole(RadTreeNode NodeClicked)
         {
-            Role rT9 = new Role(System.Convert.ToInt32(NodeClicked.Value), "");
-            Roles rolesT9 = new Roles();
-            Role tRole = rolesT9.CreateCopy(rT9.ID);
+            Role oRole = new Role(System.Convert.ToInt32(NodeClicked.Value), "");
+            Roles oRoles = new Roles();
+            Role tRole = oRoles.CreateCopy(oRole.ID);
 
             RadTreeNode newnodeParent = NodeClicked.ParentNode; 
             
-            tRole.Name = String.Format(GetLocalResourceObject("CopyOf").ToString(), rT9.Name);
+            tRole.Name = String.Format(GetLocalResourceObject("CopyOf").ToString(), oRole.Name);
 
             if (NodeClicked.Value == "02"){
                 tRole.Vendor = 1;                
@@ -278,18 +278,18 @@ namespace SharedControls
         }
         private void UpdateNodeText(RadTreeNode NodeEdited, string NewText)
         {         
-            Role rrNT9 = new Role(System.Convert.ToInt32(NodeEdited.Value), "");
+            Role oRole = new Role(System.Convert.ToInt32(NodeEdited.Value), "");
             
             switch (NodeEdited.Category)
             {
                 case "ROLE":
-                    rrNT9.Name = NewText;
+                    oRole.Name = NewText;
                     NodeEdited.ToolTip = NewText;
                     NodeEdited.Text = NewText;
                     break;
                 case "LOCKED":                    
                     NodeEdited.AllowEdit = false;
-                    rrNT9.Name = NewText;
+                    oRole.Name = NewText;
                     NodeEdited.ToolTip = NewText;
                     NodeEdited.Text = NewText;
                     break;
@@ -297,10 +297,10 @@ namespace SharedControls
         }
         private void DeleteRole(RadTreeNode NodeClicked)
         {
-            Roles rRT9 = new Roles();
-            if (rRT9.isRemoveable(System.Convert.ToInt32(NodeClicked.Value)))
+            Roles oRoles = new Roles();
+            if (oRoles.isRemoveable(System.Convert.ToInt32(NodeClicked.Value)))
             {
-                rRT9.Remove(System.Convert.ToInt32(NodeClicked.Value));
+                oRoles.Remove(System.Convert.ToInt32(NodeClicked.Value));
                 NodeClicked.Remove();
                 RegisterJavaScript("EventManager.RaiseEvent('OnRoleTreeSelectionChange',null); ");
             }
