@@ -70,7 +70,7 @@ namespace SharedControls
         private void SortDDL(ref DropDownList objDDL)
         {
             System.Collections.ArrayList oAl = new System.Collections.ArrayList();
-            System.Collections.ArrayList olich = new System.Collections.ArrayList();
+            System.Collections.ArrayList oValue = new System.Collections.ArrayList();
             foreach (ListItem li in objDDL.Items)
             {
                 oAl.Add(li.Text);
@@ -80,12 +80,12 @@ namespace SharedControls
             foreach (object strKey in oAl)
             {
                 temp = objDDL.Items.FindByText(strKey.ToString()).Value;
-                olich.Add(temp);
+                oValue.Add(temp);
             }
             objDDL.Items.Clear();
             for (int idx = 0; idx < oAl.Count; idx++)
             {
-				ListItem objLi = new ListItem(this.GetGlobalResourceObject("BasePage", oAl[idx].ToString()).ToString(), olich[idx].ToString());
+				ListItem objLi = new ListItem(this.GetGlobalResourceObject("BasePage", oAl[idx].ToString()).ToString(), oValue[idx].ToString());
                 objDDL.Items.Add(objLi);
             }
         }

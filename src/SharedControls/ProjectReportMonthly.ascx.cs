@@ -93,7 +93,7 @@ namespace SharedControls
      
         protected void LinkButton1_Click(object sender, EventArgs e)
         {
-            bool Boll = false;
+            bool bAllUnits = false;
             string SelectedBus = string.Empty;
 
             foreach (System.Web.UI.WebControls.ListItem li in ListBox1.Items)
@@ -105,7 +105,7 @@ namespace SharedControls
                     // with a trailing comma, e.g. "3,7,".
                     if (li.Value == "0")
                     {
-                        Boll = true;
+                        bAllUnits = true;
                         break;
                     }
                     SelectedBus += li.Value + ",";
@@ -119,7 +119,7 @@ namespace SharedControls
             MonthlyTotalList oMonths;
             MonthlyTotalList oUnits;
 
-            if (Boll == true)
+            if (bAllUnits == true)
             {
                 oUnitSales = new MonthlyTotalList(1, Convert.ToInt32(this.ddlBidResult.SelectedValue ), UserID, fromDate, toDate, true);
                 oMonths = new MonthlyTotalList(1, Convert.ToInt32(this.ddlBidResult.SelectedValue), UserID, fromDate, toDate, true);

@@ -204,7 +204,7 @@ namespace SharedControls
                     }
                     else
                     {
-                        Regex blah = null;
+                        Regex r = null;
 
                         if (Globals.EnforceMinimumPasswordLength
                             && txtConfirmPassword.Text.Length < Globals.MinimumPasswordLength)
@@ -214,9 +214,9 @@ namespace SharedControls
 
                         if (Globals.RequireNonAlphabeticCharacters)
                         {
-                            blah = new Regex(@"\W|\d");
+                            r = new Regex(@"\W|\d");
 
-                            if (!blah.IsMatch(txtConfirmPassword.Text))
+                            if (!r.IsMatch(txtConfirmPassword.Text))
                             {
                                 sbError.AppendFormat(@"{0}\n", GetLocalResourceObject("ErrorPasswordNonAlphabetic").ToString());
                             }
@@ -224,9 +224,9 @@ namespace SharedControls
 
                         if (Globals.RequireUpperLowerCase)
                         {
-                            blah = new Regex(@"^.*(?=.*[a-z])(?=.*[A-Z]).*$");
+                            r = new Regex(@"^.*(?=.*[a-z])(?=.*[A-Z]).*$");
 
-                            if (!blah.IsMatch(txtConfirmPassword.Text))
+                            if (!r.IsMatch(txtConfirmPassword.Text))
                             {
                                 sbError.AppendFormat(@"{0}\n", GetLocalResourceObject("ErrorPasswordUpperLower").ToString());
                             }
