@@ -98,13 +98,13 @@ namespace SharedControls
         
         private void Delete()
 		{
-			BeldeRen.CategoryList oIssue = new BeldeRen.CategoryList();
+			BeldeRen.CategoryList oCategoryList = new BeldeRen.CategoryList();
 
-            if (oIssue.isRemoveable(Convert.ToInt32(Selected_ID.Value)) && Convert.ToInt32(Selected_ID.Value) != 1) //default
+            if (oCategoryList.isRemoveable(Convert.ToInt32(Selected_ID.Value)) && Convert.ToInt32(Selected_ID.Value) != 1) //default
 			{
                 ntfCategory.Text = GetLocalResourceObject("ItemDeleted").ToString();
                 ntfCategory.Show();
-                oIssue.Remove(Convert.ToInt32(Selected_ID.Value));
+                oCategoryList.Remove(Convert.ToInt32(Selected_ID.Value));
 			}
 			else
 			{
