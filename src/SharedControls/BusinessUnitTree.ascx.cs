@@ -354,8 +354,8 @@ namespace SharedControls
             nUnitNode.AllowDrag = false;
             nUnitNode.AllowDrop = true;
             nUnitNode.Category = "UNIT";
-            nUnitNode.ImageUrl = bb.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
-            nUnitNode.ExpandedImageUrl = bb.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+            nUnitNode.ImageUrl = bb.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+            nUnitNode.ExpandedImageUrl = bb.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
 
             if (nMainNode.Value == "1")
             {
@@ -420,8 +420,8 @@ namespace SharedControls
                 node.ToolTip = b.Name;
                 node.Value = b.ID.ToString();
                 node.Category = "UNIT";
-                node.ImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
-                node.ExpandedImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+                node.ImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+                node.ExpandedImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
 
                 RadTreeNode rootNode = FindRootUnitNode(ParentNode);
 
@@ -519,7 +519,7 @@ namespace SharedControls
                 node.Category = "USER";
                 node.ToolTip = string.Format("{0} ({1})", b.fullName, b.LoginName);
                 node.Value = b.ID.ToString();
-                node.ImageUrl = b.StatusID == 1 ? String.Format("{0}UserI16.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
+                node.ImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UserI16.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
                 node.AllowDrag = (hdCanDrag.Value == "1" ? true : false);
                 node.AllowEdit = false;
                 ParentNode.Nodes.Add(node);
@@ -552,15 +552,15 @@ namespace SharedControls
                 User u = new User(Convert.ToInt32(SelectedNode.Value));
                 SelectedNode.Text = string.Format("{0} ({1})", u.fullName, u.LoginName);
                 SelectedNode.ToolTip = string.Format("{0} ({1})", u.fullName, u.LoginName);
-                SelectedNode.ImageUrl = u.StatusID == 1 ? String.Format("{0}UserI.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
+                SelectedNode.ImageUrl = u.StatusID == (int)Statuses.Active ? String.Format("{0}UserI.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
             }
             else if (SelectedNode.Category == "UNIT")
             {
                 BusinessUnit b = new BusinessUnit(Convert.ToInt32(SelectedNode.Value));
                 SelectedNode.Text = b.Name;
-                SelectedNode.ImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+                SelectedNode.ImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
 
-                SelectedNode.ExpandedImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+                SelectedNode.ExpandedImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
             }
         }
 
@@ -735,7 +735,7 @@ namespace SharedControls
                 nUserNode.ToolTip = string.Format("{0} ({1})", uu.fullName, uu.LoginName);
                 nUserNode.Value = uu.ID.ToString();
                 nUserNode.Category = "USER";
-                nUserNode.ImageUrl = uu.StatusID == 1 ? String.Format("{0}UserI16.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
+                nUserNode.ImageUrl = uu.StatusID == (int)Statuses.Active ? String.Format("{0}UserI16.gif", m_strImagePath) : String.Format("{0}UserInactiveI16.gif", m_strImagePath);
                 nUserNode.AllowEdit = false;
 
                 SelectedNode.Selected = false;
@@ -775,8 +775,8 @@ namespace SharedControls
             nUnitNode.ToolTip = b.Name;
             nUnitNode.Value = b.ID.ToString();
             nUnitNode.Category = "UNIT";
-            nUnitNode.ImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
-            nUnitNode.ExpandedImageUrl = b.StatusID == 1 ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+            nUnitNode.ImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
+            nUnitNode.ExpandedImageUrl = b.StatusID == (int)Statuses.Active ? String.Format("{0}UnitI16.gif", m_strImagePath) : String.Format("{0}UnitInactiveI16.gif", m_strImagePath);
 
             nUnitNode.AllowEdit = !Convert.ToBoolean(ReadOnly.Value);
             nUnitNode.Selected = true;

@@ -425,7 +425,7 @@ namespace SharedControls {
                             BeldeRen.UserLog.AddParagraphLog(LogType.Add, ActionWith.Paragraph, UserID, GetLocalResourceObject("LabelAddParagrapha").ToString(), newHeading, paradet, Request);
                         }
                         if (myProject.Status == ProjectStatusType.Assigned) {
-                            if (myParagraph.StatusID != 2) {
+                            if (myParagraph.StatusID != (int)BeldeRen.Status.Approved) {
                                 myProject.StatusManager.SetStatus(ProjectStatusType.Updated);
                                 RegisterJavaScript(String.Format("alert('{0}'); ", GetLocalResourceObject("LabelTemplateNotAvailable").ToString().Replace("'", "\\'")));
                             } else {
@@ -437,7 +437,7 @@ namespace SharedControls {
                                     foreach (ParagraphDetail paradet in myParagraph.ParagraphDetails) {
                                         if (lang.ID == paradet.LanguageID) {
                                             bHasLanguage = true;
-                                            if (Language.isAvailable(lang.ID, myProject.ID) && paradet.StatusID != 2) {
+                                            if (Language.isAvailable(lang.ID, myProject.ID) && paradet.StatusID != (int)BeldeRen.Status.Approved) {
                                                 Language.SetAvailable(lang.ID, myProject.ID, false);
                                                 sbMissingTranslations.AppendFormat("{0}({1})\\n", HttpUtility.JavaScriptStringEncode(myProject.Name), HttpUtility.JavaScriptStringEncode(lang.Name));
                                             }

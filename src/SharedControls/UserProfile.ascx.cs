@@ -598,10 +598,10 @@ namespace SharedControls {
 				}			
 			}
 	
-			if(dlStatus.SelectedValue  == "1" && ouser.StatusID==2)
+			if(dlStatus.SelectedValue  == "1" && ouser.StatusID==(int)Statuses.Inactive)
 			{
 				BusinessUnit bu = new BusinessUnit(ouser.UnitID,"");
-				if(bu.StatusID == 2 )
+				if(bu.StatusID == (int)Statuses.Inactive )
 				{
 					sb.AppendFormat("{0}\\n","This user's unit is inactive. Please make it active before making this user active.");				
 				}
