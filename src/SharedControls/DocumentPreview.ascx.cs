@@ -46,7 +46,7 @@ namespace SharedControls
                 case "SAVESUBMISSION":
                     if (oResponseOrig.Text != "")
                         RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '{1}'; ", sta[1], oResponseOrig.Text.Replace("'", "\\'").Replace('\r', ' ').Replace('\n', ' ')));
-                    else if (heading.ComplianceSelectRequired && (oResponseOrig.ComplianceID == 0 || oResponseOrig.ComplianceID == 2))
+                    else if (heading.ComplianceSelectRequired && (oResponseOrig.ComplianceID == 0 || oResponseOrig.ComplianceID == (int)BeldeRen.ComplianceStatusType.NonCompliant))
                         RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '<span style=\"color:red\">" + GetLocalResourceObject("EnterReasonNonCompliant").ToString() + " </span>'; ", oResponseOrig.ID));
                     else
                         RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = ''; ", oResponseOrig.ID));
@@ -80,12 +80,12 @@ namespace SharedControls
                     {
                         case "ACCEPTCOMPLIANT":
                             if (heading.ComplianceSelectRequired)
-                                oResponseOrig.ComplianceID = 1;
+                                oResponseOrig.ComplianceID = (int)BeldeRen.ComplianceStatusType.Compliant;
 
                             break;
                         case "ACCEPTNONCOMPLIANT":
                             if (heading.ComplianceSelectRequired)
-                                oResponseOrig.ComplianceID = 2;
+                                oResponseOrig.ComplianceID = (int)BeldeRen.ComplianceStatusType.NonCompliant;
 
                             break;
                     }
@@ -264,7 +264,7 @@ namespace SharedControls
                         Alert(this.GetLocalResourceObject("DeliveryDateNotinPast").ToString());
                     else
                     {
-                        if (heading.ComplianceSelectRequired && oResponseOrig.ComplianceID == 1)
+                        if (heading.ComplianceSelectRequired && oResponseOrig.ComplianceID == (int)BeldeRen.ComplianceStatusType.Compliant)
                         {
                             //validate that the offered date is still contained within the constraint dates if the previous compliance setting was non compliant
                             bDeliveryDate = false;
@@ -302,7 +302,7 @@ namespace SharedControls
                     }
                     else
                     {
-                        if (heading.ComplianceSelectRequired && oResponseOrig.ComplianceID == 1)
+                        if (heading.ComplianceSelectRequired && oResponseOrig.ComplianceID == (int)BeldeRen.ComplianceStatusType.Compliant)
                         {
                             //validate that the offered date is still contained within the constraint dates if the previous compliance setting was non compliant
                             bCommissioningDate = false;
