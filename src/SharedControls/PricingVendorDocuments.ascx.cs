@@ -521,7 +521,7 @@ namespace SharedControls
 
                 GenerateDocument oGenDoc = null; 
 
-                String sKnockOutMasterLine;
+                String sLocalCost;
 
                 decimal dBidTotal;
                 
@@ -586,13 +586,13 @@ namespace SharedControls
                             tr3.Cells.Add(tc3);
 
                             tc3 = new TableCell();
-                            sKnockOutMasterLine = string.Empty;
+                            sLocalCost = string.Empty;
                             // if needed show the 2nd currency
                             if (Project.GetIsForeignCurrencySupported(oProject.ID))
                             {
                                 if (oResponses[j].LocalCostComponent > 0)
                                 {
-                                    sKnockOutMasterLine = string.Format(" + {0} ", oResponses[j].LocalCostComponent.ToString(oProject.CurrencyFormat));
+                                    sLocalCost = string.Format(" + {0} ", oResponses[j].LocalCostComponent.ToString(oProject.CurrencyFormat));
 
                                 }
                                 if (oResponses[j].CurrencyID == oProject.CurrencyID)
@@ -604,7 +604,7 @@ namespace SharedControls
                                     // The price is shown in the project currency, followed by the
                                     // foreign component in its own currency's symbol in
                                     // parentheses.
-                                    tc3.Text = oResponses[j].Price.ToString(oProject.CurrencyFormat) + String.Format ("<br>({0}{1})", oResponses[j].ForeignCurrencyComponent.ToString(String.Format("{0} #,##0.00;{0}-#,##0.00;{0} 0.00", Currency.GetSymbol(oResponses[j].CurrencyID))) ,sKnockOutMasterLine );
+                                    tc3.Text = oResponses[j].Price.ToString(oProject.CurrencyFormat) + String.Format ("<br>({0}{1})", oResponses[j].ForeignCurrencyComponent.ToString(String.Format("{0} #,##0.00;{0}-#,##0.00;{0} 0.00", Currency.GetSymbol(oResponses[j].CurrencyID))) ,sLocalCost );
                                 }
                             }
                             else
@@ -656,7 +656,7 @@ namespace SharedControls
                                     {
                                         // In the extended column, the local cost component is
                                         // multiplied by the units like the price.
-                                        sKnockOutMasterLine = string.Format(" + {0} ", (oResponses[j].LocalCostComponent * oResponses[j].Units).ToString(oProject.CurrencyFormat));
+                                        sLocalCost = string.Format(" + {0} ", (oResponses[j].LocalCostComponent * oResponses[j].Units).ToString(oProject.CurrencyFormat));
                                     }
 
                                     if (oProject.CurrencyID == oResponses[j].CurrencyID)
@@ -665,7 +665,7 @@ namespace SharedControls
                                     }
                                     else
                                     {
-                                        tc3.Text = dBidTotal.ToString(oProject.CurrencyFormat) + String.Format("<br>({0}{1})", ((oResponses[j].ForeignCurrencyComponent * oResponses[j].Units) * NewestEF).ToString(String.Format("{0} #,##0.00;{0}-#,##0.00;{0} 0.00", Currency.GetSymbol(oResponses[j].CurrencyID))), sKnockOutMasterLine);
+                                        tc3.Text = dBidTotal.ToString(oProject.CurrencyFormat) + String.Format("<br>({0}{1})", ((oResponses[j].ForeignCurrencyComponent * oResponses[j].Units) * NewestEF).ToString(String.Format("{0} #,##0.00;{0}-#,##0.00;{0} 0.00", Currency.GetSymbol(oResponses[j].CurrencyID))), sLocalCost);
                                     }
 
                                 }
