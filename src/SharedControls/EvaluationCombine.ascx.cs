@@ -607,10 +607,10 @@ namespace SharedControls
             Project p = new Project(oHeading.ProjectID, UserID);
             iLevel++;
 
-            string strFeed = string.Empty;
+            string strLeftSpacing = string.Empty;
             for (int iIdx = 0; iIdx < iLevel; iIdx++)
             {
-                strFeed += "&nbsp;";
+                strLeftSpacing += "&nbsp;";
             }
             foreach (Heading oSubHeading in oHeading.SubHeadings)
             {
@@ -629,7 +629,7 @@ namespace SharedControls
                         TableRow TR = new TableRow();
 
                         TableCell TC = new TableCell();
-                        TC.Text = strFeed + "- " + oSubHeading.Name;
+                        TC.Text = strLeftSpacing + "- " + oSubHeading.Name;
                         TC.CssClass = "elreNo_DetailHeadingSmall";
                         TC.ColumnSpan = (UPRL.Count * 3) + 2;
                         TR.Cells.Add(TC);
