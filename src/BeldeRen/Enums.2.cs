@@ -56,7 +56,7 @@ namespace BeldeRen
 	}
 
 	/// <summary>
-	/// ROLE_ID values that a sub project takes over from its parent (Project.2).
+	/// ROLE_ID values that a sub project takes over from its parent (Project.ProgressAndStatuses.cs).
 	/// </summary>
 	public enum ProjectRoles
 	{
@@ -67,7 +67,7 @@ namespace BeldeRen
 	}
 
 	/// <summary>
-	/// ROLE_ID values of the project approval members (Project.11). The ids after RoleType's
+	/// ROLE_ID values of the project approval members (Project.CompletedApprovals.cs). The ids after RoleType's
 	/// last one are new roles.
 	/// </summary>
 	public enum ProjectRoleMemberType
@@ -82,7 +82,7 @@ namespace BeldeRen
 	}
 
 	/// <summary>
-	/// ROLE_ID of the vendor role (FUNCTION_ROLE_RIGHTS ROLE_ID = 7 in Project.5).
+	/// ROLE_ID of the vendor role (FUNCTION_ROLE_RIGHTS ROLE_ID = 7 in Project.ArchiveAndBidSubmission.cs).
 	/// </summary>
 	public enum RoleID
 	{
