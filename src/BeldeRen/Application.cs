@@ -57,7 +57,7 @@ namespace BeldeRen
             {
                 get
                 {
-                    return (string)collection.m_Items[nIndex];
+                    return collection.m_Items[nIndex];
                 }
             }
 
@@ -140,7 +140,7 @@ namespace BeldeRen
         {
             get
             {
-                return (string)m_Items[index];
+                return m_Items[index];
             }
         }
     }

@@ -311,7 +311,7 @@ namespace BeldeRen
                 else
                 {
                     // no row affected, folder may not be empty
-                    m_StatusMessage = (string)HttpContext.GetGlobalResourceObject("BasePage", "AttchmentGroupNotRemove").ToString() + " " + iID;
+                    m_StatusMessage = HttpContext.GetGlobalResourceObject("BasePage", "AttchmentGroupNotRemove").ToString() + " " + iID;
                 }
             }
             catch (Exception e)

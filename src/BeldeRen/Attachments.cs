@@ -1061,7 +1061,7 @@ namespace BeldeRen
         {
             get
             {
-                return (Attachment)m_Items[(Int32)index];
+                return (Attachment)m_Items[index];
             }
         }
 

@@ -229,7 +229,7 @@ namespace BeldeRen
                 }
                 else
                 {
-                    m_StatusMessage = (string)System.Web.HttpContext.GetGlobalResourceObject("BasePage", "AttchmentGroupNotRemove").ToString() + " " + iID;
+                    m_StatusMessage = System.Web.HttpContext.GetGlobalResourceObject("BasePage", "AttchmentGroupNotRemove").ToString() + " " + iID;
                 }
             }
             catch (Exception ex)

@@ -136,7 +136,7 @@ namespace BeldeRen
                 int iNewID = System.Convert.ToInt32(com.ExecuteScalar().ToString());
                 // The in-memory name must match the literal inserted above, because the list item
                 // is built from it and not from a re-read of the row.
-                m_Items.Add(new Template((int)iNewID, "A NEW TEMPLATE"));
+                m_Items.Add(new Template(iNewID, "A NEW TEMPLATE"));
             }
             catch (System.Exception err)
             {
@@ -430,7 +430,7 @@ namespace BeldeRen
                     // The new link's ID is read back with SCOPE_IDENTITY() in the same batch as
                     // the insert.
                     int iNewID = System.Convert.ToInt32(com.ExecuteScalar());
-                    l = new RuleNode((int)iNewID, "", m_UserContextID);
+                    l = new RuleNode(iNewID, "", m_UserContextID);
                     m_Items.Add(l);
                 }
             }
@@ -789,7 +789,7 @@ namespace BeldeRen
                 int iNewID = System.Convert.ToInt32(com.ExecuteScalar().ToString());
                 // The in-memory item keeps the unescaped text, which matches what the database
                 // stores after SQL reads the doubled quotes back as one.
-                m_Items.Add(new RFxType((int)iNewID, Globals.GetBasePageString("WorkFlow.New")));
+                m_Items.Add(new RFxType(iNewID, Globals.GetBasePageString("WorkFlow.New")));
             }
             catch (System.Exception err)
             {

@@ -58,7 +58,7 @@ namespace BeldeRen
             buffer.Append("SELECT COUNT(FUNCTION_USER_TYPE_RIGHTS_ID) FROM FUNCTION_USER_TYPE_RIGHTS");
             buffer.AppendFormat(" WHERE USER_TYPE_ID =(SELECT USER_TYPE_ID FROM [USER] WHERE USER_ID = {0})", User_ID);
             // Same query as the enum overload, with Function_ID and Permission used as given.
-            buffer.AppendFormat(" AND FUNCTION_ID = {0} AND PERMISSION = {1}", Function_ID, (int)Permission);
+            buffer.AppendFormat(" AND FUNCTION_ID = {0} AND PERMISSION = {1}", Function_ID, Permission);
             System.Data.SqlClient.SqlConnection oConn = new System.Data.SqlClient.SqlConnection(Utils.Globals.ConnectionString);
             oConn.Open();
             System.Data.SqlClient.SqlCommand SQLCmd = new System.Data.SqlClient.SqlCommand();
