@@ -997,7 +997,7 @@ namespace BeldeRen
 		{
 			// Headings of projects at Approved status or later go to the delivery history; all
 			// others go to the ordinary history.
-			if (Project.GetApprovalStatus(this.ProjectID) >= (ApprovalStatus)ApprovalStatuses.Approved)
+			if (Project.GetApprovalStatus(this.ProjectID) >= ApprovalStatuses.Approved)
 			{
 				return this.m_HeadingHistories.AddDeliveryHistory(this);
 			}

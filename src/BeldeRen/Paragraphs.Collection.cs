@@ -350,14 +350,14 @@ namespace BeldeRen
 				{
 					// Check if procedure allready exsists
 					cmd.CommandText = string.Format("SELECT COUNT(PARAGRAPH_HEADING_LINK_ID) FROM PARAGRAPH_HEADING_LINK WHERE PARAGRAPH_ID = {0} AND HEADING_ID ={1}", iParagraphID, m_HeadingID); 
-					int iCount = (int) System.Convert.ToInt32(cmd.ExecuteScalar());
+					int iCount = System.Convert.ToInt32(cmd.ExecuteScalar());
 					// A paragraph may be linked to a heading at most once. A second link throws
 					// the localized duplicate message.
 					if (iCount == 0)
 					{
 
 						cmd.CommandText = string.Format(	"SELECT COUNT(PARAGRAPH_HEADING_LINK_ID) FROM PARAGRAPH_HEADING_LINK WHERE HEADING_ID = {0}", m_HeadingID);
-						int iSortID = (int) System.Convert.ToInt32(cmd.ExecuteScalar());
+						int iSortID = System.Convert.ToInt32(cmd.ExecuteScalar());
 						// New links go to the end: with 3 links already on the heading, the new
 						// SORT_ORDER is 4. Remove deletes links without renumbering, so this can
 						// repeat an existing value. OrderUp and OrderDown renumber before
@@ -365,7 +365,7 @@ namespace BeldeRen
 						iSortID += 1;
 
 						cmd.CommandText = string.Format("SELECT HEADING_SELECTION_ID FROM HEADING WHERE HEADING_ID = {0}", m_HeadingID); 
-						int iPara_Seld = (int) System.Convert.ToInt32(cmd.ExecuteScalar());	
+						int iPara_Seld = System.Convert.ToInt32(cmd.ExecuteScalar());	
 
 						// A HEADING_SELECTION_ID of 1 selects the link outright. Otherwise the
 						// project's approval status decides. Below 6, or no status (read as 0),
@@ -373,7 +373,7 @@ namespace BeldeRen
 						if (iPara_Seld != 1)
 						{
 							cmd.CommandText = string.Format("SELECT ISNULL(PROJECT.APPROVAL_STATUS_ID, 0) FROM PROJECT WHERE PROJECT_ID = (SELECT PROJECT_ID FROM HEADING WHERE HEADING_ID = {0})", m_HeadingID); 
-							int iProjectStatus = (int) System.Convert.ToInt32(cmd.ExecuteScalar());	
+							int iProjectStatus = System.Convert.ToInt32(cmd.ExecuteScalar());	
 							if (iProjectStatus < 6)
 								iPara_Seld = 0;
 							else
@@ -519,7 +519,7 @@ namespace BeldeRen
                 cmd.CommandText = string.Format(
                     "SELECT COUNT(PARAGRAPH_HEADING_LINK_ID) FROM PARAGRAPH_HEADING_LINK " +
                         "WHERE PARAGRAPH_ID = {0}", iID);
-                iLinkCount = (int)System.Convert.ToInt32(cmd.ExecuteScalar());
+                iLinkCount = System.Convert.ToInt32(cmd.ExecuteScalar());
 
             }
             catch (System.Exception e)
@@ -742,7 +742,7 @@ namespace BeldeRen
                 cmd.CommandText = string.Format(
                     "SELECT COUNT(PROCEDURE_LINK_ID) FROM PROCEDURE_LINK " +
                         "WHERE PROCEDURE_ID = {0}", iID);
-                iLinkCount = (int)System.Convert.ToInt32(cmd.ExecuteScalar());
+                iLinkCount = System.Convert.ToInt32(cmd.ExecuteScalar());
 
 			}
 			catch (System.Exception e)

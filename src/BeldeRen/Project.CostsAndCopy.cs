@@ -563,7 +563,7 @@ END;", ID, iCommodityID);
 				{
 					// DELIVER is read through GetValue and converted, so it is formatted into the
 					// INSERT as an integer.
-					oldT.Add(new types((int) dr.GetInt32(0), dr.GetString(1), dr.GetInt32(2), Convert.ToInt32((object)dr.GetValue(3))));
+					oldT.Add(new types(dr.GetInt32(0), dr.GetString(1), dr.GetInt32(2), Convert.ToInt32(dr.GetValue(3))));
 				}
 				dr.Close();
                 // for each old type find the old group it belonged to and use the matching new group as parent

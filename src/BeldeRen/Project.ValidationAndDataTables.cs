@@ -150,7 +150,7 @@ namespace BeldeRen
                 }
                 // Inspection correspondence counts only once approval has reached Approved. Below
                 // that, only paragraph correspondence and linked tenders are checked.
-                if (Project.GetApprovalStatus(iProjectID) >= (ApprovalStatus)ProjectApprovalStatusType.Approved) 
+                if (Project.GetApprovalStatus(iProjectID) >= ProjectApprovalStatusType.Approved) 
                 {
                     if (!Project.ValidateInspectionCorrespondenceDone(iProjectID, iUserContextID)) 
                     {
@@ -233,7 +233,7 @@ namespace BeldeRen
                 iUnopenedCorrespondence = (int)cmdSec.ExecuteScalar();
                 // The approval lookup runs inside the try block, so any failure in it is swallowed
                 // as well.
-                if (Project.GetApprovalStatus(iProjectID) >= (ApprovalStatus)ProjectApprovalStatusType.Approved)
+                if (Project.GetApprovalStatus(iProjectID) >= ProjectApprovalStatusType.Approved)
                 {
                     iUnopenedCorrespondence += Project.GetUnopenedInspectionCorrespondence(iProjectID, iUserContextID);
                 }
