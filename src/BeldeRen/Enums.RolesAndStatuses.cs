@@ -2,7 +2,7 @@ using System;
 
 namespace BeldeRen
 {
-	// Enums the code names but the first commit did not declare. Where the code compares a value
+	// Enums the code names that no other file declares. Where the code compares a value
 	// with another enum or a stored number, the member takes that number; the others count from 1.
 
 	#region Column ordinals
