@@ -80,8 +80,7 @@ namespace BeldeRen {
                 // When no row matches, ExecuteScalar yields null and Convert.ToInt32 turns it into
                 // 0, so a group is built with ID 0 rather than returning null.
                 int iParGroupID = Convert.ToInt32(cmd.ExecuteScalar());
-                ParagraphGroup objPGroup = new ParagraphGroup(iParGroupID, iContextUserID);
-                return objPGroup;
+                return new ParagraphGroup(iParGroupID, iContextUserID);
             }
             catch (Exception ) { return null; }
             finally

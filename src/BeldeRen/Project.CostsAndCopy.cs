@@ -74,8 +74,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				decimal cur = this.GetDecimalProperty("ESTIMATED_COST","PROJECT");
-				return cur;
+				return this.GetDecimalProperty("ESTIMATED_COST","PROJECT");
 
 			}
 			set
@@ -112,8 +111,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				decimal cur = this.GetDecimalProperty("AWARDED_COST","PROJECT");
-				return cur;
+				return this.GetDecimalProperty("AWARDED_COST","PROJECT");
 			}
 			set
 			{
@@ -143,8 +141,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				int no = this.GetIntProperty("NO_OF_UNITS","PROJECT");
-				return no;
+				return this.GetIntProperty("NO_OF_UNITS","PROJECT");
 			}
 			set
 			{
@@ -155,8 +152,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				DateTime timetime = this.GetDateProperty("UPDATE_TIME","PROJECT");
-				return timetime;
+				return this.GetDateProperty("UPDATE_TIME","PROJECT");
 			}
 			set
 			{
@@ -244,8 +240,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				DateTime bypass = this.GetDateProperty("AFE_BYPASS_START","PROJECT");
-				return bypass;
+				return this.GetDateProperty("AFE_BYPASS_START","PROJECT");
 			}
 			set
 			{
@@ -256,8 +251,7 @@ END;", ID, iCommodityID);
 		{
 			get
 			{
-				DateTime bypass = this.GetDateProperty("AFE_BYPASS_END","PROJECT");
-				return bypass;
+				return this.GetDateProperty("AFE_BYPASS_END","PROJECT");
 			}
 			set
 			{

@@ -65,8 +65,7 @@ namespace BeldeRen
                     cmd.CommandText = sql.ToString();
                     // Any database error is logged, and the property then returns 0 after the
                     // finally block.
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {
@@ -159,8 +158,7 @@ namespace BeldeRen
                     sql.AppendFormat(" WHERE UNIT_ID=(SELECT VENDOR_UNIT_ID FROM PROJECT WHERE PROJECT_ID={0}))", this.ID);
 
                     cmd.CommandText = sql.ToString();
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {
@@ -199,8 +197,7 @@ namespace BeldeRen
                     sql.Append(" AND (dbo.CORRESPOND.VENDOR_ID IS NOT NULL)");
 
                     cmd.CommandText = sql.ToString();
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {
@@ -267,8 +264,7 @@ namespace BeldeRen
                     str.AppendFormat(" WHERE (dbo.PARAGRAPH_HEADING_LINK.PARAGRAPH_SELECTED = 1) AND (dbo.PARAGRAPH.PROJECT_ID = {0})))", ID);
 
                     cmd.CommandText = str.ToString();
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {
@@ -375,8 +371,7 @@ namespace BeldeRen
                     sql.Append(" OR ISNULL(REQ_COM_DATE_SHOW,0)=1 AND ISNULL(REQ_COM_DATE_DAYS,0)=0)");
                     sql.AppendFormat(" AND PROJECT_ID={0}", this.ID);
                     cmd.CommandText = sql.ToString();
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {
@@ -415,8 +410,7 @@ namespace BeldeRen
                     // linked under two headings of this project counts twice.
                     sql.Append(" AND (dbo.PARAGRAPH.PARAGRAPH_STATUS_ID = 1)");
                     cmd.CommandText = sql.ToString();
-                    int count = (int)cmd.ExecuteScalar();
-                    return count;
+                    return (int)cmd.ExecuteScalar();
                 }
                 catch (Exception e)
                 {

@@ -513,8 +513,7 @@ FROM  dbo.INSPECTION WHERE (PROJECT_ID = {0}) AND (INSPECTION_STATUS_ID = 2) AND
 					string strSQL = string.Format("SELECT COUNT(*) FROM HEADING A , RESPONSE B WHERE A.HEADING_ID=B.HEADING_ID AND A.PROJECT_ID={0} AND B.ACCEPT IS NOT NULL AND DEL_DATE IS NULL AND PROM_DATE < " + Globals.SqlTimeZoneOffset, base.ID);
 					myCommand.CommandText = strSQL;
 
-					int iResult = (int)myCommand.ExecuteScalar();
-					return iResult;
+					return (int)myCommand.ExecuteScalar();
 				}
 				catch(Exception exp)
 				{
