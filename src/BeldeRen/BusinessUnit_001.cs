@@ -62,8 +62,7 @@ namespace BeldeRen
                 oDBCmd.CommandText = string.Format(@"SELECT NAME FROM UNIT WHERE UNIT_ID = {0}", iUnitID);
                 // With no matching row, ExecuteScalar returns null and ToString throws. The catch
                 // turns that, and any other failure, into "".
-                string UnitName = oDBCmd.ExecuteScalar().ToString();
-                return UnitName;
+                return oDBCmd.ExecuteScalar().ToString();
             }
             catch
             {

@@ -301,8 +301,7 @@ namespace BeldeRen
                 // A new empty DATA row is created for the item. Its ID is read back in the same
                 // batch as the insert.
                 cmd.CommandText = string.Format("INSERT INTO DATA (TEXT) VALUES (''); SELECT SCOPE_IDENTITY()");
-                int iDataID = Convert.ToInt32(cmd.ExecuteScalar());
-                return iDataID;
+                return Convert.ToInt32(cmd.ExecuteScalar());
             }
         }
 

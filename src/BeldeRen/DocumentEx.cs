@@ -267,8 +267,7 @@ namespace BeldeRen
                 bl.Remove(bl.Length-1,1);
                 // The NotMatch resource is a format string whose {0} receives the comma-separated
                 // labels.
-                string s = string.Format(Globals.GetBasePageString("DocumentEx.NotMatch").ToString(), bl);
-                return s;
+                return string.Format(Globals.GetBasePageString("DocumentEx.NotMatch").ToString(), bl);
             }
             else
             {

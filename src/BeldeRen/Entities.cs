@@ -1301,8 +1301,7 @@ namespace BeldeRen
                 // The vendor name is read from the UNIT row whose ID equals the response's
                 // VENDOR_ID.
                 int iVendorID = GetIntProperty("VENDOR_ID", "RESPONSE", mItemPriceID1);
-                string s = GetStringProperty("NAME ", "UNIT", iVendorID);
-                return s;
+                return GetStringProperty("NAME ", "UNIT", iVendorID);
             }
         }
 
@@ -1327,8 +1326,7 @@ namespace BeldeRen
             get
             {
                 int iVendorID = GetIntProperty("VENDOR_ID", "RESPONSE", mItemPriceID2);
-                string s = GetStringProperty("NAME ", "UNIT", iVendorID);
-                return s;
+                return GetStringProperty("NAME ", "UNIT", iVendorID);
             }
         }
 
@@ -1353,8 +1351,7 @@ namespace BeldeRen
             get
             {
                 int iVendorID = GetIntProperty("VENDOR_ID", "RESPONSE", mItemPriceID3);
-                string s = GetStringProperty("NAME ", "UNIT", iVendorID);
-                return s;
+                return GetStringProperty("NAME ", "UNIT", iVendorID);
             }
         }
 
@@ -1379,8 +1376,7 @@ namespace BeldeRen
             get
             {
                 int iVendorID = GetIntProperty("VENDOR_ID", "RESPONSE", mItemPriceID4);
-                string s = GetStringProperty("NAME ", "UNIT", iVendorID);
-                return s;
+                return GetStringProperty("NAME ", "UNIT", iVendorID);
             }
         }
 
@@ -1405,8 +1401,7 @@ namespace BeldeRen
             get
             {
                 int iVendorID = GetIntProperty("VENDOR_ID", "RESPONSE", mItemPriceID5);
-                string s = GetStringProperty("NAME ", "UNIT", iVendorID);
-                return s;
+                return GetStringProperty("NAME ", "UNIT", iVendorID);
             }
         }
     }

@@ -388,8 +388,7 @@ namespace BeldeRen
 					cmd.ExecuteNonQuery();
 				}
 				cmd.CommandText = "SELECT @@IDENTITY";
-				int iReturnDataID = Convert.ToInt32(cmd.ExecuteScalar());
-				return iReturnDataID;
+				return Convert.ToInt32(cmd.ExecuteScalar());
 			}
 		}
 

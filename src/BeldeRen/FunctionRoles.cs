@@ -722,8 +722,7 @@ namespace BeldeRen
                 cmd.CommandText = sb.ToString();
                 // COUNT(*) returns an int, so the cast holds even when nothing matches and the
                 // count is 0.
-                int RecordCount = (int)cmd.ExecuteScalar();
-                return RecordCount;
+                return (int)cmd.ExecuteScalar();
             }
             catch (Exception ex)
             {
@@ -1260,8 +1259,7 @@ namespace BeldeRen
             // Maps a function ID to a label from the FunctionRole global resources. Keys are
             // looked up exactly as written, so their spelling must match the resource entries.
             // Unknown IDs fall back to FunctionNameNotAvailable.
-            int num = FuncID;
-            switch (num)
+            switch (FuncID)
             {
                 case 10117:
                     return this.GetGlobalString("ManageTPIUserRoles");

@@ -1172,8 +1172,7 @@ namespace BeldeRen.BaseClasses
             // Example: d1 = 1 Jan 00:00 and d2 = 2 Jan 12:00 give 1.5. The result is negative when
             // d2 is earlier. The two values are subtracted as given, with no time zone conversion.
             TimeSpan ts = d2.Subtract(d1);
-            double days = ts.TotalDays;
-            return days;
+            return ts.TotalDays;
         }
 		#endregion
     }
