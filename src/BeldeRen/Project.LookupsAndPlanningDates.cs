@@ -1232,7 +1232,7 @@ namespace BeldeRen
             {
                 // Any approval status below 13 shows the preparation text whatever BidResult
                 // holds; the result is only shown from 13 upward.
-                if ((Int32)this.ApprovalStatus < 13)
+                if (this.ApprovalStatus < ApprovalStatus.Submitted)
                     return Globals.GetBasePageString("Project.Preparation");
 
                 switch (this.BidResult)
