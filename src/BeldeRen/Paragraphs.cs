@@ -110,9 +110,9 @@ namespace BeldeRen {
 
                 int iID = Convert.ToInt32(cmdSql.ExecuteScalar().ToString());
                 
-                ParagraphGroup objSupracl = new ParagraphGroup(iID, base.ContextUserID);
+                ParagraphGroup objPGroup = new ParagraphGroup(iID, base.ContextUserID);
                 
-                m_Items.Add(objSupracl);
+                m_Items.Add(objPGroup);
             }
             catch(Exception e) 
             {

@@ -158,7 +158,7 @@ namespace BeldeRen
         }
         public static bool GetIsForeignCurrencySupported(int iProjectID)
         {
-            bool isForGin = false;
+            bool isForeign = false;
             SqlCommand cmd = new SqlCommand();
             try
             {
@@ -166,7 +166,7 @@ namespace BeldeRen
                 cmd.Connection.ConnectionString = Globals.ConnectionString;
                 cmd.Connection.Open();
                 cmd.CommandText = String.Format(@"SELECT COUNT(*) FROM PROJECT_CURRENCY WHERE PROJECT_ID = {0}", iProjectID);
-                isForGin = Convert.ToBoolean(cmd.ExecuteScalar());
+                isForeign = Convert.ToBoolean(cmd.ExecuteScalar());
 
             }
             catch (Exception ex)
@@ -178,7 +178,7 @@ namespace BeldeRen
                 cmd.Connection.Close();
                 cmd = null;
             }
-            return isForGin;
+            return isForeign;
 
         }
 		public static bool GetIsOpenTender(int iProjectID)
