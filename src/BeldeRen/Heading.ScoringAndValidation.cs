@@ -24,7 +24,7 @@ namespace BeldeRen
                 else
                 {
                     Responses loadResponses = new Responses(this.m_UserContextID);
-                    Response acceptedResponse = loadResponses.LoadAcceptedResponseByHeading(base.ID, Convert.ToInt32(ProjectID));
+                    Response acceptedResponse = loadResponses.LoadAcceptedResponseByHeading(base.ID, ProjectID);
                     if(acceptedResponse != null)
                     {
                         penaltyStart = acceptedResponse.PromDate;
