@@ -124,7 +124,7 @@ namespace BeldeRen
                                   "WHERE CDB_PARAMETER_ID = {0}", iID.ToString());
 
                 // Removable only when no CDB_EQUIPMENT row refers to this parameter ID.
-                iCount = (int)Convert.ToInt32(cmd.ExecuteScalar());                                                
+                iCount = Convert.ToInt32(cmd.ExecuteScalar());                                                
             }
             catch (Exception ex)
             {

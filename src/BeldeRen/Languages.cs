@@ -373,7 +373,7 @@ OR LANGUAGE_ID = (SELECT BASE_LANGUAGE_ID FROM PROJECT WHERE PROJECT_ID = @Templ
                 dbCmd.CommandText = "INSERT INTO LANGUAGE (NAME) VALUES(@Name)";
                 dbCmd.Parameters.AddWithValue("@Name", Globals.GetBasePageString("Language.New"));
 
-                int RowCount = (int)dbCmd.ExecuteNonQuery();
+                int RowCount = dbCmd.ExecuteNonQuery();
 
                 dbCmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
                 int iID = Convert.ToInt32(dbCmd.ExecuteScalar().ToString());
@@ -462,7 +462,7 @@ OR LANGUAGE_ID = (SELECT BASE_LANGUAGE_ID FROM PROJECT WHERE PROJECT_ID = @Templ
 					"DELETE FROM LANGUAGE WHERE(LANGUAGE_ID = @ID)";
 				dbCmd.Parameters.AddWithValue("@ID", iID);
                 
-                int iRowCount = (int)dbCmd.ExecuteNonQuery();
+                int iRowCount = dbCmd.ExecuteNonQuery();
                 if (iRowCount == 1) 
                     this.Clear();
                 else                     

@@ -1817,7 +1817,7 @@ WHERE (dbo.USER_PROJECT_ROLE_LINK.USER_ID = {0}) AND (dbo.USER_PROJECT_ROLE_LINK
                     cmd.CommandText = string.Format("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER, UPDATE_USER_ID, UPDATE_TIME) VALUES ({0},{1},{2}," + Globals.SqlTimeZoneOffset + ",0, {0}, " + Globals.SqlTimeZoneOffset + ")", m_UserContextID, iProjectID, isMaster?2:5);
                     cmd.ExecuteNonQuery();
                 }
-                m_Items.Add(new Project((int)iProjectID, m_UserContextID));
+                m_Items.Add(new Project(iProjectID, m_UserContextID));
             }
            catch (Exception ex)
             {

@@ -241,7 +241,7 @@ namespace BeldeRen
                 sbQuery.AppendFormat("(dbo.RESPONSE.RESPONSE_OPTION LIKE 'Default') AND (dbo.RESPONSE.VENDOR_ID = {0}))A", UnitID);
 
                 sqlResponses.CommandText = sbQuery.ToString();
-                int iResult = (int)Convert.ToInt32(sqlResponses.ExecuteScalar());
+                int iResult = Convert.ToInt32(sqlResponses.ExecuteScalar());
                 sqlResponses.Connection.Close();
                 sqlResponses = null;
 
@@ -269,7 +269,7 @@ namespace BeldeRen
                 sbQuery.AppendFormat("WHERE (dbo.HEADING.PROJECT_ID = {0}) AND (dbo.HEADING.HEADING_TYPE_ID IN(1,2,6)))B", ProjectID);
 
                 sqlResponses.CommandText = sbQuery.ToString();
-                int iResult = (int)Convert.ToInt32(sqlResponses.ExecuteScalar());
+                int iResult = Convert.ToInt32(sqlResponses.ExecuteScalar());
                 sqlResponses.Connection.Close();
                 sqlResponses = null;
 
@@ -366,7 +366,7 @@ namespace BeldeRen
               + " WHERE (dbo.HEADING.PROJECT_ID = {0}) AND (dbo.HEADING.HEADING_TYPE_ID IN (1,2,6))) "
               + " A", ProjectID);
 
-                int iResult = (int)Convert.ToInt32(sqlResponses.ExecuteScalar());
+                int iResult = Convert.ToInt32(sqlResponses.ExecuteScalar());
 
                 StringBuilder sbQuery = new StringBuilder();
 
@@ -389,7 +389,7 @@ namespace BeldeRen
                 sbQuery.AppendFormat(" WHERE (HEADING_2.PROJECT_ID = {0}) AND (HEADING_2.HEADING_TYPE_ID IN (1,2,6)))))A", ProjectID);
                 sqlResponses.CommandText = sbQuery.ToString();
 
-                int iFinalResult = (int)Convert.ToInt32(sqlResponses.ExecuteScalar());
+                int iFinalResult = Convert.ToInt32(sqlResponses.ExecuteScalar());
                 sqlResponses.Connection.Close();
                 sqlResponses = null;
                 // The result is "unanswered/answered". For example, 10 qualifying headings with 7

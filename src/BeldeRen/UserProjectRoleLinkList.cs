@@ -1812,7 +1812,7 @@ namespace BeldeRen
 				int iIndex = 0;
 				while(dr_UserRoles.Read())
 				{
-					arTreeItems[iIndex] = new TreeItem((int)dr_UserRoles.GetInt32(0), (int)dr_UserRoles.GetInt32(1));
+					arTreeItems[iIndex] = new TreeItem(dr_UserRoles.GetInt32(0), dr_UserRoles.GetInt32(1));
 					iIndex++;
 				}
 				dr_UserRoles.Close();
@@ -1938,7 +1938,7 @@ WHERE     (dbo.USER_PROJECT_ROLE_LINK.PROJECT_ID = {0}) AND (dbo.UNIT_PROJECT_LI
 				int iIndex = 0;
 				while(dr_UserRoles.Read())
 				{
-					arTreeItems[iIndex] = new TreeItem((int)dr_UserRoles.GetInt32(0), (int)dr_UserRoles.GetInt32(1));
+					arTreeItems[iIndex] = new TreeItem(dr_UserRoles.GetInt32(0), dr_UserRoles.GetInt32(1));
 					iIndex++;
 				}
 				dr_UserRoles.Close();

@@ -167,7 +167,7 @@ namespace BeldeRen
             {
                 // Load(UnitType) reads VENDOR 0 as the TSMaster groups and VENDOR 1 as the groups
                 // of every other non-TPI unit type.
-                return (int) GetIntProperty("VENDOR" , "USER_TYPE");
+                return GetIntProperty("VENDOR" , "USER_TYPE");
             }
             set
             {
