@@ -921,7 +921,7 @@ WHERE  ((dbo.UNIT.UNIT_TYPE_ID = 1) AND  ({3})) {0} {1} {2} {4}"
 
                 Project parentProj = new Project(iProjectID,m_UserContextID);
                 bool hierarchyRevised = false;
-                if ((int)parentProj.ApprovalStatus < 8)
+                if (parentProj.ApprovalStatus < ApprovalStatus.Bids_open_Evaluating_Negotiating)
                 {
                     UnitProjectLinkList list = new UnitProjectLinkList(m_UserContextID, iProjectID, false);
                     foreach (UnitProjectLink upl in list)
@@ -989,7 +989,7 @@ WHERE  ((dbo.UNIT.UNIT_TYPE_ID = 1) AND  ({3})) {0} {1} {2} {4}"
 
                 Project parentProj = new Project(iProjectID, m_UserContextID);
                 bool hierarchyRevised = false;
-                if ((int)parentProj.ApprovalStatus < 8)
+                if (parentProj.ApprovalStatus < ApprovalStatus.Bids_open_Evaluating_Negotiating)
                 {
                     UnitProjectLinkList list = new UnitProjectLinkList(m_UserContextID, iProjectID, false);
                     UnitProjectLink upl = list.GetUnitProjectLinkID(iVendorID);

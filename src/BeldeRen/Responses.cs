@@ -88,7 +88,7 @@ namespace BeldeRen
 				,oHeading.ProjectID);
 
 			Project oProject = new Project(oHeading.ProjectID, "");
-			if ((int)oProject.ApprovalStatus > 8)
+			if (oProject.ApprovalStatus > ApprovalStatus.Bids_open_Evaluating_Negotiating)
 				oSb.Append("AND (SUBMISSION_STATUS != 1 OR (SUBMISSION_STATUS = -1 AND ISNULL(INSPECT,0) = 1))");
 			else
 				if (bOnlyShortlisted)

@@ -667,7 +667,7 @@ namespace BeldeRen
                 // INSPECT is set from the approval status of m_Project_ID (at or above 10), even
                 // when iProjectID is the parent. It is cleared when the user's unit is the awarded
                 // vendor of iProjectID.
-                bool inspect = (int)(Project.GetApprovalStatus(m_Project_ID)) >= 10;
+                bool inspect = Project.GetApprovalStatus(m_Project_ID) >= ApprovalStatus.Awarded;
                 if (Project.GetAwardedVendorID(iProjectID) == User.GetUnitID(iUserID))
                 {
                     inspect = false;
