@@ -849,80 +849,70 @@ namespace BeldeRen
         {
             get
             {
-                decimal dTotalSubmit1 = (this.SubmitPrice1) * (this.SpUnits1);
-                return dTotalSubmit1;
+                return (this.SubmitPrice1) * (this.SpUnits1);
             }
         }
         public decimal TotalSubmit2
         {
             get
             {
-                decimal dTotalSubmit2 = (this.SubmitPrice2) * (this.SpUnits2);
-                return dTotalSubmit2;
+                return (this.SubmitPrice2) * (this.SpUnits2);
             }
         }
         public decimal TotalSubmit3
         {
             get
             {
-                decimal dTotalSubmit3 = (this.SubmitPrice3) * (this.SpUnits3);
-                return dTotalSubmit3;
+                return (this.SubmitPrice3) * (this.SpUnits3);
             }
         }
         public decimal TotalSubmit4
         {
             get
             {
-                decimal dTotalSubmit4 = (this.SubmitPrice4) * (this.SpUnits4);
-                return dTotalSubmit4;
+                return (this.SubmitPrice4) * (this.SpUnits4);
             }
         }
         public decimal TotalSubmit5
         {
             get
             {
-                decimal dTotalSubmit5 = (this.SubmitPrice5) * (this.SpUnits5);
-                return dTotalSubmit5;
+                return (this.SubmitPrice5) * (this.SpUnits5);
             }
         }
         public decimal TotalSubmit6
         {
             get
             {
-                decimal dTotalSubmit6 = (this.SubmitPrice6) * (this.SpUnits6);
-                return dTotalSubmit6;
+                return (this.SubmitPrice6) * (this.SpUnits6);
             }
         }
         public decimal TotalSubmit7
         {
             get
             {
-                decimal dTotalSubmit7 = (this.SubmitPrice7) * (this.SpUnits7);
-                return dTotalSubmit7;
+                return (this.SubmitPrice7) * (this.SpUnits7);
             }
         }
         public decimal TotalSubmit8
         {
             get
             {
-                decimal dTotalSubmit8 = (this.SubmitPrice8) * (this.SpUnits8);
-                return dTotalSubmit8;
+                return (this.SubmitPrice8) * (this.SpUnits8);
             }
         }
         public decimal TotalSubmit9
         {
             get
             {
-                decimal dTotalSubmit9 = (this.SubmitPrice9) * (this.SpUnits9);
-                return dTotalSubmit9;
+                return (this.SubmitPrice9) * (this.SpUnits9);
             }
         }
         public decimal TotalSubmit10
         {
             get
             {
-                decimal dTotalSubmit10 = (this.SubmitPrice10) * (this.SpUnits10);
-                return dTotalSubmit10;
+                return (this.SubmitPrice10) * (this.SpUnits10);
             }
         }
         /// <summary>
@@ -932,8 +922,7 @@ namespace BeldeRen
         public decimal PotentialCostSave1
         {
             get {
-                decimal dPotentialCostSave1 = this.CostBreakdownComply1 - this.CostBreakdownNoncomply1;
-                return dPotentialCostSave1;
+                return this.CostBreakdownComply1 - this.CostBreakdownNoncomply1;
             }
         }
 
@@ -941,112 +930,98 @@ namespace BeldeRen
         {
             get
             {
-                decimal dPotentialCostSave2 = this.CostBreakdownComply2 - this.CostBreakdownNoncomply2;
-                return dPotentialCostSave2;
+                return this.CostBreakdownComply2 - this.CostBreakdownNoncomply2;
             }
         }
         public decimal PotentialCostSave3
         {
             get
             {
-                decimal dPotentialCostSave3 = this.CostBreakdownComply3 - this.CostBreakdownNoncomply3;
-                return dPotentialCostSave3;
+                return this.CostBreakdownComply3 - this.CostBreakdownNoncomply3;
             }
         }
         public decimal PotentialCostSave4
         {
             get
             {
-                decimal dPotentialCostSave4 = this.CostBreakdownComply4- this.CostBreakdownNoncomply4;
-                return dPotentialCostSave4;
+                return this.CostBreakdownComply4- this.CostBreakdownNoncomply4;
             }
         }
         public decimal PotentialCostSave5
         {
             get
             {
-                decimal dPotentialCostSave5 = this.CostBreakdownComply5 - this.CostBreakdownNoncomply5;
-                return dPotentialCostSave5;
+                return this.CostBreakdownComply5 - this.CostBreakdownNoncomply5;
             }
         }
         public decimal PotentialCostSave6
         {
             get
             {
-                decimal dPotentialCostSave6 = this.CostBreakdownComply6 - this.CostBreakdownNoncomply6;
-                return dPotentialCostSave6;
+                return this.CostBreakdownComply6 - this.CostBreakdownNoncomply6;
             }
         }
         public decimal PotentialCostSave7
         {
             get
             {
-                decimal dPotentialCostSave7 = this.CostBreakdownComply7 - this.CostBreakdownNoncomply7;
-                return dPotentialCostSave7;
+                return this.CostBreakdownComply7 - this.CostBreakdownNoncomply7;
             }
         }
         public decimal PotentialCostSave8
         {
             get
             {
-                decimal dPotentialCostSave8 = this.CostBreakdownComply8 - this.CostBreakdownNoncomply8;
-                return dPotentialCostSave8;
+                return this.CostBreakdownComply8 - this.CostBreakdownNoncomply8;
             }
         }
         public decimal PotentialCostSave9
         {
             get
             {
-                decimal dPotentialCostSave9 = this.CostBreakdownComply9 - this.CostBreakdownNoncomply9;
-                return dPotentialCostSave9;
+                return this.CostBreakdownComply9 - this.CostBreakdownNoncomply9;
             }
         }
         public decimal PotentialCostSave10
         {
             get
             {
-                decimal dPotentialCostSave10 = this.CostBreakdownComply10 - this.CostBreakdownNoncomply10;
-                return dPotentialCostSave10;
+                return this.CostBreakdownComply10 - this.CostBreakdownNoncomply10;
             }
         }
         public decimal PotentialCostSave11
         {
             get
             {
-                decimal dPotentialCostSave11 = this.CostBreakdownComply11 - this.CostBreakdownNoncomply11;
-                return dPotentialCostSave11;
+                return this.CostBreakdownComply11 - this.CostBreakdownNoncomply11;
             }
         }
         public decimal PotentialCostSave12
         {
             get
             {
-                decimal dPotentialCostSave12 = this.CostBreakdownComply12 - this.CostBreakdownNoncomply12;
-                return dPotentialCostSave12;
+                return this.CostBreakdownComply12 - this.CostBreakdownNoncomply12;
             }
         }
         public decimal PotentialCostSave13
         {
             get
             {
-                decimal dPotentialCostSave13 = this.CostBreakdownComply13 - this.CostBreakdownNoncomply13;
-                return dPotentialCostSave13;
+                return this.CostBreakdownComply13 - this.CostBreakdownNoncomply13;
             }
         }
         public decimal PotentialCostSave14
         {
             get
             {
-                decimal dPotentialCostSave14 = this.CostBreakdownComply14 - this.CostBreakdownNoncomply14;
-                return dPotentialCostSave14;
+                return this.CostBreakdownComply14 - this.CostBreakdownNoncomply14;
             }
         }
         public decimal PotentialCostSave15
         {
             get
             {
-                decimal dPotentialCostSave15 = this.CostBreakdownComply15 - this.CostBreakdownNoncomply15;
-                return dPotentialCostSave15;
+                return this.CostBreakdownComply15 - this.CostBreakdownNoncomply15;
             }
         }
         /// <summary>
@@ -1057,8 +1032,7 @@ namespace BeldeRen
         {
             get
             {
-                decimal dTotalSubmitPrice = this.TotalSubmit1 + this.TotalSubmit2 + this.TotalSubmit3 + this.TotalSubmit4 + this.TotalSubmit5 + this.TotalSubmit6 + this.TotalSubmit7 + this.TotalSubmit8 + this.TotalSubmit9 + this.TotalSubmit10;
-                return dTotalSubmitPrice;
+                return this.TotalSubmit1 + this.TotalSubmit2 + this.TotalSubmit3 + this.TotalSubmit4 + this.TotalSubmit5 + this.TotalSubmit6 + this.TotalSubmit7 + this.TotalSubmit8 + this.TotalSubmit9 + this.TotalSubmit10;
             }
         }
         /// <summary>
@@ -1069,8 +1043,7 @@ namespace BeldeRen
         {
             get
             {
-                decimal dTotalCBnPrice = this.PotentialCostSave1 + this.PotentialCostSave2 + this.PotentialCostSave3 + this.PotentialCostSave4 + this.PotentialCostSave5 + this.PotentialCostSave6 + this.PotentialCostSave7 + this.PotentialCostSave8 + this.PotentialCostSave9 + this.PotentialCostSave10 + this.PotentialCostSave11 + this.PotentialCostSave12 + this.PotentialCostSave13 + this.PotentialCostSave14 + this.PotentialCostSave15;
-                return dTotalCBnPrice;
+                return this.PotentialCostSave1 + this.PotentialCostSave2 + this.PotentialCostSave3 + this.PotentialCostSave4 + this.PotentialCostSave5 + this.PotentialCostSave6 + this.PotentialCostSave7 + this.PotentialCostSave8 + this.PotentialCostSave9 + this.PotentialCostSave10 + this.PotentialCostSave11 + this.PotentialCostSave12 + this.PotentialCostSave13 + this.PotentialCostSave14 + this.PotentialCostSave15;
             }
         }
         /// <summary>
@@ -1324,8 +1297,7 @@ namespace BeldeRen
                 {
                     PreNeg += this.TotalSubmit10;
                 }
-				decimal dSumOfPreNegotiated = this.TotalSelectedNonComply + this.SpUnits1 + PreNeg;
-				return dSumOfPreNegotiated;
+				return this.TotalSelectedNonComply + this.SpUnits1 + PreNeg;
             }
         }
 
@@ -1349,8 +1321,7 @@ namespace BeldeRen
         {
             get
             {
-                decimal dTotalItemFPrice = this.ItemFinalPrice * this.SpUnits1;
-               return dTotalItemFPrice;
+                return this.ItemFinalPrice * this.SpUnits1;
                 
             }
         }
@@ -1499,8 +1470,7 @@ namespace BeldeRen
         {
             get { 
                 // Two lookups: PROJECT_ID from this row, then NAME from that PROJECT row.
-                string strProName= base.GetStringProperty("NAME", "PROJECT", this.ProjectID);
-                return strProName;
+                return base.GetStringProperty("NAME", "PROJECT", this.ProjectID);
             }
         }
         /// <summary>

@@ -1608,200 +1608,175 @@ namespace BeldeRen
                 // 12.50 × 4 = 50.00. The nine properties below follow the same rule for slots 2 to
                 // 10. Decimal multiplication throws OverflowException rather than wrapping if the
                 // product is out of range.
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_1", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_1", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_1", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_1", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit2
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_2", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_2", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_2", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_2", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit3
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_3", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_3", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_3", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_3", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit4
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_4", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_4", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_4", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_4", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit5
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_5", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_5", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_5", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_5", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit6
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_6", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_6", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_6", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_6", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit7
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_7", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_7", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_7", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_7", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit8
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_8", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_8", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_8", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_8", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit9
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_9", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_9", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_9", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_9", "PRICING_HISTORY");
             }
         }
         public Decimal TotalSubmit10
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("SUBMIT_PRICE_10", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_10", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("SUBMIT_PRICE_10", "PRICING_HISTORY") * base.GetDecimalProperty("SP_UNITS_10", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave1
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_1", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_1", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_1", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_1", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave2
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_2", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_2", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_2", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_2", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave3
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_3", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_3", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_3", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_3", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave4
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_4", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_4", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_4", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_4", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave5
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_5", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_5", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_5", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_5", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave6
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_6", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_6", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_6", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_6", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave7
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_7", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_7", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_7", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_7", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave8
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_8", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_8", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_8", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_8", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave9
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_9", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_9", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_9", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_9", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave10
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_10", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_10", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_10", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_10", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave11
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_11", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_11", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_11", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_11", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave12
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_12", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_12", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_12", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_12", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave13
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_13", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_13", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_13", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_13", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave14
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_14", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_14", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_14", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_14", "PRICING_HISTORY");
             }
         }
         public Decimal PotentialCostSave15
         {
             get
             {
-                Decimal d = base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_15", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_15", "PRICING_HISTORY");
-                return d;
+                return base.GetDecimalProperty("COST_BREAKDOWN_COMPLY_15", "PRICING_HISTORY") - base.GetDecimalProperty("COST_BREAKDOWN_NONCOMPLY_15", "PRICING_HISTORY");
             }
         }
         /// <summary>
@@ -1813,8 +1788,7 @@ namespace BeldeRen
             {
                 // Adds all ten submitted line totals whatever each SpSelect value is. Example: 50
                 // + 120 with the other eight at 0 gives 170.
-                Decimal d = this.TotalSubmit1 + this.TotalSubmit2 + this.TotalSubmit3 + this.TotalSubmit4 + this.TotalSubmit5 + this.TotalSubmit6 + this.TotalSubmit7 + this.TotalSubmit8 + this.TotalSubmit9 + this.TotalSubmit10;
-                return d;
+                return this.TotalSubmit1 + this.TotalSubmit2 + this.TotalSubmit3 + this.TotalSubmit4 + this.TotalSubmit5 + this.TotalSubmit6 + this.TotalSubmit7 + this.TotalSubmit8 + this.TotalSubmit9 + this.TotalSubmit10;
             }
         }
         /// <summary>
@@ -1826,8 +1800,7 @@ namespace BeldeRen
             {
                 // Adds all fifteen potential savings whether or not the line is selected. Negative
                 // savings reduce the total.
-                Decimal d = this.PotentialCostSave1 + this.PotentialCostSave2 + this.PotentialCostSave3 + this.PotentialCostSave4 + this.PotentialCostSave5 + this.PotentialCostSave6 + this.PotentialCostSave7 + this.PotentialCostSave8 + this.PotentialCostSave9 + this.PotentialCostSave10 + this.PotentialCostSave11 + this.PotentialCostSave12 + this.PotentialCostSave13 + this.PotentialCostSave14 + this.PotentialCostSave15;
-                return d;
+                return this.PotentialCostSave1 + this.PotentialCostSave2 + this.PotentialCostSave3 + this.PotentialCostSave4 + this.PotentialCostSave5 + this.PotentialCostSave6 + this.PotentialCostSave7 + this.PotentialCostSave8 + this.PotentialCostSave9 + this.PotentialCostSave10 + this.PotentialCostSave11 + this.PotentialCostSave12 + this.PotentialCostSave13 + this.PotentialCostSave14 + this.PotentialCostSave15;
             }
         }
         public Decimal TotalSelectedCBN
@@ -2111,8 +2084,7 @@ namespace BeldeRen
 
                 // Looks up the project by ProjectID, so every read costs one lookup for the id and
                 // one for the name.
-                string strProjectName = base.GetStringProperty("NAME", "PROJECT", this.ProjectID);
-                return strProjectName;
+                return base.GetStringProperty("NAME", "PROJECT", this.ProjectID);
             }
         }
         public string Currency

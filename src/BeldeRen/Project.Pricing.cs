@@ -383,8 +383,7 @@ namespace BeldeRen
                 cmd.CommandText = string.Format(@"SELECT ISNULL(SUM(POINTS), 0) FROM HEADING WHERE PROJECT_ID = {0}", iProjectID);
                 // The unboxing cast needs SUM to come back as an int. Any other type throws, the
                 // catch runs, and the method returns 0.
-                int iReturnVal = (int)cmd.ExecuteScalar();
-                return iReturnVal;
+                return (int)cmd.ExecuteScalar();
             }
             catch (Exception e)
             {
@@ -415,8 +414,7 @@ namespace BeldeRen
 
                 // Same rules as the commercial score, but summed over T_MAX.
                 cmd.CommandText = string.Format(@"SELECT ISNULL(SUM(T_MAX), 0) FROM HEADING WHERE PROJECT_ID = {0}", iProjectID);
-                int iReturnVal = (int)cmd.ExecuteScalar();
-                return iReturnVal;
+                return (int)cmd.ExecuteScalar();
             }
             catch (Exception e)
             {
