@@ -1256,8 +1256,7 @@ namespace BeldeRen
             dbCommandSQL.CommandText = "SELECT UOM_ID FROM UOM WHERE UPPER(NAME)=@NAME";
             try
             {
-                int uom = Convert.ToInt32(dbCommandSQL.ExecuteScalar());
-                return uom;
+                return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
 
             }
             catch
@@ -1335,9 +1334,7 @@ namespace BeldeRen
             // TOP 1 picks one of the matches.
             dbCommandSQL.CommandText = @"SELECT TOP 1 USER_ID FROM [USER] INNER JOIN UNIT ON UNIT.UNIT_ID=[USER].UNIT_ID
                     WHERE UPPER(FIRSTNAME)+' '+UPPER(LASTNAME)=@FULLNAME AND UNIT.UNIT_TYPE_ID = 1";
-            int specialistId = Convert.ToInt32(dbCommandSQL.ExecuteScalar());
-
-            return specialistId;
+            return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
         }
 
         private int GetParagraphTypeID(string cGroup, string cType)
@@ -1366,8 +1363,7 @@ namespace BeldeRen
                 dbCommandSQL.CommandText = @"SELECT TOP 1 PARAGRAPH_TYPE.PARAGRAPH_TYPE_ID FROM PARAGRAPH_TYPE INNER JOIN
                     PARAGRAPH_GROUP ON PARAGRAPH_GROUP.PARAGRAPH_GROUP_ID=PARAGRAPH_TYPE.PARAGRAPH_GROUP_ID
                     WHERE UPPER(PARAGRAPH_TYPE.NAME)=@TYPE AND UPPER(PARAGRAPH_GROUP.NAME)=@GROUP AND PARAGRAPH_GROUP.PROJECT_ID=0";
-                int paragraphtype = Convert.ToInt32(dbCommandSQL.ExecuteScalar());
-                return paragraphtype;
+                return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
             }
             else
             {
@@ -1393,8 +1389,7 @@ namespace BeldeRen
                 // The new type's ID is read back as the identity of the insert, as InsertRecord
                 // does for other tables.
                 dbCommandSQL.CommandText = "SELECT @@IDENTITY";
-                int paragraphtype = Convert.ToInt32(dbCommandSQL.ExecuteScalar());
-                return paragraphtype;
+                return Convert.ToInt32(dbCommandSQL.ExecuteScalar());
             }
         }
     }

@@ -556,8 +556,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                DateTime retVal = GetDateProperty("START_DATE", m_TableName);
-                return retVal;
+                return GetDateProperty("START_DATE", m_TableName);
             }
             set
             {
@@ -588,8 +587,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                DateTime retVal = this.GetDateProperty("END_DATE", m_TableName);
-                return retVal;
+                return this.GetDateProperty("END_DATE", m_TableName);
             }
             set
             {
@@ -617,8 +615,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                int retVal = this.GetIntProperty("UPDATE_USER_ID", m_TableName);
-                return retVal;
+                return this.GetIntProperty("UPDATE_USER_ID", m_TableName);
             }
             set
             {
@@ -631,8 +628,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                int retVal = this.GetIntProperty("CREATOR_ID", m_TableName);
-                return retVal;
+                return this.GetIntProperty("CREATOR_ID", m_TableName);
             }
             set
             {
@@ -645,8 +641,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                DateTime retVal = this.GetDateProperty("CREATE_DATE", m_TableName);
-                return retVal;
+                return this.GetDateProperty("CREATE_DATE", m_TableName);
             }
             set
             {
@@ -726,8 +721,7 @@ FROM  dbo.INSPECTION WHERE (INSPECTION_ID = {0}) AND (INSPECTION_STATUS_ID = 2) 
             get
             {
 
-                DateTime retVal = this.GetDateProperty("UPDATE_TIME", m_TableName);
-                return retVal;
+                return this.GetDateProperty("UPDATE_TIME", m_TableName);
             }
             set
             {

@@ -467,8 +467,7 @@ namespace BeldeRen
             // Drops the trailing comma, so "4,7," becomes "4,7". When no project qualifies,
             // strPart is empty and Remove(-1, 1) throws. LoadBySelection's catch then turns this
             // into an empty list.
-            string strProjectPart = strPart.Remove(strPart.Length - 1, 1);
-            return strProjectPart;
+            return strPart.Remove(strPart.Length - 1, 1);
         }
 		// --------------------------------------------------------------------
 		public int LoadByInspectionType(int iInspectionTypeID)

@@ -493,9 +493,7 @@ namespace BeldeRen
 		}
 		internal bool Remove(int iID, SqlCommand cmd)
 		{
-			bool success = false;
-
-			return success;
+			return false;
 		}
 	}
 }

@@ -72,8 +72,7 @@ namespace BeldeRen
 		{
 			get
 			{
-				string strContent = this.GetStringProperty("CONTENT", "CMS_PAGECONTENT");
-				return strContent;
+				return this.GetStringProperty("CONTENT", "CMS_PAGECONTENT");
 			}
 			set
 			{

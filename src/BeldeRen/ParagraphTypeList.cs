@@ -192,8 +192,7 @@ namespace BeldeRen
                 int iParagraphTypeID = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // create a new instance and return it
-                ParagraphType newParagraphType = new ParagraphType( iParagraphTypeID, iContextUserID);
-                return newParagraphType;
+                return new ParagraphType( iParagraphTypeID, iContextUserID);
             }
             catch (Exception)
             {

@@ -173,8 +173,7 @@ namespace BeldeRen
                 string firstName = base.GetStringProperty("FIRSTNAME", "USER", this.UpdateUserID);
                 string lastName = base.GetStringProperty("LASTNAME", "USER", this.UpdateUserID);
                 // If both parts are empty, the result is a single space, not an empty string.
-                string updateUserName = firstName + " " + lastName;
-                return updateUserName;
+                return firstName + " " + lastName;
             }
         }
         public string ApprovalStatusName
@@ -182,8 +181,7 @@ namespace BeldeRen
             get
             {
                 // The name is looked up in APPROVAL_STATUS by this entry's ApproveStatusID.
-                string approvalStatusName = base.GetStringProperty("NAME", "APPROVAL_STATUS", this.ApproveStatusID);
-                return approvalStatusName;
+                return base.GetStringProperty("NAME", "APPROVAL_STATUS", this.ApproveStatusID);
             }
         }
         #endregion Dates

@@ -231,8 +231,7 @@ namespace BeldeRen
                 sqlCommand.Parameters.AddWithValue("@name", name ?? string.Empty);
                 // The scalar read here is a PROPERTY_ID, not a count.
                 int count = Convert.ToInt32(sqlCommand.ExecuteScalar().ToString());
-                Property  proprtyTmp= new Property(count,"");
-                return proprtyTmp;
+                return new Property(count,"");
             }
             catch (Exception objException)
             {

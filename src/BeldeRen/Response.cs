@@ -1137,9 +1137,7 @@ OR RESPONSE.PROM_COM_DATE > DATEADD(DAY, HEADING.REQ_COM_DATE_DAYS, {1})))", thi
 		{
 			get 
 			{
-				bool bLate = true;
-
-				return bLate; 
+				return true;
 			}
 		}
 		

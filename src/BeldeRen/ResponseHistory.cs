@@ -899,8 +899,7 @@ namespace BeldeRen
     {
       get
       {
-        DateTime result = GetDateProperty("UPDATE_TIME", "RESPONSE_HISTORY");
-        return result;
+        return GetDateProperty("UPDATE_TIME", "RESPONSE_HISTORY");
       }
       set
       {
@@ -912,8 +911,7 @@ namespace BeldeRen
     {
       get
       {
-        int result = GetIntProperty("UPDATE_USER_ID", "RESPONSE_HISTORY");
-        return result;
+        return GetIntProperty("UPDATE_USER_ID", "RESPONSE_HISTORY");
       }
       set
       {
@@ -1031,8 +1029,7 @@ namespace BeldeRen
         }
         else
         {
-          string ss = s.Replace("Option", GetGlobalString("Option"));
-          return ss;
+          return s.Replace("Option", GetGlobalString("Option"));
         }
       }
     }

@@ -108,8 +108,7 @@ namespace BeldeRen
 			myCommand = null;
 			myConnection = null;
 			if (ResponseID == 0) { return null; }
-			Response oRes = new Response(ResponseID, "");
-			return oRes;
+			return new Response(ResponseID, "");
 		}
 				
 		public int UserContextID 

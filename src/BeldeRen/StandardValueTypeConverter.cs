@@ -80,8 +80,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
@@ -172,8 +171,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 		
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
@@ -255,8 +253,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 		
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
@@ -324,8 +321,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 		
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
@@ -406,8 +402,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 		
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
@@ -489,8 +484,7 @@ namespace BeldeRen
 		
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
-			StandardValuesCollection svc = new StandardValuesCollection(values);
-			return svc;
+			return new StandardValuesCollection(values);
 		}
 		
 		public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)

@@ -1118,16 +1118,14 @@ namespace BeldeRen
 					}
 
 							
-					string strException = String.Format(TSMailResource.LabelMailSendingError,strMessageError);
-                    return strException;
+					return String.Format(TSMailResource.LabelMailSendingError,strMessageError);
 				}
 			}
 			catch (Exception e) 
 			{ 
 				Debug.Trace(String.Format(TSMailResource.ERRORMailSendError, e.Message));
 
-				string strException = String.Format(TSMailResource.ERRORMailSendingError, e.Message);
-                return strException;
+				return String.Format(TSMailResource.ERRORMailSendingError, e.Message);
 			}
 			return TSMailResource.LabelEmailSent;
 		}

@@ -775,8 +775,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 cmd.CommandText = string.Format("SELECT ISNULL(COPY_PROJECT_ID, 0) FROM dbo.UNIT_PROJECT_LINK  WHERE PROJECT_ID={0} AND UNIT_ID={1}", iProjectID, iUnitID);
                 // When no link row exists, ExecuteScalar returns null and the unboxing throws. The
                 // catch then returns 0, the same value as a row with no copy.
-                int iReturn = (int)cmd.ExecuteScalar();
-                return iReturn;
+                return (int)cmd.ExecuteScalar();
 			} catch(System.Exception ex) {
                 Debug.Trace(ex.Message);
             } finally{
@@ -845,8 +844,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 cmd.CommandText = string.Format("SELECT DISTINCT SUBMISSION_STATUS FROM dbo.UNIT_PROJECT_LINK WHERE PROJECT_ID={0} AND UNIT_ID = {1}", iProjectID, iVendorID);
                 // When no link row exists, Convert.ToInt32(null) gives 0, so the status is 0. The
                 // value -1 is returned only when an exception occurs.
-                BidSubmissionStatus iReturn = (BidSubmissionStatus)Convert.ToInt32(cmd.ExecuteScalar());
-                return iReturn;
+                return (BidSubmissionStatus)Convert.ToInt32(cmd.ExecuteScalar());
 
             }
             catch (System.Exception ex) {
@@ -869,8 +867,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 cmd.CommandText = string.Format("SELECT DISTINCT ISNULL(PROJECT_ID, 0) FROM dbo.UNIT_PROJECT_LINK  WHERE COPY_PROJECT_ID={0}", iCopyProjectID);
                 // With several distinct project IDs only the first row returned is used. No row
                 // throws on unboxing, and the catch returns 0.
-                int iReturn = (int)cmd.ExecuteScalar();
-                return iReturn;
+                return (int)cmd.ExecuteScalar();
             }
             catch (System.Exception ex) {
                 Debug.Trace(ex.Message);
@@ -893,8 +890,7 @@ SELECT @MAXDATE AS MAXDATE, @MAXDAYS AS MAXDAYS", ProjectID, UnitID);
                 cmd.CommandText = string.Format("SELECT DISTINCT ISNULL(INCLUDE, 0) FROM dbo.UNIT_PROJECT_LINK WHERE PROJECT_ID={0} AND UNIT_ID = {1}", iProjectID, iVendorID);
                 // Convert.ToBoolean(null) gives false, so a missing link row and a NULL INCLUDE
                 // both read as not included.
-                bool bReturn = Convert.ToBoolean(cmd.ExecuteScalar());
-                return bReturn;
+                return Convert.ToBoolean(cmd.ExecuteScalar());
 
             }
             catch (System.Exception ex) {

@@ -214,8 +214,7 @@ namespace BeldeRen
             {
                 // For example, 3 compliant, 2 non-compliant and 1 unspecified gives "2/6".
                 int cntTotal = m_cntCompliant + m_cntNonCompliant + m_cntNoComplianceSpecified;
-                string sResult = m_cntNonCompliant.ToString() + "/" + cntTotal.ToString();
-                return sResult;
+                return m_cntNonCompliant.ToString() + "/" + cntTotal.ToString();
             } 
         }
 

@@ -836,9 +836,7 @@ namespace BeldeRen
                 string fname = GetStringProperty("FIRSTNAME", "USER", UpdateUserID);
                 string lname = GetStringProperty("LASTNAME", "USER", UpdateUserID);
 
-                string fullname = fname + " " + lname;
-
-                return fullname;
+                return fname + " " + lname;
 
             }
         }
