@@ -647,13 +647,13 @@ namespace BeldeRen
             iIsUser = iUser;
             // Level state is cleared at the start of each call so that headings from an earlier
             // import on this instance do not become parents.
-            for (int iDummy = 0; iDummy < iLevels; iDummy++)
+            for (int iLevel = 0; iLevel < iLevels; iLevel++)
             {
-                acLevelName[iDummy] = "";
-                acLevelNow[iDummy] = "";
-                acLevelPrevious[iDummy] = "";
-                aiLevelLink[iDummy] = 0;
-                arHeadingID[iDummy] = 0;
+                acLevelName[iLevel] = "";
+                acLevelNow[iLevel] = "";
+                acLevelPrevious[iLevel] = "";
+                aiLevelLink[iLevel] = 0;
+                arHeadingID[iLevel] = 0;
             }
             dbCommandSQL = connectionSQL.CreateCommand();
             // Every query and insert in this import goes through dbCommandSQL on this transaction.
@@ -717,9 +717,9 @@ namespace BeldeRen
                         // LEVEL1, TEXT or GROUP column, so only that one flag is set. Document
                         // mode needs LEVEL1 to come before TEXT and GROUP. Paragraph mode needs
                         // GROUP first.
-                        for (int iDummy = 0; iDummy < iFieldCount; iDummy++)
+                        for (int iField = 0; iField < iFieldCount; iField++)
                         {
-                            fieldName = dataReader.GetName(iDummy).ToUpper();
+                            fieldName = dataReader.GetName(iField).ToUpper();
                             if (fieldName == "LEVEL1" || fieldName == "LEVEL 1")
                             {
                                 bLevelNow = true;
@@ -820,47 +820,47 @@ namespace BeldeRen
                     cType = "";
                     iCurrencyID = 1;
 
-                    for (int iDummy = 0; iDummy < iFieldCount; iDummy++)
+                    for (int iField = 0; iField < iFieldCount; iField++)
                     {
 
-                        fieldName = dataReader.GetName(iDummy).ToUpper();
+                        fieldName = dataReader.GetName(iField).ToUpper();
                         // Get level readings
                         if (fieldName == "LEVEL1" || fieldName == "LEVEL 1")
                         {
-                            acLevelNow[0] = dataReader.GetValue(iDummy).ToString();
+                            acLevelNow[0] = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "LEVEL2" || fieldName == "LEVEL 2")
                         {
-                            acLevelNow[1] = dataReader.GetValue(iDummy).ToString();
+                            acLevelNow[1] = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "LEVEL3" || fieldName == "LEVEL 3")
                         {
-                            acLevelNow[2] = dataReader.GetValue(iDummy).ToString();
+                            acLevelNow[2] = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "LEVEL4" || fieldName == "LEVEL 4")
                         {
-                            acLevelNow[3] = dataReader.GetValue(iDummy).ToString();
+                            acLevelNow[3] = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "GROUP")
                         {
-                            if (dataReader.GetValue(iDummy).ToString() != "")
-                                cGroup = dataReader.GetValue(iDummy).ToString();
+                            if (dataReader.GetValue(iField).ToString() != "")
+                                cGroup = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "TYPE")
                         {
-                            if (dataReader.GetValue(iDummy).ToString() != "")
-                                cType = dataReader.GetValue(iDummy).ToString();
+                            if (dataReader.GetValue(iField).ToString() != "")
+                                cType = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "NAME")
                         {
-                            if (dataReader.GetValue(iDummy).ToString() != "")
-                                cName = dataReader.GetValue(iDummy).ToString();
+                            if (dataReader.GetValue(iField).ToString() != "")
+                                cName = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "TEXT")
                         {
-                            if (dataReader.GetValue(iDummy).ToString() != "")
+                            if (dataReader.GetValue(iField).ToString() != "")
                             {
-                                cText = dataReader.GetValue(iDummy).ToString();
+                                cText = dataReader.GetValue(iField).ToString();
                             }
                             else
                             {
@@ -870,13 +870,13 @@ namespace BeldeRen
                         if (fieldName == "QTY")
                         {
                             cQuantity = "";
-                            if (dataReader.GetValue(iDummy).ToString() != "")
+                            if (dataReader.GetValue(iField).ToString() != "")
                             {
                                 try
                                 {
-                                    cQuantity = dataReader.GetValue(iDummy).ToString();
+                                    cQuantity = dataReader.GetValue(iField).ToString();
                                     // The cell text is parsed with the current culture.
-                                    ndQuantity = Convert.ToDecimal(dataReader.GetValue(iDummy).ToString());
+                                    ndQuantity = Convert.ToDecimal(dataReader.GetValue(iField).ToString());
                                 }
                                 catch
                                 {
@@ -902,12 +902,12 @@ namespace BeldeRen
                         if (fieldName == "UOM")
                         {
                             cUOM = "";
-                            cUOM = dataReader.GetValue(iDummy).ToString();
-                            iUOM = GetUOMID(dataReader.GetValue(iDummy).ToString());
+                            cUOM = dataReader.GetValue(iField).ToString();
+                            iUOM = GetUOMID(dataReader.GetValue(iField).ToString());
                         }
                         if (fieldName == "COMPLIANCE")
                         {
-                            cComplianceRequired = dataReader.GetValue(iDummy).ToString().ToUpper();
+                            cComplianceRequired = dataReader.GetValue(iField).ToString().ToUpper();
                             // Anything other than REQUIRED, in any case, becomes NOT REQUIRED, and
                             // only REQUIRED sets the flag on the heading.
                             if (cComplianceRequired != "REQUIRED")
@@ -915,17 +915,17 @@ namespace BeldeRen
                         }
                         if (fieldName == "TEXT RESPONSE")
                         {
-                            cTextResponseRequired = dataReader.GetValue(iDummy).ToString().ToUpper();
+                            cTextResponseRequired = dataReader.GetValue(iField).ToString().ToUpper();
                             if (cTextResponseRequired != "REQUIRED")
                                 cTextResponseRequired = "NOT REQUIRED";
                         }
                         if (fieldName == "UNITS")
                         {
-                            cUnits = dataReader.GetValue(iDummy).ToString();
+                            cUnits = dataReader.GetValue(iField).ToString();
                         }
                         if (fieldName == "SPECIALIST")
                         {
-                            cSpecialist = dataReader.GetValue(iDummy).ToString();
+                            cSpecialist = dataReader.GetValue(iField).ToString();
                             // A blank cell keeps the importing user. A name with no matching user
                             // gets ID 1 from GetSpecialistID.
                             if (cSpecialist == "")
@@ -939,7 +939,7 @@ namespace BeldeRen
                         }
                         if (fieldName == "EDITABLE")
                         {
-                            cEditable = dataReader.GetValue(iDummy).ToString().ToUpper();
+                            cEditable = dataReader.GetValue(iField).ToString().ToUpper();
                             // Any value other than blank or NO counts as editable. In document
                             // mode this is overwritten by the master-project rule below.
                             if (cEditable == "" || cEditable == "NO")
@@ -953,7 +953,7 @@ namespace BeldeRen
                         }
                         if (fieldName == "REVISION")
                         {
-                            cRevision = dataReader.GetValue(iDummy).ToString().ToUpper();
+                            cRevision = dataReader.GetValue(iField).ToString().ToUpper();
                             // The cell is first normalised to a display name, and that name is
                             // then numbered: Never, blank or unknown 1, Monthly 2, Quarterly 3,
                             // Every 4 months 4, Semi-Annually 5, Annually 6.
@@ -1006,7 +1006,7 @@ namespace BeldeRen
                         }
                         if (fieldName == "STATUS")
                         {
-                            cStatus = dataReader.GetValue(iDummy).ToString().ToUpper();
+                            cStatus = dataReader.GetValue(iField).ToString().ToUpper();
 
 
                             // With a STATUS column present, a blank or unknown value gives 1
@@ -1104,32 +1104,32 @@ namespace BeldeRen
                             // A heading is inserted only when its text differs from that previous
                             // value. For example, rows (A,B) then (A,C) create A, then B under A,
                             // then C under A, while A is inserted once.
-                            for (int iDummy = 0; iDummy < acLevelNow.Length; iDummy++)
+                            for (int iLevel = 0; iLevel < acLevelNow.Length; iLevel++)
                             {
-                                if (acLevelNow[iDummy] != "")
+                                if (acLevelNow[iLevel] != "")
                                 {
-                                    if (acLevelPrevious[iDummy] != acLevelNow[iDummy])
+                                    if (acLevelPrevious[iLevel] != acLevelNow[iLevel])
                                     {
                                         // New entry, change prev value to Now value
-                                        acLevelPrevious[iDummy] = acLevelNow[iDummy];
-                                        for (int iLower = iDummy + 1; iLower < acLevelPrevious.Length; iLower++)
+                                        acLevelPrevious[iLevel] = acLevelNow[iLevel];
+                                        for (int iLower = iLevel + 1; iLower < acLevelPrevious.Length; iLower++)
                                             acLevelPrevious[iLower] = "";
                                         // The parent is the heading most recently created one
                                         // level up. For level 1, or when nothing has been created
                                         // at the level above, the parent is the heading given by
                                         // the caller (0 for the top).
-                                        if (iDummy > 0 && arHeadingID[iDummy - 1] != 0)
-                                            iThisTop = arHeadingID[iDummy - 1];
+                                        if (iLevel > 0 && arHeadingID[iLevel - 1] != 0)
+                                            iThisTop = arHeadingID[iLevel - 1];
                                         else
                                             iThisTop = iHeadingID;
                                         // A level is the last one on the row when it is level 4 or
                                         // when the next level cell is blank. Only that heading can
                                         // carry a paragraph. The index check comes first so level
                                         // 4 never reads past the array.
-                                        if (iDummy == acLevelNow.Length - 1 || acLevelNow[iDummy + 1] == "")
+                                        if (iLevel == acLevelNow.Length - 1 || acLevelNow[iLevel + 1] == "")
                                         {
                                             // last level, add heading + Paragraph
-                                            if (!InsertHeaderRecords(iThisTop, true, acLevelNow[iDummy]))
+                                            if (!InsertHeaderRecords(iThisTop, true, acLevelNow[iLevel]))
                                             {
                                                 bIsError = true;
                                                 // This break only leaves the level loop. bIsError
@@ -1140,7 +1140,7 @@ namespace BeldeRen
                                             {
                                                 // In document mode the paragraph takes the heading
                                                 // text as its name, replacing any NAME column value.
-                                                cName = acLevelNow[iDummy];
+                                                cName = acLevelNow[iLevel];
                                                 bool bUseParagraph = false;
 
                                                 if (cText != "")
@@ -1159,14 +1159,14 @@ namespace BeldeRen
                                                     }
                                                 }
                                                 // Get the LAST heading
-                                                arHeadingID[iDummy] = GetLastHeadingID();
+                                                arHeadingID[iLevel] = GetLastHeadingID();
 
                                                 // Link only if Paragraph was uploaded as well
                                                 if (bUseParagraph)
                                                 {
                                                     // iParagraphLink here is the paragraph inserted
                                                     // just above.
-                                                    if (!InsertParagraphHeadingLink(GetLastParagraphID(), arHeadingID[iDummy]))
+                                                    if (!InsertParagraphHeadingLink(GetLastParagraphID(), arHeadingID[iLevel]))
                                                     {
                                                         bIsError = true;
                                                         break;
@@ -1177,7 +1177,7 @@ namespace BeldeRen
                                         else
                                         {
                                             // Only header
-                                            if (!InsertHeaderRecords(iThisTop, false, acLevelNow[iDummy]))
+                                            if (!InsertHeaderRecords(iThisTop, false, acLevelNow[iLevel]))
                                             {
                                                 bIsError = true;
                                                 break;
@@ -1185,7 +1185,7 @@ namespace BeldeRen
                                             else
                                             {
                                                 // Get the LAST heading
-                                                arHeadingID[iDummy] = GetLastHeadingID();
+                                                arHeadingID[iLevel] = GetLastHeadingID();
                                             }
                                         }
                                     }
