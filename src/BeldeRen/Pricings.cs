@@ -132,7 +132,7 @@ namespace BeldeRen
 			SqlCommand CMD = new SqlCommand();
 			CMD.Connection = cn;
 			cn.Open();
-			Pricing ti = null;
+			Pricing oPricing = null;
 			try
 			{
 				CMD.CommandText = String.Format(
@@ -143,11 +143,11 @@ namespace BeldeRen
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 
-				ti = new Pricing(iVal, "", m_UserContextID);
+				oPricing = new Pricing(iVal, "", m_UserContextID);
 				// TrackID gets the same value as the new PRICING_ID.
-				ti.TrackID = iVal;
+				oPricing.TrackID = iVal;
 
-				m_Items.Add(ti);
+				m_Items.Add(oPricing);
 			}
 			catch (Exception e)
 			{
@@ -159,7 +159,7 @@ namespace BeldeRen
 			{
 				cn.Close();
 			}
-			return ti;
+			return oPricing;
 		}
 		
 		public Pricing Add(int iHeadingID)
@@ -169,7 +169,7 @@ namespace BeldeRen
 			SqlCommand CMD = new SqlCommand();
 			CMD.Connection = cn;
 			cn.Open();
-			Pricing ti = null;
+			Pricing oPricing = null;
 			try
 			{
 				CMD.CommandText = String.Format(
@@ -179,10 +179,10 @@ namespace BeldeRen
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 
-				ti = new Pricing(iVal, "", m_UserContextID);
-				ti.TrackID = iVal;
+				oPricing = new Pricing(iVal, "", m_UserContextID);
+				oPricing.TrackID = iVal;
 
-				m_Items.Add(ti);
+				m_Items.Add(oPricing);
 			}
 			catch (Exception e)
 			{
@@ -192,7 +192,7 @@ namespace BeldeRen
 			{
 				cn.Close();
 			}
-			return ti;
+			return oPricing;
 		}
 
 		public Pricing Add(int iHeadingID, int iVendorUnitID)
@@ -202,7 +202,7 @@ namespace BeldeRen
 			SqlCommand CMD = new SqlCommand();
 			CMD.Connection = cn;
 			cn.Open();
-			Pricing ti = null;
+			Pricing oPricing = null;
 			try
 			{
 				CMD.CommandText = String.Format(
@@ -212,10 +212,10 @@ namespace BeldeRen
 
 				int iVal = Convert.ToInt32(CMD.ExecuteScalar().ToString());
 
-				ti = new Pricing(iVal, "", m_UserContextID);
-				ti.TrackID = iVal;
+				oPricing = new Pricing(iVal, "", m_UserContextID);
+				oPricing.TrackID = iVal;
 
-				m_Items.Add(ti);
+				m_Items.Add(oPricing);
 			}
 			catch (Exception e)
 			{
@@ -225,7 +225,7 @@ namespace BeldeRen
 			{
 				cn.Close();
 			}
-			return ti;
+			return oPricing;
 		}
 			
 		/// <summary>
@@ -348,7 +348,7 @@ namespace BeldeRen
 		{
 			this.Clear();
 			SqlCommand	CMD = new SqlCommand();
-			Pricing ti = null;
+			Pricing oPricing = null;
 
 			try
 			{
@@ -360,7 +360,7 @@ namespace BeldeRen
 				// With no matching row ExecuteScalar returns null, ToString throws, and the method
 				// returns null. With several rows only the first is used.
 				int PricingiD = Convert.ToInt32(CMD.ExecuteScalar().ToString());
-				ti = new Pricing(PricingiD, "", m_UserContextID);
+				oPricing = new Pricing(PricingiD, "", m_UserContextID);
 
 			}
 			catch (Exception e)
@@ -375,7 +375,7 @@ namespace BeldeRen
 				CMD.Dispose();
 			}
 
-			return ti;
+			return oPricing;
 		}
 
 		public int LoadVendorUnit(int iProjectID)

@@ -89,9 +89,9 @@ namespace BeldeRen {
                     "VALUES ('A New Property Type')";
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
-                int I = Convert.ToInt32(cmd.ExecuteScalar().ToString());
-                PropertyType tu = new PropertyType(I, "A New Property Type");
-                m_Items.Add(tu);
+                int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+                PropertyType oPropertyType = new PropertyType(iID, "A New Property Type");
+                m_Items.Add(oPropertyType);
             } catch (Exception ex) {
                 m_StatusMessage = ex.Message + ": " + cmd.CommandText;
                 throw;

@@ -112,7 +112,7 @@ namespace BeldeRen
 		/// </summary>
 		public UserResponseLink Add(int iUserID,int ResponseID)
 		{
-			UserResponseLink psb = null;
+			UserResponseLink oLink = null;
 			SqlConnection conn = new SqlConnection(Globals.ConnectionString);
 			SqlCommand cmd = new SqlCommand();
 			cmd.Connection = conn;
@@ -129,8 +129,8 @@ namespace BeldeRen
 				// The new ID is the insert's identity, read after the insert.
 				cmd.CommandText = "SELECT @@IDENTITY AS MAXVAL";
 				int iID = Convert.ToInt32(cmd.ExecuteScalar().ToString());
-				psb = new UserResponseLink(iID, m_UserContextID);
-				m_Items.Add(psb);
+				oLink = new UserResponseLink(iID, m_UserContextID);
+				m_Items.Add(oLink);
 			}
 			catch(Exception ex)
 			{
@@ -140,7 +140,7 @@ namespace BeldeRen
 			conn.Close();
 			cmd = null;
 			conn = null;
-			return psb;
+			return oLink;
 		}
 
 		// pre load response user link list
