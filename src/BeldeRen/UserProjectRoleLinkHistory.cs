@@ -64,9 +64,9 @@ namespace BeldeRen
         {
             get
             {
-                // Only role 3 gets a Yes/No answer; every other role gets the NotApplicable text.
+                // Only AFE approvers get a Yes/No answer; every other role gets the NotApplicable text.
                 // Only BY_PASS = 1 counts as Yes, and any other value shows No.
-                if (RoleID != 3)
+                if (RoleID != (int)RoleType.AFEApprover)
                 {
                     return Globals.GetBasePageString("NotApplicable");
                 }
