@@ -1255,9 +1255,7 @@ namespace BeldeRen
                 // may differ from the link's user.
                 string FirstName = GetStringProperty("FIRSTNAME", "USER", this.UpdateUserID);
                 string LastName = GetStringProperty("LASTNAME", "USER", this.UpdateUserID);
-                string UpdateUserName = FirstName + " " + LastName;
-
-                return UpdateUserName;
+                return FirstName + " " + LastName;
             }
         }
 
