@@ -977,13 +977,13 @@ namespace BeldeRen
         UnitID = GetIntProperty("UNIT_ID", "USER", UpdateUserID);
         UnitTypeID = GetIntProperty("UNIT_TYPE_ID", "UNIT", UnitID);
 
-        // Type 1 gets the internal style and type 2 the external one. Any other type, or a failed
-        // lookup, gives an empty class.
-        if (UnitTypeID == 1)
+        // An internal unit gets the internal style and a vendor unit the external one. Any other
+        // type, or a failed lookup, gives an empty class.
+        if (UnitTypeID == (int)BusinessUnitType.Internal)
         {
           s = "elreNo_InternalUserMsg";
         }
-        else if (UnitTypeID == 2)
+        else if (UnitTypeID == (int)BusinessUnitType.Vendor)
         {
           s = "elreNo_ExternalUserMsg";
         }
