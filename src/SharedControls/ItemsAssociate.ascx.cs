@@ -38,7 +38,7 @@ namespace SharedControls
         
         public void Initialize(int UserTypeID, int[] aryFn, int UserContextID)
         {
-            _canEdit = GroupManager.IsEnable(this.UserID, 10003, 3);
+            _canEdit = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupUserTypesAndPermissions, (int)BeldeRen.Permisson.Edit);
             FunctionUserTypes oFunctionUserTypes = new FunctionUserTypes(UserTypeID, aryFn, UserContextID);
             this.RadGrid1.DataSource = oFunctionUserTypes.GetShowTable();
             this.RadGrid1.DataBind();

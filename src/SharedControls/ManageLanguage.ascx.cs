@@ -20,9 +20,9 @@ namespace SharedControls
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            bool blnPermissionAdd = GroupManager.IsEnable(this.UserID, 10005, 2);
-            bool blnPermissionEdit = GroupManager.IsEnable(this.UserID, 10005, 3);
-            bool blnPermissionDelete = GroupManager.IsEnable(this.UserID, 10005, 4);
+            bool blnPermissionAdd = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupLanguages, (int)BeldeRen.Permisson.Add);
+            bool blnPermissionEdit = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupLanguages, (int)BeldeRen.Permisson.Edit);
+            bool blnPermissionDelete = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupLanguages, (int)BeldeRen.Permisson.Delete);
 
             // Set Button Group States
             btnAddNewLanguage.Enabled = blnPermissionAdd;
@@ -228,7 +228,7 @@ namespace SharedControls
                     break;
 
                 case "DELETE":
-                    if (!GroupManager.IsEnable(this.UserID, 10005, 4))
+                    if (!GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupLanguages, (int)BeldeRen.Permisson.Delete))
                         break;
                     Delete();
                     lang = new Languages(true);

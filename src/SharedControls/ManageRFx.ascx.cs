@@ -11,9 +11,9 @@ namespace SharedControls
         protected void Page_Load(object sender, System.EventArgs e)
         {
 
-            bool bAddEnabled = GroupManager.IsEnable(this.UserID, 10095, 2);
-            bool bEditEnabled = GroupManager.IsEnable(this.UserID, 10095, 3);
-            bool bDeleteEnabled = GroupManager.IsEnable(this.UserID, 10095, 4);
+            bool bAddEnabled = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.ManageRFxTypes, (int)BeldeRen.Permisson.Add);
+            bool bEditEnabled = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.ManageRFxTypes, (int)BeldeRen.Permisson.Edit);
+            bool bDeleteEnabled = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.ManageRFxTypes, (int)BeldeRen.Permisson.Delete);
             btnAddNewRFx.Enabled = bAddEnabled;
             btnSaveChanges.Enabled = bEditEnabled;
             
@@ -347,7 +347,7 @@ namespace SharedControls
 
 
                 case "DELETE":
-                    if (!GroupManager.IsEnable(this.UserID, 10095, 4))
+                    if (!GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.ManageRFxTypes, (int)BeldeRen.Permisson.Delete))
                     {
                         break;
                     }

@@ -90,7 +90,7 @@ namespace SharedControls
             int iAdditionalFunctionTypeID = 0;
             bool isChecked = false;
 
-            if (!GroupManager.IsEnable(UserID, 10004, 3))
+            if (!GroupManager.IsEnable(UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit))
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace SharedControls
         public void Initialize(int RoleID)
         {
             PanelManageRoles.Visible = true;
-            _canEdit = GroupManager.IsEnable(UserID, 10004, 3);
+            _canEdit = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit);
             Role_ID = RoleID.ToString();
             LabelEditRolesHeading.Text = String.Format("{0}: {1}", GetLocalResourceObject("EditRole").ToString(), Role.GetName(RoleID));
             hdRoleID.Value = RoleID.ToString();
@@ -759,7 +759,7 @@ namespace SharedControls
 
         private DataTable GetDtDetail(string HeadingTypeID)
         {
-            bool bCanEdit = GroupManager.IsEnable(UserID, 10004, 3);
+            bool bCanEdit = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit);
 
             DataTable dt = FunctionRoles.GetApproval(Role_ID, ProjectType.TenderDoc);
 
@@ -1050,7 +1050,7 @@ namespace SharedControls
                 if (chkEdit != null && chkDelete != null && chkCCMail != null && chkAdd != null && chkShow != null)
                 {
 
-                    bool bCanEdit = GroupManager.IsEnable(UserID, 10004, 3);
+                    bool bCanEdit = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit);
 
                     chkShow.Enabled = bCanEdit;
                     chkShow.Checked = bAnychkShowChecked;

@@ -64,10 +64,10 @@ namespace SharedControls
 
             if (!Page.IsPostBack)
             {
-                bool HasAccessRightUsers = GroupManager.IsEnable(this.UserID, 10004, 1);
-                bool HasAccessRightAdd = GroupManager.IsEnable(this.UserID, 10004, 2);
-                bool HasAccessRightEdit = GroupManager.IsEnable(this.UserID, 10004, 3);
-                bool HasAccessRightRemove = GroupManager.IsEnable(this.UserID, 10004, 4);
+                bool HasAccessRightUsers = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Show);
+                bool HasAccessRightAdd = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Add);
+                bool HasAccessRightEdit = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit);
+                bool HasAccessRightRemove = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Delete);
 
                 _strAdd = HasAccessRightAdd.ToString().ToLower();
                 _strDelete = HasAccessRightRemove.ToString().ToLower();
@@ -162,9 +162,9 @@ namespace SharedControls
         }
         private void BuildMenu()
         {
-            bool HasAccessRightAdd = GroupManager.IsEnable(this.UserID, 10004, 2);
-            bool HasAccessRightEdit = GroupManager.IsEnable(this.UserID, 10004, 3);
-            bool HasAccessRightDelete = GroupManager.IsEnable(this.UserID, 10004, 4);
+            bool HasAccessRightAdd = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Add);
+            bool HasAccessRightEdit = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Edit);
+            bool HasAccessRightDelete = GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Delete);
 
             RadMenu1.Items.Add(new Telerik.Web.UI.RadMenuItem(GetLocalResourceObject("LabelAddRole").ToString()));
             RadMenu1.Items[0].Value = "ADDROLE";
@@ -340,15 +340,15 @@ namespace SharedControls
             switch (e.MenuItem.Value)
             {
                 case "ADDROLE":
-                    if (GroupManager.IsEnable(this.UserID, 10004, 2))
+                    if (GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Add))
                         AddRole(e.Node);
                     break;
                 case "DELETE":
-                    if (GroupManager.IsEnable(this.UserID, 10004, 4))
+                    if (GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Delete))
                         DeleteRole(e.Node);
                     break;
                 case "CREATECOPY":
-                    if (GroupManager.IsEnable(this.UserID, 10004, 2))
+                    if (GroupManager.IsEnable(this.UserID, (int)BeldeRen.Function.SetupProjectRolesAndPermissions, (int)BeldeRen.Permisson.Add))
                         CreateCopyRole(e.Node);
                     break;
             }

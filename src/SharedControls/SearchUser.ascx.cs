@@ -54,8 +54,8 @@ namespace SharedControls
                 BeldeRen.Users oUsers = new BeldeRen.Users(UserID);
                 oUsers.SortField = "LoginName";
 
-                bool isUser = BeldeRen.GroupManager.IsEnable(oUser.ID, 10006, 1);
-                bool isGroup = BeldeRen.GroupManager.IsEnable(oUser.ID, 10007, 1);
+                bool isUser = BeldeRen.GroupManager.IsEnable(oUser.ID, (int)BeldeRen.Function.UserManagement, (int)BeldeRen.Permisson.Show);
+                bool isGroup = BeldeRen.GroupManager.IsEnable(oUser.ID, (int)BeldeRen.Function.VendorManagement, (int)BeldeRen.Permisson.Show);
                 oUsers.LoadBySomeString(oUser, txtSearch.Text, isUser, isGroup);
                
                 oUsers.Sort();
@@ -76,8 +76,8 @@ namespace SharedControls
             oUsers.SortField = e.SortExpression;
             oUsers.SortOrder = e.NewSortOrder == GridSortOrder.Ascending ? BeldeRen.SortOrder.Asc : BeldeRen.SortOrder.Desc;
 
-            bool isUser = BeldeRen.GroupManager.IsEnable(oUser.ID, 10006, 1);
-            bool isGroup = BeldeRen.GroupManager.IsEnable(oUser.ID, 10007, 1);
+            bool isUser = BeldeRen.GroupManager.IsEnable(oUser.ID, (int)BeldeRen.Function.UserManagement, (int)BeldeRen.Permisson.Show);
+            bool isGroup = BeldeRen.GroupManager.IsEnable(oUser.ID, (int)BeldeRen.Function.VendorManagement, (int)BeldeRen.Permisson.Show);
             oUsers.LoadBySomeString(oUser, txtSearch.Text, isUser, isGroup);
 
             oUsers.Sort();

@@ -42,7 +42,7 @@ namespace SharedControls
             //初期設定
             this.ImageManagerSettings();
 
-            btnSaveChange.Enabled = GroupManager.IsEnable(UserID, 10080, 3);
+            btnSaveChange.Enabled = GroupManager.IsEnable(UserID, (int)BeldeRen.Function.ManageCompanySetting, (int)BeldeRen.Permisson.Edit);
 
             bool bIsECPanel = false;
             bool bIsEIPanel = false;
