@@ -683,10 +683,6 @@ namespace NormeLin
 				DoRejectAwardApproval(oProject.ID);		
 	
 			BeldeRen.UserProjectRoleLinkList UserProjectRoleLinkList=BeldeRen.UserProjectRoleLinkList.GetApproverList((BeldeRen.ApprovalType)Convert.ToInt32(Request.QueryString["ApprovalType"]),iProjectID,UserID);
-			BeldeRen.Project oProject2=new BeldeRen.Project(iProjectID,UserID);
-			oProject2.StatusManager.RejectAwardApproval();
-			if(BeldeRen.Project.GetParentID(iProjectID)==0)
-			NotifyApprovalRejected(new BeldeRen.Project(Convert.ToInt32(Request.QueryString["ProjectID"]),""),new BeldeRen.User(UserID,""),GetLocalResourceObject("LabelAwardApproval").ToString(),txtComment.Text);
 
 			foreach(BeldeRen.UserProjectRoleLink UserProjectRoleLink in UserProjectRoleLinkList)
 			{
@@ -694,6 +690,11 @@ namespace NormeLin
 				{
 					if(UserProjectRoleLink.ApproveAwarding.CompareTo(DateTime.MinValue)==0)
 					{
+						BeldeRen.Project oProject2=new BeldeRen.Project(iProjectID,UserID);
+						oProject2.StatusManager.RejectAwardApproval();
+						if(BeldeRen.Project.GetParentID(iProjectID)==0)
+						NotifyApprovalRejected(new BeldeRen.Project(Convert.ToInt32(Request.QueryString["ProjectID"]),""),new BeldeRen.User(UserID,""),GetLocalResourceObject("LabelAwardApproval").ToString(),txtComment.Text);
+
 						UserProjectRoleLink.Copy();
 						UserProjectRoleLink.AwardApprovalComments=string.Format("{0} ({1})- {2}",GetLocalResourceObject("LabelMsg.Rejected").ToString(),Globals.TimeZoneOffSet.ToString("dd MMM yyyy"),txtComment.Text);
 						UserProjectRoleLink.UpdateUserID=UserID;

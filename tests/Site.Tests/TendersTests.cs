@@ -318,5 +318,36 @@ namespace Site.Tests
                 SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
             }
         }
+
+        /// <summary>The award approval (ShowApproval, type 5) is rejected by a committee member who has still to approve it, not
+        /// by one who has approved it already: the tender stays in the award approval (9) until then, then goes back to
+        /// negotiation (8). The one still to approve is siteadmin, as above.</summary>
+        [Fact]
+        public void AwardIsRejectedOnlyByACommitteeMemberStillToApprove()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            string project = TenderApprovedByAdmin(site, "Rejected " + tag, 4);
+            SiteClient.Sql("UPDATE USER_PROJECT_ROLE_LINK SET APPROVE_AWARDING = @t WHERE PROJECT_ID = @p", "@t", DateTime.Today, "@p", project);
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID, STARTING, APPROVAL_ORDER) VALUES (3, @p, 4, @s, 1)", "@p", project, "@s", DateTime.Today.AddDays(-1));
+            SiteClient.Sql("UPDATE PROJECT SET PROJECT_STATUS_ID = 2, APPROVAL_STATUS_ID = 9 WHERE PROJECT_ID = @p", "@p", project);
+            const string phase = "SELECT APPROVAL_STATUS_ID FROM PROJECT WHERE PROJECT_ID = @p";
+            try
+            {
+                site.Get("ShowApproval.aspx?ProjectID=" + project + "&ApprovalType=5");
+                site.PostBack("btnReject", new Dictionary<string, string> { { "txtBPassword", "admin" }, { "txtComment", "Too dear" } });
+                Assert.Equal(9, Convert.ToInt32(SiteClient.Sql(phase, "@p", project)));
+
+                SiteClient member = new SiteClient();
+                member.Login("siteadmin", "siteadmin");
+                member.Get("ShowApproval.aspx?ProjectID=" + project + "&ApprovalType=5");
+                member.PostBack("btnReject", new Dictionary<string, string> { { "txtBPassword", "siteadmin" }, { "txtComment", "Too dear" } });
+                Assert.Equal(8, Convert.ToInt32(SiteClient.Sql(phase, "@p", project)));
+            }
+            finally
+            {
+                SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
+            }
+        }
     }
 }
