@@ -123,8 +123,8 @@ namespace BeldeRen
 
         /// <summary>
         /// Maps each approval type to a role loader and then sorts by ApprovalOrder. AFE and INV
-        /// share one loader, and so do open and closed bid submission. An unmatched type returns an
-        /// empty list.
+        /// share one loader, and so do open and closed bid submission and the internal bid opening.
+        /// An unmatched type returns an empty list.
         /// </summary>
         public static UserProjectRoleLinkList GetApproverList(ApprovalType oApprovalType, int iProjectID, int iUserContextID)
         {
@@ -143,6 +143,7 @@ namespace BeldeRen
                     break;
                 case ApprovalType.OpenBidSubmission:
                 case ApprovalType.ClosedBidSubmission:
+                case ApprovalType.BidOpeningInternal:
                     roles.LoadTenderCommitteeRoles(iProjectID);
                     break;
                 case ApprovalType.MainDocumentApproval:

@@ -154,6 +154,8 @@ namespace NormeLin
                     return (int)RoleType.AFEApprover;
 
                 case ApprovalType.BidOpeningExternal:
+                case ApprovalType.BidOpeningInternal:
+                case ApprovalType.AwardingVendor:
                     return (int)RoleType.BidOpeningApprover;
 
 

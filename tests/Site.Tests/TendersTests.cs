@@ -349,5 +349,33 @@ namespace Site.Tests
                 SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
             }
         }
+
+        /// <summary>ManageApprovals opened for the internal bid opening (type 39) or the award (type 5) makes the user added a
+        /// committee member (role 4) and lists it (siteadmin is added, as above).</summary>
+        [Fact]
+        public void BidOpeningOrAwardApproverAddedIsACommitteeMember()
+        {
+            foreach (int type in new[] { 39, 5 })
+            {
+                SiteClient site = SiteClient.Admin();
+                site.Get("EditProject.aspx");
+                site.PostBack("LinkButtonSaveChanges", Tender("Committee " + type + " " + Guid.NewGuid().ToString("N").Substring(0, 8), 1, 8));
+                string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+                try
+                {
+                    site.Get("ManageApprovals.aspx?ProjectID=" + project + "&ApprovalType=" + type);
+                    site.PostBack("ListBoxUsers", new Dictionary<string, string> { { "ListBoxUsers", "3" }, { "ListBoxApprovers", "" } });
+                    string add = site.NameOf("btnAdd");
+                    site.PostBack(null, new Dictionary<string, string> { { "ListBoxUsers", "3" }, { "ListBoxApprovers", "" }, { add + ".x", "1" }, { add + ".y", "1" } });
+                    object link = SiteClient.Sql("SELECT USER_PROJECT_ROLE_LINK_ID FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND USER_ID = 3 AND ROLE_ID = 4", "@p", project);
+                    Assert.NotNull(link);
+                    Assert.Contains("<option value=\"" + link + "\">", site.Html);
+                }
+                finally
+                {
+                    SiteClient.Sql("DELETE FROM USER_PROJECT_ROLE_LINK WHERE USER_ID = 3 AND PROJECT_ID = @p", "@p", project);
+                }
+            }
+        }
     }
 }
