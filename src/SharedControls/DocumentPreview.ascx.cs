@@ -45,7 +45,7 @@ namespace SharedControls
             {
                 case "SAVESUBMISSION":
                     if (oResponseOrig.Text != "")
-                        RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '{1}'; ", sta[1], oResponseOrig.Text.Replace("'", "\\'").Replace('\r', ' ').Replace('\n', ' ')));
+                        RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '{1}'; ", sta[1], HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(oResponseOrig.Text))));
                     else if (heading.ComplianceSelectRequired && (oResponseOrig.ComplianceID == 0 || oResponseOrig.ComplianceID == (int)BeldeRen.ComplianceStatusType.NonCompliant))
                         RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '<span style=\"color:red\">" + GetLocalResourceObject("EnterReasonNonCompliant").ToString() + " </span>'; ", oResponseOrig.ID));
                     else
@@ -250,7 +250,7 @@ namespace SharedControls
                             }
                             else
                             {
-                                RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, oResponseOrig.Text.Replace("'", "\\'").Replace('\r', ' ').Replace('\n', ' ')));
+                                RegisterJavaScript(string.Format("document.getElementById('responseStatusDiv_{0}').innerHTML = '{1}'; ", oResponseOrig.ID, HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(oResponseOrig.Text))));
                             }
                         }
                         RegisterJavaScript(string.Format("document.getElementById('ViewContent_{0}').className = '{1}'; ", oResponseOrig.ID, this.GetVisibilityClass(oResponseOrig)));

@@ -639,7 +639,7 @@ namespace SharedControls
                 case "SAVEEDITOR":
                     #region
                     r.Text = RadEditor1.Content;
-                    RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}{2}'; ", tokens[1], r.Text.Replace("'", @"\'").Replace('\r', ' ').Replace('\n', ' '),r.GetResponseAttachments()));
+                    RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}{2}'; ", tokens[1], HttpUtility.JavaScriptStringEncode(r.Text),r.GetResponseAttachments()));
                     break;
                     #endregion
                 case "UPDATECURRENCY":
@@ -655,7 +655,7 @@ namespace SharedControls
                         case "SUBMISSION":
                             if (r.Text != "")
                             {
-                                RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}'; ", tokens[1], r.Text.Replace("'", @"\'").Replace('\r', ' ').Replace('\n', ' ')));
+                                RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}'; ", tokens[1], HttpUtility.JavaScriptStringEncode(r.Text)));
                             }
                             else if (h.ComplianceSelectRequired && (r.ComplianceID == 0 || r.ComplianceID == (int)Constants.CompliantType.NA))
                             {
@@ -906,7 +906,7 @@ namespace SharedControls
                                     RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = ''; ", r.ID));
                                 }
                                 else
-                                    RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}'; ", r.ID, r.Text.Replace("'", @"\'").Replace('\r', ' ').Replace('\n', ' ')));
+                                    RegisterJavaScript(string.Format("document.getElementById('Content_{0}').innerHTML = '{1}'; ", r.ID, HttpUtility.JavaScriptStringEncode(r.Text)));
                             }
 
                             RegisterJavaScript(string.Format("document.getElementById('ViewContent_{0}').className = '{1}'; ", r.ID, GetVisibilityClass(r)));

@@ -150,6 +150,34 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ResponseTextWithAQuoteAndABackslashShowsIntactInThePreview()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                // the vendor answers "cannot comply" with its reason, then picks "compliant" in the document's preview, which shows the reason again
+                SiteClient vendor = Vendor(tag, ids[1]);
+                Dictionary<string, string> answer = new Dictionary<string, string> { { "drpCompliance", "2" }, { "txtComments", @"Impeller 12"" only, see S:\pumps\new" } };
+                vendor.PostBack("drpCompliance", answer);
+                vendor.PostBack("btnPostSubmission", answer);
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                vendor.Get("ShowDocument.aspx?ProjectID=" + ids[0] + "&DocumentID=" + SiteClient.Sql("SELECT PARENT_ID FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+                vendor.PostBack("LinkButtonPreview");
+                vendor.PostBack("DocumentPreview1$ButtonAction", new Dictionary<string, string> { { "DocumentPreview1$hdButtonAction", "UPDATECOMPLIANT|" + ids[1] + "|COMPLIANCE|1|option_" + ids[1] } });
+                Assert.Equal(1, SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]));
+                // the script's string holds the text as the preview shows it (encoded as the document renders it)
+                Assert.Contains(@".innerHTML = 'Impeller 12&quot; only, see S:\\pumps\\new';", vendor.Html);
+                // the same in the document's grid view, which shows the text as the editor made it
+                SiteClient.Sql("UPDATE RESPONSE SET COMPLIANCE_ID = 2 WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                vendor.PostBack("LinkButtonGridView");
+                vendor.PostBack("VendorSubmissionGrid1$RadAjaxPanel1", null, "UPDATECOMPLIANT|" + ids[1] + "|COMPLIANCE|1");
+                Assert.Contains(@".innerHTML = 'Impeller 12\"" only, see S:\\pumps\\new';", vendor.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
         public void ResponseWithoutRequiredComplianceIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
