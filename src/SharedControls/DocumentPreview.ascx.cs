@@ -34,6 +34,9 @@ namespace SharedControls
             bool blRecalcTotal = true;
 
             Response oResponseOrig = new Response(responseID, "");
+            // a vendor changes only its own unit's responses
+            if (User.isVendorUser(this.UserID) && oResponseOrig.VendorID != User.GetUnitID(this.UserID))
+                return;
             Project oProject = new Project(oResponseOrig.ProjectID, this.UserID);
             Heading heading = new Heading(oResponseOrig.HeadingID, UserID);
 

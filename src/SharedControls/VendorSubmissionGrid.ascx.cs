@@ -631,6 +631,9 @@ namespace SharedControls
             bool isPrice = false;
 
             Response r = new Response(responseID, "");
+            // a vendor changes only its own unit's responses
+            if (BeldeRen.User.isVendorUser(UserID) && r.VendorID != BeldeRen.User.GetUnitID(UserID))
+                return;
             Project project = new Project(r.ProjectID, UserID);
             Heading h = new Heading(r.HeadingID, UserID);
 

@@ -178,6 +178,31 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void AnotherVendorsResponseIsNotChangedFromThePreview()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            int[] other = OpenTenderWithVendor(tag + "b");
+            try
+            {
+                // the vendor, in its own document's preview, sends "compliant" for the other vendor's response: it stays unanswered
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                vendor.Get("ShowDocument.aspx?ProjectID=" + ids[0] + "&DocumentID=" + SiteClient.Sql("SELECT PARENT_ID FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+                vendor.PostBack("LinkButtonPreview");
+                vendor.PostBack("DocumentPreview1$ButtonAction", new Dictionary<string, string> { { "DocumentPreview1$hdButtonAction", "UPDATECOMPLIANT|" + other[1] + "|COMPLIANCE|1|option_" + other[1] } });
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", other[1]));
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT UPDATE_USER_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", other[1]));
+                // nor from the document's grid view
+                vendor.PostBack("LinkButtonGridView");
+                vendor.PostBack("VendorSubmissionGrid1$RadAjaxPanel1", null, "UPDATECOMPLIANT|" + other[1] + "|COMPLIANCE|1");
+                Assert.Equal(DBNull.Value, SiteClient.Sql("SELECT COMPLIANCE_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", other[1]));
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID IN (@id, @other)", "@id", ids[2], "@other", other[2]); }
+        }
+
+        [Fact]
         public void ResponseWithoutRequiredComplianceIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
