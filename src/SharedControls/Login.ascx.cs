@@ -418,7 +418,8 @@ namespace SharedControls
                 return;
             }
 
-            if (Request.QueryString["Page"] == null)
+            // Only a page of this site is gone on to: a Page that is no path inside it (a scheme, a host, a leading '/', '\' or space) counts as none
+            if (Request.QueryString["Page"] == null || !System.Text.RegularExpressions.Regex.IsMatch(Request.QueryString["Page"], @"^\w[\w./-]*\z"))
             {
                 if (blnUserNotFound)
                 {

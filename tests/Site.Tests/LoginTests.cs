@@ -110,5 +110,28 @@ namespace Site.Tests
             byte[] h = SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(text));
             return BitConverter.ToString(h).Replace("-", "");
         }
+
+        /// <summary>A sign-in from a login link goes on to the link's page of the site; a link naming a place outside the
+        /// site signs in to the site's own start page.</summary>
+        [Fact]
+        public void SignInFromALinkGoesOnToItsPageInsideTheSiteOnly()
+        {
+            string login = "link" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int user;
+            SiteClient.NewVendor("Unit " + login, login, login + "@localhost", out user);
+            Dictionary<string, string> form = new Dictionary<string, string> { { "txtUserName", login }, { "txtPassword", "secret" } };
+
+            SiteClient site = new SiteClient();
+            site.Get("Login.aspx?Page=UserProfile.aspx&UserID=" + user);
+            site.PostBack("btnLogin", form);
+            Assert.Equal("/UserProfile.aspx", new Uri(site.Url).AbsolutePath);
+            Assert.Contains("UserID=" + user, site.Url);
+
+            site = new SiteClient();
+            site.Get("Login.aspx?Page=" + Uri.EscapeDataString("http://example.org/x"));
+            site.PostBack("btnLogin", form);
+            Assert.Equal(new Uri(SiteClient.Base).Authority, new Uri(site.Url).Authority);
+            Assert.Contains("RaiseEvent('OnLogin'", site.Html);
+        }
     }
 }
