@@ -191,8 +191,9 @@ namespace SharedControls
         {
             BrivaRex.License oLicense = null;
 
-            // Check whether the user account is being locked
-            if (Session["FREEZETIME"] != null && Convert.ToDateTime(Session["FREEZETIME"]) > Globals.TimeZoneOffSet)
+            // Check whether the user account is being locked (failed logins are kept by login name, for a session's time, as a client can drop its session)
+            string strAccount = txtUserName.Text.Trim().ToLowerInvariant();
+            if (Cache["FREEZETIME" + strAccount] != null && Convert.ToDateTime(Cache["FREEZETIME" + strAccount]) > Globals.TimeZoneOffSet)
             {
                 lblLoginError.Text = this.GetLocalResourceObject("LabelUserLocked").ToString();
                 return;
@@ -289,17 +290,17 @@ namespace SharedControls
                 }
                 if (blnSecurity)
                 {
-                    if (Session["LOGGEDINFAIL"] == null)
+                    if (Cache["LOGGEDINFAIL" + strAccount] == null)
                     {
-                        Session["LOGGEDINFAIL"] = 0;
+                        Cache["LOGGEDINFAIL" + strAccount] = 0;
                     }
 
-                    Session["LOGGEDINFAIL"] = Convert.ToInt32(Session["LOGGEDINFAIL"]) + 1;
+                    Cache.Insert("LOGGEDINFAIL" + strAccount, Convert.ToInt32(Cache["LOGGEDINFAIL" + strAccount]) + 1, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(Session.Timeout));
 
-                    if (Convert.ToInt32(Session["LOGGEDINFAIL"]) > 2)
+                    if (Convert.ToInt32(Cache["LOGGEDINFAIL" + strAccount]) > 2)
                     {
-                        Session["FREEZETIME"] = Globals.TimeZoneOffSet.AddMinutes(10);
-                        Session["LOGGEDINFAIL"] = 0;
+                        Cache["FREEZETIME" + strAccount] = Globals.TimeZoneOffSet.AddMinutes(10);
+                        Cache["LOGGEDINFAIL" + strAccount] = 0;
                         lblLoginError.Text = GetLocalResourceObject("LabelUserLocked").ToString();
                     }
                 }
@@ -313,8 +314,8 @@ namespace SharedControls
         /// <param name="oUser"></param>
         protected void UserLogin(User oUser)
         {
-            Session["LOGGEDINFAIL"] = 0;
-            Session["FREEZETIME"] = DateTime.MinValue;
+            Cache["LOGGEDINFAIL" + txtUserName.Text.Trim().ToLowerInvariant()] = 0;
+            Cache["FREEZETIME" + txtUserName.Text.Trim().ToLowerInvariant()] = DateTime.MinValue;
 
             #region Track how many users are on the web application now
 

@@ -133,5 +133,21 @@ namespace Site.Tests
             Assert.Equal(new Uri(SiteClient.Base).Authority, new Uri(site.Url).Authority);
             Assert.Contains("RaiseEvent('OnLogin'", site.Html);
         }
+
+        /// <summary>Three wrong passwords lock the login name for 10 minutes, also for clients that come with a new session.</summary>
+        [Fact]
+        public void ThreeWrongPasswordsLockTheLoginNameForNewSessionsToo()
+        {
+            string login = "lock" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int user;
+            SiteClient.NewVendor("Unit " + login, login, login + "@localhost", out user);
+            for (int i = 0; i < 3; i++)
+                new SiteClient().Login(login, "not-the-password");
+
+            SiteClient site = new SiteClient();
+            site.Login(login, "secret");
+            Assert.Contains("locked", site.Text("lblLoginError"));
+            Assert.DoesNotContain("RaiseEvent('OnLogin'", site.Html);
+        }
     }
 }
