@@ -165,8 +165,10 @@ namespace BeldeRen
                 string name = "Login" + newUserID.ToString();
                 // Login and password are set only after the insert because both come from the new
                 // USER_ID. For example, ID 57 gives login "Login57" and a password column holding
-                // the SHA1 hex digest of the string "57".
-                command.CommandText = string.Format("UPDATE [USER] SET LOGIN = '{0}' , PASSWORD = '{1}' WHERE USER_ID = {2}", name, FormsAuthentication.HashPasswordForStoringInConfigFile(newUserID.ToString(), "SHA1"), newUserID);
+                // the SHA1 hex digest of "57" followed by a random password that no one is told, so
+                // no password signs in (the digest of "57" alone is that of an empty password) until
+                // one is mailed.
+                command.CommandText = string.Format("UPDATE [USER] SET LOGIN = '{0}' , PASSWORD = '{1}' WHERE USER_ID = {2}", name, FormsAuthentication.HashPasswordForStoringInConfigFile(newUserID.ToString() + StrongPassword.Generate(), "SHA1"), newUserID);
                 command.ExecuteNonQuery();
                 User newUser = new User(newUserID, "");
                 this.m_Items.Add(newUser);
