@@ -9,7 +9,7 @@ using BeldeRen;
 
 
 
-public partial class GetFile : System.Web.UI.Page
+public partial class GetFile : NormeLin.App_Data.BasePage
 {
 	/// <summary>
 	/// Page_Load event function.
@@ -18,6 +18,8 @@ public partial class GetFile : System.Web.UI.Page
 	/// <param name="e">EventArgs</param>
 	protected void Page_Load(object sender, EventArgs e)
 	{
+        RequireLogin();
+
         System.Web.HttpContext.Current.Response.Clear();
         System.Web.HttpContext.Current.Response.ClearContent();
         System.Web.HttpContext.Current.Response.ClearHeaders();

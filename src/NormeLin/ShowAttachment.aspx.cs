@@ -13,7 +13,7 @@ namespace NormeLin
     /// <summary>
     /// InspectionItemAttachViewer
     /// </summary>
-    public class ShowAttachment : System.Web.UI.Page
+    public class ShowAttachment : App_Data.BasePage
     {
         protected HtmlHead Head1;
         protected HtmlForm form1;
@@ -25,6 +25,8 @@ namespace NormeLin
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
+
             if (Request.QueryString["Type"] != null && Request.QueryString["ID"] != null)
             {
                 int ID = Convert.ToInt32(Request.QueryString["ID"]);

@@ -312,8 +312,18 @@ namespace Site.Tests
             string name = "curve-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt", text = "Pump curve: 40 m3/h at 30 m";
             Assert.Matches("parent.FileUploaded\\('" + name + "\\|" + name + "\\|[1-9]", Upload(site, name, Encoding.UTF8.GetBytes(text)));
             site.Get(page);
-            site.Get(Regex.Match(site.Html, "href=\"/([^\"]*GetFile.aspx\\?ATTACHMENTID=\\d+)\"[^>]*>" + name + "<").Groups[1].Value);
+            string link = Regex.Match(site.Html, "href=\"/([^\"]*GetFile.aspx\\?ATTACHMENTID=\\d+)\"[^>]*>" + name + "<").Groups[1].Value;
+            site.Get(link);
             Assert.Equal(text, site.Html);
+
+            // without signing in, neither copy of the page hands the file out
+            foreach (string path in new[] { link, link.Substring(link.IndexOf("GetFile.aspx")) })
+            {
+                SiteClient anonymous = new SiteClient();
+                anonymous.Get(path);
+                Assert.Contains("Login.aspx?Page=", anonymous.Url);
+                Assert.NotEqual(text, anonymous.Html);
+            }
         }
 
 

@@ -88,6 +88,13 @@ namespace Site.Tests
             Assert.Contains("GetFile.aspx?INSPECATTACHMENTID=" + item, site.Html);
             using (WebResponse r = Request(site, "GetFile.aspx?INSPECATTACHMENTID=" + item).GetResponse())
             using (var copy = new MemoryStream()) { r.GetResponseStream().CopyTo(copy); Assert.Equal(Photo, copy.ToArray()); }
+            // the photo's pages send a visitor who has not signed in to the login page
+            foreach (string path in new[] { "GetFile.aspx?INSPECATTACHMENTID=" + item, "ShowAttachment.aspx?Type=INSPECTION_ITEM&ID=" + item })
+            {
+                SiteClient anonymous = new SiteClient();
+                anonymous.Get(path);
+                Assert.Contains("Login.aspx?Page=", anonymous.Url);
+            }
 
             site.Get("InspectionManager.aspx?ProjectID=" + project);
             Assert.Contains("Crack " + tag, site.Html);
