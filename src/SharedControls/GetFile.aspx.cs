@@ -4,7 +4,7 @@ namespace SharedControls
     using BeldeRen;
     
     
-    public class GetFile : System.Web.UI.Page
+    public class GetFile : BasePage
     {
         
         /// <summary>
@@ -18,6 +18,7 @@ namespace SharedControls
         
         protected void Page_Load(object sender, EventArgs e)
         {
+            this.RequireLogin();
             System.Web.HttpContext.Current.Response.Clear();
             System.Web.HttpContext.Current.Response.ClearContent();
             System.Web.HttpContext.Current.Response.ClearHeaders();
