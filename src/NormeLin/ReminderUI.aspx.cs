@@ -16,6 +16,8 @@ namespace NormeLin
         protected BaseObject obj;
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
+
             if (!this.Page.IsPostBack)
             {
                 if (Request.QueryString["ModuleType"] != null &&

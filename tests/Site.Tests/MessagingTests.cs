@@ -117,7 +117,11 @@ namespace Site.Tests
             site.PostBack("btnAddReminder");
             string reminder = Regex.Match(site.Html, @"ReminderUIOpen\((\d+)\)").Groups[1].Value;
             Assert.True(reminder != "", site.Url + " " + Regex.Match(site.Html, "<title>[^<]*").Value);
-            site.Get("ReminderUI.aspx?ModuleType=PAGE&ObjectType=Project&ObjectID=" + project + "&UserContextID=1&reminderID=" + reminder);
+            string window = "ReminderUI.aspx?ModuleType=PAGE&ObjectType=Project&ObjectID=" + project + "&UserContextID=1&reminderID=" + reminder;
+            SiteClient anonymous = new SiteClient();
+            anonymous.Get(window);
+            Assert.Contains("Login.aspx?Page=", anonymous.Url);
+            site.Get(window);
 
             Dictionary<string, string> form = new Dictionary<string, string> {
                 { "txtName", "Check the bids" }, { "txtPercentageCompleted", "150" }, { "ReminderProperties1$DateKind", "CalendarDate" },
