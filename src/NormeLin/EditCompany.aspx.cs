@@ -12,13 +12,13 @@ namespace NormeLin {
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (UserID == 0 || !GroupManager.IsEnable(UserID, Function.Vendors, Permisson.Edit))
+            {
+                Response.Redirect("blank.aspx");
+            }
+
             if (!IsPostBack)
             {
-                if (UserID == 0)
-                {
-                    Response.Redirect("blank.aspx");
-                }
-
                 // Populate DropDownList Country
                 DropDownListCountry.DataSource = BeldeRen.DataProvider.Provider.GetCountryList();
                 DropDownListCountry.DataValueField = "COUNTRY_ID";

@@ -147,6 +147,29 @@ namespace Site.Tests
             }
         }
 
+        // A business unit's page (EditCompany) renames the unit for those who may edit units; a vendor user does not get it,
+        // and its save posted once the session is gone changes nothing.
+        [Fact]
+        public void BusinessUnitPageIsForThoseWhoEditUnits()
+        {
+            string stamp = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int vendor, unit = SiteClient.NewVendor("Unit " + stamp, "unit" + stamp, "unit" + stamp + "@example.com", out vendor);
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditCompany.aspx?UnitID=" + unit);
+            Post(site, "LinkButtonSave", new Dictionary<string, string> { { "TextBoxName", "Renamed " + stamp } });
+            Assert.Equal("Renamed " + stamp, SiteClient.Sql("SELECT NAME FROM UNIT WHERE UNIT_ID = @u", "@u", unit));
+
+            SiteClient other = new SiteClient();
+            other.Login("unit" + stamp, "secret");
+            other.Get("EditCompany.aspx?UnitID=" + unit);
+            Assert.DoesNotContain("Renamed " + stamp, other.Html);
+
+            site.Get("EditCompany.aspx?UnitID=" + unit);
+            site.Cookies.Add(new Uri(SiteClient.Base), new System.Net.Cookie("ASP.NET_SessionId", "gone" + stamp));
+            Post(site, "LinkButtonSave", new Dictionary<string, string> { { "TextBoxName", "Lost " + stamp } });
+            Assert.Equal("Renamed " + stamp, SiteClient.Sql("SELECT NAME FROM UNIT WHERE UNIT_ID = @u", "@u", unit));
+        }
+
         static string Hash(string text)
         {
             byte[] h = System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text));
