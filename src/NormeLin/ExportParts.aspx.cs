@@ -17,6 +17,8 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
+
             if (!Page.IsPostBack)
             {
                 if (Request.QueryString["ProjectID"] != null && Request.QueryString["UnitID"] != null &&

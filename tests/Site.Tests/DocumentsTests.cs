@@ -557,7 +557,11 @@ namespace Site.Tests
             site.PostBack("PartEditor1$btnSave", new Dictionary<string, string> { { "txtRecSpareQty", "5" }, { "drpQtyUnit", "2" } });
             Assert.Equal(5, SiteClient.Sql("SELECT REC_SPARE_QTY FROM PART WHERE PART_ID = @id", "@id", id));
 
-            Post(site, "ExportParts.aspx?ProjectID=" + project + "&UnitID=0&WorkingMode=1", "LinkButton1");
+            string export = "ExportParts.aspx?ProjectID=" + project + "&UnitID=0&WorkingMode=1";
+            SiteClient anonymous = new SiteClient();
+            anonymous.Get(export);
+            Assert.Contains("Login.aspx?Page=", anonymous.Url);
+            Post(site, export, "LinkButton1");
             Assert.Matches("\\d\tHoist parts\tBrake lining set\t.*\t120\\.5", site.Html);
             Assert.Matches("\\d\tHoist parts\tLimit switch\t([^\t]*\t){11}5\t", site.Html);
         }
