@@ -27,11 +27,11 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Level, the login check and the initial setup all run on first load only.
+            // The login check runs on every request, postbacks included; Level and the initial setup on first load only.
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 this.Level = 1;
-                RequireLogin();
 
                 PanelManager.Visible = false;
                 RolesTree1.Initialize();
