@@ -16,10 +16,10 @@ namespace NormeLin
         protected void Page_Load(object sender, EventArgs e)
         {
 
+            RequireLogin();
             if (!this.Page.IsPostBack)
             {
                 Level = 3;
-                RequireLogin();
                 RadWindowManager1.Skin = Skin(false, false);
 
                 if (Request.QueryString["ProjectID"] != null &&
