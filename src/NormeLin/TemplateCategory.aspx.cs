@@ -24,10 +24,10 @@ namespace NormeLin
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			// Put user code to initialize the page here
+			RequireLogin();
 			if (!IsPostBack)
 			{
                 Level = 1;
-				RequireLogin();
 				// SetTypeOptions must run first, because it sets each item's Enabled flag. A
 				// requested filter is used only if that item exists and is enabled; otherwise the
 				// first permitted filter is used.
