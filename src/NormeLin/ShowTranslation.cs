@@ -13,13 +13,14 @@ using System.Xml;
 
 namespace NormeLin
 {
-    public partial class ShowTranslation : System.Web.UI.Page
+    public partial class ShowTranslation : NormeLin.App_Data.BasePage
     {
 
         public int indexNum=0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 BindLanguage();
@@ -140,6 +141,12 @@ namespace NormeLin
 
         protected void btnSaveChange_Click(object sender, EventArgs e)
         {
+            // Only a user with the right to edit the languages writes the resource files.
+            if (!BeldeRen.GroupManager.IsEnable(UserID, BeldeRen.Function.SetupLanguages, BeldeRen.Permisson.Edit))
+            {
+                return;
+            }
+
             string fileName = DropDownList1.SelectedValue;            
 
             XmlDocument doc = new XmlDocument();
