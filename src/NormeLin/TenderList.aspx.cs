@@ -214,6 +214,11 @@ namespace NormeLin
                 BindSortFilter(dp, isTemplate);
                 LoadTenderList(dp, isTemplate);
             }
+            // A postback checks the login as the first load does: every list but the public ones (19-23) needs it.
+            else if ((TypeFilter)Convert.ToInt32(this.hdTenderType.Value) < TypeFilter.ALL_PUBLIC || (TypeFilter)Convert.ToInt32(this.hdTenderType.Value) > TypeFilter.AWARDED_PUBLIC)
+            {
+                RequireLogin();
+            }
         }
 
 
