@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web;
 using Xunit;
 
 namespace Site.Tests
@@ -103,6 +106,58 @@ namespace Site.Tests
             SiteClient site = new SiteClient();
             site.Login(login, "secret");
             Assert.Contains("not active", site.Text("lblLoginError"));
+        }
+
+        // a postback whose session is gone (another sign-in took it over) gets the login page and runs no handler: the
+        // roles page's role, the tender list of every tender; the public tender lists still search without a sign-in
+        [Fact]
+        public void PostbackAfterTheSessionIsGoneGetsTheLoginPage()
+        {
+            SiteClient roles = SiteClient.Admin();
+            roles.Get("ShowManageRoles.aspx");
+            SiteClient tenders = SiteClient.Admin();
+            tenders.Get("Tenderlist.aspx?TenderType=1");
+            SiteClient.Admin();
+            roles.SelectRole("Project Team");
+            Assert.Contains("Login.aspx", roles.Url);
+            Assert.DoesNotContain("Rights by phase", roles.Html);
+            tenders.PostBack("btnSearch");
+            Assert.Contains("Login.aspx", tenders.Url);
+
+            SiteClient visitor = new SiteClient();
+            visitor.Get("Tenderlist.aspx?TenderType=19");
+            visitor.PostBack("btnSearch");
+            Assert.Contains("Tenderlist.aspx", visitor.Url);
+        }
+
+        // the translation page writes the site's texts: a visitor gets the login page, a user without the right to edit
+        // the languages (a vendor) opens a text file but saves nothing
+        [Fact]
+        public void TranslationPageNeedsASignInAndTheLanguagesRight()
+        {
+            SiteClient visitor = new SiteClient();
+            visitor.Get("ShowTranslation.aspx");
+            Assert.Contains("Login.aspx", visitor.Url);
+
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient.NewVendor("Linguist " + tag, "linguist" + tag, "linguist" + tag + "@localhost", out int user);
+            SiteClient vendor = new SiteClient();
+            vendor.Login("linguist" + tag, "secret");
+            vendor.Get("ShowTranslation.aspx");
+            string file = HttpUtility.HtmlDecode(Regex.Match(vendor.Html, "<option value=\"([^\"]*About\\.aspx\\.resx)\"").Groups[1].Value);
+            byte[] before = File.ReadAllBytes(file);
+            try
+            {
+                vendor.PostBack("DropDownList1", new Dictionary<string, string> { { "DropDownList1", file } });
+                Match text = Regex.Match(vendor.Html, "value=\"([^\"]*)\" name=\"([^\"]*TextBox1)\"");
+                Assert.True(text.Success);
+                vendor.PostBack("btnSaveChange", new Dictionary<string, string> { { text.Groups[2].Value, HttpUtility.HtmlDecode(text.Groups[1].Value) + " " + tag } });
+                Assert.DoesNotContain(tag, File.ReadAllText(file));
+            }
+            finally
+            {
+                if (!File.ReadAllBytes(file).SequenceEqual(before)) File.WriteAllBytes(file, before);
+            }
         }
 
         static string Hash(string text)
