@@ -90,7 +90,7 @@ namespace NormeLin.App_Data
                     }
                 }
                
-                Response.Redirect(string.Format("Login.aspx{0}", sbParameters.ToString()));
+                Response.Redirect(string.Format("~/Login.aspx{0}", sbParameters.ToString()));
             }
         }
 
