@@ -12,6 +12,7 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 this.HyperLink1.Attributes.Add("onClick", "OnCloseClicked(); return false;");
