@@ -17,6 +17,7 @@ namespace NormeLin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             Level = 4;
 
             if (!IsPostBack)
