@@ -24,6 +24,7 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 // A pID of zero or less skips setup and leaves the editor panel as the markup sets
