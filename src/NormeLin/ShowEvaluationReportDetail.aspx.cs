@@ -37,6 +37,7 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!this.Page.IsPostBack)
             {
                 if (Request.QueryString["DocumentID"] != null && Request.QueryString["EvaluationReportType"] != null &&
