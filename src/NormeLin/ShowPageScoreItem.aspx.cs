@@ -10,6 +10,7 @@ namespace NormeLin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (Request.QueryString["ResponseID"] != null &&
                 Convert.ToInt32(Request.QueryString["ResponseID"]) > 0)
             {
