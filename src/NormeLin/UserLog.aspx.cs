@@ -28,6 +28,7 @@ namespace NormeLin
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!IsPostBack && Request.QueryString["UserID"] != null)
             {
                 int iUserId = Convert.ToInt32(Request.QueryString["UserID"]);
