@@ -9,6 +9,7 @@ namespace NormeLin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!Page.IsPostBack)
             {
                 Level = 1;
