@@ -10,10 +10,11 @@ using System.Web.UI.WebControls;
 
 namespace NormeLin
 {
-    public partial class OnlineUsers : System.Web.UI.Page
+    public partial class OnlineUsers : App_Data.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!this.Page.IsPostBack && Request.QueryString["isshowmsg"] != null)
             {
                 if (Request.QueryString["isshowmsg"] == "yes")
