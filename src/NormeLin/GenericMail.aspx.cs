@@ -10,7 +10,7 @@ using Telerik.Web.UI;
 
 namespace NormeLin
 {
-    public class GenericMail : System.Web.UI.Page
+    public class GenericMail : App_Data.BasePage
     {
         protected HtmlHead Head1;
         protected HtmlForm form1;
@@ -20,6 +20,7 @@ namespace NormeLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             InitializeCulture();
         }
 
