@@ -218,7 +218,7 @@ namespace SharedControls
                     }
                 }
 
-                Response.Redirect(string.Format("Login.aspx{0}", strLoginURLwithQuery.ToString()));
+                Response.Redirect(string.Format("~/Login.aspx{0}", strLoginURLwithQuery.ToString()));
             }
         }
         #endregion
