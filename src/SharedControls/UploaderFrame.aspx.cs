@@ -39,7 +39,7 @@ namespace SharedControls
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         protected void Page_Load(object sender, EventArgs e)
         {
-            
+            RequireLogin();
             
             RadProgressArea1.Skin = this.Skin(false, false);
             RadUpload1.Skin = this.Skin(false, false);
