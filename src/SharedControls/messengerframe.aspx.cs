@@ -79,6 +79,7 @@ namespace SharedControls
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
+			RequireLogin();
 			this.RadUpload1.Skin = Skin(false, false);
 			this.HelpControl1.Initialize(false, "MessengerFrame");
 			this.RadProgressArea1.Skin = Skin(false, false);
