@@ -18,6 +18,7 @@ namespace SharedControls
         #region Events
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             btnRemove.ImageUrl = "~/App_Themes/" + this.Page.Theme + "/img/icons/left24.gif";
             btnAdd.ImageUrl = "~/App_Themes/" + this.Page.Theme + "/img/icons/right24.gif";
             if (!IsPostBack)
