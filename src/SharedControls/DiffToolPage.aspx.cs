@@ -21,6 +21,7 @@ public class DiffToolPage :SharedControls.BasePage
     DiffEngineLevel _level = DiffEngineLevel.FastImperfect;
     protected void Page_Load(object sender, EventArgs e)
     {
+        RequireLogin();
         // The diff runs only on the first request, and only when both IDs are present. A
         // non-numeric ID makes Convert.ToInt32 throw before any file is read.
         if (!Page.IsPostBack && Request.QueryString["ParagraphDetailsID"] != null && Request.QueryString["HistoryID"] != null)
