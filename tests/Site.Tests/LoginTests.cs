@@ -204,5 +204,23 @@ namespace Site.Tests
             Assert.Contains("locked", site.Text("lblLoginError"));
             Assert.DoesNotContain("RaiseEvent('OnLogin'", site.Html);
         }
+
+        // the pages that show or change a tender's, a user's or the site's data (the imports, editors, reports, user and mail
+        // pages, and the frames that the guarded pages hold) send a visitor who has not signed in to the login page
+        [Fact]
+        public void PagesWithDataSendAVisitorToTheLoginPage()
+        {
+            SiteClient visitor = new SiteClient();
+            foreach (string page in new[] { "PartImport.aspx?ProjectID=1&UnitID=0", "ParagraphImport.aspx?projectID=1&userID=1&importMode=1&headingID=0",
+                "UserProfileEditor.aspx?UserID=1", "ParagraphDetailEditor.aspx?pID=1", "OnlineUsers.aspx", "GenericMail.aspx", "GridTest.aspx",
+                "ShowEvaluationReportDetail.aspx?DocumentID=1&EvaluationReportType=1&OnlyShortlisted=false&EFAincluded=false",
+                "ParagraphDetailPreviewPage.aspx?pID=1", "ShowPageScoreItem.aspx?ResponseID=1", "UserLog.aspx?UserID=1",
+                "Controls/UploaderFrame.aspx?ShowUploadButton=Upload&ItemID=1&AttachmentType=3&FileUploadID=1",
+                "Controls/Messengerframe.aspx", "Controls/UserSelectorPopup.aspx?ProjectID=1", "Controls/DiffToolPage.aspx?ParagraphDetailsID=1&HistoryID=1" })
+            {
+                visitor.Get(page);
+                Assert.True(new Uri(visitor.Url).AbsolutePath == "/Login.aspx" && visitor.Html.Contains("txtUserName"), page);
+            }
+        }
     }
 }
