@@ -52,7 +52,7 @@ namespace NormeLin
                     //the file is already uploaded -> start the Import XLS
                     //get the query string and pass it over to the Import process
                     int iProjectID = Convert.ToInt32(Request.QueryString["projectID"]);
-                    int iUserID = Convert.ToInt32(Request.QueryString["userID"]);
+                    int iUserID = UserID;
                     int iImportMode = Convert.ToInt32(Request.QueryString["importMode"]);
                     int iParentHeadingID = Convert.ToInt32(Request.QueryString["headingID"]);
 
