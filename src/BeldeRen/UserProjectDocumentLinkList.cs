@@ -151,7 +151,7 @@ namespace BeldeRen {
 			cmd.Connection = conn;
 			conn.Open();
 			try {
-				cmd.CommandText = "DELETE FROM USER_PROJECT_DOCUMENT_LINK WHERE PROJECT_ID={0} AND USER_ID={1} AND HEADING_TYPE_ID={2}";
+				cmd.CommandText = "DELETE FROM USER_PROJECT_DOCUMENT_LINK WHERE HEADING_TYPE_ID={0}";
 				cmd.CommandText = string.Format(cmd.CommandText, iHeadingTypeID);
 				// Users 3 and 7 append " AND USER_ID IN (3,7)". An empty list adds no user filter.
 				if (upList.Count > 0) {
