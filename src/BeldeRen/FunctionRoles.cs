@@ -218,12 +218,14 @@ namespace BeldeRen
         }
 
         /// <summary>
-        /// Reloads using the role and function IDs held by this instance and returns the item
-        /// count. It runs the same query and follows the same empty-list rule as Load().
+        /// Reloads for the given role, which becomes the role this instance holds, with the
+        /// function IDs held by this instance and returns the item count. It runs the same query
+        /// and follows the same empty-list rule as Load().
         /// </summary>
         public int LoadByUserRole(int iRoleID)
         {
             Clear();
+            m_Role_ID = iRoleID;
 
             if (m_AryFunctionID.Length != 0)
             {
