@@ -327,7 +327,8 @@ namespace BeldeRen
         }
 
         /// <summary>
-        /// Commits only when the class was deleted; a refusal rolls back.
+        /// Commits only when the class was deleted; a refusal or an error rolls back and gives
+        /// false, and an error's cause is in the status message.
         /// </summary>
         public bool Remove(int iID)
         {
@@ -338,7 +339,15 @@ namespace BeldeRen
             SqlTransaction t = cmd.Connection.BeginTransaction(IsolationLevel.Serializable);
             cmd.Transaction = t;
 
-            bool bRemove = this.Remove(iID, cmd);
+            bool bRemove = false;
+
+            try
+            {
+                bRemove = this.Remove(iID, cmd);
+            }
+            catch
+            {
+            }
 
             if (bRemove)
             {
