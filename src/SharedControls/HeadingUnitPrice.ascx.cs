@@ -62,7 +62,7 @@ namespace SharedControls
             {
                 ckIsPriced.Checked = true;
                 EnableQoutationFields(true);
-                txtUnitPrice.Text = oHeading.UnitPrice.ToString(oProject.CurrencyFormat).Remove(0, 1);
+                txtUnitPrice.Text = oHeading.UnitPrice.ToString("#,##0.00;-#,##0.00;0.00");
                 try
                 {
                     if (oHeading.CurrencyID != 0)
