@@ -128,8 +128,8 @@ namespace NormeLin
 				if (oLinks.Count > 0)
 				{
 					bShowTender = true;
+					break;
 				}
-				break;
 			}
 
 			return bShowTender;

@@ -90,6 +90,16 @@ namespace Site.Tests
             Assert.Contains("Concrete Default EUR 15.00 10.0000 Units EUR 150.00", text);
             Assert.DoesNotContain("Steel", text);
             Assert.Contains("Total EUR 150.00", text);
+
+            // two sub-tenders: Alpha declined the first, Beta bid on the second; the comparison shows the second
+            string[] subs = { "A sub " + p, "B sub " + p };
+            for (int i = 0; i < 2; i++)
+            {
+                object sub = SiteClient.Sql("INSERT INTO PROJECT (NAME, PARENT_ID, CURRENCY_ID, APPROVAL_STATUS_ID) VALUES (@n, @p, 1, 10); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", subs[i], "@p", p);
+                SiteClient.Sql("INSERT INTO UNIT_PROJECT_LINK (PROJECT_ID, UNIT_ID, SUBMISSION_STATUS, INCLUDE) VALUES (@p, @u, @s, 1)", "@p", sub, "@u", i == 0 ? alpha : beta, "@s", 1 - i);
+            }
+            site.AsAdmin(() => { site.Get("ShowPricing.aspx?ProjectID=" + p); site.PostBack("RadTabStrip1", null, "1"); });
+            Assert.Contains("Sub tenders B sub " + p, Text(site));
         }
 
         [Fact]
