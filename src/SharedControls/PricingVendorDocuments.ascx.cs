@@ -28,8 +28,7 @@ namespace SharedControls
         {
 
             bool sub = false;
-            // Only the first sub-tender is examined, because the loop always breaks after one
-            // pass. An empty list gives false.
+            // The loop stops at the first sub-tender with a bid. An empty list gives false.
             foreach (Project subTender in oProjects)
             {
 
@@ -39,8 +38,8 @@ namespace SharedControls
                 if (UPRLSub.Count > 0)
                 {
                     sub = true;
+                    break;
                 }
-                break;
             }
             return sub;
 
