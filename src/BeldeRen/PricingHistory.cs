@@ -1926,23 +1926,23 @@ namespace BeldeRen
                 Decimal d = new Decimal(0);
                 if (this.SpSelect1 == 1)
                     d = d + this.SubmitPrice1;
-                if (this.SpSelect2 == 2)
+                if (this.SpSelect2 == 1)
                     d = d + this.SubmitPrice2;
-                if (this.SpSelect3 == 3)
+                if (this.SpSelect3 == 1)
                     d = d + this.SubmitPrice3;
-                if (this.SpSelect4 == 4)
+                if (this.SpSelect4 == 1)
                     d = d + this.SubmitPrice4;
-                if (this.SpSelect5 == 5)
+                if (this.SpSelect5 == 1)
                     d = d + this.SubmitPrice5;
-                if (this.SpSelect6 == 6)
+                if (this.SpSelect6 == 1)
                     d = d + this.SubmitPrice6;
-                if (this.SpSelect7 == 7)
+                if (this.SpSelect7 == 1)
                     d = d + this.SubmitPrice7;
-                if (this.SpSelect8 == 8)
+                if (this.SpSelect8 == 1)
                     d = d + this.SubmitPrice8;
-                if (this.SpSelect9 == 9)
+                if (this.SpSelect9 == 1)
                     d = d + this.SubmitPrice9;
-                if (this.SpSelect10 == 10)
+                if (this.SpSelect10 == 1)
                     d = d + this.SubmitPrice10;
                 return d + this.TotalSelectedNonComply;
             }
