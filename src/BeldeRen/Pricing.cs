@@ -1297,7 +1297,7 @@ namespace BeldeRen
                 {
                     PreNeg += this.TotalSubmit10;
                 }
-				return this.TotalSelectedNonComply + this.SpUnits1 + PreNeg;
+				return this.TotalSelectedNonComply + PreNeg;
             }
         }
 
