@@ -141,8 +141,9 @@ namespace BeldeRen
 		Above = 1,
 		Below = 2,
 		// Names the code uses. Aliases carry the same number as the member they name; the others continue the sequence.
-		Down = Below,
-		Up = Above
+		// The heading tree passes Down for a drop above a heading (the target moves down) and Up for a drop below it.
+		Down = Above,
+		Up = Below
 	}
 
 	public enum LogType

@@ -1178,10 +1178,10 @@ namespace BeldeRen
                     }
                 }
 
-                // Dropping above the first sibling or below the last keeps the target position
-                // unchanged; otherwise it is shifted by one toward the drop side.
-                if ((iDestNodeSortOrder == 1 && dropPosition == DropPosition.Above) ||
-                    (iDestNodeSortOrder == iNumHeadings && dropPosition == DropPosition.Below))
+                // Dropping above a sibling while moving up, or below one while moving down, takes
+                // the target's position; otherwise it is shifted by one toward the drop side.
+                if ((iDestNodeSortOrder < iSourceNodeSortOrder && dropPosition == DropPosition.Above) ||
+                    (iDestNodeSortOrder > iSourceNodeSortOrder && dropPosition == DropPosition.Below))
                 {
                 }
                 else

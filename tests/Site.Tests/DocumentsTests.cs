@@ -137,6 +137,27 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void HeadingDraggedAboveOrBelowASiblingLandsThere()
+        {
+            // four headings side by side: the document's Content heading and three added from the tree's root menu
+            SiteClient site = SiteClient.Admin();
+            string project = NewTender(site);
+            AddDocument(site, project, "Hoist specification");
+            string document = Regex.Match(site.Url, @"DocumentID=(\d+)").Groups[1].Value;
+            string page = "ShowDocument.aspx?ProjectID=" + project + "&DocumentID=" + document;
+            string add = Regex.Match(site.Html, "(m:0:RNP\\|\\d+)&#39;\\)\"><img[^>]*> Add sub-heading").Groups[1].Value;
+            for (int i = 0; i < 3; i++) Post(site, page, "DocumentTree1$RadTreeView1", null, add);
+            Func<int, object> at = place => SiteClient.Sql("SELECT HEADING_ID FROM HEADING WHERE PARENT_ID = @d AND SORT_ORDER = @s", "@d", document, "@s", place);
+            object first = at(1), fourth = at(4);
+
+            // the tree's drop (dragged node, target node, side): the fourth up above the second, then the first down below the third
+            Post(site, page, "DocumentTree1$RadTreeView1", null, "d:0_3:0_1:above");
+            Assert.Equal(fourth, at(2));
+            Post(site, page, "DocumentTree1$RadTreeView1", null, "d:0_0:0_2:below");
+            Assert.Equal(first, at(3));
+        }
+
+        [Fact]
         public void DocumentWithoutNameOrTypeIsRefused()
         {
             SiteClient site = SiteClient.Admin();
