@@ -201,7 +201,10 @@ namespace BeldeRen
 				// The link source depends on the project's size after the insert. With 0 or 1
 				// item, links are built from COMPONENT defaults. With 2, they come from the
 				// earlier item: an existing 17 and a new 18 copy from 17. With 3 or more, they
-				// come from iEquipmentIDToCopy.
+				// come from iEquipmentIDToCopy. The nodes are the components under the project's
+				// headings.
+				cmd.CommandText = "SELECT COMPONENT_ID FROM COMPONENT WHERE HEADING_ID IN (SELECT HEADING_ID FROM HEADING WHERE PROJECT_ID = @PROJECT_ID)";
+				cmd.Parameters.AddWithValue("@PROJECT_ID", ProjectID);
 				switch (iItemCount)
 				{
 					case 0:

@@ -116,6 +116,25 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void EquipmentAddedToATenderIsLinkedToTheTendersComponents()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient site = SiteClient.Admin();
+            string project = Tender(site, "Equipped " + tag);
+            // a heading of the tender with two components, a pump and its motor (no page of the site makes components)
+            object heading = SiteClient.Sql("INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID) VALUES (N'Plant', 0, @p); SELECT CAST(SCOPE_IDENTITY() AS int)", "@p", project);
+            int pump = Convert.ToInt32(SiteClient.Sql("SELECT ISNULL(MAX(COMPONENT_ID), 0) + 1 FROM COMPONENT"));
+            SiteClient.Sql("INSERT INTO COMPONENT (COMPONENT_ID, COMPONENT_NAME, HEADING_ID, PART_ID) VALUES (@c, N'Pump', @h, 1), (@c + 1, N'Motor', @h, 1)", "@c", pump, "@h", heading);
+
+            site.Get("InspectionManager.aspx?ProjectID=" + project);
+            site.PostBack("btnEQConfiguration");
+            site.PostBack("btnAddNew");
+            string links = "SELECT COUNT(*) FROM COMPONENT_EQUIPMENT_LINK l JOIN EQUIPMENT e ON e.EQUIPMENT_ID = l.EQUIPMENT_ID WHERE e.PROJECT_ID = @p";
+            Assert.Equal(2, Convert.ToInt32(SiteClient.Sql(links + " AND l.COMPONENT_ID IN (@c, @c + 1)", "@p", project, "@c", pump)));
+            Assert.Equal(2, Convert.ToInt32(SiteClient.Sql(links, "@p", project)));
+        }
+
+        [Fact]
         public void DefaultPunchListIsNotDeleted()
         {
             SiteClient site = SiteClient.Admin();
