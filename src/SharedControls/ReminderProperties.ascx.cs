@@ -293,7 +293,7 @@ namespace SharedControls
             this.txtNotes.Text = reminder.Notes;
             this.btnReminderHistory.Text = GetLocalResourceObject("btnReminderHistoryResource1.Text").ToString();
             new Project(Convert.ToInt32(Project_ID.Value), "");
-            if (this.GetDateToRelative() != this.DateNull)
+            if (this.GetDateToRelative() == this.DateNull)
             {
                 this.RelativeDays.Visible = false;
             }

@@ -137,6 +137,13 @@ namespace Site.Tests
 
             site.Get("ShowReminder.aspx?projectid=" + project);
             Assert.Contains("Check the bids", site.Html);
+
+            // due "relative days" after the award: offered only once the tender has an award date to count from
+            site.Get(window);
+            Assert.DoesNotContain("value=\"RelativeDays\"", site.Html);
+            SiteClient.Sql("UPDATE PROJECT SET AWARDED_DATE = @d WHERE PROJECT_ID = @p", "@d", DateTime.Today, "@p", project);
+            site.Get(window);
+            Assert.Contains("value=\"RelativeDays\"", site.Html);
         }
 
         [Fact]
