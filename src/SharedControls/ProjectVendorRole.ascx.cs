@@ -530,7 +530,8 @@ namespace SharedControls
 
                 }
 
-                SelectedID.Value = role.ID.ToString();
+                if (role != null)
+                    SelectedID.Value = role.ID.ToString();
 
                 this.SortField.Value = "ID";
                 this.SortOrder.Value = 1.ToString();

@@ -67,6 +67,27 @@ namespace Site.Tests
             Assert.Contains("Tender created", site.Html);
         }
 
+        /// <summary>A vendor user is given its own roles on a tender in preparation: one that is no vendor's role (the role list
+        /// refuses it) leaves the others given, not an error page.</summary>
+        [Fact]
+        public void VendorWithANonVendorRoleAmongItsOwnIsGivenTheOthers()
+        {
+            string name = "Tender " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int unit = Convert.ToInt32(SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Supplier " + name));
+            int user = Convert.ToInt32(SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Val', @l, @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "Vendor" + name.Substring(7), "@u", unit));
+            SiteClient.Sql("INSERT INTO USER_ROLE_LINK (ROLE_ID, USER_ID) VALUES (7, @u)", "@u", user);   // Vendor Tender Manager
+            SiteClient.Sql("INSERT INTO USER_ROLE_LINK (ROLE_ID, USER_ID) VALUES (16, @u)", "@u", user);  // Project Viewer, no vendor's role
+
+            SiteClient site = SiteClient.Admin();
+            site.Get("EditProject.aspx");
+            site.PostBack("LinkButtonSaveChanges", Tender(name, 1, 8));
+            string project = Regex.Match(site.Url, @"ProjectID=(\d+)").Groups[1].Value;
+            site.Invite(unit, user);
+            Assert.Equal(200, site.Status);
+            Assert.Contains("Supplier " + name, site.Html);
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE PROJECT_ID = @p AND USER_ID = @u AND ROLE_ID = 7", "@p", project, "@u", user)));
+        }
+
         /// <summary>A tender through its approvals (awaiting publication, 4) whose publication day has come is opened (6) when saved.</summary>
         [Fact]
         public void AwaitingTenderInsideItsPublicationWindowIsOpenedOnSave()
