@@ -12,6 +12,7 @@ namespace SharedControls
         
         protected void Page_Load(object sender, EventArgs e)
         {
+            RequireLogin();
             if (!Page.IsPostBack &&  Request.QueryString["ParagraphDetailsID"] != null && Request.QueryString["HistoryID"] != null)
             {
                 TextDiff(Convert.ToInt32(Request.QueryString["ParagraphDetailsID"]), Convert.ToInt32(Request.QueryString["HistoryID"]));
@@ -46,7 +47,7 @@ namespace SharedControls
                 DiffEngine de = new DiffEngine();
 
                 de.ProcessDiff(textFileA, textFileB, _level);
-                de.DiffReport();
+                DiffTool1.Initialize(textFileA, textFileB, de.DiffReport());
             }
             catch (Exception e)
             {

@@ -180,6 +180,10 @@ namespace Site.Tests
             Assert.Matches("LIGHTGREEN;?\\\">\\d+ Motor 11<", site.Html);
             Assert.Contains("Head 25", site.Html);
             Assert.Equal(3, Regex.Matches(site.Html, "LIGHTGREEN").Count);
+
+            // the compare button of a paragraph's revision (ParPreview) opens ParagraphDetailDiff.aspx: the same differences
+            site.Get("Controls/ParagraphDetailDiff.aspx?ParagraphDetailsID=" + current + "&HistoryID=" + earlier);
+            Assert.Matches("LIGHTGREEN;?\\\">\\d+ Motor 11<", site.Html);
         }
 
         /// <summary>A new tender's document with a sub-heading, whose details (a click on it) get a new paragraph, open in the

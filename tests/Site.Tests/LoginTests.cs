@@ -216,7 +216,8 @@ namespace Site.Tests
                 "ShowEvaluationReportDetail.aspx?DocumentID=1&EvaluationReportType=1&OnlyShortlisted=false&EFAincluded=false",
                 "ParagraphDetailPreviewPage.aspx?pID=1", "ShowPageScoreItem.aspx?ResponseID=1", "UserLog.aspx?UserID=1",
                 "Controls/UploaderFrame.aspx?ShowUploadButton=Upload&ItemID=1&AttachmentType=3&FileUploadID=1",
-                "Controls/Messengerframe.aspx", "Controls/UserSelectorPopup.aspx?ProjectID=1", "Controls/DiffToolPage.aspx?ParagraphDetailsID=1&HistoryID=1" })
+                "Controls/Messengerframe.aspx", "Controls/UserSelectorPopup.aspx?ProjectID=1", "Controls/DiffToolPage.aspx?ParagraphDetailsID=1&HistoryID=1",
+                "Controls/ParagraphDetailDiff.aspx?ParagraphDetailsID=1&HistoryID=1" })
             {
                 visitor.Get(page);
                 Assert.True(new Uri(visitor.Url).AbsolutePath == "/Login.aspx" && visitor.Html.Contains("txtUserName"), page);
