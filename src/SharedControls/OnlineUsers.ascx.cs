@@ -197,7 +197,12 @@ namespace SharedControls
             {
                 LoggedInUser _li = (LoggedInUser)_alOnlineUser[i];
                 if (Session.SessionID != _li.SessionID)
-                    _alMessageList.Add(_li.SessionID);
+                {
+                    // Each recipient keeps its own text until it has read it: a later message adds to it, not over it.
+                    if (!_alMessageList.Contains(_li.SessionID))
+                        _alMessageList.Add(_li.SessionID);
+                    Application["TEXTMSG" + _li.SessionID] = Application["TEXTMSG" + _li.SessionID] == null ? txtMessage.Text : Application["TEXTMSG" + _li.SessionID] + "\n" + txtMessage.Text;
+                }
             }
 
             Application["TEXTMSG"] = txtMessage.Text;

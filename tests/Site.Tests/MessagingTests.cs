@@ -146,6 +146,29 @@ namespace Site.Tests
             Assert.Contains("value=\"RelativeDays\"", site.Html);
         }
 
+        /// <summary>Messages to the online users (OnlineUsers.aspx), read at the next keep-alive: a user who has not read the one
+        /// of an earlier sender yet gets it as well as the later one.</summary>
+        [Fact]
+        public void MessagesToTheOnlineUsersEachReachAUserOnline()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            int user;
+            SiteClient.NewVendor("Online " + tag, "online" + tag, "online" + tag + "@localhost", out user);
+            SiteClient vendor = new SiteClient();
+            vendor.Login("online" + tag, "secret");
+            vendor.Get("MyNormeLin.aspx");
+            SiteClient admin = SiteClient.Admin(), siteadmin = new SiteClient();
+            siteadmin.Login("siteadmin", "siteadmin");
+            foreach (KeyValuePair<SiteClient, string> sent in new Dictionary<SiteClient, string> { { admin, "First " + tag }, { siteadmin, "Second " + tag } })
+            {
+                sent.Key.Get("OnlineUsers.aspx");
+                sent.Key.PostBack("OnlineUsers1$btnSendMsg", new Dictionary<string, string> { { "OnlineUsers1$txtMessage", sent.Value } });
+            }
+            vendor.PostBack(Regex.Match(vendor.Html, "id=\"__elreNoAjaxTarget\" value=\"([^\"]*)\"").Groups[1].Value, null, "KEEPALIVE|1");
+            Assert.Contains("First " + tag, vendor.Html);
+            Assert.Contains("Second " + tag, vendor.Html);
+        }
+
         [Fact]
         public void ReminderOnAnInspectionIsSavedAndListed()
         {

@@ -277,12 +277,15 @@ namespace NormeLin.App_Master
                         {
                             if (Session.SessionID == sendList[i].ToString())
                             {
-                                if (Application["TEXTMSG"] != null && Application["TEXTMSG"].ToString() != "")
+                                // a message to the online users is kept for each recipient; the forced logout is the shared one
+                                object textMsg = Application["TEXTMSG" + Session.SessionID] ?? Application["TEXTMSG"];
+                                Application.Remove("TEXTMSG" + Session.SessionID);
+                                if (textMsg != null && textMsg.ToString() != "")
                                 {
-                                    if (Application["TEXTMSG"].ToString() == this.GetGlobalResourceObject("BasePage", "ForceLogout").ToString())
+                                    if (textMsg.ToString() == this.GetGlobalResourceObject("BasePage", "ForceLogout").ToString())
                                         findSession = true;
                                     else
-                                        RadAjaxManager1.Alert(Application["TEXTMSG"].ToString());
+                                        RadAjaxManager1.Alert(textMsg.ToString());
                                 }
                                 sendList.RemoveAt(i);
                                 Application["SENDLIST"] = sendList;
