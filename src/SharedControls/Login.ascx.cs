@@ -561,8 +561,6 @@ namespace SharedControls
                 {
                     User oUser = oLUser.User;
                     arrOnlineUsers.Remove(oLUser);
-                                      
-                    oLUser.SessionID = Session.SessionID;
                     
                     if (Application["SENDLIST"] == null)
                     {
@@ -571,6 +569,7 @@ namespace SharedControls
 
                     ArrayList arrSendlist = (ArrayList)Application["SENDLIST"];
                     arrSendlist.Add(oLUser.SessionID);
+                    oLUser.SessionID = Session.SessionID;
                     Application["TEXTMSG"] = this.GetGlobalResourceObject("BasePage", "ForceLogout").ToString();
                     int iSender = Convert.ToInt32(this.txtUserID.Text);
                     Application["MSGSENDER"] = iSender;
