@@ -240,6 +240,12 @@ namespace Site.Tests
                 Assert.True(refresh.Success, "the page defines no ReminderProperties.FileUploaded");
                 site.PostBack("ButtonAction", new Dictionary<string, string> { { "hdButtonAction", refresh.Groups[1].Value } });
                 Assert.Contains(">att.txt</a>", site.Html);
+
+                // a second file, then one more of the first's name: that one is refused and the second file stays as it was
+                PostMultipart(frame, "btnUploadFile", new Dictionary<string, string>(), "RadUpload1$file0", "other.txt", "the other file");
+                PostMultipart(frame, "btnUploadFile", new Dictionary<string, string>(), "RadUpload1$file0", "att.txt", "att.txt again");
+                Assert.Equal("the other file", Encoding.UTF8.GetString((byte[])SiteClient.Sql(
+                    "SELECT ATTACHFILE FROM ATTACHMENT WHERE REMINDER_ID = @r AND NAME = 'other.txt'", "@r", reminder)));
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", t.Vendor); }
         }
