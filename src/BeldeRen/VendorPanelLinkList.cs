@@ -167,8 +167,7 @@ namespace BeldeRen
 
         /// <summary>
         /// Inserts m_PanelID and m_VendorUserID, then takes the insert's identity as the
-        /// new row's ID. On failure the message goes to m_StatusMessage and the previous last item
-        /// is returned, or null if the list is empty.
+        /// new row's ID. On failure the message goes to m_StatusMessage and null is returned.
         /// </summary>
         public VendorPanelLink Add()
         {
@@ -193,6 +192,8 @@ namespace BeldeRen
             catch (Exception ex)
             {
                 m_StatusMessage = ex.Message + ": " + pCmd.CommandText;
+                pConn.Close();
+                return null;
             }
 
             pConn.Close();
