@@ -143,8 +143,8 @@ namespace BeldeRen
         
         /// <summary>
         /// Deletes every history row whose HEADING_ID equals iID, so the argument is a heading id,
-        /// not a history id. The in-memory list is cleared only when exactly one row is deleted.
-        /// Zero or several rows leave the list as it was and set the status message.
+        /// not a history id. The in-memory list is cleared when any row is deleted. Zero rows
+        /// leave the list as it was and set the status message.
         /// </summary>
         public void Remove(int iID)
         {
@@ -158,7 +158,7 @@ namespace BeldeRen
             {
                 oCmd.CommandText = "DELETE FROM HEADING_HISTORY WHERE(HEADING_ID = " + iID.ToString() + ")";
                 int iRetVal = oCmd.ExecuteNonQuery();
-                if (iRetVal == 1)
+                if (iRetVal > 0)
                 {
                     Clear();
                 }
