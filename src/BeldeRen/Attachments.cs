@@ -918,6 +918,7 @@ namespace BeldeRen
                 else
                 {
                     Debug.Trace(HttpContext.GetGlobalResourceObject("BasePage", "AttachmentDuplicate").ToString());
+                    return null;
                 }
             }
             catch (Exception e)
@@ -962,7 +963,7 @@ namespace BeldeRen
                 #endregion
 
                 // A name that already exists under the same heading or paragraph detail is only
-                // traced. No row is added and the collection is unchanged.
+                // traced, and null is returned. No row is added and the collection is unchanged.
                 if (count == 0)
                 {
                     if (m_Heading != null)
@@ -984,6 +985,7 @@ namespace BeldeRen
                 else
                 {
                     Debug.Trace(HttpContext.GetGlobalResourceObject("BasePage", "AttachmentDuplicate").ToString());
+                    return null;
                 }
             }
             catch (Exception e)

@@ -128,23 +128,26 @@ namespace BeldeRen
                 }
                 else
                 {
-                    // A duplicate leaves the database and list unchanged and only sets the status
-                    // message.
+                    // A duplicate leaves the database and list unchanged, sets the status message
+                    // and returns null.
                     m_StatusMessage = HttpContext.GetGlobalResourceObject("BasePage", "AttachmentDuplicate").ToString();
+                    myConnection.Close();
+                    return null;
                 }
             }
             catch (System.Exception ex)
             {
                 // Trace on error
                 Debug.Trace(ex.Message);
+                myConnection.Close();
+                return null;
             }
 
             myConnection.Close();
             myCommand = null;
             myConnection = null;
 
-            // After a duplicate or an error the list is unchanged, so the result is the last
-            // attachment already held, or null when none is held.
+            // A duplicate or an error returned null above, so the last attachment held is the new one.
             if (m_Items.Count <= 0)
             {
                 return null; 

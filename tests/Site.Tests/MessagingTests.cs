@@ -246,6 +246,13 @@ namespace Site.Tests
                 PostMultipart(frame, "btnUploadFile", new Dictionary<string, string>(), "RadUpload1$file0", "att.txt", "att.txt again");
                 Assert.Equal("the other file", Encoding.UTF8.GetString((byte[])SiteClient.Sql(
                     "SELECT ATTACHFILE FROM ATTACHMENT WHERE REMINDER_ID = @r AND NAME = 'other.txt'", "@r", reminder)));
+
+                // the same on the heading's delivery-tracking upload frame
+                frame.Get("Controls/UploaderFrame.aspx?ShowUploadButton=Upload&ItemID=" + t.Heading + "&AttachmentType=13&FileUploadID=1");
+                foreach (string[] file in new[] { new[] { "att.txt", "first" }, new[] { "other.txt", "the other file" }, new[] { "att.txt", "again" } })
+                    PostMultipart(frame, "btnUploadFile", new Dictionary<string, string>(), "RadUpload1$file0", file[0], file[1]);
+                Assert.Equal("the other file", Encoding.UTF8.GetString((byte[])SiteClient.Sql(
+                    "SELECT ATTACHFILE FROM ATTACHMENT WHERE HEADING_ID = @h AND NAME = 'other.txt'", "@h", t.Heading)));
             }
             finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", t.Vendor); }
         }
