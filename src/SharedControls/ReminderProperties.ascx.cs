@@ -428,7 +428,7 @@ namespace SharedControls
 
                 if (reminder.Acceptance.Length > 0)
                 {
-                    if (reminder.Acceptance.CompareTo("Accepted") == 0)
+                    if (reminder.Acceptance.CompareTo(GetLocalResourceObject("LabelMsg.Accepted").ToString()) == 0)
                         this.Accepted.Checked = true;
                     else
                         this.Rejected.Checked = true;
