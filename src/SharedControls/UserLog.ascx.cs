@@ -177,6 +177,10 @@ namespace SharedControls
                 chkListAction.Items[3].Selected,
                 chkListAction.Items[4].Selected,
                 chkListAction.Items[5].Selected);
+            if (CalendarTo.SelectedDate == null)
+                CalendarTo.SelectedDate = CalendarTo.MaxDate;
+            if (CalendarFrom.SelectedDate == null)
+                CalendarFrom.SelectedDate = CalendarFrom.MinDate;
             if (Convert.ToInt32(this.UnitID.Value) > 0)
                 userLog.Load(CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
             else
@@ -195,6 +199,10 @@ namespace SharedControls
                 chkListAction.Items[3].Selected,
                 chkListAction.Items[4].Selected,
                 chkListAction.Items[5].Selected);
+            if (CalendarTo.SelectedDate == null)
+                CalendarTo.SelectedDate = CalendarTo.MaxDate;
+            if (CalendarFrom.SelectedDate == null)
+                CalendarFrom.SelectedDate = CalendarFrom.MinDate;
             if (Convert.ToInt32(this.UnitID.Value) > 0)
                 userLog.Load(CalendarFrom.SelectedDate.Value, CalendarTo.SelectedDate.Value);
             else

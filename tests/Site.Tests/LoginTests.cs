@@ -30,6 +30,19 @@ namespace Site.Tests
             site.PostBack("btnSearch", new Dictionary<string, string> { { "chkListAction$0", "" }, { "chkListAction$1", "LOGIN" } });
             Assert.Contains("License count", site.Html);
 
+            // a log of more than a page, paged on with the From date cleared: read from the earliest date, as Search does
+            for (int i = 0; i < 51; i++)
+                SiteClient.Sql("INSERT INTO USER_LOG (USER_ID, LOGTIME, DESCRIPTION) VALUES (2, @d, N'paged on')", "@d", DateTime.Now);
+            try
+            {
+                site.Get("ShowUserLog.aspx?UserID=2");
+                site.PostBack("btnSearch");
+                site.PostBack("next", new Dictionary<string, string> { { "CalendarFrom", "" } });
+                Assert.Equal(200, site.Status);
+                Assert.Contains("paged on", site.Html);
+            }
+            finally { SiteClient.Sql("DELETE FROM USER_LOG WHERE USER_ID = 2 AND DESCRIPTION = N'paged on'"); }
+
             site.Get("default.aspx?Logout=1");
             site.Get("MyNormeLin.aspx");
             Assert.Contains("Login.aspx", site.Url);
