@@ -34,16 +34,16 @@ namespace BeldeRen
                     // after the required date; the promised day count, added to the base date,
                     // lands after the required date; the promised day count exceeds the required
                     // day count; or the promised date is after the base date plus the required day
-                    // count. For example, REQ_DATE_DAYS 60 and PROM_DATE_DAYS 75 counts. The first
+                    // count. For example, REQ_DATE_DAYS 60 and PROM_DATE_DAYS 75 counts. Each
                     // comparison also requires the heading to have no DEL_DATE and the response to
                     // come from iVendorID, and that vendor must be the project's VENDOR_UNIT_ID.
                     cmd.CommandText = String.Format("SELECT" +
                         "\tCOUNT(RESPONSE_ID) FROM RESPONSE" +
                         "\r\nINNER JOIN HEADING ON HEADING.HEADING_ID = RESPONSE.HEADING_ID" +
                         "\r\nWHERE HEADING.HEADING_ID IN (SELECT HEADING_ID FROM GETSUBHEADINGS({0}))" +
-                        "\r\nAND ((HEADING.DEL_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
+                        "\r\nAND (HEADING.DEL_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
                         "\r\nAND RESPONSE.VENDOR_ID = (SELECT VENDOR_UNIT_ID FROM PROJECT WHERE PROJECT_ID = HEADING.PROJECT_ID)" +
-                        "\r\nAND RESPONSE.PROM_DATE > HEADING.REQ_DATE" +
+                        "\r\nAND (RESPONSE.PROM_DATE > HEADING.REQ_DATE" +
                         "\r\nOR DATEADD(DAY, RESPONSE.PROM_DATE_DAYS, {2}) > HEADING.REQ_DATE" +
                         "\r\nOR RESPONSE.PROM_DATE_DAYS > HEADING.REQ_DATE_DAYS" + 
                         "\r\nOR RESPONSE.PROM_DATE > DATEADD(DAY, HEADING.REQ_DATE_DAYS, " + Globals.SqlTimeZoneOffset + ")))", base.ID, iVendorID, Globals.SqlTimeZoneOffset);
@@ -60,9 +60,9 @@ namespace BeldeRen
                         "\tCOUNT(RESPONSE_ID) FROM RESPONSE" +
                         "\r\nINNER JOIN HEADING ON HEADING.HEADING_ID = RESPONSE.HEADING_ID" +
                         "\r\nWHERE HEADING.HEADING_ID = {0}" +
-                        "\r\nAND ((HEADING.DEL_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
+                        "\r\nAND (HEADING.DEL_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
                         "\r\nAND RESPONSE.VENDOR_ID = (SELECT VENDOR_UNIT_ID FROM PROJECT WHERE PROJECT_ID = HEADING.PROJECT_ID)" +
-                        "\r\nAND RESPONSE.PROM_DATE > HEADING.REQ_DATE" +
+                        "\r\nAND (RESPONSE.PROM_DATE > HEADING.REQ_DATE" +
                         "\r\nOR DATEADD(DAY, RESPONSE.PROM_DATE_DAYS, {2}) > HEADING.REQ_DATE" +
                         "\r\nOR RESPONSE.PROM_DATE_DAYS > HEADING.REQ_DATE_DAYS" +
                         "\r\nOR RESPONSE.PROM_DATE > DATEADD(DAY, HEADING.REQ_DATE_DAYS, " + Globals.SqlTimeZoneOffset + ")))", base.ID, iVendorID, Globals.SqlTimeZoneOffset);
