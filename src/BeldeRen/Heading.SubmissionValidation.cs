@@ -110,9 +110,9 @@ namespace BeldeRen
                         "\tCOUNT(RESPONSE_ID) FROM RESPONSE" +
                         "\r\nINNER JOIN HEADING ON HEADING.HEADING_ID = RESPONSE.HEADING_ID" +
                         "\r\nWHERE HEADING.HEADING_ID IN (SELECT HEADING_ID FROM GETSUBHEADINGS({0}))" +
-                        "\r\nAND ((HEADING.COM_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
+                        "\r\nAND (HEADING.COM_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
                         "\r\nAND RESPONSE.VENDOR_ID = (SELECT VENDOR_UNIT_ID FROM PROJECT WHERE PROJECT_ID = HEADING.PROJECT_ID)" +
-                        "\r\nAND RESPONSE.PROM_COM_DATE > HEADING.REQ_COM_DATE" +
+                        "\r\nAND (RESPONSE.PROM_COM_DATE > HEADING.REQ_COM_DATE" +
                         "\r\nOR DATEADD(DAY, RESPONSE.PROM_COM_DATE_DAYS, {2}) > HEADING.REQ_COM_DATE" +
                         "\r\nOR RESPONSE.PROM_COM_DATE_DAYS > HEADING.REQ_COM_DATE_DAYS" +
                         "\r\nOR RESPONSE.PROM_COM_DATE > DATEADD(DAY, HEADING.REQ_COM_DATE_DAYS, " + Globals.SqlTimeZoneOffset + ")))", base.ID, iVendorID, Globals.SqlTimeZoneOffset);
@@ -124,9 +124,9 @@ namespace BeldeRen
                         "\tCOUNT(RESPONSE_ID) FROM RESPONSE" +
                         "\r\nINNER JOIN HEADING ON HEADING.HEADING_ID = RESPONSE.HEADING_ID" +
                         "\r\nWHERE HEADING.HEADING_ID = {0}" +
-                        "\r\nAND ((HEADING.COM_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
+                        "\r\nAND (HEADING.COM_DATE IS NULL AND RESPONSE.VENDOR_ID = {1}" +
                         "\r\nAND RESPONSE.VENDOR_ID = (SELECT VENDOR_UNIT_ID FROM PROJECT WHERE PROJECT_ID = HEADING.PROJECT_ID)" +
-                        "\r\nAND RESPONSE.PROM_COM_DATE > HEADING.REQ_COM_DATE" +
+                        "\r\nAND (RESPONSE.PROM_COM_DATE > HEADING.REQ_COM_DATE" +
                         "\r\nOR DATEADD(DAY, RESPONSE.PROM_COM_DATE_DAYS, {2}) > HEADING.REQ_COM_DATE" +
                         "\r\nOR RESPONSE.PROM_COM_DATE_DAYS > HEADING.REQ_COM_DATE_DAYS" +
                         "\r\nOR RESPONSE.PROM_COM_DATE > DATEADD(DAY, HEADING.REQ_COM_DATE_DAYS, " + Globals.SqlTimeZoneOffset + ")))", base.ID, iVendorID, Globals.SqlTimeZoneOffset);

@@ -356,6 +356,30 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void AnotherVendorsLateCommissioningDoesNotFlagTheAwardedVendorsHeading()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int[] ids = OpenTenderWithVendor(tag);
+            try
+            {
+                object heading = SiteClient.Sql("SELECT HEADING_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                object unit = SiteClient.Sql("SELECT VENDOR_ID FROM RESPONSE WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                // commissioning within 60 days: the awarded vendor promised 50, another vendor 75
+                SiteClient.Sql("UPDATE HEADING SET REQ_COM_DATE_SHOW = 1, REQ_COM_DATE_DAYS = 60 WHERE HEADING_ID = @h", "@h", heading);
+                SiteClient.Sql("UPDATE RESPONSE SET PROM_COM_DATE_DAYS = 50 WHERE RESPONSE_ID = @r", "@r", ids[1]);
+                object other = SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Late " + tag);
+                SiteClient.Sql("INSERT INTO RESPONSE (HEADING_ID, PROJECT_ID, VENDOR_ID, RESPONSE_OPTION, TEXT, ACCEPT, PROM_COM_DATE_DAYS) VALUES (@h, @p, @u, N'Default', N'', 0, 75)", "@h", heading, "@p", ids[0], "@u", other);
+                SiteClient.Sql("UPDATE PROJECT SET APPROVAL_STATUS_ID = 10, VENDOR_UNIT_ID = @u, AWARDED_DATE = @d WHERE PROJECT_ID = @p", "@u", unit, "@d", DateTime.Today, "@p", ids[0]);
+                SiteClient vendor = new SiteClient();
+                vendor.Login("bidder" + tag, "secret");
+                vendor.Get("ShowDocument.aspx?ProjectID=" + ids[0] + "&DocumentID=" + SiteClient.Sql("SELECT PARENT_ID FROM HEADING WHERE HEADING_ID = @h", "@h", heading));
+                vendor.PostBack("LinkButtonPreview");
+                Assert.Contains("<span id=\"Heading_" + heading + "\"><span>", vendor.Html);
+            }
+            finally { SiteClient.Sql("UPDATE [USER] SET STATUS_ID = 2 WHERE USER_ID = @id", "@id", ids[2]); }
+        }
+
+        [Fact]
         public void VendorsSubmitInTheResponsesWindowClosesIt()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
