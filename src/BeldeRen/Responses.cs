@@ -693,8 +693,8 @@ namespace BeldeRen
 			return this.m_Items.Count;
 		}
 		/// <summary>
-		/// Returns true when the heading has at least one "Default" response with COMPLIANCE_ID
-		/// below 3. A NULL COMPLIANCE_ID never satisfies the comparison. Any failure yields false.
+		/// Returns true when the heading has at least one "Default" response from iUnitID with
+		/// COMPLIANCE_ID below 3. A NULL COMPLIANCE_ID never satisfies the comparison. Any failure yields false.
 		/// </summary>
 		public bool CheckUnitDefaultHeadingCompliance(int iProjectID, int iHeadingID, int iUnitID)
 		{
@@ -709,7 +709,8 @@ namespace BeldeRen
 				myCommand.CommandText="SELECT COUNT(RESPONSE_ID) FROM RESPONSE  "
 					+ "WHERE PROJECT_ID = " + iProjectID
 					+ " AND HEADING_ID = " + iHeadingID
-					+ " AND (RESPONSE_OPTION LIKE 'Default') AND COMPLIANCE_ID < 3";
+					+ " AND (RESPONSE_OPTION LIKE 'Default') AND COMPLIANCE_ID < 3 AND VENDOR_ID = @UnitID";
+				myCommand.Parameters.AddWithValue("@UnitID", iUnitID);
 				int iResponse = Convert.ToInt32(myCommand.ExecuteScalar().ToString());
 				if (iResponse>0)
 				{
