@@ -309,6 +309,8 @@ namespace BeldeRen
 					UserProjectRoleLinkList oRoles = new UserProjectRoleLinkList(m_UserContextID);
 
 					oRoles.LoadByRole(iID);
+					foreach (UserProjectRoleLink link in oRoles)
+						UserProjectRoleLinkList.Remove(link.ID, m_UserContextID, false);
 					int iDeleted =0;
 
 					// Rights rows are deleted before the ROLE row so none are left for a removed

@@ -147,6 +147,23 @@ namespace Site.Tests
             }
         }
 
+        // Deleting a role from the roles tree (its context menu) whose tender links may all go takes those links with it.
+        [Fact]
+        public void DeletedRoleTakesItsTenderLinksWithIt()
+        {
+            string name = "Role " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            object role = SiteClient.Sql("INSERT INTO ROLE (NAME, LOCK, TPI, VENDOR) VALUES (@n, 0, 0, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", name);
+            object project = SiteClient.Sql("INSERT INTO PROJECT (NAME, PARENT_ID, CURRENCY_ID, APPROVAL_STATUS_ID) VALUES (@n, 0, 1, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Tender of " + name);
+            SiteClient.Sql("INSERT INTO USER_PROJECT_ROLE_LINK (USER_ID, PROJECT_ID, ROLE_ID) VALUES (3, @p, @r)", "@p", project, "@r", role);
+            SiteClient site = SiteClient.Admin();
+            site.Get("ShowManageRoles.aspx");
+            string node = site.Html.Substring(site.Html.IndexOf("data-text=\"" + name + "\""));
+            Match delete = Regex.Match(node, "__doPostBack\\(&#39;([^&]*tvwRole)&#39;,\\s*&#39;(m:[^&]*)&#39;\\)\"><img[^>]*> Delete<");
+            Post(site, delete.Groups[1].Value, null, delete.Groups[2].Value);
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM ROLE WHERE ROLE_ID = @r", "@r", role)));
+            Assert.Equal(0, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM USER_PROJECT_ROLE_LINK WHERE ROLE_ID = @r", "@r", role)));
+        }
+
         // A business unit's page (EditCompany) renames the unit for those who may edit units; a vendor user does not get it,
         // and its save posted once the session is gone changes nothing.
         [Fact]
