@@ -540,7 +540,7 @@ namespace SharedControls
                 ///////////////////////////////////////////Copy Pricing To All Scopes//////////////////////////
 
                 int iUserID = this.UserID;
-                int iVendorUnitID = Convert.ToInt32(ddlUnits.SelectedValue);
+                int iVendorUnitID = User.GetUnitID(iVendorID);
                 int iProjectID = Convert.ToInt32(hdProjectID.Value);
                 Project oProject = new Project(iProjectID, iUserID);
                 if (oProject.HasPricing)

@@ -55,6 +55,21 @@ namespace Site.Tests
             Assert.Contains("Supplier " + name, site.Html);
             Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM UNIT_PROJECT_LINK WHERE PROJECT_ID = @p AND UNIT_ID = @u", "@p", project, "@u", unit)));
 
+            // the tender priced (the prime vendor's pricing of its scope), a second vendor through a panel: its unit gets that pricing
+            object scope = SiteClient.Sql("INSERT INTO HEADING (NAME, PARENT_ID, PROJECT_ID, SORT_ORDER, HEADING_TYPE_ID) VALUES (N'Scope', 0, @p, 1, 12); SELECT CAST(SCOPE_IDENTITY() AS int)", "@p", project);
+            SiteClient.Sql("INSERT INTO PRICING (PROJECT_ID, HEADING_ID, VENDOR_UNIT_ID, TRACKID) VALUES (@p, @h, 1, 1)", "@p", project, "@h", scope);
+            object unit2 = SiteClient.Sql("INSERT INTO UNIT (NAME, PARENT_UNIT_ID, UNIT_TYPE_ID, STATUS_ID) VALUES (@n, 2, 2, 1); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Panelist " + name);
+            object user2 = SiteClient.Sql("INSERT INTO [USER] (LOGIN, FIRSTNAME, LASTNAME, UNIT_ID, USER_TYPE_ID, STATUS_ID, PARENT_USER_ID) VALUES (@l, N'Pat', @l, @u, 4, 1, 0); SELECT CAST(SCOPE_IDENTITY() AS int)", "@l", "Panelist" + name.Substring(7), "@u", unit2);
+            object panel = SiteClient.Sql("INSERT INTO PANEL (NAME) VALUES (@n); SELECT CAST(SCOPE_IDENTITY() AS int)", "@n", "Panel " + name);
+            SiteClient.Sql("INSERT INTO VENDOR_PANEL_LINK (PANEL_ID, VENDOR_USER_ID) VALUES (@p, @u)", "@p", panel, "@u", user2);
+            vendor = new Dictionary<string, string> { { "ProjectVendorRole1$VendorBy", "rbtPanel" } };
+            site.PostBack("ProjectVendorRole1$rbtPanel", vendor);
+            vendor["ProjectVendorRole1$ddlUnits"] = panel.ToString();
+            site.PostBack("ProjectVendorRole1$ddlUnits", vendor);
+            vendor["ProjectVendorRole1$ddlUsers"] = user2.ToString();
+            site.PostBack("ProjectVendorRole1$ddlUsers", vendor);
+            Assert.Equal(1, Convert.ToInt32(SiteClient.Sql("SELECT COUNT(*) FROM PRICING WHERE PROJECT_ID = @p AND HEADING_ID = @h AND VENDOR_UNIT_ID = @u", "@p", project, "@h", scope, "@u", unit2)));
+
             // the publication approvers are set from the to-do list
             site.PostBack("LinkButtonConfigureTA");
             Assert.Contains("ManageApprovals.aspx", site.Url);
