@@ -56,7 +56,8 @@ namespace BeldeRen
                         {
                             foreach (Heading pRSubSubHeading in pRHeading.SubHeadings)
                             {
-                                bAre = IsSubHeadingMatch(pLSubHeading.ID, pRSubSubHeading.ID);
+                                if (!IsSubHeadingMatch(pLSubHeading.ID, pRSubSubHeading.ID))
+                                    return false;
                             }
                         }
                     }
