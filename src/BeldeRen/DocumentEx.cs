@@ -56,7 +56,7 @@ namespace BeldeRen
                         {
                             foreach (Heading pRSubSubHeading in pRHeading.SubHeadings)
                             {
-                                if (!IsSubHeadingMatch(pLSubHeading.ID, pRSubSubHeading.ID))
+                                if (!IsSubHeadingMatch(pRSubHeading.ID, pRSubSubHeading.ID))
                                     return false;
                             }
                         }
