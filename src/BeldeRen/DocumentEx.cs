@@ -52,13 +52,10 @@ namespace BeldeRen
                     // Counts must agree before the nested subheadings are compared recursively.
                     if (pRHeading.SubHeadings.Count == pRSubHeading.SubHeadings.Count)
                     {
-                        foreach (Heading pLSubHeading in pRSubHeading.SubHeadings)
+                        foreach (Heading pRSubSubHeading in pRHeading.SubHeadings)
                         {
-                            foreach (Heading pRSubSubHeading in pRHeading.SubHeadings)
-                            {
-                                if (!IsSubHeadingMatch(pRSubHeading.ID, pRSubSubHeading.ID))
-                                    return false;
-                            }
+                            if (!IsSubHeadingMatch(pRSubHeading.ID, pRSubSubHeading.ID))
+                                return false;
                         }
                     }
                     else
